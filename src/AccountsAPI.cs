@@ -1,0 +1,15 @@
+using syvelin;
+
+public class AccountsAPI
+{
+	/// <summary>
+	/// Logs the configured database path and always returns false.
+	/// </summary>
+	public static bool SaveAccountsToCloud()
+	{
+		bool ret = false;
+		UnityEngine.Debug.Log(Storage.Data.Setting.pathDb);
+        return ret;
+	}
+
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Selects normal or dashboard layout.
+/// </summary>
+public enum AppVisualStyle
+{
+    Normal,
+    Dashboard
+}

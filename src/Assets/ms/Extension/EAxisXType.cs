@@ -1,0 +1,17 @@
+using UnityEngine;
+using syvelin.Eden.SceneGraph;
+
+namespace Assets.ms.Extension
+{
+    /// <summary>
+    /// Time span for a chart's X axis, with Unknown as the fallback.
+    /// </summary>
+    public enum  EAxisXType
+    {
+        Daily,
+        Weekly,
+        Monthly,
+        Annual,
+        Unknown
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Tells which kind of component the grip acts on.
+/// </summary>
+public enum EComponentType
+{
+    MainList,
+    TabList,
+    DragArea
+}

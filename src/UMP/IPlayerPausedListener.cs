@@ -1,0 +1,10 @@
+namespace UMP
+{
+    public interface IPlayerPausedListener
+    {
+        /// <summary>
+        /// Parameterless callback; pairs by name with the PlayerState.Paused value.
+        /// </summary>
+        void OnPlayerPaused();
+    }
+}

@@ -1,0 +1,10 @@
+namespace UMP.Wrappers
+{
+    internal struct PlayerTimeChanged
+    {
+        /// <summary>
+        /// long, matching the long time parameter of OnPlayerTimeChanged.
+        /// </summary>
+        public long NewTime;
+    }
+}

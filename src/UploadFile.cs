@@ -1,0 +1,7 @@
+using UnityEngine;
+using SFB;
+
+/// <summary>
+/// Reports an upload status code and whether the upload has finished.
+/// </summary>
+public delegate void UploadFileDelegate(int status, bool isDone);

@@ -1,0 +1,12 @@
+using UnityEngine;
+using syvelin.Eden.SceneGraph;
+
+using EsTime = System.DateTime;
+using EsSpan = System.TimeSpan;
+
+public delegate void mSceneControllerEvent();
+/// <summary>
+/// Pressed-button event; the defaults use the password and no position (-1, -1) unless the caller
+/// gives them.
+/// </summary>
+public delegate void msButtonProEvent(syvelin.Eden.SceneGraph.Base node, bool isUserClick, bool isGoToCallback = false, bool usePassword = true, int pos_x = -1, int pos_y = -1);

@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Syvelin gui 3d row pro callback.
+/// </summary>
+public delegate void syvelinGui3dEveBarProEvent(syvelinIGui3dEveListProController sender);

@@ -1,0 +1,6 @@
+using syvelin.Eden.Net.Messages.LogicData.Tunnel.Passwords;
+
+/// <summary>
+/// PIN button matrix event that passes the sender.
+/// </summary>
+public delegate void syvelinGui3dEvePinButtonMatrixProEvent(syvelinIGui3dEvePinButtonMatrixProController sender);

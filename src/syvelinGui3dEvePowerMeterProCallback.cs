@@ -1,0 +1,4 @@
+/// <summary>
+/// Syvelin gui 3d pop up pro controller event.
+/// </summary>
+public delegate void syvelinGui3dEvePowerMeterProEvent();

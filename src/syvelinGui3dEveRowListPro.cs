@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class syvelinGui3dEveRowListPro : MonoBehaviour
+{
+  #region Properties
+
+  public syvelinIGui3dEveRowListProController syvelinController
+  {
+    get { return (this._controller); }
+  }
+
+  #endregion
+
+  #region Events
+
+  private void Awake()
+  {
+    // Turns off OnGUI layout work, which is not needed for this object.
+    this.useGUILayout = false; //optimization
+    this._controller.onAwake(this);
+  }
+
+  private void OnDestroy()
+  {
+    this._controller.onDestroy();
+  }
+
+  #endregion
+
+  #region Member Variables
+
+  private syvelinGui3dEveRowListProController _controller = new syvelinGui3dEveRowListProController();
+
+  #endregion
+}

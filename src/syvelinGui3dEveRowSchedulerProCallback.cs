@@ -1,0 +1,4 @@
+/// <summary>
+/// Syvelin gui 3d row pro callback.
+/// </summary>
+public delegate void syvelinGui3dEveRowSchedulerProEvent(syvelinIGui3dEveRowSchedulerProController sender);

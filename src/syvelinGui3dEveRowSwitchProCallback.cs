@@ -1,0 +1,4 @@
+/// <summary>
+/// Switch row event that passes the sender.
+/// </summary>
+public delegate void syvelinGui3dEveRowSwitchProEvent(syvelinIGui3dEveRowSwitchProController sender);

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Event controller notification that passes the sender.
+/// </summary>
+public delegate void syvelinGui3dEventProControllerEvent(syvelinIGui3dEventProController sender);

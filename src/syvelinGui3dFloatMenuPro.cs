@@ -1,0 +1,27 @@
+using UnityEngine;
+
+public class syvelinGui3dFloatMenuPro : MonoBehaviour
+{
+    private syvelinGui3dFloatMenuProController _controller = new syvelinGui3dFloatMenuProController();
+
+    public syvelinIGui3dFloatMenuProController syvelinController {
+		get {
+			return _controller;
+		}
+	}
+
+	/////////////////////////////////////////
+	#region EVENTS HANDLERS
+	
+	private void Awake() {
+		// Turning off GUI layout skips the OnGUI layout pass, which this 3D widget does not use.
+		useGUILayout = false;
+		_controller.onAwake(this);
+	}
+	
+	private void OnDestroy() {
+		_controller.onDestroy();
+	}
+
+    #endregion
+}

@@ -1,0 +1,31 @@
+using UnityEngine;
+using syvelin.Eden;
+using syvelin.Unity.Gui;
+
+/// <summary>
+/// Scene contract: Init once, StartBuild per project, Update every frame, DispatchData per server
+/// frame, Term at the end.
+/// </summary>
+public interface syvelinIEdenScenePlantController
+{
+    void StartBuild(syvelinIEdenClientController client, string strDbPath, string strUser);
+
+    void StopBuild();
+    
+    void DispatchData(IFrame iFrame);
+    
+    void RefreshValues();
+    
+    void Pause(bool bPause);
+
+    void SetStateMode(string strMode);
+
+    void Init(Transform oParent);
+
+    void Term();
+
+    /// <summary>
+    /// Must be pumped each frame to advance a running build.
+    /// </summary>
+    void Update();
+}

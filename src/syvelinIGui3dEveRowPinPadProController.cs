@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Contract for a row that opens a PIN pad in a popup.
+/// </summary>
+public interface syvelinIGui3dEveRowPinPadProController : syvelinIGui3dBaseController
+{
+    #region PROPERTIES
+    syvelinGui3dEveRowProController baseItemRow { get; }
+    syvelinGui3dEveRowPinPadProEvent onPopUpClick { get; set; }
+    syvelinGui3dEveRowChildComponentProEvent onClickComponentCallback { get; set; }
+
+    bool isArrowSubMenuVisible { get; set; }
+
+    bool isTimerMode { get; set; }
+
+    bool IsDisable { get; set; }
+    bool IsHide { get; set; }
+    #endregion
+    #region METHODS
+    void SetIcon(IconModel icon);
+    #endregion
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using syvelin;
+using syvelin.Eden.SceneGraph;
+/// <summary>
+/// Raised on login with the row item that triggered it.
+/// </summary>
+public delegate void                                     syvelinLogin2ItemOnLoginCallback                (syvelinIGui3dLogin2ItemController oItem);
