@@ -1,4 +1,4 @@
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// Base M V controller.

@@ -1,5 +1,5 @@
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// Controller for one climate row: it binds the Clima node's sub-nodes (power scenarios, on/off

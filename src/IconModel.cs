@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using syvelin.Unity;
-using UnityEngine.UI;
 using msGUI = syvelin.Unity.Gui.System;
 
 public class IconModel

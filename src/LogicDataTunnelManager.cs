@@ -1,5 +1,3 @@
-using syvelin.Eden.LogicData.Tunnel;
-using syvelin.Eden.Net.Messages.LogicData.Tunnel;
 
 /// <summary>
 /// The payload is untyped, so handlers must cast it to the type they expect.

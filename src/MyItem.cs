@@ -1,5 +1,4 @@
 using UnityEngine;
-using syvelin.Unity.Graphics;
 
 /// <summary>
 /// MonoBehaviour shell that forwards Awake and OnDestroy to its controller.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using syvelin.Unity.Graphics;
-using syvelin.Unity.Input;
 
 /// <summary>
 /// Wraps a button controller (_base) and stacks a warning bar and a dropdown in front of it;

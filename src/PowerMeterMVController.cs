@@ -1,6 +1,6 @@
 using Assets.ms.Models.EveTimer;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using System;
 using UnityEngine;

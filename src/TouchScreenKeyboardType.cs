@@ -1,7 +1,6 @@
 #pragma warning disable 0219 // value assigned, but not used, locals first
 
 using UnityEngine;
-using UnityEngine.Assertions;
 
 /// <summary>
 /// Explicit values keep each keyboard kind tied to a stable number, so members must not be

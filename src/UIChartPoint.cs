@@ -1,6 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.UI;
 
 /// <summary>
 /// Immutable 3D chart point; the two-argument constructor sets z to zero for flat charts.

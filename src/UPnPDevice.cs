@@ -2,7 +2,6 @@ using syvelin;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Uti;
 
 /// <summary>
 /// Holds one discovered device's identity, icons, model and supported commands. ToString builds its

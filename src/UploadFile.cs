@@ -1,5 +1,4 @@
 using UnityEngine;
-using SFB;
 
 /// <summary>
 /// Reports an upload status code and whether the upload has finished.

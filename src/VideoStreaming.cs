@@ -6,7 +6,7 @@ using System.Text;
 using System;
 
 using syvelin;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Video;
 using UMP;
 

@@ -1,11 +1,6 @@
-using Apis;
-using Proyecto26;
-using Newtonsoft.Json.Linq;
-using RSG;
 using System.Collections.Generic;
 using UnityEngine;
 using syvelin;
-using UnityEngine.Networking;
 
 public class ZwaveDevice
 {

@@ -1,13 +1,8 @@
-using Apis;
-using Proyecto26;
-using Newtonsoft.Json.Linq;
-using RSG;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using syvelin;
-using UnityEngine.Networking;
 
 /// <summary>
 /// One configuration parameter of a Z-Wave device: its number, size, default value, localised names

@@ -1,12 +1,9 @@
 using UnityEngine;
 using ArabicSupport;
-using syvelin.Unity.Gfx;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using Assets.ms.Models.EveTimer;
 using System;
 using syvelin.Unity.Gui;
-using Assets.ids.Models;
-using Assets.Scripts;
 
 /// <summary>
 /// Binds one Chart scene node to either a row with an on-demand popup (chartGfx given) or an

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin;
-using syvelin.Unity.Gui.Animation;
 using syvelin.Unity;
 using System.Globalization;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 public delegate void editorUIMVControllerActionEvent(editUIMVController sender);
 /// <summary>

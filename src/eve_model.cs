@@ -11,11 +11,10 @@ using System.Threading;
 using System.Net.NetworkInformation;
 using System.Linq;
 using ArabicSupport;
-using SimpleFileBrowser;
 using syvelin;
 using syvelin.Eden;
-using syvelin.Eden.TcpClientEve;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.TcpClientEve;
+using static syvelin.Eden.SceneGraph;
 using Console = syvelin.Console;
 using Gui = syvelin.Unity.Gui;
 

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using syvelin.Unity;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 class formMVController : IBaseMVController
 {

@@ -1,5 +1,5 @@
 using System;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using syvelin;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity.Gui;
 using System;
 using System.Collections.Generic;

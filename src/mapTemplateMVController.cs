@@ -1,6 +1,4 @@
-using syvelin.Eden.SceneGraph;
-using syvelin.Gui;
-using syvelin.Gui.MbSyncStyle;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
 using System;

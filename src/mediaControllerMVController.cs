@@ -4,7 +4,7 @@ using System.Linq;
 using System;
 using System.Threading;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 
 /// <summary>

@@ -1,16 +1,11 @@
 using System;
 using System.Collections.Generic;
-using Assets.ms.Ui;
 using UnityEngine;
 using syvelin.Unity;
-using syvelin.Storage.Data;
+using static syvelin.Storage.Data;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Controller;
-using Assets.ms.Launcher;
-using Assets.ms.DataService.Data.Model;
 using Assets.ms.Models.Chart.ChartModel;
 using Assets.ms.Extension;
-using Assets.ms.Payload;
 using Console = syvelin.Console;
 #pragma warning disable 1591
 

@@ -3,22 +3,11 @@ using System.Linq;
 using System;
 
 using UnityEngine;
-using UnityEngine.UI;
 
 
 using syvelin;
-using syvelin.UI;
-using syvelin.IO;
-using syvelin.AR;
-using syvelin.DB;
-using syvelin.MDM;
 using syvelin.Unity;
-using syvelin.Notifier;
 using syvelin.Unity.Gui;
-using syvelin.Cloud.Middleware;
-using syvelin.Cloud.Platform;
-using syvelin.Cloud.Platform.Auth;
-using syvelin.Cloud.Platform.Auth.Configurations;
 
 using Eden = syvelin.Eden;
 using Gui = syvelin.Unity.Gui;

@@ -1,11 +1,8 @@
 using syvelin.Unity;
-using syvelin.Unity.Gui.System;
+using static syvelin.Unity.Gui.System;
 using syvelinGui = syvelin.Unity.Gui.System;
-using syvelin.Base.Document;
-using syvelin.Eden.SceneGraph;
-using MTLib.Scene;
+using static syvelin.Eden.SceneGraph;
 using System;
-using syvelin.Eden._3d.SceneGraph;
 using System.Linq;
 
 public partial class msSceneController 

@@ -2,12 +2,10 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using syvelin.View;
 using syvelin;
 using syvelin.Unity;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
-using syvelin.Eden.NetAPI.EVE;
+using static syvelin.Eden.SceneGraph;
 using SceneNode = syvelin.Eden.SceneGraph.Base;
 using System.Linq;
 

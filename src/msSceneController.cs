@@ -1,5 +1,5 @@
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using System.Collections.Generic;
 

@@ -3,19 +3,15 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using QRCode;
 using fastJSON;
 
 using syvelin;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using syvelin.Eden.SceneGraph;
-using syvelin.Eden.TcpClientEve;
-using syvelin.Eden.TcpClient;
-using syvelin.Eden.Texture;
+using static syvelin.Eden.SceneGraph;
+using static syvelin.Eden.TcpClientEve;
+using static syvelin.Eden.TcpClient;
 using syvelin.Eden;
-using syvelin.EStructures;
-using syvelin.ETerminal;
 
 public class multiEVE : MonoBehaviour {
 

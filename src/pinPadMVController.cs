@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 using syvelin.Unity.Gui;
-using syvelin.Unity.SceneGraph;
-using ms;
-using msIrisML;
 using UnityEngine;
 
 internal class pinPadMVController : IBaseMVController

@@ -1,7 +1,7 @@
 using System;
 using syvelin;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity.Gui;
 using System.Collections.Generic;
 using System.Globalization;

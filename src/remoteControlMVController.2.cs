@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using UnityEngine;
 

@@ -1,8 +1,6 @@
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using syvelin.Unity.IO;
-using syvelin.Unity.Timer;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

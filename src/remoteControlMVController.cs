@@ -1,8 +1,7 @@
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using UnityEngine;
-using UnityEngine.UI;
 
 public partial class remoteControlMVController : IBaseMVController
 {

@@ -5,7 +5,7 @@ using syvelin;
 using syvelin.Unity;
 using syvelin.Eden;
 using UnityEngine;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 public class rgbLightMVController : IBaseMVController
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using fastJSON;
 using UnityEngine;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Eden;
 using syvelin.Unity;
 

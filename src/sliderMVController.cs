@@ -3,10 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using syvelin;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using EVESchema33;
 using UnityEngine;
 
 public class sliderMVController : IBaseMVController {

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using syvelin.Unity.Graphics;
-using syvelin.Unity.Input;
 
 /// <summary>
 /// Holds the state for one animation run on the owning behaviour, which must define co_clip(float).

@@ -1,4 +1,4 @@
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// Button callbacks all receive the button that fired them.

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using fastJSON;
 using syvelin;
-using syvelin.Storage.Data;
+using static syvelin.Storage.Data;
 using syvelinTcpClientEve = syvelin.Eden.TcpClientEve;
 using syvelinDriverEve = syvelin.Eden.DriverEve;
 

@@ -1,10 +1,5 @@
 using syvelin;
-using syvelin.Gui3d;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Collection;
-using syvelin.Unity.Gui.Component;
-using syvelin.Unity.Gui.Interface;
-using syvelin.Unity.Gui.System.Layer;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Utility;
-using syvelin.Unity.Eden;
 
 /// <summary>
 /// Widget that sends 1 to its parameter when tapped, either at once or after a pick in a pop-up

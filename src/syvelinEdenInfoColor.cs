@@ -1,7 +1,5 @@
 using UnityEngine;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Utility;
-using syvelin.Unity.Eden;
 
 /// <summary>
 /// Read-only indicator that picks icon graphics and color from the received byte.

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Globalization;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Utility;
-using syvelin.Unity.Eden;
 
 /// <summary>
 /// Shows a received string, formatted as a scaled number when text formats are set.

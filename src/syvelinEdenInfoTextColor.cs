@@ -1,7 +1,5 @@
 using UnityEngine;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Utility;
-using syvelin.Unity.Eden;
 
 /// <summary>
 /// Indicator in which both the icon and the text style follow the received byte.

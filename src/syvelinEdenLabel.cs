@@ -1,6 +1,5 @@
 using UnityEngine;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Eden;
 
 /// <summary>
 /// Static label with no device link; only the view flags from onViewCallback change it.

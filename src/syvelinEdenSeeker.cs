@@ -2,11 +2,10 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using syvelin.Utility;
+using static syvelin.Utility;
 using syvelin.Eden;
 
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Components;
 
 /// <summary>
 /// Scene seeker: a two-entry picker whose choice fires a one-shot "1" to either the previous-scene

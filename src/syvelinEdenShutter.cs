@@ -1,11 +1,10 @@
 using UnityEngine;
 
 using syvelin;
-using syvelin.Utility;
+using static syvelin.Utility;
 using syvelin.Eden;
 
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Components;
 
 /// <summary>
 /// Shutter selector: device values start at 1 while picker entries and graphic states start at 0,

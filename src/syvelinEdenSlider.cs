@@ -2,11 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using syvelin;
-using syvelin.Utility;
+using static syvelin.Utility;
 using syvelin.Eden;
 
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Components;
 
 /// <summary>
 /// Percentage slider: the device value is a float from 0 to 1, shown as a whole percentage, and the

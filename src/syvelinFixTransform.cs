@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;
 
-using syvelin.IO;
 
 /// <summary>
 /// Keeps an object at the world scale, rotation and position it had at Start, whatever its parent

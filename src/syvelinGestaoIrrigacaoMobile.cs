@@ -7,11 +7,8 @@ using System.Data.SqlTypes;
 using Mono;
 using Mono.Data;
 using Mono.Data.Sqlite;
-using com.google.zxing;
-using Boomlagoon.JSON;
 
 #if !UNITY_WEBPLAYER
-using QRCode;
 #endif
 
 

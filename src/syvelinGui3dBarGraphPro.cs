@@ -1,5 +1,4 @@
 using UnityEngine;
-using syvelin.Unity.Graphics;
 
 /// <summary>
 /// MonoBehaviour shell; all graph behaviour lives in the controller it forwards to.

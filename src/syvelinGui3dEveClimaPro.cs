@@ -3,7 +3,6 @@ using System.Collections;
 
 using Mono.Data.Sqlite;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class syvelinGui3dEveClimaPro : MonoBehaviour {
 

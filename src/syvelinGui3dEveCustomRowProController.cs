@@ -1,5 +1,4 @@
 using syvelin.Unity.Gui;
-using syvelin.Unity.Mesh;
 using UnityEngine;
 
 public delegate void syvelinGui3dEveCustomRowProEvent(syvelinIGui3dEveCustomRowProController sender);

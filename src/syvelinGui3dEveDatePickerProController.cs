@@ -1,6 +1,5 @@
 using System;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Mesh;
 using UnityEngine;
 
 public delegate void syvelinGui3dEveDatePickerProEvent(syvelinIGui3dEveDatePickerProController sender);

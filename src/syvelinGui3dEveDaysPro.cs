@@ -1,5 +1,3 @@
-using syvelin.Gui;
-using syvelin.Unity.Gui3d;
 using UnityEngine;
 
 /// <summary>

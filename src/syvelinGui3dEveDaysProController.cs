@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Extension;
-using syvelin.Unity.Gui3d;
 using UnityEngine;
 using syvelinGui = syvelin.Unity.Gui.System;
 

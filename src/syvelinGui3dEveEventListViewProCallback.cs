@@ -1,4 +1,3 @@
-using syvelin.Eden.LogicData.Tunnel;
 
 
 /// <summary>

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using syvelin.Eden.SceneGraph;
-using syvelinCommon.UI;
+using static syvelin.Eden.SceneGraph;
 using UnityEngine;
-using syvelinEden.Gui5D;
 
 /// <summary>
 /// Summary row for one scheduled event. From left to right it holds the device preview, the start

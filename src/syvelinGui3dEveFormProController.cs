@@ -1,9 +1,6 @@
 using UnityEngine;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Interactivity;
-using syvelin.Unity.Gui.Interactivity.Components;
-using syvelin.Unity.Gui.Components;
 
 public class
 syvelinGui3dEveFormProController :

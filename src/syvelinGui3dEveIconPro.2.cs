@@ -4,9 +4,7 @@ using syvelin.Unity.Gui;
 using System;
 
 using UnityEngine;
-using UnityEngine.UI;
 
-using UnityEngine.Assertions.Must;
 
 using ArabicSupport;
 

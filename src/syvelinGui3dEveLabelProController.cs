@@ -1,6 +1,3 @@
-using echo.Unity;
-using echo.Unity.Gui;
-using echo.Unity.Utility;
 using UnityEngine;
 
 /// <summary>

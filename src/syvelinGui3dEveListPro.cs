@@ -1,4 +1,3 @@
-using echo.Unity.Gui;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using echo.Unity;
-using echo.Unity.Gui;
-using echo.Unity.Utility;
 using UnityEngine;
 
 /// <summary>

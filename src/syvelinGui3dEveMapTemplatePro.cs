@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using Quarirex;
 
 #region Generic class.
 /// <summary>

@@ -1,7 +1,5 @@
 using System;
 using syvelin.Unity;
-using syvelin.Unity.Tween;
-using Scripts.syvelinGui3d;
 using UnityEngine;
 using syvelin.Unity.Gui;
 using ArabicSupport;

@@ -1,4 +1,3 @@
-using syvelin.Eden.Net.Messages.LogicData.Tunnel.Passwords;
 
 /// <summary>
 /// PIN button matrix event that passes the sender.

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Mesh;
 
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Animation;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using syvelin.Unity.Gui;
-using syvelin.Unity.Animation;
 using UnityEngine;
 
 /// <summary>

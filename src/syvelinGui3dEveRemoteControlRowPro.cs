@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Animation;
 using UnityEngine;
 
 /// <summary>

@@ -1,8 +1,5 @@
-using echo.Unity.Gui;
 using UnityEngine;
 using System.Collections.Generic;
-using echo.Unity;
-using echo.Unity.Utility;
 
 /// <summary>
 /// Row that wraps an eve row controller and adds one button. The button opens a pop-up, or in timer

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using syvelin.Unity.Gui;
 using syvelin;
-using syvelin.Core;
 using UnityEngine;
 /// <summary>
 /// Row controller for an RGB light: a switch, a colour preset button, a 0..100 brightness slider

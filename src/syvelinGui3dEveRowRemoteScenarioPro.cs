@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using UnityEngine.UI;
 /// <summary>
 /// Thin MonoBehaviour shell: it owns the controller, forwards Awake and OnDestroy to it, and hosts
 /// the blink coroutine that the controller starts by name.

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using syvelin.Unity.Effects;
 
 /// <summary>
 /// Row controller for a schedule entry: start/end date-times picked in a full-screen picker, a

@@ -1,4 +1,4 @@
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity.Gui;
 using System.Collections;
 using System.Collections.Generic;

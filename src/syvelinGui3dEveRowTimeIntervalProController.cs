@@ -4,8 +4,6 @@ using UnityEngine;
 using System.Xml.Serialization;
 
 using syvelin.Unity;
-using syvelin.Unity.Net;
-using syvelin.Unity.Math;
 
 
 /// <summary>

@@ -3,9 +3,6 @@ using UnityEngine;
 using System.Collections.Generic;
 
 using syvelin.Unity;
-using syvelin.Unity.Note;
-using syvelin.Unity.Controls;
-using syvelin.Unity.Eve;
 using syvelin.Unity.Gui;
 
 /// <summary>

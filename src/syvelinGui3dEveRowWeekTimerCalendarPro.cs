@@ -4,7 +4,6 @@ using System.Xml.Serialization;
 using System.Runtime.CompilerServices;
 
 using syvelin.Unity;
-using syvelin.Unity.Math;
 
 public class syvelinGui3dEveRowWeekTimerCalendarPro : MonoBehaviour
 {

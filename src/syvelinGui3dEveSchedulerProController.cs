@@ -1,5 +1,3 @@
-using syvelin.core;
-using syvelin.Data.Event;
 using System;
 using UnityEngine;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using com.sollerel.aubax.smartmenu;
 
 /// <summary>
 /// MonoBehaviour shell that only forwards Awake and OnDestroy to a controller created with the

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using com.sollerel.aubax.smartmenu;
 
 /// <summary>
 /// MonoBehaviour shell that forwards Awake and OnDestroy to a controller built when the field is

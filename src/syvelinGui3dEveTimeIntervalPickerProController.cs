@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.Utility;
 
 public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTimeIntervalPickerProController, syvelinIGui3dBaseController
 {

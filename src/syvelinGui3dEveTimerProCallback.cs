@@ -1,4 +1,3 @@
-using syvelin.Eden.LogicData.Tunnel;
 
 /// <summary>
 /// Syvelin gui 3d event timer pro controller event.

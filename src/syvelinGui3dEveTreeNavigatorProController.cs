@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using syvelin;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 public class syvelinGui3dEveTreeNavigatorProController : syvelinIGui3dEveTreeNavigatorProController {
 

@@ -1,5 +1,4 @@
 using syvelin.Unity;
-using syvelin.Unity.Extensions;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,8 +1,5 @@
 using syvelin;
 using syvelin.Unity;
-using syvelin.Unity.Behaviour;
-using syvelin.Unity.Debugging;
-using syvelin.Unity.Extensions;
 using UnityEngine;
 
 /// <summary>

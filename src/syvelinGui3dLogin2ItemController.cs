@@ -1,6 +1,4 @@
-using QRCode;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Controller for one saved-account tile. It owns a slide button that holds the name, shadow and

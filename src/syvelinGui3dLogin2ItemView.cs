@@ -1,4 +1,3 @@
-using QRCode;
 using UnityEngine;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Gui.LoginPro;
 /// <summary>
 /// Adapts the login panel controller to a flat Login record: entries go in as Login objects and
 /// every panel event is reported back as freshly built Login copies.

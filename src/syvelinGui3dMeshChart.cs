@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using syvelin.Unity;
-using syvelin.Unity.Input;
 
 /// <summary>
 /// Holds one chart mesh whose geometry depends on eType; the Set methods only store data, and

@@ -1,8 +1,6 @@
 using UnityEngine;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
-using syvelin.Unity.Data.Gui;
-using syvelin.Unity.Input;
 
 /// <summary>
 /// Sphere-like mesh built from an octahedron with subdivisions and radius.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Wraps one Unity TextMesh and MeshRenderer on a GameObject created by Init. Properties only store

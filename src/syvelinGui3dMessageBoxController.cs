@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Message box with a text area and up to three buttons laid out along the bottom edge; which

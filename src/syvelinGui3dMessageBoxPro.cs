@@ -1,7 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Timers;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// MonoBehaviour host that passes Awake and OnDestroy to its message box controller.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Visiorama;
 using Gui3dSystem = syvelin.Unity.Gui.System;
 
 /// <summary>

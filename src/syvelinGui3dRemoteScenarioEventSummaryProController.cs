@@ -1,10 +1,6 @@
 using System;
-using syvelin.Unity.Core;
-using syvelin.Eden.SceneGraph;
-using syvelin.EventSystems;
+using static syvelin.Eden.SceneGraph;
 using UnityEngine;
-using syvelin.Eden.Rest;
-using syvelin.Eden.Scripting;
 
 /// <summary>
 /// Row controller for one step of a remote scenario. It wraps a base row and lays out four parts

@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Net.Sockets;
-using UnityEngine.UI;
 using UnityEngine;
 using syvelin;
-using syvelin.Extensions;
 using syvelin.Video;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using syvelin;
-using syvelin.IO;
 using syvelin.Video;
 using syvelin.Unity;
 

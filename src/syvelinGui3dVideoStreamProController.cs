@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Net.Sockets;
 
 using syvelin;
-using syvelin.IO;
 using syvelin.Video;
 using syvelin.Unity;
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ms;
 
 /// <summary>
 /// A single animation clip. start and end are untyped objects, so the stored value's type must

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ms;
 
 public interface syvelinIAnimatorBase
 {

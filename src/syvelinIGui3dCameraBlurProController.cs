@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Adds the camera and an explicit Update to the non-Pro blur contract.

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 public delegate void syvelinIGui3dEveEditLoginProEvent(syvelinIGui3dEveEditLoginProController sender);
 /// <summary>

@@ -1,4 +1,4 @@
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// Contract for a row that opens an event list pop-up when clicked.

@@ -1,4 +1,4 @@
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// Delegate for value changes on the text input.

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using syvelin.Utils;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// Contract for a tuner row that steps a value by increment between minValue and maxValue.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using syvelin.Utils;
 
 /// <summary>
 /// Contract for a dimmer row that combines an on/off switch with a level slider.

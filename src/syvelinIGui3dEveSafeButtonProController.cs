@@ -1,8 +1,6 @@
 using UnityEngine;
 using syvelin;
-using syvelin.Utils;
 using syvelin.Eden;
-using ES3Types;
 
 /// <summary>
 /// Contract for a safe button whose mode sets its behaviour and which can trigger logout.

@@ -1,6 +1,4 @@
 using syvelin;
-using syvelin.Utils;
-using msWebClient;
 using UnityEngine;
 
 /// <summary>

@@ -1,10 +1,8 @@
 using System;
 using syvelin;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
-using syvelin.Unity.Ext.Karlssonrobin.LunarCalendar;
 using UnityEngine;
-using UnityEngine.EventSystems;
 
 /// <summary>
 /// Contract for a weekly timer editor that holds named timers, each with events for a set of days.

@@ -1,8 +1,8 @@
 using syvelin;
 using UnityEngine;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
-using msUtility;
+using static msUtility;
 
 /// <summary>
 /// Contract for a tree navigator; setTree must be called before any node can be clicked.

@@ -1,7 +1,6 @@
 using UnityEngine;
 using syvelin;
 using syvelin.Unity;
-using syvelin.Net;
 
 /// <summary>
 /// Contract for a 360 image drawn on an octahedron mesh; it does not extend the base controller.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Contract for one login entry, with slide, favorite and edit buttons and an edit mode.

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using syvelin;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// Read-only contract for one GUI skin, exposing the materials, colours, textures, icon atlases and

@@ -1,6 +1,6 @@
 using UnityEngine;
 using syvelin;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 /// <summary>
 /// Raised on login with the row item that triggered it.
 /// </summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 using syvelin;
 
 public delegate void                                    syvelinLogin2OnCallback                 (syvelinIGui3dLogin2Controller sender, syvelinIGui3dLogin2ItemController item);

@@ -1,6 +1,6 @@
 using UnityEngine;
 using syvelin;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 public delegate void syvelinLoginOnNextCallback			(syvelinIGui3dLoginController oLogin);
 public delegate void syvelinLoginOnPrevCallback			(syvelinIGui3dLoginController oLogin);

@@ -1,5 +1,4 @@
 using syvelin.Unity;
-using syvelin.Unity.Debugging;
 using UnityEngine;
 
 /// <summary>

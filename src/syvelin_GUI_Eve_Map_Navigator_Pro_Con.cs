@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using syvelin;
 using syvelin.Unity;
-using syvelin.Unity.Extensions;
 using syvelin.Unity.Gui;
 
 public enum EComponentType

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// Ties one TabBar scene node to its icon: mirrors hide, disable and bold state onto the icon and

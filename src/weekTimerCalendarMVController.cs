@@ -3,7 +3,7 @@ using syvelin;
 using System;
 using System.Collections.Generic;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
+using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// 

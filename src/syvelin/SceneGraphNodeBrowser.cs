@@ -1,6 +1,5 @@
 using System;
 
-using UnityEngine.Events;
 
 using syvelin;
 using syvelin.Eden;

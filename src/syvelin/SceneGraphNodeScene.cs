@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using syvelin;
 
 using syvelin.Eden;
-using syvelin.Eden.Customisation;
 
 namespace syvelin
 {

@@ -1,5 +1,4 @@
 using syvelin.Eden;
-using syvelin.Eden.Dimmer;
 
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using syvelin.Unity.Json;
 
 using System;
 using System.Collections.Generic;

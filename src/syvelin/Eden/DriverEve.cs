@@ -1,6 +1,6 @@
 using System;
 using System.Net.Sockets;
-using syvelin.Storage.Data;
+using static syvelin.Storage.Data;
 using System.Collections.Generic;
 using fastJSON;
 

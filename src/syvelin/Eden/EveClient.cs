@@ -3,8 +3,7 @@ using System.Net.Sockets;
 using System.Threading;
 using System.Collections.Generic;
 using System.Globalization;
-using syvelin.Cipher;
-using syvelin.Storage.Data;
+using static syvelin.Storage.Data;
 namespace syvelin.Eden
 {
 // EveClient

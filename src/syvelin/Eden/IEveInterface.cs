@@ -1,4 +1,4 @@
-using syvelin.Storage.Data.Setting;
+using static syvelin.Storage.Data.Setting;
 using System.Net.Sockets;
 using TcpClient = syvelin.Network.Core.TcpClient;
 using TcpClientEve = syvelin.Network.Core.TcpClientEve;

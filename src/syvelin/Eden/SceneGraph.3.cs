@@ -1,14 +1,9 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using UnityEngine.UI;
-using UnityEngine.Events;
 using System;
 using System.Collections.Generic;
 using syvelin;
 using System.Globalization;
 using System.Linq;
-using UnityEngine.Networking;
-using EasingCore;
 
 //-------------------------------------------------------------------------------------------------
 namespace syvelin.Eden

@@ -7,11 +7,9 @@ using System.Linq;
 using UnityEngine;
 using TextFormat = syvelin.Eden.SceneGraph.TextFormat;
 
-using AOT;
 using System.Security.Principal;
 using System.Threading;
 using System.Collections.Concurrent;
-using UnityEngine.Networking;
 
 namespace syvelin.Eden
 {

@@ -7,11 +7,11 @@ using System.Net.Sockets;
 using UnityEngine;
 
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
-using syvelin.Eden.TcpClientEve;
-using syvelin.Eden.TcpClientEveConnector;
+using static syvelin.Eden.SceneGraph;
+using static syvelin.Eden.TcpClientEve;
+using static syvelin.Eden.TcpClientEveConnector;
 
-using syvelin.Storage.Data;
+using static syvelin.Storage.Data;
 
 namespace syvelin.Unity
 {

@@ -3,9 +3,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using syvelin;
 using syvelin.Eden;
-using syvelin.Eden.SceneGraph;
-using syvelin.Eden.TcpClient;
-using syvelin.Eden.TcpClientEve;
+using static syvelin.Eden.SceneGraph;
+using static syvelin.Eden.TcpClient;
+using static syvelin.Eden.TcpClientEve;
 
 namespace syvelin.Unity
 {

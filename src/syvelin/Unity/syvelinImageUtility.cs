@@ -1,6 +1,4 @@
 using UnityEngine;
-using syvelin.Extension;
-using syvelinAPI;
 
 namespace syvelin.Unity
 {

@@ -1,6 +1,3 @@
-using syvelin.Unity.Controller3d;
-using syvelin.Unity.Gui.Component3d;
-using syvelin.Unity.Input;
 using UnityEngine;
 
 namespace syvelin.Unity.Gui {

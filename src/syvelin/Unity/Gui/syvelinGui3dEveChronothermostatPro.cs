@@ -1,6 +1,4 @@
 using UnityEngine;
-using syvelin.Unity.Gui.Private;
-using syvelin.Unity.Gui.Public;
 
 namespace syvelin.Unity.Gui {
   /**

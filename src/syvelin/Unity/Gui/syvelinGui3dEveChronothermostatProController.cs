@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using syvelin.Unity.Gui.Private;
-using syvelin.Unity.Gui.Public;
 using System;
 
 namespace syvelin.Unity.Gui {
