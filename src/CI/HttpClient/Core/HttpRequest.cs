@@ -1,5 +1,3 @@
-using CI.HttpClient.Core.Request;
-using CI.HttpClient.Core.Response;
 using System;
 using System.Net;
 
