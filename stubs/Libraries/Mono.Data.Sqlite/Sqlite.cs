@@ -1,6 +1,7 @@
 // Stand-in for Mono.Data.Sqlite (Mono's ADO.NET SQLite provider, not on NuGet): the members that
 // syvelin/Storage/Data.cs uses, handed on to Microsoft.Data.Sqlite. Unlike Mono's provider,
-// Microsoft.Data.Sqlite refuses a null parameter value, so null is passed on as DBNull.Value.
+// Microsoft.Data.Sqlite refuses a null parameter value, so null is passed on as DBNull.Value; and as
+// Mono's provider does, Close releases the file (no pooled connection keeps a replaced file open).
 using System;
 using System.Data;
 
@@ -8,7 +9,7 @@ namespace Mono.Data.Sqlite
 {
     public class SqliteConnection : Microsoft.Data.Sqlite.SqliteConnection
     {
-        public SqliteConnection(string connectionString) : base(connectionString) { }
+        public SqliteConnection(string connectionString) : base(connectionString + ";Pooling=False") { }
 
         public new SqliteCommand CreateCommand()
         {
