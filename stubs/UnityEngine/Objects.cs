@@ -59,7 +59,14 @@ namespace UnityEngine
         {
             if (destroyed) return null;
             if (typeof(T) == typeof(RectTransform)) return (T)(Component)Engine.MakeRect(this);
-            T c = (T)Activator.CreateInstance(typeof(T), true);
+            foreach (RequireComponent r in typeof(T).GetCustomAttributes(typeof(RequireComponent), true))
+                if (FindComponent(r.type) == null) Add(r.type);
+            return (T)Add(typeof(T));
+        }
+        Component FindComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);
+        Component Add(Type t)
+        {
+            var c = (Component)Activator.CreateInstance(t, true);
             c.gameObject = this;
             components.Add(c);
             if (c is MonoBehaviour mb && activeInHierarchy) mb.Activate();
@@ -175,11 +182,15 @@ namespace UnityEngine
             get => _parent == null ? _lp : _parent.TransformPoint(_lp);
             set => localPosition = _parent == null ? value : _parent.InverseTransformPoint(value);
         }
-        internal Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(lossyScale, p);
+        internal Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 l = _lp + _lr * Vector3.Scale(_ls, p);
+            return _parent == null ? l : _parent.TransformPoint(l);
+        }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
-            Vector3 v = rotation.inverse * (p - position), s = lossyScale;
-            return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
+            Vector3 v = _lr.inverse * ((_parent == null ? p : _parent.InverseTransformPoint(p)) - _lp);
+            return new Vector3(Div(v.x, _ls.x), Div(v.y, _ls.y), Div(v.z, _ls.z));
         }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
@@ -241,8 +252,8 @@ namespace UnityEngine
         internal void Send(string message, params object[] args)
         {
             var m = FindMethod(GetType(), message);
-            if (m == null) return;
-            try { m.Invoke(this, m.GetParameters().Length == 0 ? null : args); }
+            if (m == null || m.GetParameters().Length > args.Length) return;
+            try { if (m.Invoke(this, m.GetParameters().Length == 0 ? null : args) is IEnumerator e) Start(e, message); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
         internal void Activate()
@@ -330,7 +341,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public RequireComponent(Type type) { }
+        internal readonly Type type;
+        public RequireComponent(Type type) { this.type = type; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
