@@ -872,7 +872,7 @@ public class msUtility : MonoBehaviour
                             syvelinIGui3dButtonProController btnOk = oMessageBox.GetButton(0);
                             btnOk.onGfxStateCallback = delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
                             {
-                                if (eState == syvelinGui3dButtonProController.EGfxState.GfxOn)
+                                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                                 {
                                     btnOk.item.mesh.color = Gui.System.skin.eveSelectionColor;
                                 }
@@ -927,7 +927,7 @@ public class msUtility : MonoBehaviour
 
                             btnOk.onGfxStateCallback = delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
                             {
-                                if (eState == syvelinGui3dButtonProController.EGfxState.GfxOn)
+                                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                                 {
                                     btnOk.item.mesh.color = Gui.System.skin.eveSelectionColor;
                                     btnOk.text.color = Color.black;
@@ -953,7 +953,7 @@ public class msUtility : MonoBehaviour
                             syvelinIGui3dButtonProController btnCancel = oMessageBox.GetButton(1);
                             btnCancel.onGfxStateCallback = delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
                             {
-                                if (eState == syvelinGui3dButtonProController.EGfxState.GfxOn)
+                                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                                 {
                                     btnCancel.item.mesh.color = Gui.System.skin.eveSelectionColor;
                                     btnCancel.text.color = Color.black;

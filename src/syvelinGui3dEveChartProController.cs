@@ -273,7 +273,7 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
 		_arrowNext.item.name = "_arrowNext";
 
 		_arrowNext.onGfxStateCallback += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) {
-			if (eState == syvelinGui3dButtonProController.EGfxState.Pressed) {
+			if (eState == syvelinGui3dButtonProController.EGfxState.Selected) {
 				sender.item.mesh.texture = syvelin.Unity.Gui.System.skin.iconsSelected.texture;
 				sender.item.mesh.Update ();
 			} else {
@@ -398,7 +398,7 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
       _arrowPrev.item.name = "_arrowPrev";
 
       _arrowPrev.onGfxStateCallback += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) {
-         if (eState == syvelinGui3dButtonProController.EGfxState.Pressed) {
+         if (eState == syvelinGui3dButtonProController.EGfxState.Selected) {
             sender.item.mesh.texture = syvelin.Unity.Gui.System.skin.iconsSelected.texture;
             sender.item.mesh.Update ();
          } else {

@@ -164,7 +164,7 @@ public void onAwake(UnityEngine.MonoBehaviour behaviour)
 		
 		switch(eState)
 		{
-		case syvelinGui3dButtonProController.EGfxState.pressed:
+		case syvelinGui3dButtonProController.EGfxState.Selected:
 			_stopButton.item.mesh.texture = null;
 			_stopButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveSelectionColor;
 			
@@ -206,7 +206,7 @@ public void onAwake(UnityEngine.MonoBehaviour behaviour)
 		
 		switch(eState)
 		{
-		case syvelinGui3dButtonProController.EGfxState.pressed:
+		case syvelinGui3dButtonProController.EGfxState.Selected:
 			_startButton.item.mesh.texture = null;
 			_startButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveSelectionColor;
 			

@@ -176,7 +176,7 @@ public class syvelinGui3dEveCustomRowProController : syvelinIGui3dEveCustomRowPr
         // otherwise the current texture stays. Every other state restores the normal icon.
         _icon.onGfxStateCallback += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
         {
-            if(eState == syvelinGui3dButtonProController.EGfxState.onSelected)
+            if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 if(_iconModel != null && _iconModel.IconSelected != null)
                 {
@@ -225,7 +225,7 @@ public class syvelinGui3dEveCustomRowProController : syvelinIGui3dEveCustomRowPr
 
         _iconRow.onGfxStateCallback += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
         {
-            if(eState == syvelinGui3dButtonProController.EGfxState.onSelected)
+            if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 if(_iconRowModel != null && _iconRowModel.IconSelected != null)
                 {

@@ -143,7 +143,7 @@ public class syvelinGui3dEveDateTimePickerProController : syvelinIGui3dEveDateTi
 		_okButton = syvelin.Unity.Gui.System.CreateButton();
 		_okButton.item.transform.parent = item.transform;
 		_okButton.onGfxStateCallback += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) {
-			if(eState == syvelinGui3dButtonProController.EGfxState.Normal_0_Mouse_0) {
+			if(eState == syvelinGui3dButtonProController.EGfxState.Selected) {
 				_okButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			} else {
 				_okButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
@@ -163,7 +163,7 @@ public class syvelinGui3dEveDateTimePickerProController : syvelinIGui3dEveDateTi
 		_cancelButton = syvelin.Unity.Gui.System.CreateButton();
 		_cancelButton.item.transform.parent = _base.item.transform;
 		_cancelButton.onGfxStateCallback += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) {
-			if(eState == syvelinGui3dButtonProController.EGfxState.Normal_0_Mouse_0) {
+			if(eState == syvelinGui3dButtonProController.EGfxState.Selected) {
 				_cancelButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			} else {
 				_cancelButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;

@@ -310,7 +310,7 @@ public class syvelinGui3dEveEventSummaryProController : syvelinIGui3dEveEventSum
         // Swaps the switch icon and tint whenever the selection state changes. That includes the
         // change made by update_gfx_state.
         _itemDisable.onGfxStateCallback += delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eGfxState) {
-            if (eGfxState == syvelinGui3dButtonProController.EGfxState.selected) {
+            if (eGfxState == syvelinGui3dButtonProController.EGfxState.Selected) {
                 textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("switch_on");
                 _itemDisable.item.mesh.textureSize = new Vector2(textureTransform.x, textureTransform.y);
                 _itemDisable.item.mesh.textureOffset = new Vector2(textureTransform.z, textureTransform.w);

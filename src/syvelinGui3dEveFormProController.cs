@@ -113,11 +113,11 @@ syvelinIGui3dEveFormProController, syvelinIGui3dBaseController
         this._button1 = syvelin.Unity.Gui.System.CreateButton();
         this._button1.item.name = "_button1";
         this._button1.item.transform.parent = this._base.item.transform;
-        // The hover highlight uses skin colour A and every other state uses colour C. Each button
+        // The Selected state uses skin colour A and every other state uses colour C. Each button
         // repeats this pattern.
         this._button1.onGfxStateCallback += delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
         {
-            if(eState == syvelinGui3dButtonProController.EGfxState.eHighlight)
+            if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 this._button1.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
             }
@@ -145,7 +145,7 @@ syvelinIGui3dEveFormProController, syvelinIGui3dBaseController
         this._button2.item.transform.parent = this._base.item.transform;
         this._button2.onGfxStateCallback += delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
         {
-            if (eState == syvelinGui3dButtonProController.EGfxState.eHighlight)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 this._button2.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
             }
@@ -171,7 +171,7 @@ syvelinIGui3dEveFormProController, syvelinIGui3dBaseController
         this._button3.item.transform.parent = this._base.item.transform;
         this._button3.onGfxStateCallback += delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
         {
-            if (eState == syvelinGui3dButtonProController.EGfxState.eHighlight)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 this._button3.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
             }

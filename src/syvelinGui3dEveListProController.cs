@@ -312,7 +312,7 @@ public class syvelinGui3dEveListProController : syvelinIGui3dEveListProControlle
             // exists; every other state goes back to the normal icon.
             _barOptionButton.onGfxStateCallback += delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
             {
-                if (eState == syvelinGui3dButtonProController.EGfxState.Down)
+                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                 {
                     if (_iconOption != null && _iconOption.IconSelected != null)
                     {

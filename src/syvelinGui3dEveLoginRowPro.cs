@@ -190,7 +190,7 @@ public class syvelinGui3dEveLoginRowProController : syvelinIGui3dEveLoginRowProC
                 _star.item.mesh.color = syvelin.Unity.Gui.System.skin.eveDefaultIconColor;
                 _star.item.mesh.Update();
             }
-            else if(eState == syvelinGui3dButtonProController.EGfxState.StyleA)
+            else if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 _star.item.mesh.texture = syvelin.Unity.Gui.System.skin.iconsSelected.texture;
                 var pos = syvelin.Unity.Gui.System.skin.icons.Get("starred");

@@ -148,7 +148,7 @@ public class syvelinGui3dEveMonitorProController : syvelinIGui3dEveMonitorProCon
         _pauseButton.item.transform.parent = _base.item.transform;
         _pauseButton.onGfxStateCallback += (sender, eState) =>
         {
-            if(eState == syvelinGui3dButtonProController.EGfxState.OnMouseDown)
+            if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {                
                 _pauseButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveSelectionColor;                
             }
@@ -187,7 +187,7 @@ public class syvelinGui3dEveMonitorProController : syvelinIGui3dEveMonitorProCon
         _clearButton.item.transform.parent = _base.item.transform;
         _clearButton.onGfxStateCallback += (sender, eState) =>
         {
-            if(eState == syvelinGui3dButtonProController.EGfxState.OnMouseDown)
+            if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 _clearButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveSelectionColor;
             }
@@ -212,7 +212,7 @@ public class syvelinGui3dEveMonitorProController : syvelinIGui3dEveMonitorProCon
         _autoScroll.item.transform.parent = _base.item.transform;	
         _autoScroll.onGfxStateCallback += (sender, eState) =>
         {            
-            if(eState == syvelinGui3dButtonProController.EGfxState.OnMouseDown)
+            if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 _autoScroll.item.mesh.color = syvelin.Unity.Gui.System.skin.eveSelectionColor;
             }

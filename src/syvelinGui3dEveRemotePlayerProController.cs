@@ -581,9 +581,9 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
 
         _downBarPlayerButton.onGfxStateCallback += (sender, eState) =>
         {
-            // The BlurredScreenshot state is used as the "selected/pressed" look of this button.
+            // The Selected state is used as the "selected/pressed" look of this button.
             // Every other state gets the normal icon.
-            if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.iconsSelected.Get("player");
 
@@ -632,10 +632,10 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
 
         _downBarPlayPauseButton.onGfxStateCallback += (sender, eState) =>
         {
-            // For a toggle button, the BlurredScreenshot state is treated as "playing": it shows
+            // For a toggle button, the Selected state is treated as "playing": it shows
             // the pause icon and sets _playerState to Play. This happens locally without notifying
             // the host; the host learns of the click only through _onPlayerChangeState.
-            if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("pause");
 
@@ -682,7 +682,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
 
         _downBarNextButton.onGfxStateCallback += (sender, eState) =>
         {
-            if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("next");
 
@@ -725,7 +725,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
 
         _downBarPreviousButton.onGfxStateCallback += (sender, eState) =>
         {
-            if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("previous");
 
@@ -927,7 +927,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
         _browserButton.item.transform.parent = _upBar.item.transform;
         _browserButton.onGfxStateCallback += (sender, eState) =>
         {
-            if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 _browserButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveDefaultIconColor;
                 _browserButton.item.mesh.texture = syvelin.Unity.Gui.System.skin.eveServerTexture;
@@ -965,7 +965,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
 
         _browserBackButton.onGfxStateCallback += (sender, eState) =>
         {
-            if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.iconsSelected.Get("arrow_left");
                 _browserBackButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveDefaultIconColor;
@@ -1012,7 +1012,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
 
         _playersButton.onGfxStateCallback += (sender, eState) =>
         {
-            if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("player_device");
 
@@ -1817,7 +1817,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
             _playersButtonConfirm.item.mesh.Update();
             _playersButtonConfirm.onGfxStateCallback += (sender, eState) =>
             {
-                if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                 {
                     _playersButtonConfirm.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
                     _playersButtonConfirm.item.mesh.texture = null;
@@ -1938,9 +1938,9 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
             _playerControllerPlayPauseButton.item.mesh.texture = syvelin.Unity.Gui.System.skin.icons.texture;
             _playerControllerPlayPauseButton.onGfxStateCallback += (sender, eState) =>
             {
-                // BlurredScreenshot is read as "playing": it shows the pause icon and records Play
+                // Selected is read as "playing": it shows the pause icon and records Play
                 // locally. The host is told only on click.
-                if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                 {
                     textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("pause");
                     _playerControllerPlayPauseButton.item.mesh.textureSize = new Vector2(textureTransform.x, textureTransform.y);
@@ -1979,7 +1979,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("next");
 
-                if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                 {
                     _playerControllerNextButton.item.mesh.textureSize = new Vector2(textureTransform.x, textureTransform.y);
                     _playerControllerNextButton.item.mesh.textureOffset = new Vector2(textureTransform.z, textureTransform.w);
@@ -2013,7 +2013,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("previous");
 
-                if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                 {
                     _playerControllerPreviousButton.item.mesh.textureSize = new Vector2(textureTransform.x, textureTransform.y);
                     _playerControllerPreviousButton.item.mesh.textureOffset = new Vector2(textureTransform.z, textureTransform.w);
@@ -2088,7 +2088,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("shuffle");
 
-                if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                 {
                     _playerControllerShuffleButton.item.mesh.textureSize = new Vector2(textureTransform.x, textureTransform.y);
                     _playerControllerShuffleButton.item.mesh.textureOffset = new Vector2(textureTransform.z, textureTransform.w);
@@ -2124,7 +2124,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
             _playerControllerMuteButton.onGfxStateCallback += (sender, eState) =>
             {
                 textureTransform = syvelin.Unity.Gui.System.skin.icons.Get("mute");
-                if (eState == syvelinGui3dButtonProController.EGfxState.BlurredScreenshot)
+                if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
                 {
                     _playerControllerMuteButton.item.mesh.textureSize = new Vector2(textureTransform.x, textureTransform.y);
                     _playerControllerMuteButton.item.mesh.textureOffset = new Vector2(textureTransform.z, textureTransform.w);

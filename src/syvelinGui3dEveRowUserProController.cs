@@ -177,7 +177,7 @@ public class syvelinGui3dEveRowUserProController : syvelinIGui3dEveRowUserProCon
         // Selected state shows the selected icon, and every other state falls back to the normal
         // icon.
         _editButton.onGfxStateCallback = delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) {
-            if (eState == syvelinGui3dButtonProController.EGfxState.selected)
+            if (eState == syvelinGui3dButtonProController.EGfxState.Selected)
             {
                 if (_iconEdit != null)
                 {

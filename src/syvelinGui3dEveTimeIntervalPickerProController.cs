@@ -252,11 +252,11 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
 		_okButton                      = syvelin.Unity.Gui.System.CreateButton();
 		_okButton.item.name            = "_okButton";
 		_okButton.item.transform.parent= _base.item.transform;
-		// Each button switches to colour A in the Close state and to colour C in every other
+		// Each button switches to colour A in the Selected state and to colour C in every other
 		// state. C is also its starting colour.
 		_okButton.onGfxStateCallback   += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) 
 		{ 
-			if (eState == (syvelinGui3dButtonProController.EGfxState.Close))
+			if (eState == (syvelinGui3dButtonProController.EGfxState.Selected))
 			{
 			_okButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			}
@@ -285,7 +285,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
 		_cancelButton.item.transform.parent= _base.item.transform;
 		_cancelButton.onGfxStateCallback   += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) 
 		{ 
-			if (eState == (syvelinGui3dButtonProController.EGfxState.Close))
+			if (eState == (syvelinGui3dButtonProController.EGfxState.Selected))
 			{
 				_cancelButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			}
@@ -312,7 +312,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
 		_yearsButton.item.transform.parent = _base.item.transform;
 		_yearsButton.onGfxStateCallback    += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) 
 		{ 
-			if (eState == (syvelinGui3dButtonProController.EGfxState.Close))
+			if (eState == (syvelinGui3dButtonProController.EGfxState.Selected))
 			{
 				_yearsButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			}
@@ -394,7 +394,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
 		_monthsButton.item.transform.parent = _base.item.transform;
 		_monthsButton.onGfxStateCallback += delegate (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
 		{
-			if (eState == (syvelinGui3dButtonProController.EGfxState.Close))
+			if (eState == (syvelinGui3dButtonProController.EGfxState.Selected))
 			{
 				_monthsButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			}
@@ -462,7 +462,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _daysButton.item.name               = "_daysButton";
         _daysButton.item.transform.parent   = _base.item.transform;
         _daysButton.onGfxStateCallback      += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) {
-            if (eState == (syvelinGui3dButtonProController.EGfxState.Close)) {
+            if (eState == (syvelinGui3dButtonProController.EGfxState.Selected)) {
                 _daysButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
             } else {
                 _daysButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
@@ -518,7 +518,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _hoursButton.item.transform.parent  = _base.item.transform;
         _hoursButton.onGfxStateCallback     += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) 
         { 
-            if (eState == (syvelinGui3dButtonProController.EGfxState.Close)) 
+            if (eState == (syvelinGui3dButtonProController.EGfxState.Selected)) 
 			{
 				_hoursButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			}
@@ -588,7 +588,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _minutesButton.item.transform.parent= _base.item.transform;
         _minutesButton.onGfxStateCallback   += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) 
         { 
-            if (eState == (syvelinGui3dButtonProController.EGfxState.Close))
+            if (eState == (syvelinGui3dButtonProController.EGfxState.Selected))
 			{
 				_minutesButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			}
@@ -659,7 +659,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _secondsButton.item.transform.parent= _base.item.transform;
         _secondsButton.onGfxStateCallback   += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) 
         { 
-            if (eState == (syvelinGui3dButtonProController.EGfxState.Close))
+            if (eState == (syvelinGui3dButtonProController.EGfxState.Selected))
 			{
 				_secondsButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			}
@@ -773,7 +773,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _resetButton.item.transform.parent  = _base.item.transform;
         _resetButton.onGfxStateCallback     += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) 
         { 
-            if (eState == (syvelinGui3dButtonProController.EGfxState.Close))
+            if (eState == (syvelinGui3dButtonProController.EGfxState.Selected))
 			{
 				_resetButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			}

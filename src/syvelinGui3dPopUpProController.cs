@@ -393,7 +393,7 @@ public class syvelinGui3dPopUpProController : syvelinIGui3dEvePopUpProController
 		// icon set, the button stays clear.
 		_optionButton.onGfxStateCallback += delegate(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState)
 		{
-			if(eState == syvelinGui3dButtonProController.EGfxState.pressed)
+			if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
 			{
 				if(_optionIcon != null)
 				{

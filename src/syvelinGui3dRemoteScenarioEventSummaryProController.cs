@@ -142,7 +142,7 @@ public class syvelinGui3dRemoteScenarioEventSummaryProController : syvelinIGui3d
 		_itemDisable.item.mesh.texture = syvelin.Unity.Gui.System.skin.itemBackgroundTexture;
 		_itemDisable.onGfxStateCallback += (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eGfxState) =>
 		{
-			if (eGfxState == syvelinGui3dButtonProController.EGfxState.Normal)
+			if (eGfxState == syvelinGui3dButtonProController.EGfxState.Selected)
 				_itemDisable.item.mesh.color = Color.white;
 			else
 				_itemDisable.item.mesh.color = Color.black;

@@ -204,9 +204,9 @@ public class syvelinGui3dTimingSchedulerProController : syvelinIGui3dTimingSched
 				// =.
 				o.onGfxStateCallback += (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) =>
 				{
-					if(eState == syvelinGui3dButtonProController.EGfxState.Normal)
+					if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
 					{
-						// The Normal state shows the selected icon sheet and every other state
+						// The Selected state shows the selected icon sheet and every other state
 						// shows the plain sheet.
 						o.item.mesh.texture = syvelin.Unity.Gui.System.skin.iconsSelected.texture;
 					}
@@ -238,7 +238,7 @@ public class syvelinGui3dTimingSchedulerProController : syvelinIGui3dTimingSched
 				o.toggle = false;
 				o.onGfxStateCallback = (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) =>
 				{
-					if(eState == syvelinGui3dButtonProController.EGfxState.Normal)
+					if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
 					{
 						o.item.mesh.texture = syvelin.Unity.Gui.System.skin.iconsSelected.texture;
 					}
@@ -456,7 +456,7 @@ public class syvelinGui3dTimingSchedulerProController : syvelinIGui3dTimingSched
 		// states.
 		o.onGfxStateCallback = (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) =>
 		{
-			if(eState == syvelinGui3dButtonProController.EGfxState.Normal)
+			if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
 			{
 				o.item.mesh.texture = icon.IconSelected;
 				o.item.mesh.textureSize = icon.IconSelectedTextureSize;
@@ -522,7 +522,7 @@ public class syvelinGui3dTimingSchedulerProController : syvelinIGui3dTimingSched
 		o.item.isActive = true;
 		o.onGfxStateCallback = (syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) =>
 		{
-			if(eState == syvelinGui3dButtonProController.EGfxState.Normal)
+			if(eState == syvelinGui3dButtonProController.EGfxState.Selected)
 			{
 				o.item.mesh.texture = icon.IconSelected;
 				o.item.mesh.textureSize = icon.IconSelectedTextureSize;
