@@ -11,6 +11,8 @@ using syvelin.Unity;
 using syvelin.Unity.Gui;
 using syvelin.Storage;
 using Console = syvelin.Console;
+using syvelinTimerWeekCollection = syvelin.Eden.SceneWeekTimerCollection;
+using syvelinTimerWeekCollectionCalendar = syvelin.Eden.SceneWeekTimerCollectionCalendar;
 
 /// <summary>
 /// Builds and drives one control screen: a vertical main dock of menu items, one tab list per dock
@@ -325,7 +327,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
             if (m_recorder != null)
                 m_client.driver.logic.ReadGeneral();
 
-            if (m_timers.TimerWeekCount > 0)
+            if (m_timers.timerWeekCount > 0)
                 m_client.driver.logic.ReadTimers(m_timers.GetDefaultTimerID());
         }
         catch (Exception e)
@@ -1843,7 +1845,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
                         // With week timers in the project, switches get a long press and a timer
                         // collection bound to their own ID. They are also referenced by every
                         // timer on the server side.
-                        if ( m_timers.TimerWeekCount > 0 )
+                        if ( m_timers.timerWeekCount > 0 )
                         {
                             var skinButton = oItem.syvelinController.item;
                             skinButton.selectionCallbacks.downThresholdTime = syvelinGui3dSystem.downThresholdTime;
@@ -1853,7 +1855,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
                             
                             eden.syvelinTimerWeekCollection = wc;
 
-                            for (int t = 0; t < m_timers.TimerWeekCount; ++t)
+                            for (int t = 0; t < m_timers.timerWeekCount; ++t)
                             {
                                 uint tid = m_timers.GetTimerWeekByIndex(t).tid;
                                 m_client.driver.logic.AddReference(tid, widgetID, eden.logicTimersCallbacks);

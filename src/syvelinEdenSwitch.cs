@@ -5,6 +5,8 @@ using syvelin;
 using syvelin.Eden;
 using syvelin.Unity.Gui;
 using fastJSON;
+using syvelinTimerWeek = syvelin.Eden.SceneWeekTimer;
+using syvelinTimerWeekCollection = syvelin.Eden.SceneWeekTimerCollection;
 
 public class syvelinEdenSwitch : MonoBehaviour
 {
@@ -265,7 +267,7 @@ public class syvelinEdenSwitch : MonoBehaviour
             return;
         }
         this._waitingRead = true;
-        for (int i = 0; i < this._timers.TimerWeekCount; i++)
+        for (int i = 0; i < this._timers.timerWeekCount; i++)
         {
             syvelinTimerWeek timerWeekByIndex = this._timers.GetTimerWeekByIndex(i);
             // This calls the read callback directly. It raises _callCounter and sends "timer_get"
@@ -402,7 +404,7 @@ public class syvelinEdenSwitch : MonoBehaviour
             // The counter is reset before sending, so acks from an earlier batch cannot end this
             // one early.
             this._callCounter = 0;
-            for (int j = 0; j < this._timers.TimerWeekCount; j++)
+            for (int j = 0; j < this._timers.timerWeekCount; j++)
             {
                 syvelinTimerWeek timerWeek = this._timers.GetTimerWeekByIndex(j);
                 this._callCounter++;
@@ -458,7 +460,7 @@ public class syvelinEdenSwitch : MonoBehaviour
             mask |= (summary.disable ? 0 : 128);
             syvelinTimerWeek timerWeekByName = this._timers.GetTimerWeekByName(sender.GetTimerName(sender.currentTimer));
             // The third argument, 0, is passed for every event added from this screen.
-            syvelinTimerWeek.Event oEvent = timerWeekByName.AddEvent(summary.hours, summary.minutes, 0, (byte)mask, this._value.ToString());
+            syvelinTimerWeek.Event oEvent = timerWeekByName.AddEvent(summary.hours, summary.minutes, 0, (byte)mask, 0, this._value.ToString());
             sender.SetEventUserData(summary, oEvent);
             byte value = byte.Parse(oEvent.value);
             summary.valueController.onGfxStateCallback = delegate (syvelinIGui3dButtonProController button, syvelinGui3dButtonProController.EGfxState eState)
@@ -514,7 +516,7 @@ public class syvelinEdenSwitch : MonoBehaviour
                 // event must be stored back as the summary's user data, or later edits would look
                 // up a removed event.
                 timerWeekByName.RemoveEvent(oldEvent);
-                syvelinTimerWeek.Event oEvent = timerWeekByName.AddEvent(summary.hours, summary.minutes, 0, (byte)mask, value);
+                syvelinTimerWeek.Event oEvent = timerWeekByName.AddEvent(summary.hours, summary.minutes, 0, (byte)mask, 0, value);
                 sender.SetEventUserData(summary, oEvent);
             }
         };
@@ -536,7 +538,7 @@ public class syvelinEdenSwitch : MonoBehaviour
             {
                 string value = oldEvent.value;
                 timerWeekByName.RemoveEvent(oldEvent);
-                syvelinTimerWeek.Event oEvent = timerWeekByName.AddEvent(edit.hours, edit.minutes, 0, (byte)mask, value);
+                syvelinTimerWeek.Event oEvent = timerWeekByName.AddEvent(edit.hours, edit.minutes, 0, (byte)mask, 0, value);
                 sender.SetEventUserData(summary, oEvent);
             }
         };
@@ -553,7 +555,7 @@ public class syvelinEdenSwitch : MonoBehaviour
                 timerWeekByName.RemoveEvent(oldEvent);
                 // The stored value is "1" when the button is selected and "0" otherwise. Hour,
                 // minutes and days keep their old values.
-                syvelinTimerWeek.Event oEvent = timerWeekByName.AddEvent(hour, minutes, 0, daysMask, (!valueController.selected) ? "0" : "1");
+                syvelinTimerWeek.Event oEvent = timerWeekByName.AddEvent(hour, minutes, 0, daysMask, 0, (!valueController.selected) ? "0" : "1");
                 sender.SetEventUserData(summary, oEvent);
             }
             valueController.onGfxStateCallback = delegate (syvelinIGui3dButtonProController button, syvelinGui3dButtonProController.EGfxState eState)

@@ -7,6 +7,6 @@ using syvelin;
 public interface syvelinIGui3dTimerWeekCollectionController : syvelinIGui3dBaseController
 {
 	#region METHODS
-	void  	SetModel			(syvelinTimerWeekCollection oModel);
+	void  	SetModel			(syvelin.Eden.SceneWeekTimerCollection oModel);
 	#endregion
 }

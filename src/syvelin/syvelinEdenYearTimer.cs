@@ -23,12 +23,12 @@ namespace syvelin
 		private syvelinEdenConponentGui _componentGui = new syvelinEdenConponentGui();
 		public syvelinIEdenConponentGui syvelinIEdenConponentGui { get { return _componentGui; } }
 
-		private syvelin.syvelinTimerWeekCollectionCalendar _timerWeekCollectionCalendar;
+		private SceneWeekTimerCollectionCalendar _timerWeekCollectionCalendar;
 		/// <summary>
 		/// Must be set before a click does anything. Without it, clicks are ignored and incoming
 		/// data is dropped.
 		/// </summary>
-		public syvelin.syvelinTimerWeekCollectionCalendar syvelinTimerWeekCollectionCalendar { set { _timerWeekCollectionCalendar = value; } }
+		public SceneWeekTimerCollectionCalendar syvelinTimerWeekCollectionCalendar { set { _timerWeekCollectionCalendar = value; } }
 
 		private syvelinIGui3dButtonController _background;
 		private syvelinIGui3dButtonController _btn;
@@ -143,9 +143,9 @@ namespace syvelin
 
 			//--------------------------------------------
 
-			for (int tIdx = 0; tIdx < _timerWeekCollectionCalendar.TimerWeekCount; tIdx++)
+			for (int tIdx = 0; tIdx < _timerWeekCollectionCalendar.timerWeekCount; tIdx++)
 			{
-				// Requires TimerWeekCount to be no greater than the number of timers returned by
+				// Requires timerWeekCount to be no greater than the number of timers returned by
 				// GetTimers, or indices throws IndexOutOfRangeException.
 				List<string> days = _timerWeekCollectionCalendar.GetTimerDays(indices[tIdx]);
 				for (int dayIdx = 0; dayIdx < days.Count; dayIdx++)
