@@ -464,6 +464,25 @@ public class msFactory : MonoBehaviour {
     }
 
     /// <summary>
+    /// Tab list of one tab bar: the tab list above, named after the bar, in the given direction.
+    /// </summary>
+    public static syvelinIGui3dEveTabListProController CreateTabBarItem(string name, bool horizontal) {
+        var _item = CreateTabList();
+        _item.list.horizontal = horizontal;
+        _item.item.name = name;
+        return _item;
+    }
+
+    /// <summary>
+    /// Row list of one main-bar entry: the row list above, named after the entry.
+    /// </summary>
+    public static syvelinIGui3dEveRowListProController CreateMainBarRow(string name) {
+        var _item = CreateRowList();
+        _item.item.name = name;
+        return _item;
+    }
+
+    /// <summary>
     /// Standard row recipe, which the methods below share: width = AppWidth - h + h/4 = AppWidth -
     /// 0.75h, height h, font 0.3h, text inset 0.25h, centred. For example, AppWidth 6 and h 0.8
     /// give 5.4 by 0.8, font 0.24 and inset 0.2.

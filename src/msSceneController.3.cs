@@ -2365,7 +2365,7 @@ public partial class msSceneController
                                 // Switches the shared GUI mode flag to online before the tab bar
                                 // is expanded.
                                 msSceneGraphController.OnlineGui = true;
-                                msSceneManager.ExpandTabBarIcon(null, this, node.scene.offlineMode);
+                                msSceneManager.ExpandTabBarIcon(node, this, node.scene.offlineMode);
                             };
                             syvelin.Eden.SceneGraph.Icon _iconGfx = _TheTabBar.icons[0];
                             UnityEngine.Texture2D _texture2DNormal = m_resources.GetTexture2D(_iconGfx.srcId);
@@ -2415,16 +2415,16 @@ public partial class msSceneController
                                 rowList = msFactory.CreateMainBarRow(_TheMainRow.name);
                                 // Controllers registered on the main bar stop updating and are
                                 // dropped before the main bar is expanded again.
-                                foreach (syvelin.MVC.IBaseMVController _iBasaMVC in mvcListMainBar)
+                                foreach (IBaseMVController _iBasaMVC in mvcListMainBar)
                                 {
-                                    _iBasaMVC.CancelUpdate();
+                                    _iBasaMVC.Destroy();
                                 }
                                 mvcListMainBar.Clear();
 
                                 // The shared flag goes back to offline, the opposite of what a
                                 // tab-bar click sets.
                                 msSceneGraphController.OnlineGui = false;
-                                msSceneManager.ExpandMainBarIcon(null, this, node.scene.offlineMode);
+                                msSceneManager.ExpandMainBarIcon(node, this, node.scene.offlineMode);
                             };
                             string _iconId = node.icons[0].srcId;
                             UnityEngine.Texture2D _texture2DNormal = m_resources.GetTexture2D(_iconId);

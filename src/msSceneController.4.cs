@@ -12,19 +12,12 @@ using System.Linq;
 public partial class msSceneController
 {
     #region Properties
-    /// <summary>
-    /// This field is static, so every instance fires the same reload listeners.
-    /// </summary>
-    static mSceneControllerEvent _onReloadScene = null;
     bool animationIsDone = true;
 
     List<IBaseMVController> mvcListRowList = new List<IBaseMVController>();
     List<IBaseMVController> mvcListMainBar = new List<IBaseMVController>();
 
     bool rowBkgColorA = true;
-
-    static Dictionary< syvelinIGui3dBaseController, SceneNode > controller =
-        new Dictionary< syvelinIGui3dBaseController, SceneNode > ();
     #endregion
     public void Clean()
     {    

@@ -83,7 +83,7 @@ internal class pinPadMVController : IBaseMVController
         bool flag2 = this._baseGfx != null && this._node != null;
         if (flag2)
         {
-            syvelin.Eden.SceneGraph.PinPad node = this._node;
+            node = this._node;
             node.onGuiBehaviourChangeCallback = (syvelin.Eden.SceneGraph.Base.PtrOnGuiBehaviourChangeCallback)Delegate.Combine(node.onGuiBehaviourChangeCallback, new syvelin.Eden.SceneGraph.Base.PtrOnGuiBehaviourChangeCallback(this.onGuiBehaviourChangeCallback));
             syvelin.Eden.SceneGraph.PinPad node2 = this._node;
             node2.onValueChangeCallback = (syvelin.Eden.SceneGraph.Base.PtrOnValueChangeCallback)Delegate.Combine(node2.onValueChangeCallback, new syvelin.Eden.SceneGraph.Base.PtrOnValueChangeCallback(this.onComponentValueChangeCallback));

@@ -1,0 +1,9 @@
+namespace msUI.Component.WebView
+{
+    /// <summary>
+    /// Load state of a web view.
+    /// </summary>
+    public enum Status
+    {
+    }
+}
