@@ -2,7 +2,6 @@ using UnityEngine;
 using static syvelin.Eden.SceneGraph;
 using syvelin;
 
-using m = syvelin.Eden.SceneGraph.Main;
 
 
 /// <summary>

@@ -35,9 +35,9 @@ public class shutterMVController : IBaseMVController {
 	public syvelin.Eden.SceneGraph.Shutter ShutterNode { get { return this._shutterNode; } }
     public syvelin.Eden.IEveClientController Eve { get { return this._eve; } }
 	public syvelinIGui3dEveRowShutterProController ShutterGfx { get { return this._shutterGfx; } }
-    override public syvelinIGui3dBaseController baseGfx { get { return this._shutterGfx; } }
+    public syvelinIGui3dBaseController baseGfx { get { return this._shutterGfx; } }
 
-    override public string referenceID { 
+    public string referenceID { 
         get { 
             if (this._shutterNode != null) {
                 return this._shutterNode.reference;
@@ -47,7 +47,7 @@ public class shutterMVController : IBaseMVController {
         } 
     }
 
-    override public syvelin.Eden.SceneGraph.Base nodeBase { get { return _shutterNode; } }
+    public syvelin.Eden.SceneGraph.Base nodeBase { get { return _shutterNode; } }
 	
 #endregion
 
@@ -161,7 +161,7 @@ public class shutterMVController : IBaseMVController {
 #endregion
 
 #region Core
-    override public void UpdatePresentation() {
+    public void UpdatePresentation() {
 		if( _shutterGfx != null ){ _shutterGfx.Update(); }
 	}
     #endregion

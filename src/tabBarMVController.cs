@@ -30,12 +30,12 @@ public class tabBarMVController : IBaseMVController
         get { return _tabBarGfx; }
     }
 
-    public override syvelinIGui3dBaseController baseGfx
+    public syvelinIGui3dBaseController baseGfx
     {
         get { return _tabBarGfx; }
     }
 
-    public override String referenceID
+    public String referenceID
     {
         get
         {
@@ -48,7 +48,7 @@ public class tabBarMVController : IBaseMVController
         }
     }
 
-    public override Base nodeBase
+    public Base nodeBase
     {
         get { return _tabBarNode; }
     }
@@ -90,7 +90,7 @@ public class tabBarMVController : IBaseMVController
         _tabBarGfx.IsDisable = sender.isDisable;
     }
 
-    public override void Destroy()
+    public void Destroy()
     {
         // Both subscriptions are removed here; without this the static edit-mode event would keep
         // calling a destroyed controller.
@@ -106,7 +106,7 @@ public class tabBarMVController : IBaseMVController
         _tabBarGfx = null;
     }
 
-    public override void UpdatePresentation()
+    public void UpdatePresentation()
     {
         if (_tabBarGfx != null)
         {
