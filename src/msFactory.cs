@@ -60,7 +60,7 @@ public class msFactory : MonoBehaviour {
         o.item.isDraggable = true;
         o.item.size = new Vector3(1.5f, .15f);
         o.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        o.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        o.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
     }
 
     /// <summary>
@@ -349,7 +349,7 @@ public class msFactory : MonoBehaviour {
         _item.syvelinController.item.layer = syvelin.Unity.Gui.System.mainLayerID;
         // The matrix is created before alignment so the alignment uses the built matrix.
         _item.syvelinController.CreateMatrix(6, 2);
-        _item.syvelinController.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.TopLeft);
+        _item.syvelinController.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.TopLeft);
         attactToResize(_item.syvelinController);
         return _item.syvelinController;
     }
@@ -421,7 +421,7 @@ public class msFactory : MonoBehaviour {
         var _item = syvelin.Unity.Gui.System.CreateObject().AddComponent<syvelinGui3dEveButtonPresetPro>().syvelinController;
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
         _item.item.size = new Vector3(msUtility.CalculateHeightRow(), msUtility.CalculateHeightRow());
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.item.name = "EvePresetButton";
         _item.Update();
         return _item;
@@ -492,7 +492,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         // The feedback bar is hidden before Update so the first draw leaves it out.
@@ -510,7 +510,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         // The initial value is true and is set before Update, so the first draw shows it.
@@ -543,7 +543,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -561,7 +561,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow() / 4f, msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.Update();
@@ -578,7 +578,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow() / 4f, msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.Update();
@@ -594,7 +594,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -611,7 +611,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -628,7 +628,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow() * 2f);
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -1014,7 +1014,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -1031,7 +1031,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.text = "";
         _item.Update();
         _item.item.name = "eveDay";
@@ -1046,7 +1046,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -1063,7 +1063,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -1080,7 +1080,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         // The initial value of 1 is set before Update, so the first draw shows it.
@@ -1100,7 +1100,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -1132,7 +1132,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -1157,7 +1157,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -1179,7 +1179,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f , msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.isFeedbackBarVisible = false;
@@ -1309,7 +1309,7 @@ public class msFactory : MonoBehaviour {
     public static syvelinIGui3dEveLoginLoaderProController CreateLoginLoader(string name) {
         var _item = syvelin.Unity.Gui.System.CreateObject().AddComponent<syvelinGui3dEveLoginLoaderPro>().syvelinController;
         _item.item.size = new Vector3(msScreen.AppWidth, msUtility.CalculateHeightRow());
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
         _item.item.name = name;
         _item.Update();
@@ -1357,7 +1357,7 @@ public class msFactory : MonoBehaviour {
         var height = msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(msScreen.AppWidth, 2);
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.mode = ESafeButtonMode.Reload;
         _item.Update();
@@ -1373,7 +1373,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow()/4f, msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.Update();
@@ -1755,7 +1755,7 @@ public class msFactory : MonoBehaviour {
         o.name = "icon";
         var _item = o.AddComponent<syvelinGui3dEveIconPro>().syvelinController;
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.Update();
         _item.item.name = name;
         return _item;
@@ -1889,7 +1889,7 @@ public class msFactory : MonoBehaviour {
     public static syvelinIGui3dEveCustomButtonProController CreateCustomButton(string name = "_costumButton") {
         var _item = syvelin.Unity.Gui.System.CreateObject().AddComponent<syvelinGui3dEveCustomButtonPro>().syvelinController;
         _item.item.size = new Vector3(msScreen.AppWidth, msUtility.CalculateHeightRow());
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
@@ -1904,7 +1904,7 @@ public class msFactory : MonoBehaviour {
     public static syvelinIGui3dCameraSnapshotProController CreateCamerasnapshot() {
         var _item = syvelin.Unity.Gui.System.CreateCameraSnapshot();
         _item.item.size = new Vector3(1, 1);
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.Update();
         _item.Play();
         return _item;
@@ -1975,7 +1975,7 @@ public class msFactory : MonoBehaviour {
     public static syvelinIGui3dEveLoginRowProController CreateLoginItem(string name) {
         var _item = syvelin.Unity.Gui.System.CreateObject().AddComponent<syvelinGui3dEveLoginRowPro>().syvelinController;
         _item.item.size = new Vector3(msScreen.AppWidth, msUtility.CalculateHeightRow() * 2);
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
@@ -2006,7 +2006,7 @@ public class msFactory : MonoBehaviour {
     public static syvelinIGui3dEveLogBarProController CreateLogBar() {
         var _item = syvelin.Unity.Gui.System.CreateObject().AddComponent<syvelinGui3dEveRecordingBarPro>().syvelinController;
         _item.item.size = new Vector3(msScreen.AppWidth, msUtility.CalculateHeightRow() / 2);
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.BottomCenter);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.BottomCenter);
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
         _item.Update();
         return _item;
@@ -2034,7 +2034,7 @@ public class msFactory : MonoBehaviour {
     public static syvelinIGui3dEveForceTimerProController CreateForceTimer(string name) {
         var _item = syvelin.Unity.Gui.System.CreateObject().AddComponent<syvelinGui3dEveForceTimerPro>().syvelinController;
         _item.item.size = new Vector3(msScreen.AppWidth, 2, 0);
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.item.name = name;
         _item.Update();
         return _item;
@@ -2130,7 +2130,7 @@ public class msFactory : MonoBehaviour {
     public static syvelinIGui3dEveYearTimerCalendarProController CreateYearTimerCalendar(string name) {
         var _item = syvelin.Unity.Gui.System.CreateObject().AddComponent<syvelinGui3dEveYearTimerCalendarPro>().syvelinController;
         _item.item.size = new Vector3(msScreen.AppWidth, 2, 0);
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.item.name = name;
         _item.Update();
         _item.item.Show(true, true, 0, true);
@@ -2198,7 +2198,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow() / 4f, msUtility.CalculateHeightRow());
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.Update();
@@ -2260,7 +2260,7 @@ public class msFactory : MonoBehaviour {
         var width = msScreen.AppWidth - msUtility.CalculateHeightRow();
         _item.item.size = new Vector3(width + msUtility.CalculateHeightRow() / 4f, msUtility.CalculateHeightRow() * 2);
         _item.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-        _item.item.AlignToScreen(syvelin.Unity.Gui.syvelinAlignUtility.EMode.Center);
+        _item.item.AlignToScreen(syvelin.Unity.syvelinAlignUtility.EMode.Center);
         _item.text.fontSize = msUtility.CalculateHeightRow() * .3f;
         _item.text.offset = new Vector3(msUtility.CalculateHeightRow() * .25f, 0, 0);
         _item.Update();

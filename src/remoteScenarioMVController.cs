@@ -365,7 +365,7 @@ public class remoteScenarioMVController: IBaseMVController
 				// z = -1 places the panel in front of the row list. This is reapplied on every
 				// screen change because AlignToScreen repositions it.
 				this._timerGfx.item.transform.localPosition = new UnityEngine.Vector3(this._timerGfx.item.transform.localPosition.x, this._timerGfx.item.transform.localPosition.y, -1f);				
-				this._timerGfx.item.onScreenChangedCallback += new syvelin.Unity.Gui.syvelinOnScreenChangedCallback( (w, h)=>{
+				this._timerGfx.item.onScreenChangedCallback += new syvelinOnScreenChangedCallback( (w, h)=>{
 					this._timerGfx.item.size = new UnityEngine.Vector3(msScreen.AppWidth, msScreen.AppHeight);
 					this._timerGfx.item.AlignToScreen( msScreen.AlignmentMode );
 					this._timerGfx.item.transform.localPosition = new UnityEngine.Vector3(this._timerGfx.item.transform.localPosition.x, this._timerGfx.item.transform.localPosition.y, -1f);
@@ -699,7 +699,7 @@ public class remoteScenarioMVController: IBaseMVController
 
 				this._forceTimerGfx.item.AlignToScreen( msScreen.AlignmentMode );
 				this._forceTimerGfx.item.transform.localPosition = new UnityEngine.Vector3(this._forceTimerGfx.item.transform.localPosition.x, this._forceTimerGfx.item.transform.localPosition.y, -1f);
-				this._forceTimerGfx.item.onScreenChangedCallback += new syvelin.Unity.Gui.syvelinOnScreenChangedCallback( (w, h)=>{
+				this._forceTimerGfx.item.onScreenChangedCallback += new syvelinOnScreenChangedCallback( (w, h)=>{
 					this._forceTimerGfx.item.size = new UnityEngine.Vector3(msScreen.AppWidth, msScreen.AppHeight);
 					this._forceTimerGfx.item.AlignToScreen( msScreen.AlignmentMode );
 					this._forceTimerGfx.item.transform.localPosition = new UnityEngine.Vector3(this._forceTimerGfx.item.transform.localPosition.x, this._forceTimerGfx.item.transform.localPosition.y, -1f);
@@ -789,7 +789,7 @@ public class remoteScenarioMVController: IBaseMVController
 
 				this._forceTimerGfx.item.AlignToScreen( msScreen.AlignmentMode );
 				this._forceTimerGfx.item.transform.localPosition = new UnityEngine.Vector3(this._forceTimerGfx.item.transform.localPosition.x, this._forceTimerGfx.item.transform.localPosition.y, -1f);
-				this._forceTimerGfx.item.onScreenChangedCallback += new syvelin.Unity.Gui.syvelinOnScreenChangedCallback( (w, h)=>{
+				this._forceTimerGfx.item.onScreenChangedCallback += new syvelinOnScreenChangedCallback( (w, h)=>{
 					this._forceTimerGfx.item.size = new UnityEngine.Vector3(msScreen.AppWidth, msScreen.AppHeight);
 					this._forceTimerGfx.item.AlignToScreen( msScreen.AlignmentMode );
 					this._forceTimerGfx.item.transform.localPosition = new UnityEngine.Vector3(this._forceTimerGfx.item.transform.localPosition.x, this._forceTimerGfx.item.transform.localPosition.y, -1f);
