@@ -4,6 +4,7 @@ using static syvelin.Eden.SceneGraph;
 using syvelin.Unity;
 using System;
 using UnityEngine;
+using Gui = syvelin.Unity.Gui;
 
 internal class powerMeterMVController : IBaseMVController
 {

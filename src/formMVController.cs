@@ -7,6 +7,7 @@ using UnityEngine;
 using syvelin.Unity;
 using syvelin.Eden;
 using static syvelin.Eden.SceneGraph;
+using Gui = syvelin.Unity.Gui;
 
 class formMVController : IBaseMVController
 {

@@ -1,5 +1,6 @@
 using syvelin.Unity;
 using UnityEngine;
+using Gui = syvelin.Unity.Gui;
 
 /// <summary>
 /// Static holder for screen size, safe-area margins and orientation. Sizes are converted to world

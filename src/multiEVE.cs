@@ -12,6 +12,7 @@ using static syvelin.Eden.SceneGraph;
 using static syvelin.Eden.TcpClientEve;
 using static syvelin.Eden.TcpClient;
 using syvelin.Eden;
+using Gui = syvelin.Unity.Gui;
 
 public class multiEVE : MonoBehaviour {
 
