@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public delegate void syvelinGui3dEveIPCameraProControllerEvent(syvelinGui3dEveIPCameraProController sender);
 
 /// <summary>
 /// Camera tile controller wrapping a button item; owns an image child for the picture and a loader

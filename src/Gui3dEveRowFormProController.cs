@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public delegate void syvelinGui3dEveRowFormProEvent(syvelinIGui3dEveRowFormProController sender);
 
 public interface syvelinIGui3dEveRowFormProController : syvelinIGui3dBaseController
 {

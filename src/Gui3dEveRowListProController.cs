@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public delegate void syvelinGui3dEveRowListProEvent(syvelinIGui3dEveRowListProController sender);
 
 #region Side Bar Component
 

@@ -1,9 +1,6 @@
 using syvelin.Unity.Gui;
 using UnityEngine;
 
-public delegate void syvelinGui3dEveCustomRowProEvent(syvelinIGui3dEveCustomRowProController sender);
-public delegate void syvelinGui3dEveCustomRowFlagProEvent(syvelinIGui3dEveCustomRowProController sender, bool isChecked);
-public delegate void syvelinGui3dEveCustomRowTextChangeProEvent(syvelinIGui3dEveCustomRowProController sender, string value);
 
 /// <summary>
 /// Form row built on a base row with an optional row icon, a component icon (a button) with a text

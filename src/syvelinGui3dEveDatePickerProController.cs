@@ -2,7 +2,6 @@ using System;
 using syvelin.Unity.Gui;
 using UnityEngine;
 
-public delegate void syvelinGui3dEveDatePickerProEvent(syvelinIGui3dEveDatePickerProController sender);
 
 /// <summary>
 /// A year calendar placed inside a button base. Picking a day stores the date and raises

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using static syvelin.Unity.Gui.System;
-public delegate void syvelinGui3dEveEventListViewProEvent(syvelinIGui3dEveEventListViewProController sender);
-public delegate void syvelinGui3dEveRowChildComponentProEvent();
 /// <summary>
 /// Row controller that pairs a base row with a side button; the button opens the pop-up list or, in
 /// timer mode, runs the component callback instead.

@@ -2,13 +2,8 @@ using UnityEngine;
 using System.Collections.Generic;
 
 
-public delegate void syvelinGui3dEveRemoteControlBuilListViewProEvent(syvelinIGui3dEveRemoteControlProController sender, ListViewModel more, int id1, float width);               
-public delegate void syvelinGui3dEveRemoteControlDestroyListViewProEvent(syvelinIGui3dEveRemoteControlProController sender);
 
 
-public delegate void syvelinGui3dEveRemoteControlProEvent(syvelinIGui3dEveRemoteControlProController sender);
-public delegate void syvelinGui3dEveRemoteControlNumericPadProEvent(syvelinIGui3dEveRemoteControlProController sender, int id, int id2, EKeyPadType type);
-public delegate void syvelinGui3dEveRemoteControlNavigatorProEvent(syvelinIGui3dEveRemoteControlProController sender, int id, ENavigatorCommand value);
 public delegate void syvelinGui3dEveRemoteControlDownNavigatorProEvent(syvelinIGui3dEveRemoteControlProController sender, ENavigatorCommand value);
 public delegate void syvelinGui3dEveRemoteControlUpNavigatorProEvent(syvelinIGui3dEveRemoteControlProController sender, ENavigatorCommand value);
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
 
-public delegate void syvelinGui3dEveRowListAnimationProEvent();
 
 public interface syvelinIGui3dEveRowListProController : syvelinIGui3dBaseController
 {

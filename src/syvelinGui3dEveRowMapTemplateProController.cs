@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-public delegate void syvelinGui3dEveRowMapTemplateProEvent(syvelinGui3dEveRowMapTemplateProController sender);
 
 public class syvelinGui3dEveRowMapTemplateProController : syvelinIGui3dEveRowMapTemplateProController, syvelinIGui3dBaseController
 {

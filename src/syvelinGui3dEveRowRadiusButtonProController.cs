@@ -2,8 +2,6 @@ using UnityEngine;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
 
-public delegate void syvelinGui3dEveRowRadiusButtonProSelectionEvent(syvelinIGui3dEveRowRadiusButtonProController sender, bool value);
-public delegate void syvelinGui3dEveRowRadiusButtonProTextEvent(syvelinIGui3dEveRowRadiusButtonProController sender, string text);
 
 public interface syvelinIGui3dEveRowRadiusButtonProController : syvelinIGui3dBaseController
 {

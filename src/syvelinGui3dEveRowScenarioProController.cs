@@ -6,7 +6,6 @@ using UnityEngine;
 /** Represent a syvelinGui3dEveRowProController with a syvelinGui3dButtonProController.
 */
 #region Delegate
-public delegate void syvelinGui3dEveRowScenarioProEvent(syvelinGui3dEveRowScenarioProController sender);
 #endregion // Delegate
 
 /// <summary>

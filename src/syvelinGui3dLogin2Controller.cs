@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using syvelin.Unity.Gui;
 
-public delegate void syvelinLogin2OnCallback(syvelinIGui3dLogin2Controller oItem, syvelinIGui3dLogin2ItemController oLogin);
-public delegate void syvelinLogin2OnChangedCallback(syvelinIGui3dLogin2Controller oItem, syvelinIGui3dLogin2ItemController oLogin, syvelinLogin2ItemProperties oOld);
 
 /// <summary>
 /// Controller behind the login screen: a title bar whose right button adds or deletes by mode, a

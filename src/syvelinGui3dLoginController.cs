@@ -3,13 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-public delegate void syvelinLoginOnCancelCallback(syvelinGui3dLoginController oLogin);
-public delegate void syvelinLoginOnOkCallback(syvelinGui3dLoginController oLogin);
-public delegate void syvelinLoginOnPrevCallback(syvelinGui3dLoginController oLogin);
-public delegate void syvelinLoginOnNextCallback(syvelinGui3dLoginController oLogin);
-public delegate void syvelinLoginOnCreateLoginCallback(syvelinGui3dLoginController oLogin, string strName, string strHost, string strUser, string strPassword);
-public delegate void syvelinLoginOnDeleteLoginCallback(syvelinGui3dLoginController oLogin, string strName, string strHost, string strUser, string strPassword);
-public delegate void syvelinLoginOnChangeLoginCallback(syvelinGui3dLoginController oLogin, string strOldName, string strName, string strHost, string strUser, string strPassword);
 
 public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelinIGui3dBaseController
 {

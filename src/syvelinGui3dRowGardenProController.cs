@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 
-public delegate void syvelinGui3dRowGardenProControllerEvent(syvelinIGui3dRowGardenProController sender);
 
 
 public class syvelinGui3dRowGardenProController : syvelinIGui3dRowGardenProController, syvelinIGui3dBaseController
