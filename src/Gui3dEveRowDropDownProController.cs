@@ -2,35 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public interface syvelinIGui3dEveRowDropDownProController : syvelinIGui3dBaseController
-{
-  int selectedItem { get; set; }
-
-  void ClearAllItems();
-
-  void AddItem(string name);
-
-  void AddItem(string name, Color color);
-
-  void AddItem(string name, Texture2D texture, Vector4 textureTransform);
-
-  void AddItem(string name, Color color, Texture2D texture, Vector4 textureTransform);
-
-  void DisableDropDownArrow(bool disable);
-
-  int countItems { get; }
-
-  syvelinGui3dDropDownProController.Item GetItem(int index);
-
-  syvelinGui3dEveRowDropDownProEvent onSelectionChangedCallback { get; set; }
-
-  bool isTimerMode { get; set; }
-
-  syvelinGui3dEveRowProEvent onClickedCallback { get; set; }
-
-  syvelinGui3dEveRowChildComponentProEvent onClickComponentCallback { get; set; }
-}
-
 /// <summary>
 /// Row control that wraps a base row and adds a drop-down, a transparent button laid over it for
 /// timer mode, and a text label used in text-only mode.

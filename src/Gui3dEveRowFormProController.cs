@@ -2,15 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 
-public interface syvelinIGui3dEveRowFormProController : syvelinIGui3dBaseController
-{
-  syvelinGui3dEveRowFormProEvent onFormPopUpClick { get; set; }
-
-  syvelinGui3dEveRowChildComponentProEvent onClickComponentCallback { get; set; }
-
-  bool isTimerMode { get; set; }
-}
-
 /// <summary>
 /// Row control whose single button either opens a form pop-up or, in timer mode, reports a
 /// component click.

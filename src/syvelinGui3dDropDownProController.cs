@@ -5,11 +5,6 @@ using System.Collections.Generic;
 
 using syvelin.Unity.Gui;
 
-interface syvelinIGui3dDropDownProController : syvelinIGui3dBaseController
-{
-    // this controller has no public member functions!
-}
-
 /// <summary>
 /// Controller behind a drop-down game object. It keeps the entry list and the selected index, and
 /// draws the selected entry's text and icon beside an arrow. The list itself is opened through the

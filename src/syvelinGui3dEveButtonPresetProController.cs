@@ -1,39 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// Contract for a push or toggle button driven by a syvelinGui3dItem. A label and a shade mesh sit
-/// on top of the item, and each input event is reported back through one callback per event.
-/// </summary>
-public interface syvelinIGui3dEveButtonPresetProController : syvelinIGui3dBaseController
-{
-    syvelinGui3dMesh secondImage { get; set; }
-
-    float shadeAlpha { get; set; }
-
-    bool useShade { get; set; }
-
-    syvelinIGui3dItem item { get; }
-    syvelinIGui3dMeshText text { get; }
-
-    string ID { get; set; }
-    string label { get; set; }
-
-    bool toggle { get; set; }
-    bool selected { get; set; }
-    bool disable { get; set; }
-    bool longDown { get; set; }
-
-	syvelinGui3dButtonPresetProEvent onDownCallback { get; set; }
-    syvelinGui3dButtonPresetProEvent onLongDownCallback { get; set; }
-    syvelinGui3dButtonPresetProEvent onClickedCallback { get; set; }
-	syvelinGui3dButtonPresetProEvent onLostClickCallback { get; set; }
-    syvelinGui3dButtonPresetProEvent onUpCallback { get; set; }
-	syvelinGui3dButtonPresetProEvent onSelectCallback { get; set; }
-	syvelinGui3dButtonPresetProEvent onDisableCallback { get; set; }
-	syvelinGui3dButtonPresetProGfxEvent onGfxStateCallback { get; set; }
-}
-
-/// <summary>
 /// When no onGfxStateCallback is set, the colours come from syvelin.Unity.Gui.System.skin. When
 /// one is set, the colouring is left entirely to that callback.
 /// </summary>

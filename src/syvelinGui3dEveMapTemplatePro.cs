@@ -491,35 +491,3 @@ public class syvelinGui3dEveMapTemplateProController : syvelinIGui3dEveMapTempla
 }
 #endregion
 
-#region Interface.
-public interface syvelinIGui3dEveMapTemplateProController : syvelinIGui3dBaseController
-{    
-    syvelinIGui3dItem item{get;}
-
-    syvelinIGui3dMeshText text{get;}
-
-    float zHeight{get;}
-
-    string label{set; get;}
-
-    Vector2 CanvasSize{set; get;}
-
-    Vector2 CanvasPosition{set; get;}
-
-    Color32 CanvasColor{set; get;}
-
-    Color32 BorderColor{set; get;}
-
-    syvelinGui3dEveMapTemplateProEvent onCloseClicked{set; get;}
-
-    syvelinGui3dEveMapTemplateProEvent onOverlayClicked{set; get;}
-    
-    Color32 lineColor{set; get;}
-
-    bool roundedCorner{set; get;}
-
-    bool isReadOnly{set; get;}
-    
-    syvelinIGui3dButtonProController canvas{get;}
-}
-#endregion

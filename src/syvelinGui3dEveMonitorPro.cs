@@ -368,17 +368,3 @@ public class syvelinGui3dEveMonitorProController : syvelinIGui3dEveMonitorProCon
 }
 #endregion
 
-#region Interface.
-public interface syvelinIGui3dEveMonitorProController : syvelinIGui3dBaseController
-{    
-    syvelinIGui3dItem item{get;}
-
-    syvelinIGui3dMeshText text{get;}
-    
-    float zHeight{get;}
-
-    syvelinGui3dEveMonitorProEvent onPause{set; get;}
-
-    syvelinGui3dEveMonitorProEvent onResume{set; get;}
-}
-#endregion

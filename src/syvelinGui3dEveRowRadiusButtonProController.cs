@@ -3,63 +3,6 @@ using syvelin.Unity;
 using syvelin.Unity.Gui;
 
 
-public interface syvelinIGui3dEveRowRadiusButtonProController : syvelinIGui3dBaseController
-{
-    syvelinGui3dEveRowProController baseItemRow
-    {
-        get;
-    }
-
-    bool inputEnabled
-    {
-        get;
-        set;
-    }
-
-    bool radiusEnabled
-    {
-        get;
-        set;
-    }
-
-    syvelinGui3dEveRowRadiusButtonProSelectionEvent onSelectionChange
-    {
-        get;
-        set;
-    }
-
-    syvelinGui3dEveRowRadiusButtonProTextEvent onTextChange
-    {
-        get;
-        set;
-    }
-
-    int id
-    {
-        get;
-        set;
-    }
-
-
-    bool radiusValue
-    {
-        get;
-        set;
-    }
-
-    string textValue
-    {
-        get;
-        set;
-    }
-
-    bool enableTextChangeOnRadioSelected
-    {
-        get;
-        set;
-    }
-}
-
 /// <summary>
 /// Row with a radio button at the right and an optional text field beside it. By default the field
 /// is editable only while the radio is selected.

@@ -22,4 +22,6 @@ public interface syvelinIGui3dEveMapTemplateProController : syvelinIGui3dBaseCon
 
     bool roundedCorner { set; get; }
     bool isReadOnly { set; get; }
+    string label { set; get; }
+    Color32 lineColor { set; get; }
 }

@@ -20,6 +20,7 @@ public interface syvelinIGui3dEveRowDropDownProController : syvelinIGui3dBaseCon
     bool useTimerUI { get; set; }
     bool isTimerMode { get; set; }
     syvelinGui3dEveRowDropDownProEvent onSelectionChangedCallback { get; set; }
+    syvelinGui3dEveRowProEvent onClickedCallback { get; set; }
     #endregion
     #region METHODS
     int selectedItem { get; set; }
