@@ -142,7 +142,7 @@ using Gui = syvelin.Unity.Gui;
                                             bool isBkgA = true;
                                             foreach (var srcitem in componentsArray)
                                             {
-                                                IGui3dEveCustomRowProController rrr = msFactory.CreateCustomRow(srcitem.ToString());
+                                                syvelinIGui3dEveCustomRowProController rrr = msFactory.CreateCustomRow(srcitem.ToString());
                                                 rrr.rowType = srcitem;
                                                 // A row is as wide as the popup and one standard row
                                                 // high.
@@ -444,7 +444,7 @@ using Gui = syvelin.Unity.Gui;
                                             foreach (var srcitem in componentsArray)
                                             {
                                                 // The row is named after the enum value.
-                                                IGui3dEveCustomRowProController rrr = msFactory.CreateCustomRow(srcitem.ToString());
+                                                syvelinIGui3dEveCustomRowProController rrr = msFactory.CreateCustomRow(srcitem.ToString());
                                                 rrr.rowType = srcitem;
                                                 rrr.item.size = new Vector3(editUIPopUp.item.size.x, msUtility.CalculateHeightRow(0));
                                                 if (isBkgA) {
@@ -715,7 +715,7 @@ using Gui = syvelin.Unity.Gui;
                                             bool isBkgA = true;
                                             foreach (var srcitem in componentsArray)
                                             {
-                                                IGui3dEveCustomRowProController rrr = msFactory.CreateCustomRow(srcitem.ToString());
+                                                syvelinIGui3dEveCustomRowProController rrr = msFactory.CreateCustomRow(srcitem.ToString());
                                                 rrr.rowType = srcitem;
                                                 rrr.item.size = new Vector3(editUIPopUp.item.size.x, msUtility.CalculateHeightRow(0));
                                                 if (isBkgA) {

@@ -32,5 +32,7 @@ public enum syvelinEGui3dSkinPro
     BRIVIFEN,
     VelneNix,
     belveRia,
-    GaldaFen
+    GaldaFen,
+    SmartFountain,
+    airHome
 }

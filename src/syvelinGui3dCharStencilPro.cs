@@ -6,7 +6,7 @@ using UnityEngine;
 public class syvelinGui3dCharStencilPro : MonoBehaviour
 {
 	//------------------------------------------------------------------------
-	private syvelinGui3dChartProController _controller = new syvelinGui3dChartProController(syvelinGui3dChartMeshType.CharStencil);
+	private syvelinGui3dChartProController _controller = new syvelinGui3dChartProController((int)syvelinGui3dChartMeshType.CharStencil);
 	//------------------------------------------------------------------------
 	public syvelinIGui3dChartProController syvelinController
 	{

@@ -6,7 +6,7 @@ using UnityEngine;
 public class syvelinGui3dChartPro : MonoBehaviour
 {
 	//------------------------------------------------------------------------
-	private syvelinGui3dChartProController _controller = new syvelinGui3dChartProController(syvelinGui3dChartMeshType.UTF8);
+	private syvelinGui3dChartProController _controller = new syvelinGui3dChartProController((int)syvelinGui3dChartMeshType.UTF8);
 	//------------------------------------------------------------------------
 	public syvelinIGui3dChartProController syvelinController
 	{

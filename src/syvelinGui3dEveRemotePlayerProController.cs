@@ -818,7 +818,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
         _downBarVolumeSlider.item.mesh.texture = syvelin.Unity.Gui.System.skin.eveBackgroundTexture;
         _downBarVolumeSlider.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
         // All four corners are rounded.
-        _downBarVolumeSlider.item.mesh.cornerMask = (int)(syvelinMeshRoundedQuad.ECornersMask.LEFT_TOP | syvelinMeshRoundedQuad.ECornersMask.LEFT_BOTTOM | syvelinMeshRoundedQuad.ECornersMask.RIGHT_BOTTOM | syvelinMeshRoundedQuad.ECornersMask.RIGHT_TOP);
+        _downBarVolumeSlider.item.mesh.cornerMask = (int)(syvelinGui3dMeshCornerMask.TopLeft | syvelinGui3dMeshCornerMask.BottomLeft | syvelinGui3dMeshCornerMask.BottomRight | syvelinGui3dMeshCornerMask.TopRight);
         _downBarVolumeSlider.item.mesh.cornerRadius = 0.01f;
         _downBarVolumeSlider.item.mesh.cornerResolution = 10;
         _downBarVolumeSlider.item.mesh.Update();
@@ -837,7 +837,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
         _downBarVolumeSliderBorder.item.name = "_downBarVolumeSliderBorder";
         _downBarVolumeSliderBorder.item.transform.parent = _downBar.item.transform;
         _downBarVolumeSliderBorder.radius = 0.01f;
-        _downBarVolumeSliderBorder.cornersMask = (int)(syvelinMeshRoundedQuad.ECornersMask.LEFT_TOP | syvelinMeshRoundedQuad.ECornersMask.LEFT_BOTTOM | syvelinMeshRoundedQuad.ECornersMask.RIGHT_BOTTOM | syvelinMeshRoundedQuad.ECornersMask.RIGHT_TOP);
+        _downBarVolumeSliderBorder.cornersMask = (int)(syvelinGui3dMeshCornerMask.TopLeft | syvelinGui3dMeshCornerMask.BottomLeft | syvelinGui3dMeshCornerMask.BottomRight | syvelinGui3dMeshCornerMask.TopRight);
         _downBarVolumeSliderBorder.lineColor = syvelin.Unity.Gui.System.skin.eveListSeparatorColor;
         _downBarVolumeSliderBorder.Update();
         _downBarVolumeSliderBorder.item.Show(false, false, 0, true);

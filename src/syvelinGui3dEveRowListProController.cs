@@ -77,6 +77,11 @@ public interface syvelinIGui3dEveRowListProController : syvelinIGui3dBaseControl
 /// </summary>
 public class syvelinGui3dEveRowListProController : syvelinIGui3dEveRowListProController
 {
+    // Graphic state passed by syvelinGui3dEveRowListProGfxEvent; no state is raised or read yet.
+    public enum EGfxState
+    {
+    }
+
     public syvelinIGui3dListProController list
     {
         get

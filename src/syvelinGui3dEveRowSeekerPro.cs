@@ -68,12 +68,12 @@ public class syvelinGui3dEveRowSeekerPro : MonoBehaviour
         }
     }
     /// <summary>
-    /// Blinking is only re-evaluated on enable and in click mode. A change of seeker value later is
+    /// Blinking is only re-evaluated on enable and in blink mode. A change of seeker value later is
     /// not picked up here.
     /// </summary>
     private void OnEnable()
     {
-        if( _controller.interactionMode == syvelinEInteractionMode.ClickMode )
+        if( _controller.interactionMode == ESeekerInteractionMode.Blink )
         {
             bool isNextPlay = false;
             bool isPrevPlay = false;

@@ -155,7 +155,7 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 				_timeLineContainer.text.Update ();
 			};
 
-			_timeLineContainer.item.mesh.cornerMask = (int)syvelinGui3dItemMesh.ECornerMask.eLeftTop | (int)syvelinGui3dItemMesh.ECornerMask.eRightTop | (int)syvelinGui3dItemMesh.ECornerMask.eLeftBottom | (int)syvelinGui3dItemMesh.ECornerMask.eRightBottom;
+			_timeLineContainer.item.mesh.cornerMask = (int)syvelinGui3dMeshCornerMask.TopLeft | (int)syvelinGui3dMeshCornerMask.TopRight | (int)syvelinGui3dMeshCornerMask.BottomLeft | (int)syvelinGui3dMeshCornerMask.BottomRight;
 			_timeLineContainer.item.mesh.cornerRadius = 0.01f;
 			_timeLineContainer.item.mesh.cornerResolution = 20;
 		}
@@ -215,7 +215,7 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 
 
 
-			_minResizer.item.mesh.cornerMask = (int)syvelinGui3dItemMesh.ECornerMask.eLeftTop | (int)syvelinGui3dItemMesh.ECornerMask.eLeftBottom;
+			_minResizer.item.mesh.cornerMask = (int)syvelinGui3dMeshCornerMask.TopLeft | (int)syvelinGui3dMeshCornerMask.BottomLeft;
 			_minResizer.item.mesh.cornerRadius = 0.01f;
 			_minResizer.item.mesh.cornerResolution = 20;
 		}
@@ -265,7 +265,7 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 					_numericPad.Update ();
 				}
 			};
-			_maxResizer.item.mesh.cornerMask = (int)syvelinGui3dItemMesh.ECornerMask.eRightBottom | (int)syvelinGui3dItemMesh.ECornerMask.eRightTop;
+			_maxResizer.item.mesh.cornerMask = (int)syvelinGui3dMeshCornerMask.BottomRight | (int)syvelinGui3dMeshCornerMask.TopRight;
 			_maxResizer.item.mesh.cornerRadius = 0.01f;
 			_maxResizer.item.mesh.cornerResolution = 20;
 		}

@@ -1,5 +1,7 @@
 using UnityEngine;
 using System;
+using syvelin;
+using syvelin.Unity;
 
 
 // -----------------------------------------------------------------------

@@ -1,3 +1,4 @@
+using syvelin;
 using syvelin.Unity;
 using UnityEngine;
 
