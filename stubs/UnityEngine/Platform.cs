@@ -107,7 +107,9 @@ namespace UnityEngine
         }
         static void Set(string key, object value)
         {
-            Values[key] = JsonSerializer.SerializeToElement(value);
+            // A float keeps a decimal point, so that it reads back as a float and not as an int.
+            string f = value is float v ? v.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : null;
+            Values[key] = f != null ? JsonDocument.Parse(f.Contains(".") || f.Contains("E") ? f : f + ".0").RootElement.Clone() : JsonSerializer.SerializeToElement(value);
             Directory.CreateDirectory(Engine.UserDataFolder);
             File.WriteAllText(FilePath, JsonSerializer.Serialize(values));
         }
@@ -116,7 +118,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue) => TryGet(key, JsonValueKind.Number, out var e) && e.TryGetInt32(out int v) ? v : defaultValue;
         public static int GetInt(string key) => GetInt(key, 0);
         public static void SetInt(string key, int value) => Set(key, value);
-        public static float GetFloat(string key, float defaultValue) => TryGet(key, JsonValueKind.Number, out var e) ? e.GetSingle() : defaultValue;
+        public static float GetFloat(string key, float defaultValue) => TryGet(key, JsonValueKind.Number, out var e) && !e.TryGetInt32(out _) ? e.GetSingle() : defaultValue;
         public static float GetFloat(string key) => GetFloat(key, 0f);
         public static void SetFloat(string key, float value) => Set(key, value);
         public static string GetString(string key, string defaultValue) => TryGet(key, JsonValueKind.String, out var e) ? e.GetString() : defaultValue;

@@ -1,0 +1,126 @@
+// Host: plays the engine's part for the program (not Unity). It creates the scene's root object with
+// its root component (eveSelector unless --root names another), runs the stand-in's frame loop for N
+// frames or until Application.Quit, feeds taps, and at the end prints the active objects and their texts.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+static class Host
+{
+    const string Usage = "usage: Host [--root TYPE] [--frames N] [--size WxH] [--dpi D] [--userdata DIR] [--resources DIR]\n" +
+                         "            [--pref KEY=VALUE]... [--tap FRAME:OBJECTNAME | --tap FRAME:X,Y]... [--fast]";
+
+    static int Main(string[] args)
+    {
+        string root = "eveSelector";
+        int frames = 600;
+        bool fast = false;
+        var taps = new List<(int frame, string target)>();
+        var prefs = new List<string>();
+        try
+        {
+            for (int i = 0; i < args.Length; i++)
+            {
+                string a = args[i], v = i + 1 < args.Length ? args[i + 1] : null;
+                switch (a)
+                {
+                    case "--root": root = v; i++; break;
+                    case "--frames": frames = int.Parse(v); i++; break;
+                    case "--size": var wh = v.Split('x'); Engine.SetScreen(int.Parse(wh[0]), int.Parse(wh[1]), Screen.dpi); i++; break;
+                    case "--dpi": Engine.SetScreen(Screen.width, Screen.height, float.Parse(v, CultureInfo.InvariantCulture)); i++; break;
+                    case "--userdata": Engine.UserDataFolder = v; i++; break;
+                    case "--resources": Engine.ResourcesFolder = v; i++; break;
+                    case "--pref": prefs.Add(v); i++; break;
+                    case "--tap": int c = v.IndexOf(':'); taps.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
+                    case "--fast": fast = true; break;
+                    default: Console.Error.WriteLine(Usage); return 2;
+                }
+            }
+            prefs.ForEach(SetPref);
+        }
+        catch (Exception) { Console.Error.WriteLine(Usage); return 2; }
+
+        Type type = Assembly.Load("Assembly-CSharp").GetTypes().FirstOrDefault(t => t.Name == root || t.FullName == root)
+                    ?? Type.GetType(root); // or an assembly-qualified name ("Type, Assembly")
+        if (type == null || !typeof(MonoBehaviour).IsAssignableFrom(type)) { Console.Error.WriteLine("no MonoBehaviour named " + root); return 2; }
+
+        var scene = new GameObject(type.Name);
+        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(scene, null);
+
+        var released = new Dictionary<int, Vector2>();
+        for (int f = 1; f <= frames && !Engine.QuitRequested; f++)
+        {
+            var start = DateTime.UtcNow;
+            if (released.TryGetValue(f, out var up)) Press(up, TouchPhase.Ended, false);
+            foreach (var (frame, target) in taps.Where(t => t.frame == f))
+            {
+                Vector2? p = PointOf(target);
+                if (p == null) { Console.WriteLine("[host] frame " + f + ": nothing to tap at " + target); continue; }
+                Console.WriteLine("[host] frame " + f + ": tap " + target + " at " + p.Value);
+                Press(p.Value, TouchPhase.Began, true);
+                released[f + 1] = p.Value;
+            }
+            Engine.Step();
+            if (!fast) Thread.Sleep(Math.Max(0, (int)(Engine.FrameTime * 1000 - (DateTime.UtcNow - start).TotalMilliseconds)));
+        }
+        Engine.Quit();
+
+        Console.WriteLine("[host] screen after frame " + Time.frameCount + ":");
+        foreach (var go in Engine.Roots) Print(go.transform, 1);
+        Console.Out.Flush();
+        Environment.Exit(0);
+        return 0;
+    }
+
+    // KEY=VALUE: a whole number is stored as an int; "i:", "f:" or "s:" before the value forces the type.
+    static void SetPref(string kv)
+    {
+        int e = kv.IndexOf('=');
+        string key = kv.Substring(0, e), value = kv.Substring(e + 1);
+        if (value.StartsWith("s:")) PlayerPrefs.SetString(key, value.Substring(2));
+        else if (value.StartsWith("f:")) PlayerPrefs.SetFloat(key, float.Parse(value.Substring(2), CultureInfo.InvariantCulture));
+        else if (value.StartsWith("i:")) PlayerPrefs.SetInt(key, int.Parse(value.Substring(2)));
+        else if (int.TryParse(value, out int n)) PlayerPrefs.SetInt(key, n);
+        else PlayerPrefs.SetString(key, value);
+    }
+
+    static void Press(Vector2 p, TouchPhase phase, bool down)
+    {
+        Engine.SetTouches(new Touch { fingerId = 0, position = p, phase = phase, tapCount = 1, deltaTime = Engine.FrameTime });
+        Engine.SetMouse(p, down);
+    }
+
+    // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost camera
+    // whose culling mask holds its layer.
+    static Vector2? PointOf(string target)
+    {
+        var xy = target.Split(',');
+        if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
+            && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) return new Vector2(x, y);
+        var go = GameObject.Find(target);
+        if (go == null) return null;
+        var col = go.GetComponent<Collider>();
+        Vector3 centre = col != null ? col.bounds.center : go.transform.position;
+        var cams = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>())
+            .Where(c => c != null && c.enabled && (c.cullingMask & (1 << go.layer)) != 0).OrderByDescending(c => c.depth);
+        foreach (var cam in cams)
+        {
+            Vector3 s = cam.WorldToScreenPoint(centre);
+            if (s.z > 0 && cam.pixelRect.Contains(s)) return new Vector2(s.x, s.y);
+        }
+        return null;
+    }
+
+    static void Print(Transform t, int depth)
+    {
+        if (!t.gameObject.activeInHierarchy) return;
+        var text = t.GetComponent<TextMesh>();
+        string shown = text != null && !string.IsNullOrEmpty(text.text) ? ": \"" + text.text.Replace("\n", "\\n") + "\"" : "";
+        Console.WriteLine(new string(' ', depth * 2) + t.gameObject.name + shown);
+        foreach (var c in Engine.ChildrenOf(t)) Print(c, depth + 1);
+    }
+}
