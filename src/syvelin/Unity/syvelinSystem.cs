@@ -96,6 +96,21 @@ namespace syvelin.Unity
         }
 
         /// <summary>
+        ///  main camera and skin of the gui system
+        /// </summary>
+        public static syvelinIGui3dOrthogonalCameraProController mainCamera {
+            get {
+                return syvelin.Unity.Gui.System.mainCamera;
+            }
+        }
+
+        public static syvelinIGui3dSkinPro skin {
+            get {
+                return syvelin.Unity.Gui.System.skin;
+            }
+        }
+
+        /// <summary>
         /// Gets the device orientation.
         /// </summary>
         /// <value>The orientation.</value>
