@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Controller for the camera screen: a letterboxed webcam image with three buttons (switch camera,

@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Climate panel widget. Only the title, modal background, temperature label and temperature button

@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Thin MonoBehaviour wrapper. Awake and OnDestroy are forwarded to the controller, which builds

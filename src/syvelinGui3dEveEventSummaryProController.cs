@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using syvelin.Unity;
 using static syvelin.Eden.SceneGraph;
 using UnityEngine;
 
@@ -438,7 +439,7 @@ public class syvelinGui3dEveEventSummaryProController : syvelinIGui3dEveEventSum
     #endregion
 
     #region Events
-    void onEditTime(syvelin.Unity.Gui.syvelinSelectionManager.SelectionData oData)
+    void onEditTime(syvelinSelectionManager.SelectionData oData)
     {
         if (_onEditTimeCallback != null)
             _onEditTimeCallback(this);

@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Image button: swaps to the selected picture while pressed, or on each click when set as a

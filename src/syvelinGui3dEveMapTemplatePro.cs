@@ -1,4 +1,5 @@
 using System;
+using syvelin.Unity;
 using System.Collections.Generic;
 
 using UnityEngine;

@@ -1,5 +1,6 @@
 using static syvelin.Eden.SceneGraph;
 using System;
+using syvelin.Unity;
 using System.Collections.Generic;
 using UnityEngine;
 

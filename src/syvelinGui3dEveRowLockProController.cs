@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using syvelin.Unity;
 using syvelinGui3d = syvelin.Unity.Gui;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Unity wrapper that forwards Awake and OnDestroy to a dimmer row controller it creates with

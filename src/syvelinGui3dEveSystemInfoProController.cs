@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// syvelin Gui engine 3d eve info list pro controller, public interface (to access item component builtin)

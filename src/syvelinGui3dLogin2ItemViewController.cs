@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Edit panel for one login entry. Show() copies an entry's properties into the widgets and Hide()

@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 using syvelin.Unity.Gui;
 /// <summary>
 /// Adapts the login panel controller to a flat Login record: entries go in as Login objects and

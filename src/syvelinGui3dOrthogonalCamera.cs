@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Unity component for an orthographic camera that owns a background and keeps it fitted to the

@@ -1,4 +1,5 @@
 using System;
+using syvelin.Unity;
 using static syvelin.Eden.SceneGraph;
 using UnityEngine;
 

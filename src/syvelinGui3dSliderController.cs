@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Horizontal slider: a filled background child whose width tracks value between min and max, with

@@ -1,4 +1,5 @@
 using syvelin.Unity.Gui;
+using syvelin.Unity;
 using UnityEngine;
 
 /*

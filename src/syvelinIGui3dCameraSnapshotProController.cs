@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 public interface syvelinIGui3dCameraSnapshotProController : syvelinIGui3dBaseController
 {

@@ -15,7 +15,7 @@ public interface syvelinIGui3dEveRowSwitchProController : syvelinIGui3dBaseContr
     /// Blinking is a separate flag from the on/off value.
     /// </summary>
     bool isBlinking { get; set; }
-    syvelin.Utils.EGfxSwitchMode switchMode { get; set; }
+    EGfxSwitchMode switchMode { get; set; }
     void SetIcon(IconModel iconOff, IconModel iconOn);
     void DisableAllInteraction(bool value);
     syvelinGui3dEveRowSwitchProEvent onValueChangeCallback { get; set; }

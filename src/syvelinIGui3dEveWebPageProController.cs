@@ -1,5 +1,4 @@
 using syvelin;
-using Status = msUI.Component.WebView.Status;
 using UnityEngine;
 
 /// <summary>

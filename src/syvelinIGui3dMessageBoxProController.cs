@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Contract for a message box with up to four named buttons and an optional selection area.
