@@ -10,6 +10,11 @@ using syvelin.Unity.Gui;
 /// </summary>
 public class syvelinGui3dEveRowListProController : syvelinIGui3dEveRowListProController
 {
+    // Graphic state passed by syvelinGui3dEveRowListProGfxEvent; no state is raised or read yet.
+    public enum EGfxState
+    {
+    }
+
     public syvelinIGui3dListProController list
     {
         get
