@@ -23,9 +23,12 @@ namespace syvelin
         OutOfRange = 8,
         DivisionByZero = 9,
         SocketError = 10,
-        /// <summary>
-        /// NotImplemented = 11 is the highest value; codes 0 to 11 are contiguous.
-        /// </summary>
         NotImplemented = 11,//La funcionalidad no esta implementada
+        Chk = 12,
+        BadSize = 13,
+        BadParam = 14,
+        OK = NoError,
+        Ok = NoError,
+        None = NoError,
     }
 }

@@ -8,6 +8,8 @@ namespace syvelin
         Read = 0,
         Write = 1,
         Response = 2,
-        Physical = 3
+        Physical = 3,
+        /// <summary>Any other value of the 4-bit scope field.</summary>
+        Invalid = 15
     }
 }

@@ -22,6 +22,7 @@ namespace syvelin
                 /// </summary>
                 public bool isGuiMapStyle = false;
                 public bool isArabic = false;
+                public bool offlineMode = false;
                 public User user = new User();
                 public Shell shell = null;
                 public LogicDataTunnel logicDataTunnel = null;

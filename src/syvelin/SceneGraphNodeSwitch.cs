@@ -24,7 +24,7 @@ namespace syvelin
                 }
 
                 public bool reversed = false;
-                public ESwitchMode switchMode = ESwitchMode.Classic;
+                public ESwitchMode switchMode = ESwitchMode.Normal;
 
                 public byte value
                 {

@@ -1208,7 +1208,25 @@ namespace syvelin.Eden
         public enum EChanger
         {
             Eve,
-            Model
+            Model,
+            Engine,
+            Controller,
+            View,
+            User,
+            Logic,
+            Graphics,
+            Gui,
+            Remote,
+            Core,
+            Scene,
+            SceneNode,
+            Main,
+            None,
+            // Other names of the values above: a value from the server comes as Eve.
+            EVE = Eve,
+            Server = Eve,
+            GUI = Gui,
+            EChangerNone = None
         }
 
         public enum EIPCameraFormat

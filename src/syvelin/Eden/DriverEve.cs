@@ -642,7 +642,7 @@ namespace syvelin.Eden
                 // file.
                 if (iDonwload.isEnd)
                 {
-                    if (iDonwload.error == TcpClientEve.EDonwloadConfigurationError.None)
+                    if (iDonwload.error == EError.NoError)
                     {
                         string strFilePath = working_file_path(".eden");
                         string strTmpPath  = working_file_path(".tmp");

@@ -466,7 +466,7 @@ namespace syvelin.Eden
                 if(iFrame.typeValue != EValue.CharString)
                     throw new syvelinException(EError.InvalidArgument, "Invalid frame format");
 
-                if(iFrame.scope == EScope.Invalid)
+                if(iFrame.scope == EProtocolDataFrameScope.Invalid)
                     throw new syvelinException(EError.NoError,"");
 
                 this.Parse(iFrame.parameterID, iFrame.GetAsString());

@@ -603,7 +603,7 @@ public class EveClient : IEveClientController
     {
       if(iDonwload.isEnd)
       {
-        if(iDonwload.error == TcpClientEve.EError.Ok)
+        if(iDonwload.error == EError.Ok)
         {
           // The file is moved only when the client checksum still differs from the server's. If
           // another path already brought them in line, the temporary file stays where it is and no

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using static syvelin.Eden.SceneGraph;
 
 namespace syvelin.Eden
 {

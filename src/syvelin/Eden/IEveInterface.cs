@@ -1,7 +1,7 @@
 using static syvelin.Storage.Data.Setting;
 using System.Net.Sockets;
-using TcpClient = syvelin.Network.Core.TcpClient;
-using TcpClientEve = syvelin.Network.Core.TcpClientEve;
+using TcpClient = syvelin.Eden.TcpClient;
+using TcpClientEve = syvelin.Eden.TcpClientEve;
 
 
 namespace syvelin.Eden

@@ -516,7 +516,6 @@ namespace syvelin.Eden
         #region user
         public partial class Base : Tree
         {
-            public delegate void PtrOnValueChangeCallback(Base sender, EChanger eChanger);
             protected PtrOnValueChangeCallback m_onValueChangeCallback = null;
 		    public PtrOnValueChangeCallback onValueChangeCallback{get{ return m_onValueChangeCallback;} set{ m_onValueChangeCallback = value; } }
 
@@ -561,7 +560,6 @@ namespace syvelin.Eden
             /// </summary>
             protected bool m_isWaitingResponse = true;
 
-            public delegate void PtrOnTimerChangeCallback(Base sender, SceneWeekTimer timer, EChanger eChanger);
             private PtrOnTimerChangeCallback m_onTimerChangeCallback = null;
 
             
@@ -666,11 +664,9 @@ namespace syvelin.Eden
             public void ComputeGuiBehaviour() {
                 compute_gui_behaviour(this, true);
             }
-            public delegate void PtrOnGuiBehaviourChangeCallback(Base sender, bool canEnable, Dictionary<string,string> valuesChanged, EChanger eChanger);
 		    protected PtrOnGuiBehaviourChangeCallback m_onGuiBehaviourChangeCallback = null;
             public PtrOnGuiBehaviourChangeCallback onGuiBehaviourChangeCallback { get{return m_onGuiBehaviourChangeCallback;} set{m_onGuiBehaviourChangeCallback = value;} }
 
-            public delegate void PtrOnEditUIBehaviourChangeCallback(Base sender, EditUIModel editUI);
 		    private PtrOnEditUIBehaviourChangeCallback _onEditUI = null;
 		    public PtrOnEditUIBehaviourChangeCallback onEditUI { get{return _onEditUI;} set{_onEditUI = value;} }
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace syvelin.Eden
 {
-	public enum ESceneRecorderPlayMode
+	public enum ESceneRecorderInputMode
 	{
 		Unknown = 0,
 		ColorDragBar,

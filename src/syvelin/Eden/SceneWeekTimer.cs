@@ -17,7 +17,7 @@ namespace syvelin.Eden
 			private byte _minutes=0;
 			private byte _seconds=0;
 			private byte _daysMask=(byte)0x00;
-			private byte _mode=(byte)ESceneRecorderPlayMode.Unknown;
+			private byte _mode=(byte)ESceneRecorderInputMode.Unknown;
 			private string _value="";
 
 			public byte hour

@@ -14,12 +14,19 @@ namespace syvelin.Eden {
             AuthenticationFailed = 4,
             ConnectionError = 5,
             StreamError = 6,
-            ConnectionStartError = 7
+            ConnectionStartError = 7,
+            Null = 8,
+            Connecting = 9,
+            Failed = 10,
+            Aborted = 11,
+            Error1 = 12,
+            Error2 = 13
         };
 
         public enum EType {
             Monitor = 0,
-            Command = 1
+            Command = 1,
+            Null = 2
         };
 
         public delegate void PrtOnIPv6Callback(ITcpClient sender);
@@ -564,7 +571,7 @@ namespace syvelin.Eden {
                         tcpClient.fill_authentication_response_data();
                         if (tcpClient.m_eState == EState.Opened) {
                             if (tcpClient.m_eType == EType.Monitor) {
-                                if (tcpClient.m_recvFrame.parameterID == EEdenSystemParameters.Monitor)
+                                if (tcpClient.m_recvFrame.parameterID == (uint)EEdenSystemParameters.Monitor)
                                     tcpClient.start_monitor();
                                 else {
                                     tcpClient.m_receivedBytes = 0;
@@ -573,7 +580,7 @@ namespace syvelin.Eden {
                                 }
                             }
                             else if (tcpClient.m_eType == EType.Command) {
-                                if (tcpClient.m_recvFrame.parameterID == EEdenSystemParameters.Command)
+                                if (tcpClient.m_recvFrame.parameterID == (uint)EEdenSystemParameters.Command)
                                     tcpClient.start_command();
                                 else {
                                     tcpClient.m_receivedBytes = 0;

@@ -148,7 +148,7 @@ namespace syvelin.Eden {
                 frame[0] = len[0];
                 frame[1] = len[1];
 
-                frame[2] = (byte)EDeviceInputCmd.MouseMove;
+                frame[2] = (byte)EDeviceInputAction.MouseMove;
 
                 len = BitConverter.GetBytes(delta_x * m_sensitivity);
                 frame[3] = len[0];frame[4] = len[1];frame[5] = len[2];frame[6] = len[3];
@@ -172,7 +172,7 @@ namespace syvelin.Eden {
                 frame[0] = len[0];
                 frame[1] = len[1];
 
-                frame[2] = (byte)EDeviceInputCmd.MouseScroll;
+                frame[2] = (byte)EDeviceInputAction.MouseScroll;
 
                 len = BitConverter.GetBytes(delta_x);
                 frame[3] = len[0]; frame[4] = len[1]; frame[5] = len[2]; frame[6] = len[3];
@@ -198,7 +198,7 @@ namespace syvelin.Eden {
                 frame[0] = len[0];
                 frame[1] = len[1];
 
-                frame[2] = (byte)EDeviceInputCmd.KeyboardText;
+                frame[2] = (byte)EDeviceInputAction.KeyboardString;
 
                 len = BitConverter.GetBytes((ushort)data.Length);
                 frame[3] = len[0];
@@ -227,7 +227,7 @@ namespace syvelin.Eden {
                 frame[0] = len[0];
                 frame[1] = len[1];
 
-                frame[2] = (byte)EDeviceInputCmd.KeyboardVirtualKey;
+                frame[2] = (byte)EDeviceInputAction.KeyboardVirtualKey;
 
                 
 

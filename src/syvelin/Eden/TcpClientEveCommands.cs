@@ -176,7 +176,7 @@ namespace syvelin.Eden
 				ulServerDbBytes = 0;	
 				ulReceivedBytes = 0;	
 				fPercentage = 0;
-				eError = syvelin.Eden.EError.NoError;
+				eError = syvelin.EError.NoError;
 				strError = "";
 				strClientDbFile = "";	
 				strClientMd5 = "";	
@@ -457,6 +457,6 @@ namespace syvelin.Eden
 	    public void        SendParameterValueAsUint( uint uid, uint val, bool bPhysical = false )			{ const string strName = "SendParameterValueAsUint"; try { Frame oFrame = new Frame(); oFrame.SetAsUInt( val ); oFrame.SetFrameScope( bPhysical ? EProtocolDataFrameScope.Physical : EProtocolDataFrameScope.Write );	oFrame.SetParameterID( uid ); m_command.AddFrameToQueue( oFrame ); } catch ( Exception e )  { Console.WriteLine( e );  }}
 	    public void        SendParameterValueAsString( uint uid, string val, bool bPhysical = false )		{ const string strName = "SendParameterValueAsString"; try { Frame oFrame = new Frame(); oFrame.SetAsString( val ); oFrame.SetFrameScope( bPhysical ? EProtocolDataFrameScope.Physical : EProtocolDataFrameScope.Write );	oFrame.SetParameterID( uid ); m_command.AddFrameToQueue( oFrame );	} catch ( Exception e ) { Console.WriteLine( e ); }}
 	    public void        SendParameterValueAsArray( uint uid, byte[] val, bool bPhysical = false )		{ const string strName = "SendParameterValueAsArray"; try { Frame oFrame = new Frame(); oFrame.SetAsData( val ); oFrame.SetFrameScope( bPhysical ? EProtocolDataFrameScope.Physical : EProtocolDataFrameScope.Write );	oFrame.SetParameterID( uid ); m_command.AddFrameToQueue( oFrame );	} catch ( Exception e ) { Console.WriteLine( e ); }}
-        public void        SendQuantumFrame(byte[] data, bool bPhysical = false) { const string strName = "SendParameterValueAsFrame"; try { Frame oFrame = new Frame(); oFrame.SetAsData( data); oFrame.SetFrameScope( bPhysical ? EProtocolDataFrameScope.Physical : EProtocolDataFrameScope.Write); oFrame.SetParameterID(Eden.EEdenSystemParameters.Quantum); m_command.AddFrameToQueue(oFrame); } catch (Exception e) { Console.WriteLine(e); } } 
+        public void        SendQuantumFrame(byte[] data, bool bPhysical = false) { const string strName = "SendParameterValueAsFrame"; try { Frame oFrame = new Frame(); oFrame.SetAsData( data); oFrame.SetFrameScope( bPhysical ? EProtocolDataFrameScope.Physical : EProtocolDataFrameScope.Write); oFrame.SetParameterID(EEdenSystemParameters.Quantum); m_command.AddFrameToQueue(oFrame); } catch (Exception e) { Console.WriteLine(e); } } 
 	}
 }

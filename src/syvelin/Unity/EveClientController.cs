@@ -1224,7 +1224,7 @@ namespace syvelin.Unity
                 // fails the download.
                 if (iDonwload.isEnd)
                 {
-                    if (iDonwload.error == ERROR.None) // Download success
+                    if (iDonwload.error == EError.None) // Download success
                     {
                         // The cache is replaced only when the MD5s differ. The old ".eden" file is
                         // deleted before the move, the stored MD5 then points at the new file, and

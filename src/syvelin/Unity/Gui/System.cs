@@ -431,7 +431,7 @@ namespace syvelin.Unity.Gui {
 			Debug.Log ("Clicked outside key obj");
 		}
 
-		public static void ShowMessageBox (string strMessage, EPriorityLevel eLevel = EPriorityLevel.Level_Info) {
+		public static void ShowMessageBox (string strMessage, Eden.EPriorityLevel eLevel = Eden.EPriorityLevel.Level_Info) {
 
 			// enable camera
 			_messageBoxCamera.gameObject.SetActive (true);
@@ -444,10 +444,10 @@ namespace syvelin.Unity.Gui {
 
 			// state
 			switch (eLevel) {
-				case EPriorityLevel.Level_Alert:
+				case Eden.EPriorityLevel.Level_Alert:
 					_messageBox.selectionAreaColor = _skin.alertColor;
 					break;
-				case EPriorityLevel.Level_Warning:
+				case Eden.EPriorityLevel.Level_Warning:
 					_messageBox.selectionAreaColor = _skin.warningColor;
 					break;
 				default:
