@@ -1,6 +1,7 @@
 using syvelin;
 using UnityEngine;
 using syvelin.Eden;
+using syvelin.Unity;
 
 
 namespace syvelin

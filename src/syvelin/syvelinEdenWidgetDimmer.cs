@@ -1,4 +1,5 @@
 using syvelin.Eden;
+using syvelin.Unity;
 
 using UnityEngine;
 

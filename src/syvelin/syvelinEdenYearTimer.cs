@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 
 using syvelin.Eden;
+using syvelin.Unity;
 
 using UnityEngine;
 

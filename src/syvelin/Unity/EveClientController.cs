@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using System.Net.Sockets;
+using TcpClient = syvelin.Eden.TcpClient;
 
 using UnityEngine;
 
@@ -521,7 +522,7 @@ namespace syvelin.Unity
 
                 if (m_smReconnectionEvent.enable)
                 {
-                    m_smReconnectionEvent.AddTime(Time.deltaTime);
+                    m_smReconnectionEvent.AddTime(UnityEngine.Time.deltaTime);
                     // The timer is disabled and reset before re-querying, so each expiry triggers
                     // exactly one new lookup. Without a license id, the cloud lookup by serial
                     // runs first; its reply later leads to the address query.
