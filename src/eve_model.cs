@@ -17,6 +17,7 @@ using static syvelin.Eden.TcpClientEve;
 using static syvelin.Eden.SceneGraph;
 using Console = syvelin.Console;
 using Gui = syvelin.Unity.Gui;
+using syvelin.Unity;
 
 public class eve_model : MonoBehaviour
 {

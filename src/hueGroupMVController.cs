@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using static syvelin.Eden.SceneGraph;
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Binds a colour-light group node to its row: power switch, colour, brightness and a colour pop-up

@@ -11,6 +11,7 @@ using syvelin.Eden;
 using Gui = syvelin.Unity.Gui;
 using Debug = UnityEngine.Debug;
 using Console = syvelin.Console;
+using syvelin.Unity;
 
 /// <summary>
 ///     Main class for developing

@@ -2,6 +2,7 @@ using UnityEngine;
 using syvelin;
 using syvelin.Eden;
 using static syvelin.Eden.SceneGraph;
+using syvelin.Unity;
 
 
 /// <summary>
