@@ -12,6 +12,7 @@ using Gui = syvelin.Unity.Gui;
 using Debug = UnityEngine.Debug;
 using Console = syvelin.Console;
 using syvelin.Unity;
+using Storage = syvelin.Storage;
 
 /// <summary>
 ///     Main class for developing

@@ -13,6 +13,7 @@ using static syvelin.Eden.TcpClientEve;
 using static syvelin.Eden.TcpClient;
 using syvelin.Eden;
 using Gui = syvelin.Unity.Gui;
+using Storage = syvelin.Storage;
 
 public class multiEVE : MonoBehaviour {
 
