@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using static syvelin.Eden.SceneGraph;
 
 /// <summary>
 /// Pings the server logic through the logic data tunnel every UpdateTime seconds while active
@@ -16,30 +15,27 @@ public class msLogicPing : MonoBehaviour
     public string LogicVersion { get; private set; } = "";
     public bool IsLogicActive { get; private set; }
 
-    private LogicDataTunnel _tunnel;
+    private LogicDataTunnelManager _listening;
     private bool _waiting;
     private float _nextPing = -1;
 
     public void Init()
     {
         Stop();
-        if (msUtility.eveController != null && msUtility.eveController.scene != null)
+        _listening = logicDataTunnelManager;
+        if (_listening != null)
         {
-            _tunnel = msUtility.eveController.scene.logicDataTunnel;
-        }
-        if (_tunnel != null)
-        {
-            _tunnel.onValueChangeCallback += onTunnelMessage;
+            _listening.onMessage += onTunnelMessage;
         }
         _nextPing = 0;
     }
 
     public void Stop()
     {
-        if (_tunnel != null)
+        if (_listening != null)
         {
-            _tunnel.onValueChangeCallback -= onTunnelMessage;
-            _tunnel = null;
+            _listening.onMessage -= onTunnelMessage;
+            _listening = null;
         }
         _waiting = false;
         _nextPing = -1;
@@ -47,7 +43,7 @@ public class msLogicPing : MonoBehaviour
 
     void Update()
     {
-        if (_nextPing < 0 || logicDataTunnelManager == null || Time.realtimeSinceStartup < _nextPing) return;
+        if (_nextPing < 0 || _listening == null || Time.realtimeSinceStartup < _nextPing) return;
         _nextPing = Time.realtimeSinceStartup + UpdateTime;
 
         if (_waiting && IsLogicActive)
@@ -56,14 +52,13 @@ public class msLogicPing : MonoBehaviour
             if (onResponseReceived != null) onResponseReceived();
         }
         _waiting = true;
-        logicDataTunnelManager.SendMessage(new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.LogicPing, ELogicDataTunnelCommandType.Request,
+        _listening.SendMessage(new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.LogicPing, ELogicDataTunnelCommandType.Request,
             msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, "", new Dictionary<string, string>()));
     }
 
-    void onTunnelMessage(Base sender, EChanger eChanger)
+    void onTunnelMessage(LogicDataTunnelProtocol message)
     {
-        LogicDataTunnelProtocol message = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender.scene.logicDataTunnel.json, msUtility.InstanceID());
-        if (message == null || message.plugin != ELogicDataTunnelPluginType.LogicPing || message.command != ELogicDataTunnelCommandType.Response) return;
+        if (message.plugin != ELogicDataTunnelPluginType.LogicPing || message.command != ELogicDataTunnelCommandType.Response) return;
 
         _waiting = false;
         IsLogicActive = true;
