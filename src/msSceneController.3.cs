@@ -1,5 +1,6 @@
 using syvelin.Unity;
 using static syvelin.Unity.Gui.System;
+using MTLib.Scene;
 using syvelinGui = syvelin.Unity.Gui.System;
 using static syvelin.Eden.SceneGraph;
 using System;
