@@ -11,6 +11,8 @@ using syvelin.Eden;
 using Gui = syvelin.Unity.Gui;
 using Debug = UnityEngine.Debug;
 using Console = syvelin.Console;
+using syvelin.Unity;
+using Storage = syvelin.Storage;
 
 /// <summary>
 ///     Main class for developing

@@ -12,6 +12,8 @@ using static syvelin.Eden.SceneGraph;
 using static syvelin.Eden.TcpClientEve;
 using static syvelin.Eden.TcpClient;
 using syvelin.Eden;
+using Gui = syvelin.Unity.Gui;
+using Storage = syvelin.Storage;
 
 public class multiEVE : MonoBehaviour {
 
