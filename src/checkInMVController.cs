@@ -487,7 +487,7 @@ public class checkInMVController : IBaseMVController
         // tunnel holds a newer message.
         if (eChanger == syvelin.Eden.SceneGraph.EChanger.EChangerNone)
         {
-            string json = sender_base.scene.logicDataTunnel.json;
+            var json = sender_base.scene.logicDataTunnel.json;
             LogicDataTunnelProtocol logicDataTunnelProtocol = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(json, msUtility.InstanceID());
 
             try

@@ -120,11 +120,11 @@ public class hueGroupMVController : IBaseMVController
 			virtualPower.onValueChangeCallback = (Base.PtrOnValueChangeCallback)Delegate.Combine(virtualPower.onValueChangeCallback, new Base.PtrOnValueChangeCallback(onSwitchColorChange));
 			if (_hueGroupNode.virtualPower.value == 0)
 			{
-				_hueLightGfx.SetSwitchState(isOn: false);
+				_hueLightGfx.SetSwitchState(false);
 			}
 			else
 			{
-				_hueLightGfx.SetSwitchState(isOn: true);
+				_hueLightGfx.SetSwitchState(true);
 			}
 		}
 		syvelinIGui3dEveRowHUEProController switchRow = _hueLightGfx;
@@ -357,7 +357,7 @@ public class hueGroupMVController : IBaseMVController
 			// The close handler is detached first so closing here does not run it against fields
 			// being cleared.
 			_popupGfx.onClosePopUp = null;
-			_popupGfx.ClosePopUp(remove: false);
+			_popupGfx.ClosePopUp(false);
 			_popupGfx = null;
 		}
 		rgbPopUp = null;
@@ -467,11 +467,11 @@ public class hueGroupMVController : IBaseMVController
 			{
 				if (_hueGroupNode.virtualPower.value == 0)
 				{
-					_hueLightGfx.SetSwitchState(isOn: false);
+					_hueLightGfx.SetSwitchState(false);
 				}
 				else
 				{
-					_hueLightGfx.SetSwitchState(isOn: true);
+					_hueLightGfx.SetSwitchState(true);
 				}
 			}
 			break;

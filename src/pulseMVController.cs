@@ -234,7 +234,7 @@ public class pulseMVController : IBaseMVController
                     // Values
                     _timerGfx.label = _pulseGfx.baseItemRow.label;
                     _timerGfx.useModeInEvents = msUtility.isSunriseSunsetPresent;
-                    List<string> timerWeeks = _pulseNode.GetTimers().GetAllTimersWeekNames();
+                    string[] timerWeeks = _pulseNode.GetTimers().GetAllTimersWeekNames();
                     foreach (string timerWeek in timerWeeks)
                     {
                         _timerGfx.AddTimer(timerWeek);

@@ -246,7 +246,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 				{
 					if (_rgbLightNode.UseHSL)
 					{
-						_rgbLightNode.SetHSLValue(sendersss.hslColor.H, sendersss.hslColor.S, sendersss.hslColor.L);
+						_rgbLightNode.SetHSLValue(sendersss.hslColor.H, sendersss.hslColor.S, sendersss.hslColor.L, true);
 					}
 					else
 					{
@@ -258,7 +258,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 				rgbPopUp.onColorPresetClickCallback += delegate(syvelinIGui3dEveRGBProController senderss, int id, Color color)
 				{
 					if (_rgbLightNode.UseHSL)
-						_rgbLightNode.SetHSLValue(senderss.hslColor.H, senderss.hslColor.S, senderss.hslColor.L);
+						_rgbLightNode.SetHSLValue(senderss.hslColor.H, senderss.hslColor.S, senderss.hslColor.L, true);
 					else
 						_rgbLightNode.SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(new Color(color.r, color.g, color.b, 0))));
 				};
@@ -316,7 +316,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					if (_rgbLightNode.UseHSL)
 					{
 						var cl = senderBr.GetHSLColor;
-						_rgbLightNode.SetHSLValue(cl.H,cl.S,cl.L);
+						_rgbLightNode.SetHSLValue(cl.H,cl.S,cl.L, true);
 					}
 					else
 					{
@@ -513,7 +513,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							{
 								var e= events[index];
 								// Add New Event in Timer View
-								syvelinIGui3dEveEventSummaryProController am = sender.AddEvent((int)e.daysMask, (int)e.hour, (int)e.minutes, e.mode, ((e.daysMask & (1 << 7)) == (1 << 7)) ? false : true);
+								syvelinIGui3dEveEventSummaryProController am = sender.AddEvent((int)e.daysMask, (byte)e.hour, (byte)e.minutes, e.mode, ((e.daysMask & (1 << 7)) == (1 << 7)) ? false : true);
 								
 								// Save Event in UserData
 								sender.SetEventUserData(am, e);
@@ -639,7 +639,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 								timer.RemoveEvent(m);
 								string value = summary.GetValue();
 								Debug.Log("Save: "+value);
-								SceneWeekTimer.Event e = timer.AddEvent(timeHours, timeMinutes, 0, daysMask, (int)summary.mode, value);
+								SceneWeekTimer.Event e = timer.AddEvent(timeHours, timeMinutes, 0, daysMask, (byte)summary.mode, value);
 								sender.SetEventUserData(summary, e);
 								if (_rgbLightNode != null)
 								_rgbLightNode.SetTimer(timer);
@@ -666,7 +666,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							{
 								string value = e.value;
 								timer.RemoveEvent(e);
-								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, (int)summary.mode, value);
+								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, (byte)summary.mode, value);
 								sender.SetEventUserData(summary, n);
 								_rgbLightNode.SetTimer(timer);
 							}
@@ -692,7 +692,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							{
 								string value = e.value;
 								timer.RemoveEvent(e);
-								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, (int)summary.mode, value);
+								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, (byte)summary.mode, value);
 								sender.SetEventUserData(summary, n);
 								_rgbLightNode.SetTimer(timer);
 							}

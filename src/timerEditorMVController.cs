@@ -1177,7 +1177,7 @@ public class timerEditorMVController :IBaseMVController
     {
         if (eChanger == syvelin.Eden.SceneGraph.EChanger.User)
 		{
-			Dictionary<string, string> logicDataValues = sender_base.scene.logicDataTunnel.json;
+			Dictionary<string, object> logicDataValues = sender_base.scene.logicDataTunnel.json;
 
 
             LogicDataTunnelProtocol ldtpIn = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(logicDataValues, msUtility.InstanceID());
