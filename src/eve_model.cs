@@ -2657,7 +2657,7 @@ public class eve_model : MonoBehaviour
             // delta runs from 0 to 1 once per duration, and sin(delta·π) rises from 0 to 1 and
             // back. With duration 1.2 the button is fully colour B after 0.6 s and back at colour
             // A after 1.2 s.
-            delta += Time.deltaTime / duration;
+            delta += UnityEngine.Time.deltaTime / duration;
 
             float easedDelta = Mathf.Sin(delta * Mathf.PI);
 

@@ -14,6 +14,7 @@ using static syvelin.Eden.TcpClient;
 using syvelin.Eden;
 using Gui = syvelin.Unity.Gui;
 using Storage = syvelin.Storage;
+using EType = syvelin.Eden.SceneGraph.EType;
 
 public class multiEVE : MonoBehaviour {
 
@@ -363,7 +364,7 @@ public class multiEVE : MonoBehaviour {
 		// orientation and locks it.
 		if (displayOrientation == 0 || displayOrientation == -1)
 		{
-			msScreen.Init(EMsScreenOrientation.Eve);
+			msScreen.Init(EMsScreenOrientation.Eve, false);
 		}
 		else
 		{
@@ -412,7 +413,7 @@ public class multiEVE : MonoBehaviour {
 		}
 
 		//Init Eve Controller
-		m_eve				  = gameObject.AddComponent<EveClient>().syvelinController as IEveClientController;
+		m_eve				  = gameObject.AddComponent<syvelin.Unity.EveClient>().syvelinController as IEveClientController;
 		m_eve.autoResolveIp	  = resolveIP;
 		m_eve.onJalrovexComCallback = delegate(IEveClientController sender, Storage.Data.Setting.LoginResolve resolve)
 		{
@@ -1667,7 +1668,7 @@ public class multiEVE : MonoBehaviour {
 		while(true)
 		{
 			//Fading 0 to 1 to 0 continuosly
-			delta			+= Time.deltaTime / duration;
+			delta			+= UnityEngine.Time.deltaTime / duration;
 			// delta climbs from 0 to 1 over duration seconds, so sin(delta*PI) goes 0 -> 1 -> 0:
 			// with duration 1.2 the button reaches full colour B at 0.6s and is back at the start
 			// colour at 1.2s.
