@@ -251,6 +251,17 @@ public class IconModel
     }
 
     /// <summary>
+    /// Sets a single state: texture, size, offset and colour, with no pressed variant.
+    /// </summary>
+    public void Init(Texture2D icon, Vector3 iconSize, Vector3 iconOffset, Color32 iconColor)
+    {
+        _icon = icon;
+        _iconTextureSize = iconSize;
+        _iconTextureOffset = iconOffset;
+        _iconTextureColor = iconColor;
+    }
+
+    /// <summary>
     /// Leaves text, isSwitch, switchValue and repeattime at their current values, because each is
     /// assigned from its own property. On a fresh instance that means an empty label, no switch and
     /// a repeat time of -1.

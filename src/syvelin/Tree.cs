@@ -24,6 +24,11 @@ namespace syvelin
             return children[index];
         }
 
+        public void RemoveChild(Tree child)
+        {
+            if (children.Remove(child)) child.parent = null;
+        }
+
         public void RemoveAllChildren()
         {
             foreach (Tree child in children) child.parent = null;

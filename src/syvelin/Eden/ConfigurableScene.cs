@@ -1160,6 +1160,7 @@ namespace syvelin.Eden
             Log,
             EventList,
             Audio,
+            MenuRow,
         }
 
         public enum ELockPasswordRequest
