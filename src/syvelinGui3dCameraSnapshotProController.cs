@@ -246,7 +246,7 @@ public class syvelinGui3dCameraSnapshotProController : syvelinIGui3dCameraSnapsh
 
             // The delete button shows a trash icon in snapshot mode and a left arrow from the icon
             // atlas in the other mode; x,y of the atlas entry are the size and z,w the offset.
-            if (_snapshotMode == ESyvelinCameraSnapshotMode.CameraSnapshot)
+            if (_snapshotMode == ESyvelinCameraSnapshotMode.Normal)
             {
                 _cameraDeleteSnapshot.icon.item.mesh.texture = syvelin.Unity.Gui.System.skin.trashTexture;
                 _cameraDeleteSnapshot.icon.item.mesh.Update();
@@ -500,7 +500,7 @@ public class syvelinGui3dCameraSnapshotProController : syvelinIGui3dCameraSnapsh
         _textItem.containerSize = oContainerSize;
         _textItem.Update();
 
-        if (_snapshotMode == ESyvelinCameraSnapshotMode.CameraSnapshot)
+        if (_snapshotMode == ESyvelinCameraSnapshotMode.Normal)
         {
             // Snapshot mode keeps one button row free below the image; the other mode lets the
             // image fill the whole container.
@@ -536,7 +536,7 @@ public class syvelinGui3dCameraSnapshotProController : syvelinIGui3dCameraSnapsh
         oButtonSize.x *= 0.33333334f;
         oButtonSize.y = msUtility.CalculateHeightRow(0);
 
-        if (_snapshotMode == ESyvelinCameraSnapshotMode.CameraSnapshot)
+        if (_snapshotMode == ESyvelinCameraSnapshotMode.Normal)
         {
             _cameraFrontFacing.item.size = _cameraSnapshot.item.size = _cameraDeleteSnapshot.item.size = oButtonSize;
         }
@@ -556,7 +556,7 @@ public class syvelinGui3dCameraSnapshotProController : syvelinIGui3dCameraSnapsh
         // Camera pulsanti
         float oSurplus = _baseItem.size.y - _image.imageLetterBoxSize.y;
         
-        if (_snapshotMode == ESyvelinCameraSnapshotMode.CameraSnapshot)
+        if (_snapshotMode == ESyvelinCameraSnapshotMode.Normal)
         {
             _cameraFrontFacing.item.transform.localPosition = oOffset;
         }
@@ -574,7 +574,7 @@ public class syvelinGui3dCameraSnapshotProController : syvelinIGui3dCameraSnapsh
 
         oOffset.x += oButtonSize.x;
 
-        if (_snapshotMode == ESyvelinCameraSnapshotMode.CameraSnapshot)
+        if (_snapshotMode == ESyvelinCameraSnapshotMode.Normal)
         {
             _cameraDeleteSnapshot.item.transform.localPosition = oOffset;
         }

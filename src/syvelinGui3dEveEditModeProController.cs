@@ -201,7 +201,7 @@ public class syvelinGui3dEveEditModeProController : syvelinIGui3dEveEditModeProC
                 int ID = -1;
                 if (int.TryParse(sender.ID, out ID))
                 {
-                    if (eState == syvelinGui3dEveButtonPresetProController.EGfxState.Focus) {
+                    if (eState == syvelinGui3dEveButtonPresetProController.EGfxState.Selected) {
                         sender.secondImage.color = icons[ID].IconSelectedTextureColor;
                     }
                     //------------

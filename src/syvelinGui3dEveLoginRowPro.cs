@@ -67,7 +67,7 @@ public class syvelinGui3dEveLoginRowProController : syvelinIGui3dEveLoginRowProC
     private syvelinGui3dEveLoginRowProEvent _onLogin;
     private syvelinGui3dEveLoginRowFavoriteProEvent _onFavoriteClick; 
     
-    private ELoginRowStyle _rowStyle = ELoginRowStyle.Default;
+    private ELoginRowStyle _rowStyle = ELoginRowStyle.Normal;
 
     private syvelinGui3dButtonProController _baseItem = new syvelinGui3dButtonProController();
     private syvelinGui3dMesh _shade = new syvelinGui3dMesh(0);

@@ -158,7 +158,7 @@ public class syvelinGui3dEveRemoteControlButtonMatrixProController : syvelinIGui
 			{				
 				for( int i = _buttons.Count; i < myCount; i++ )
 				{					
-					syvelinIGui3dEveImageProController myButton = syvelin.Unity.Gui.msFactory.CreateImage( );
+					syvelinIGui3dEveImageProController myButton = msFactory.CreateImage( );
 					
 					myButton.item.name = i.ToString( );
 					myButton.item.transform.parent = _baseItem.transform;

@@ -154,7 +154,7 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dEveR
 		_icon = syvelin.Unity.Gui.System.CreateImage( );
 		_icon.item.transform.parent = _base.item.transform;
 		_icon.item.name = "_icon";
-		_icon.text.text = ""; _icon.text.fontSize = syvelin.Unity.Gui.msUtility.CalculateHeightRow( 0 ) * 0.3f; _icon.text.Update( );
+		_icon.text.text = ""; _icon.text.fontSize = msUtility.CalculateHeightRow( 0 ) * 0.3f; _icon.text.Update( );
 		_icon.item.mesh.texture = null; _icon.item.mesh.color = new Color( 0, 0, 0, 0 );
 		_icon.image = syvelin.Unity.Gui.System.skin.itemBackgroundTexture;
 		_icon.letterBox = true;

@@ -1609,7 +1609,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
             };
 
             // Item types other than the four listed get no row icon.
-            if (itemType == ERemotePlayerItemType.Server)
+            if (itemType == ERemotePlayerItemType.Device)
             {
                 item.setRowIcon(IconModel.ServerIcon, 0.6f);
             }

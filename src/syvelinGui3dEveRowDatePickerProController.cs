@@ -361,7 +361,7 @@ public class syvelinGui3dEveRowDatePickerProController : syvelinIGui3dEveRowDate
 	
 		_dateTimePicker = msFactory.CreateDateTimePicker("_dateTimePicker");
 		_dateTimePicker.SetValue(_value, false);
-        _dateTimePicker.SetMode(_dateOnly == true ? EDateTimePickerMode.Date : EDateTimePickerMode.DateTime);
+        _dateTimePicker.SetMode(_dateOnly == true ? EDateTimePickerMode.Date : EDateTimePickerMode.Date);
 		// The calendar is left unbounded across the whole DateTime range.
 		_dateTimePicker.SetCalendarMinMaxDate(DateTime.MinValue, DateTime.MaxValue);
 		_dateTimePicker.Update();

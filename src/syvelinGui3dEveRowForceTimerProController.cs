@@ -487,7 +487,7 @@ public class syvelinGui3dEveRowForceTimerProController : syvelinIGui3dEveRowForc
         _startDateText.text.offset = new Vector3(_base.item.size.y / 8, 0);
         _startDateText.text.Update();
 
-        // In OnlyStartDate style the end controls are hidden but still laid out below.
+        // In StartDate style the end controls are hidden but still laid out below.
         _endButton.item.isActive = _uiStyle == EForceTimerRowStyle.StartEndDate;
         _endDateText.item.isActive = _uiStyle == EForceTimerRowStyle.StartEndDate;
 
@@ -1125,9 +1125,9 @@ public class syvelinGui3dEveRowForceTimerProController : syvelinIGui3dEveRowForc
             { // adjust the start date
 
                 // A start pick is taken only if it lies strictly before the current end; picks at
-                // or after the end are dropped with no feedback. In OnlyStartDate style the end is
+                // or after the end are dropped with no feedback. In StartDate style the end is
                 // ignored, so any start is accepted.
-                if (_currentEndDateTime > pickedDateTime || _uiStyle == EForceTimerRowStyle.OnlyStartDate)
+                if (_currentEndDateTime > pickedDateTime || _uiStyle == EForceTimerRowStyle.StartDate)
                 {
                     // The field and label are written directly rather than through startDateTime,
                     // which would do the same work.

@@ -2,6 +2,7 @@ using static syvelin.Eden.SceneGraph;
 using syvelin.Unity.Gui;
 using System.Collections.Generic;
 using UnityEngine;
+using Gui = syvelin.Unity.Gui;
 
 /** Represent a syvelinGui3dEveRowProController with a syvelinGui3dButtonProController.
 */

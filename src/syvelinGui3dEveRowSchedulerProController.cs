@@ -149,7 +149,7 @@ public class syvelinGui3dEveRowSchedulerProController : syvelinIGui3dEveRowSched
         // Rotated 90 degrees about z, as the mixed-line chart expects for the points set in
         // update_presentation.
         _lines.gameObject.transform.Rotate(0, 0, 90);
-        _lines.eType = syvelin.Unity.EChartType.MixedLine;
+        _lines.eType = EChartType.MixedLine;
         _lines.color = Color.white;
         for (int _i = 0; _i < _linesColors.Length; _i++)
         {

@@ -225,7 +225,7 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
                     temp_position = new Vector3(temp_position.x + (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
                                                 temp_position.y - (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y));
                     
-                    // Divides by 3, the reverse of the x3 widening applied when the Medium item
+                    // Divides by 3, the reverse of the x3 widening applied when the icon-style item
                     // expands.
                     this._baseItem.item.size = new Vector3(this._baseItem.item.size.x / 3f, this._baseItem.item.size.y);
                     
@@ -287,9 +287,9 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
             }
 
             #region ANIMAZIONE USCITA MEDIUM
-            // The expand path also runs after the seek above, so one tap on a Medium item both
+            // The expand path also runs after the seek above, so one tap on an icon-style item both
             // seeks and opens the overlay.
-            if(!this._isTimerMode && this._editMode == false && this._baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.MediumStyle)
+            if(!this._isTimerMode && this._editMode == false && this._baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.IconStyle)
             {
                 Vector3 temp_position = this._baseItem.item.transform.position;
                 // The item widens threefold around its fixed bottom-right corner. Example: width 3
@@ -356,7 +356,7 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
             }
 
             #region ANIMAZIONE USCITA MEDIUM
-            if(!this._isTimerMode && this._editMode == false && this._baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.MediumStyle)
+            if(!this._isTimerMode && this._editMode == false && this._baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.IconStyle)
             {
                 Vector3 temp_position = this._baseItem.item.transform.position;
                 temp_position = new Vector3(temp_position.x + (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),

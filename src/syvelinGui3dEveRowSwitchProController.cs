@@ -219,9 +219,9 @@ public class syvelinGui3dEveRowSwitchProController : syvelinIGui3dEveRowSwitchPr
 			// click.
 			if(!_isTimerMode)
 			{
-				if(_switchMode==EGfxSwitchMode.FullControl)
+				if(_switchMode==EGfxSwitchMode.Normal)
 				{
-					// FullControl flips the state; SendOnlyOff and SendOnlyOn force one value, so
+					// Normal flips the state; SendOnlyOff and SendOnlyOn force one value, so
 					// repeated clicks keep sending the same state.
 					_switchState = !_switchState;
 				}
@@ -519,7 +519,7 @@ public class syvelinGui3dEveRowSwitchProController : syvelinIGui3dEveRowSwitchPr
 	private bool _isTimerMode = false;
 	private bool _isBlinking = false;
 	private bool _disableInteraction = false;
-	private EGfxSwitchMode _switchMode = EGfxSwitchMode.FullControl;
+	private EGfxSwitchMode _switchMode = EGfxSwitchMode.Normal;
 	private float _zHeight = 0;
 	private bool _switchState = false;
 	private syvelinGui3dEveRowSwitchProEvent _onValueChangeCallback;

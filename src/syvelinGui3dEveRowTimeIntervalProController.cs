@@ -4,6 +4,7 @@ using UnityEngine;
 using System.Xml.Serialization;
 
 using syvelin.Unity;
+using Gui = syvelin.Unity.Gui;
 
 
 /// <summary>
@@ -122,7 +123,7 @@ public class syvelinGui3dEveRowTimeIntervalProController : syvelinIGui3dEveRowTi
         _textValue.text.overflow = false;
         _textValue.item.mesh.color = syvelin.Unity.Gui.System.skin.eveDropDownColor;
         _textValue.item.mesh.texture = null;
-        _textValue.item.mesh.cornerMask = syvelinGui3dMesh.ECorners.TL | syvelinGui3dMesh.ECorners.TR | syvelinGui3dMesh.ECorners.BL | syvelinGui3dMesh.ECorners.BR;
+        _textValue.item.mesh.cornerMask = (int)(syvelinGui3dMeshCornerMask.TopLeft | syvelinGui3dMeshCornerMask.TopRight | syvelinGui3dMeshCornerMask.BottomLeft | syvelinGui3dMeshCornerMask.BottomRight);
         _textValue.item.mesh.cornerRadius = 0.01f;
         _textValue.item.mesh.cornerResolution = 10;
         _textValue.item.mesh.Update();

@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.Runtime.CompilerServices;
 
 using syvelin.Unity;
+using Gui = syvelin.Unity.Gui;
 
 public class syvelinGui3dEveRowWeekTimerCalendarPro : MonoBehaviour
 {

@@ -5,7 +5,7 @@ using syvelin.Unity.Gui;
 
 /// <summary>
 /// Button that draws no background of its own, carries a loader child and raises onLogoutCallback
-/// only in Logout mode.
+/// only in Normal mode.
 /// </summary>
 public class syvelinGui3dEveSafeButtonProController : syvelinIGui3dEveSafeButtonProController
 {
@@ -78,7 +78,7 @@ public class syvelinGui3dEveSafeButtonProController : syvelinIGui3dEveSafeButton
 
         _base.onClickedCallback += delegate (syvelinIGui3dButtonProController sender) {
             // In any other mode a click raises nothing.
-            if(_mode == ESafeButtonMode.Logout)
+            if(_mode == ESafeButtonMode.Normal)
             {
                 if (_onLogoutCallback != null)
                 {
@@ -104,7 +104,7 @@ public class syvelinGui3dEveSafeButtonProController : syvelinIGui3dEveSafeButton
         _loader.item.transform.localPosition = new Vector3(0, 0, -0.004f);
         _loader.item.isInteractive = false;
         _loader.Update();
-        // The loader stays hidden until a mode shows it. The default layout hides it again; Logout
+        // The loader stays hidden until a mode shows it. The default layout hides it again; Normal
         // leaves its active state unchanged.
         _loader.item.isActive = false;
         _zHeight = localPositionContextMenu.z;
@@ -162,9 +162,9 @@ public class syvelinGui3dEveSafeButtonProController : syvelinIGui3dEveSafeButton
                 _loader.item.isActive = false;
 
                 break;
-            case ESafeButtonMode.Logout:
+            case ESafeButtonMode.Normal:
             
-                // Logout mode makes the loader a square of one row height, centred on the button.
+                // Normal mode makes the loader a square of one row height, centred on the button.
                 _loader.item.size = new Vector3(msUtility.CalculateHeightRow(0), msUtility.CalculateHeightRow(0));
 
                 _loader.item.transform.localPosition = new Vector3(

@@ -268,7 +268,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
 		_okButton.item.mesh.texture    = null;
 		_okButton.item.mesh.color      = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
 		_okButton.item.mesh.Update();
-		_okButton.text.text            = "Ok".Translate();
+		_okButton.text.text            = msUtility.Translate("Ok");
 		_okButton.onClickedCallback    += delegate(syvelinIGui3dButtonProController a)
 		{ 
 			// The picker itself is passed as the sender, so the receiver reads the choice through
@@ -297,7 +297,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
 		_cancelButton.item.mesh.texture    = null;
 		_cancelButton.item.mesh.color      = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
 		_cancelButton.item.mesh.Update();
-		_cancelButton.text.text            = "Cancel".Translate();
+		_cancelButton.text.text            = msUtility.Translate("Cancel");
 		_cancelButton.text.Update();
 		_cancelButton.onClickedCallback    += delegate(syvelinIGui3dButtonProController a)
 		{ 
@@ -406,7 +406,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
 		_monthsButton.item.mesh.texture = null;
 		_monthsButton.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
 		_monthsButton.item.mesh.Update();
-		_monthsButton.text.text = "00".Translate();
+		_monthsButton.text.text = msUtility.Translate("00");
 		_monthsButton.onClickedCallback += delegate (syvelinIGui3dButtonProController a)
 		{
 			if (_numericPad == null)
@@ -471,7 +471,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _daysButton.item.mesh.texture       = null;
         _daysButton.item.mesh.color         = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
         _daysButton.item.mesh.Update();
-        _daysButton.text.text               = "00".Translate();
+        _daysButton.text.text               = msUtility.Translate("00");
         _daysButton.onClickedCallback       += delegate(syvelinIGui3dButtonProController a) {
             if (_numericPad == null) {
                 _numericPad                         = msFactory.CreateEveNumericPad("_numPad");
@@ -530,7 +530,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _hoursButton.item.mesh.texture      = null;
         _hoursButton.item.mesh.color        = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
         _hoursButton.item.mesh.Update();
-        _hoursButton.text.text              = "00".Translate();
+        _hoursButton.text.text              = msUtility.Translate("00");
         _hoursButton.onClickedCallback      += delegate(syvelinIGui3dButtonProController a)
         {  
             if (_numericPad == null) 
@@ -600,7 +600,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _minutesButton.item.mesh.texture    = null;
         _minutesButton.item.mesh.color      = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
         _minutesButton.item.mesh.Update();
-        _minutesButton.text.text            = "00".Translate();
+        _minutesButton.text.text            = msUtility.Translate("00");
         _minutesButton.onClickedCallback    += delegate(syvelinIGui3dButtonProController a)
         {  
             if (_numericPad == null)
@@ -671,7 +671,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _secondsButton.item.mesh.texture    = null;
         _secondsButton.item.mesh.color      = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
         _secondsButton.item.mesh.Update();
-        _secondsButton.text.text            = "00".Translate();
+        _secondsButton.text.text            = msUtility.Translate("00");
         _secondsButton.onClickedCallback    += delegate(syvelinIGui3dButtonProController a)
         {  
             if (_numericPad == null)
@@ -785,7 +785,7 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
         _resetButton.item.mesh.texture      = null;
         _resetButton.item.mesh.color        = syvelin.Unity.Gui.System.skin.eveBackgroundColorC;
         _resetButton.item.mesh.Update();
-        _resetButton.text.text              = "reset".Translate().ToUpper();
+        _resetButton.text.text              = msUtility.Translate("reset").ToUpper();
         // Reset assigns a fresh model through Value, which also rewrites all six button labels.
         // The zeroed fields come from whatever TimeIntervalModel's constructor leaves them at.
         _resetButton.onClickedCallback      += delegate(syvelinIGui3dButtonProController a) { Value = new TimeIntervalModel(); };

@@ -316,7 +316,7 @@ public class syvelinGui3dItem : syvelinIGui3dItem {
 		get {
 			if (_animator == null) {
 				_animator = _obj.AddComponent<syvelinAnimator>();
-                syvelinIAnimatorPosition syvelinAnimatorPosition = _animator.syvelinIAnimatorPosition;
+                syvelin.syvelinIAnimatorPosition syvelinAnimatorPosition = _animator.syvelinIAnimatorPosition;
                 syvelinAnimatorPosition.transform = _transform;
                 syvelinAnimatorPosition.duration = 1f;
             }

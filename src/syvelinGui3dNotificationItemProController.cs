@@ -123,10 +123,10 @@ public class syvelinGui3dNotificationItemProController : syvelinIGui3dNotificati
 
         _base.item.mesh.color = syvelinUnityGui.skin.eveNotificationBackgroundColor;
         _base.item.mesh.texture = null;
-        _base.item.mesh.cornerMask = (int)(syvelinGui3dMesh.EMeshCorner.eUpRight
-                                        | syvelinGui3dMesh.EMeshCorner.eUpLeft
-                                        | syvelinGui3dMesh.EMeshCorner.eDownRight
-                                        | syvelinGui3dMesh.EMeshCorner.eDownLeft);
+        _base.item.mesh.cornerMask = (int)(syvelinGui3dMeshCornerMask.TopRight
+                                        | syvelinGui3dMeshCornerMask.TopLeft
+                                        | syvelinGui3dMeshCornerMask.BottomRight
+                                        | syvelinGui3dMeshCornerMask.BottomLeft);
         _base.item.mesh.cornerRadius = 0.01f;
         _base.item.mesh.cornerResolution = 20;
 
@@ -214,10 +214,10 @@ public class syvelinGui3dNotificationItemProController : syvelinIGui3dNotificati
         _border.lineColor = Color.white;
         _border.item.isActive = true;
         _border.radius = 0.01f;
-        _border.cornersMask = (int)(syvelinGui3dMesh.EMeshCorner.eUpRight |
-                                 syvelinGui3dMesh.EMeshCorner.eUpLeft |
-                                 syvelinGui3dMesh.EMeshCorner.eDownRight |
-                                 syvelinGui3dMesh.EMeshCorner.eDownLeft);
+        _border.cornersMask = (int)(syvelinGui3dMeshCornerMask.TopRight |
+                                 syvelinGui3dMeshCornerMask.TopLeft |
+                                 syvelinGui3dMeshCornerMask.BottomRight |
+                                 syvelinGui3dMeshCornerMask.BottomLeft);
         _border.steps = 20;
         _border.lineColor = syvelinUnityGui.skin.eveLineColor;
         _border.Update();

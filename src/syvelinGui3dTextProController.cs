@@ -75,7 +75,7 @@ public class syvelinGui3dTextProController : syvelinIGui3dTextProController
     var objCont = _behaviour.gameObject;
    
     _baseItem = new syvelinGui3dItem();
-    _baseItem.Init(objCont, objCont.GetComponent<BoxCollider>() , this, syvelinIGui3dItem.PLANE_TYPE.XY);
+    _baseItem.Init(objCont, objCont.GetComponent<BoxCollider>() , this);
 
     _baseItem.onScreenChangedCallback += onScreenChanged;
     _baseItem.onLayerChangedCallback += onLayerChanged;

@@ -632,7 +632,7 @@ public class syvelinGui3dTimerProController : syvelinIGui3dTimerProController, s
 			// front of it along the camera's usual +z view. It opens on the current time and the
 			// currently selected day.
 			_eventController.item.size = _baseItem.size;
-			_eventController.item.AlignToScreen(global::syvelinAlignUtility.EMode.Center);
+			_eventController.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
 			Vector3 t = _eventController.item.transform.position;
 			t.z = _baseItem.transform.position.z - 1.0f;
 			_eventController.item.transform.position = t;
@@ -686,7 +686,7 @@ public class syvelinGui3dTimerProController : syvelinIGui3dTimerProController, s
 			};
 
 			oEvent.item.size = _baseItem.size;
-			oEvent.item.AlignToScreen(global::syvelinAlignUtility.EMode.Center);
+			oEvent.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
 			Vector3 t = oEvent.item.transform.position;
 			t.z = _baseItem.transform.position.z - 1.0f;
 			oEvent.item.transform.position = t;
@@ -766,7 +766,7 @@ public class syvelinGui3dTimerProController : syvelinIGui3dTimerProController, s
 			};
 
 			oEvent.item.size = _baseItem.size;
-			oEvent.item.AlignToScreen(global::syvelinAlignUtility.EMode.Center);
+			oEvent.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
 			Vector3 t = oEvent.item.transform.position;
 			t.z = _baseItem.transform.position.z - 1.0f;
 			oEvent.item.transform.position = t;

@@ -355,9 +355,9 @@ namespace syvelin.Unity
             {
                 if (_isTimerMode == false)
                 {                
-                    if (switchMode == EGfxSwitchMode.Switch)
+                    if (switchMode == EGfxSwitchMode.Normal)
                     {
-                        // Switch toggles the state; SendOnlyOff and SendOnlyOn force it. Any other
+                        // Normal toggles the state; SendOnlyOff and SendOnlyOn force it. Any other
                         // mode leaves the state as it is but still reports it.
                         _switchState = !_switchState; 
                     }
