@@ -399,7 +399,7 @@ public class syvelinGui3dEveCustomRowProController : syvelinIGui3dEveCustomRowPr
         
         if(_iconRowModel != null)
         {
-            _iconRow.item.size = msUtility.CalculateComponentSize(_baseItem.item.size.x);
+            _iconRow.item.size = msUtility.CalculateComponentSize(_baseItem.item.size.x, 1);
             _iconRow.item.mesh.scale = msUtility.CalculateScale(_iconRow.item.size, _iconRowScale);
             _iconRow.item.transform.localPosition = new Vector3(0, -(_baseItem.item.size.y - _icon.item.size.y)/2f, -0.001f);
             _iconRow.item.mesh.Update();            
@@ -420,7 +420,7 @@ public class syvelinGui3dEveCustomRowProController : syvelinIGui3dEveCustomRowPr
             }
             else
             {
-                _icon.item.size = msUtility.CalculateComponentSize(_baseItem.item.size.x);
+                _icon.item.size = msUtility.CalculateComponentSize(_baseItem.item.size.x, 1);
                 _icon.item.mesh.scale = msUtility.CalculateScale(_icon.item.size, _iconScale);
                 _icon.item.mesh.Update();
             }
@@ -438,7 +438,7 @@ public class syvelinGui3dEveCustomRowProController : syvelinIGui3dEveCustomRowPr
         }
 
         //Set flag Size
-        _flag.item.size = msUtility.CalculateComponentSize(_baseItem.item.size.x);
+        _flag.item.size = msUtility.CalculateComponentSize(_baseItem.item.size.x, 1);
         // Right-aligned and vertically centred from a top-left origin: a row 4 x 1 with a 0.6 x
         // 0.6 checkbox gives (3.4, -0.2).
         _flag.item.transform.localPosition = new Vector3(_baseItem.item.size.x - _flag.item.size.x,  -(_baseItem.item.size.y - _flag.item.size.y)/2f, -0.001f);

@@ -227,7 +227,7 @@ public class syvelinGui3dEveRowListViewProController : syvelinIGui3dEveRowListVi
 
                 Vector3 size = _baseItem.item.size;
 
-                _listViewButton.item.size = msUtility.CalculateComponentSize(_baseItem.item.size.x);
+                _listViewButton.item.size = msUtility.CalculateComponentSize(_baseItem.item.size.x, 1);
                 _listViewButton.item.gameObject.transform.localPosition = new Vector3((_baseItem.item.size.x - _listViewButton.item.size.x),
                 -size.y / 2 + _listViewButton.item.size.y / 2, -0.001f);
                 _listViewButton.item.mesh.scale = msUtility.CalculateScale(_listViewButton.item.size, 0.75f);
