@@ -202,7 +202,7 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dTunerWeekController 
         float w = size.x / HOURS;
         float range = _max - _min;
         for (int h = 0; h < HOURS; h++) {
-            float n = range != 0 ? Mathf.Clamp01((_values[_day * HOURS + h] - _min) / range) : 0;
+            float n = range != 0 ? Mathf.Clamp((_values[_day * HOURS + h] - _min) / range, 0, 1) : 0;
             float height = Mathf.Max(0.05f, n) * row * 2.0f;
             _hours[h].item.size = new Vector3(w * 0.9f, height, 0);
             _hours[h].item.transform.localPosition = new Vector3(w * h, -(row * 4.0f - height), -0.01f);
