@@ -98,13 +98,13 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     this._baseItem.item.transform.localPosition = localPosition;
     this._baseItem.text.transform.localPosition = new Vector3(this._baseItem.text.transform.localPosition.x, this._baseItem.text.transform.localPosition.y, this._baseItem.text.transform.localPosition.z - 0.001f);
     this._baseItem.text.text = "";
-    this._baseItem.item.mesh.texture = (Texture) null;
+    this._baseItem.item.mesh.texture = (Texture2D) null;
     this._baseItem.item.mesh.color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
     this._baseItem.item.mesh.Update();
     this._baseItem.text.Update();
     this._bar = GuiSystem.CreateButton();
     this._bar.item.transform.parent = this._baseItem.item.transform;
-    this._bar.item.mesh.texture = (Texture) null;
+    this._bar.item.mesh.texture = (Texture2D) null;
     if (GuiSystem.skin.eSkin == syvelinEGui3dSkinPro.GalteNex || GuiSystem.skin.eSkin == syvelinEGui3dSkinPro.GalteNex_Norvora)
       this._bar.item.mesh.color = GuiSystem.skin.backgroundSceneColor;
     else
