@@ -121,7 +121,13 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dTunerWeekController 
             _dayButtons[d] = _days.CreateButton();
             _dayButtons[d].text.text = names[(d + 1) % 7];
         }
-        _days.onSelectCallback += (oBtn, id) => { _day = (byte)id; _hour = -1; refresh_hours(); };
+        _days.onSelectCallback += (oBtn, id) => {
+            oBtn.item.mesh.alphaColor = syvelinGui3dSystem.skin.selectionColor;
+            _day = (byte)id;
+            _hour = -1;
+            refresh_hours();
+        };
+        _days.onDeselectCallback += (oBtn, id) => oBtn.item.mesh.alphaColor = new Color(0, 0, 0, 0);
 
         for (int h = 0; h < HOURS; h++) {
             int hour = h;
