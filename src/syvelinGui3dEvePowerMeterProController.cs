@@ -140,7 +140,7 @@ public class syvelinGui3dEvePowerMeterProController : syvelinIGui3dEvePowerMeter
 
 		// The chart buttons are created with no label or texture. Their icons come later from
 		// setIcons.
-		_powerChart = syvelinGui3dSystem.CreateButton();
+		_powerChart = syvelin.Unity.Gui.System.CreateButton();
 		_powerChart.item.name = "_powerChart";
 		_powerChart.item.gameObject.transform.parent = _baseItem.item.transform;
 		_powerChart.text.text = "";
@@ -160,7 +160,7 @@ public class syvelinGui3dEvePowerMeterProController : syvelinIGui3dEvePowerMeter
 				_onPowerChartClick();
 		};
 
-		_energyChart = syvelinGui3dSystem.CreateButton();
+		_energyChart = syvelin.Unity.Gui.System.CreateButton();
 		_energyChart.item.name = "_energyChart";
 		_energyChart.item.gameObject.transform.parent = _baseItem.item.transform;
 		_energyChart.text.text = "";
@@ -180,7 +180,7 @@ public class syvelinGui3dEvePowerMeterProController : syvelinIGui3dEvePowerMeter
 		};
 
 		// The value texts have a clear mesh, so only the glyphs show over the row and gauge.
-		_powerText = syvelinGui3dSystem.CreateText();
+		_powerText = syvelin.Unity.Gui.System.CreateText();
 		_powerText.item.name = "_powerText";
 		_powerText.text.text = "";
 		_powerText.item.mesh.color = Color.clear;
@@ -193,7 +193,7 @@ public class syvelinGui3dEvePowerMeterProController : syvelinIGui3dEvePowerMeter
 		_powerText.text.text = "";
 		_powerText.Update();
 
-		_energyText = syvelinGui3dSystem.CreateText();
+		_energyText = syvelin.Unity.Gui.System.CreateText();
 		_energyText.item.name = "_energyText";
 		_energyText.text.text = "";
 		_energyText.item.mesh.color = Color.clear;
@@ -204,7 +204,7 @@ public class syvelinGui3dEvePowerMeterProController : syvelinIGui3dEvePowerMeter
 		_energyText.text.text = "";
 		_energyText.Update();
 	
-		_barGraph = syvelinGui3dSystem.CreateBarGraph ();
+		_barGraph = syvelin.Unity.Gui.System.CreateBarGraph ();
 		_barGraph.item.gameObject.transform.parent = _baseItem.item.transform;
 		_barGraph.text.text = "";
 		// A click on the gauge is reported through the row component callback, not a chart

@@ -423,7 +423,7 @@ public class syvelinGui3dLogin2Controller : syvelinIGui3dLogin2Controller {
          oInfo.item.transform.position = v;
       }
 
-      syvelinGui3dSystem.ShowModalRegionUnder(oInfo.item, onAction: () => {
+      syvelinGui3dSystem.ShowModalRegionUnder(oInfo.item, callback: () => {
          GameObject.Destroy(oInfo.item.gameObject);
       });
    }
@@ -479,13 +479,13 @@ public class syvelinGui3dLogin2Controller : syvelinIGui3dLogin2Controller {
       };
       // if whereToAttach is NOT a root I must reset z-height
       {
-         Vector3 v = oText.item.transform.position;
+         Vector3 v = oText_CI.item.transform.position;
          v.z = _zHeight;
-         oText.item.transform.position = v;
+         oText_CI.item.transform.position = v;
       }
 
-      syvelinGui3dSystem.ShowModalRegionUnder(oText.item, onAction: () => {
-         GameObject.Destroy(oText.item.gameObject);
+      syvelinGui3dSystem.ShowModalRegionUnder(oText_CI.item, callback: () => {
+         GameObject.Destroy(oText_CI.item.gameObject);
       });
    }
 
