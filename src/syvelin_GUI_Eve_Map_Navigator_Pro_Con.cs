@@ -579,8 +579,8 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
             {
                 I.item.size = new Vector3(_verticalList.item.size.x, _verticalList.item.size.x);
                 // In the main view, long labels are truncated and allowed to overflow. In the side
-                // bar they are scaled to fit the narrow width instead.
-                I.text.eOverflow = ((_isInMainView == true) ? syvelinGui3dMeshText.EOverFlow.TruncateToFit : syvelinGui3dMeshText.EOverFlow.Scale);
+                // bar they wrap at the spaces to fit the narrow width instead.
+                I.text.eOverflow = ((_isInMainView == true) ? syvelinGui3dMeshText.EOverFlow.Continue : syvelinGui3dMeshText.EOverFlow.AddNewLineWithoutBreak);
 
                 I.text.overflow = _isInMainView;
                 I.text.Update();
