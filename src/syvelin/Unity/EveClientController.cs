@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using System.Net.Sockets;
+using TcpClient = syvelin.Eden.TcpClient;
 
 using UnityEngine;
 
@@ -521,7 +522,7 @@ namespace syvelin.Unity
 
                 if (m_smReconnectionEvent.enable)
                 {
-                    m_smReconnectionEvent.AddTime(Time.deltaTime);
+                    m_smReconnectionEvent.AddTime(UnityEngine.Time.deltaTime);
                     // The timer is disabled and reset before re-querying, so each expiry triggers
                     // exactly one new lookup. Without a license id, the cloud lookup by serial
                     // runs first; its reply later leads to the address query.
@@ -1224,7 +1225,7 @@ namespace syvelin.Unity
                 // fails the download.
                 if (iDonwload.isEnd)
                 {
-                    if (iDonwload.error == ERROR.None) // Download success
+                    if (iDonwload.error == EError.None) // Download success
                     {
                         // The cache is replaced only when the MD5s differ. The old ".eden" file is
                         // deleted before the move, the stored MD5 then points at the new file, and
