@@ -579,11 +579,7 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
             {
                 I.item.size = new Vector3(_verticalList.item.size.x, _verticalList.item.size.x);
                 // In the main view, long labels are truncated and allowed to overflow. In the side
-<<<<<<< HEAD
                 // bar they wrap at the spaces to fit the narrow width instead.
-=======
-                // bar they wrap at word boundaries to fit the narrow width instead.
->>>>>>> gui2
                 I.text.eOverflow = ((_isInMainView == true) ? syvelinGui3dMeshText.EOverFlow.Continue : syvelinGui3dMeshText.EOverFlow.AddNewLineWithoutBreak);
 
                 I.text.overflow = _isInMainView;
