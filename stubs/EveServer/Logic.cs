@@ -1,0 +1,367 @@
+// Stand-in for the home-automation server: the logic side the client talks to, answered from the
+// server's own state.
+// - EdenLogic (src/syvelin/Eden/EdenLogic*.cs): CharString JSON {"src","fid","msg":{"mid","cmd","args"}} on
+//   the shell, week-timer and remote-scenario ids. Each command is acked {"src","fid"}; a reply reuses the
+//   command's mid. Timers are kept per timer id and component (pid), remote scenarios per id.
+// - Logic data tunnel (LDT, on the logicdatatunnel component's id): a JSON envelope with plugin, command
+//   (Request/Response), sender, receiver, componentReference and string parameters. The reply mirrors the
+//   request's key names and value styles, swaps sender and receiver and answers the plugin's keys
+//   (Timer days_get/days_set, ForceTimer and TimerCalendar get/set, CheckIn, UPnP, others echoed).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace EveServer
+{
+    sealed partial class Server
+    {
+        const string Src = "server@eve", LogicId = "EVELogic", BroadcastId = "EVEBroadcastMessage";
+        static readonly string[] Plugins = { "GoTo", "UPnP", "Form", "Message", "PowerMeter", "Alexa", "Onvif", "Bot", "RGBLight",
+            "ForceTimer", "Timer", "CheckIn", "TimerCalendar", "LogicPing", "RemoteScenario", "Unknown" };
+        static readonly Random rnd = new Random();
+
+        readonly Dictionary<uint, Dictionary<string, JsonObject>> timers = new Dictionary<uint, Dictionary<string, JsonObject>>();
+        readonly Dictionary<uint, JsonArray> scenarios = new Dictionary<uint, JsonArray>();
+        readonly Dictionary<uint, string> scenarioValue = new Dictionary<uint, string>();
+        readonly Dictionary<string, string> ldtStore = new Dictionary<string, string>();   // plugin|ref|key -> JSON text
+        readonly Dictionary<string, Dictionary<string, string>> players = new Dictionary<string, Dictionary<string, string>>();
+        JsonObject ldtTemplate;
+
+        static string B64(string s) { return Convert.ToBase64String(Encoding.UTF8.GetBytes(s)); }
+
+        #region EdenLogic
+        void Logic(Conn c, uint id, string text)
+        {
+            JsonObject root;
+            try { root = JsonNode.Parse(text).AsObject(); } catch (Exception) { Log("bad logic frame " + text); return; }
+            if (!(root["msg"] is JsonObject msg)) return;                       // an ack of ours
+            Reply(c, Frame.Str(Scope.Response, id, "{\"src\":\"" + Src + "\",\"fid\":\"" + root["fid"] + "\"}"));
+            string mid = msg["mid"]?.ToString(), cmd = (string)msg["cmd"];
+            var args = msg["args"] as JsonObject ?? new JsonObject();
+            string pid = args["pid"]?.ToString() ?? "";
+            if (!timers.TryGetValue(id, out var byPid)) timers[id] = byPid = new Dictionary<string, JsonObject>();
+            switch (cmd)
+            {
+                case "timer_set":
+                    byPid[pid] = (JsonObject)args.DeepClone();
+                    foreach (var m in conns.Where(x => x.IsMonitor && x != c.Monitor).ToList()) m.Send(LogicFrame(id, null, "timer_set", args));
+                    break;
+                case "timer_get":
+                    Reply(c, LogicFrame(id, mid, cmd, byPid.TryGetValue(pid, out var t) ? t : new JsonObject
+                        { ["tid"] = id.ToString(), ["name"] = "", ["enable"] = "0", ["pid"] = pid, ["events"] = new JsonArray() }));
+                    break;
+                case "timer_getall":
+                    Reply(c, LogicFrame(id, mid, cmd, new JsonObject { ["timers"] = new JsonArray(byPid.Values.Select(x => (JsonNode)x.DeepClone()).ToArray()) }));
+                    foreach (var x in byPid.Values) Reply(c, LogicFrame(id, null, "timer_set", x));
+                    break;
+                case "timer_remove":
+                    byPid.Remove(pid);
+                    Reply(c, LogicFrame(id, mid, cmd, args));
+                    break;
+                case "remotescenario_set":
+                    scenarios[id] = (args["records"] as JsonArray ?? new JsonArray()).DeepClone().AsArray();
+                    Reply(c, LogicFrame(id, mid, cmd, args));
+                    break;
+                case "remotescenario_get":
+                    var steps = new JsonArray((scenarios.TryGetValue(id, out var r) ? r : new JsonArray())
+                        .Where(x => x?["pid"] != null).Select(x => x.DeepClone()).ToArray());
+                    Reply(c, LogicFrame(id, mid, cmd, new JsonObject { ["scenario"] = steps }));
+                    break;
+                case "remotescenario_value_get":
+                    Reply(c, LogicFrame(id, mid, cmd, new JsonObject { ["value"] = scenarioValue.TryGetValue(id, out var v) ? v : "0" }));
+                    break;
+                case "remotescenario_value_set":
+                    string value = args["value"]?.ToString() ?? "0";
+                    scenarioValue[id] = value;
+                    Broadcast(LogicFrame(id, mid, cmd, new JsonObject { ["value"] = value }));
+                    if (value != "0" && scenarios.TryGetValue(id, out var rec)) Play(id, rec.DeepClone().AsArray());
+                    break;
+                default:
+                    if (opt.Verbose) Log("logic " + cmd + " acked");
+                    break;
+            }
+        }
+
+        // A logic frame of ours: a reply when mid is given, else a new command.
+        static Frame LogicFrame(uint id, string mid, string cmd, JsonObject args)
+        {
+            var o = new JsonObject
+            {
+                ["src"] = Src,
+                ["fid"] = rnd.Next().ToString(),
+                ["msg"] = new JsonObject { ["mid"] = mid ?? rnd.Next().ToString(), ["cmd"] = cmd, ["args"] = args.DeepClone() }
+            };
+            return Frame.Str(Scope.Response, id, o.ToJsonString());
+        }
+
+        // Plays a recorded scenario: each step's value is applied after its duration, then the scenario stops.
+        void Play(uint id, JsonArray steps)
+        {
+            new Thread(() =>
+            {
+                foreach (var s in steps.Where(x => x?["pid"] != null))
+                {
+                    int.TryParse(s["ms_duration"]?.ToString(), out int ms);
+                    Thread.Sleep(Math.Max(ms, 100));
+                    lock (gate)
+                    {
+                        uint pid = uint.Parse(s["pid"].ToString());
+                        byte type = values.TryGetValue(pid, out Value old) ? old.Type : Project.ValueType(project.TypeOf(pid));
+                        try { if (type != T.UnKnown) Store(pid, Value.Parse(type, s["value"].ToString())); } catch (FormatException) { }
+                    }
+                }
+                lock (gate)
+                {
+                    scenarioValue[id] = "0";
+                    Broadcast(LogicFrame(id, null, "remotescenario_value_set", new JsonObject { ["value"] = "0" }));
+                }
+            }) { IsBackground = true }.Start();
+        }
+        #endregion
+
+        #region Logic data tunnel
+        // Which key of the envelope holds what; found by name, else by order for sender and receiver.
+        sealed class Envelope
+        {
+            public JsonObject Raw;
+            public string PluginKey, CommandKey, SenderKey, ReceiverKey, RefKey, ParamsKey;
+            public Dictionary<string, string> Params = new Dictionary<string, string>();
+
+            public static Envelope Of(JsonObject o)
+            {
+                var e = new Envelope { Raw = o };
+                var rest = new List<string>();
+                foreach (var kv in o)
+                {
+                    string k = kv.Key.ToLowerInvariant();
+                    if (k.Contains("plugin")) e.PluginKey = kv.Key;
+                    else if (k.Contains("param")) e.ParamsKey = kv.Key;
+                    else if (k.Contains("command") || k == "type" || k == "cmd") e.CommandKey = kv.Key;
+                    else if (k.Contains("component") || k.Contains("reference") || k == "ref") e.RefKey = kv.Key;
+                    else if (k.Contains("send") || k.Contains("src") || k.Contains("source") || k.Contains("from")) e.SenderKey = kv.Key;
+                    else if (k.Contains("receiv") || k.Contains("dest") || k.Contains("target") || k == "to" || k.Contains("dst")) e.ReceiverKey = kv.Key;
+                    else rest.Add(kv.Key);
+                }
+                if (e.SenderKey == null && rest.Count > 0) { e.SenderKey = rest[0]; rest.RemoveAt(0); }
+                if (e.ReceiverKey == null && rest.Count > 0) e.ReceiverKey = rest[0];
+                JsonNode p = e.ParamsKey == null ? null : o[e.ParamsKey];
+                if (p is JsonValue pv && pv.TryGetValue(out string ps))       // parameters sent as (base64) JSON text
+                {
+                    try { p = JsonNode.Parse(ps); } catch (Exception) { try { p = JsonNode.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(ps))); } catch (Exception) { p = null; } }
+                }
+                if (p is JsonObject po)
+                    foreach (var kv in po) e.Params[kv.Key] = kv.Value is JsonValue v && v.TryGetValue(out string s) ? s : kv.Value?.ToJsonString() ?? "";
+                return e;
+            }
+
+            public string Get(string key) { return key != null && Raw[key] != null ? Raw[key].ToString() : ""; }
+            public string Plugin { get { string p = Get(PluginKey); return int.TryParse(p, out int i) && i >= 0 && i < Plugins.Length ? Plugins[i] : p; } }
+            public bool IsRequest { get { string c = Get(CommandKey); return c == "0" || c.Equals("Request", StringComparison.OrdinalIgnoreCase); } }
+
+            // The same layout with new values; enum values keep the request's style (number or name).
+            public string Build(string plugin, string sender, string receiver, string reference, Dictionary<string, string> parameters)
+            {
+                var o = new JsonObject();
+                foreach (var kv in Raw)
+                {
+                    string k = kv.Key;
+                    bool numeric = kv.Value is JsonValue jv && jv.TryGetValue(out double _);
+                    bool numText = int.TryParse(kv.Value?.ToString(), out int _);
+                    if (k == PluginKey) { int i = Array.IndexOf(Plugins, plugin); o[k] = numeric ? JsonValue.Create(i) : numText ? i.ToString() : plugin; }
+                    else if (k == CommandKey) o[k] = numeric ? JsonValue.Create(1) : numText ? "1" : "Response";
+                    else if (k == SenderKey) o[k] = sender;
+                    else if (k == ReceiverKey) o[k] = receiver;
+                    else if (k == RefKey) o[k] = reference;
+                    else if (k == ParamsKey)
+                    {
+                        var p = new JsonObject();
+                        foreach (var pk in parameters) p[pk.Key] = pk.Value;
+                        o[k] = kv.Value is JsonValue ? (JsonNode)p.ToJsonString() : p;
+                    }
+                    else o[k] = kv.Value?.DeepClone();
+                }
+                return o.ToJsonString();
+            }
+        }
+
+        static readonly JsonObject DefaultTemplate = new JsonObject
+        {
+            ["plugin"] = "Unknown", ["command"] = "Request", ["sender"] = "", ["receiver"] = "", ["componentReference"] = "", ["parameters"] = new JsonObject()
+        };
+
+        void Ldt(Conn c, string text)
+        {
+            Envelope e;
+            try { e = Envelope.Of(JsonNode.Parse(text).AsObject()); } catch (Exception) { Log("bad LDT frame " + text); return; }
+            ldtTemplate = e.Raw;
+            if (!e.IsRequest) { if (opt.Verbose) Log("LDT " + e.Plugin + " response kept"); ldtStore[e.Plugin + "||last"] = text; return; }
+            string plugin = e.Plugin, reference = e.Get(e.RefKey);
+            var answer = new Dictionary<string, string>();
+            bool toAll = false;
+            foreach (var kv in e.Params)
+            {
+                string key = kv.Key, val = kv.Value, slot = plugin + "|" + reference + "|";
+                switch (plugin + ":" + key)
+                {
+                    case "Timer:days_set": ldtStore[slot + "days"] = Plain(val); break;
+                    case "Timer:days_get": answer[key] = B64(ldtStore.TryGetValue(slot + "days", out var d) ? d : "[]"); break;
+                    case "ForceTimer:set": case "TimerCalendar:set": ldtStore[slot + "list"] = Plain(val); break;
+                    case "ForceTimer:get": case "TimerCalendar:get": answer[key] = B64(ldtStore.TryGetValue(slot + "list", out var l) ? l : "[]"); break;
+                    default:
+                        if (plugin == "CheckIn") CheckIn(key, val, answer);
+                        else if (plugin == "UPnP") toAll |= UPnP(key, val, answer);
+                        else answer[key] = val;                                   // Form, LogicPing, RGBLight...: echoed
+                        break;
+                }
+            }
+            if (answer.Count == 0) return;
+            string reply = e.Build(plugin, LogicId, toAll ? BroadcastId : e.Get(e.SenderKey), reference, answer);
+            if (toAll) Broadcast(Frame.Str(Scope.Response, project.LdtId, reply));
+            else Reply(c, Frame.Str(Scope.Response, project.LdtId, reply));
+        }
+
+        // A message of the server's own (PowerMeter readings, Message): laid out like the last request seen.
+        void LdtPush(string plugin, string reference, string key, string value)
+        {
+            var e = Envelope.Of((JsonObject)(ldtTemplate ?? DefaultTemplate));
+            Broadcast(Frame.Str(Scope.Response, project.LdtId, e.Build(plugin, LogicId, BroadcastId, reference, new Dictionary<string, string> { [key] = value })));
+        }
+
+        // Stored lists are plain JSON; a value that arrives base64-encoded is decoded first.
+        static string Plain(string v)
+        {
+            string t = v.TrimStart();
+            if (t.StartsWith("[") || t.StartsWith("{") || t == "") return v;
+            try { return Encoding.UTF8.GetString(Convert.FromBase64String(v)); } catch (FormatException) { return v; }
+        }
+
+        // Check-in: users and permissions kept as lists of objects with an "id"; zones from the scene.
+        void CheckIn(string key, string val, Dictionary<string, string> answer)
+        {
+            string[] k = key.Split(new[] { '_' }, 2);
+            if (k.Length < 2) return;
+            string list = k[1] == "permissions" ? "permissions" : k[1] == "zones" ? "zones" : "users";
+            var items = JsonNode.Parse(ldtStore.TryGetValue("CheckIn|" + list, out var s) ? s : "[]").AsArray();
+            if (k[0] == "get") { answer[key] = B64(items.ToJsonString()); return; }
+            var item = JsonNode.Parse(Plain(val)).AsObject();
+            string id = item["id"]?.ToString();
+            if (string.IsNullOrEmpty(id)) item["id"] = id = (items.Count + 1).ToString();
+            var old = items.FirstOrDefault(x => x?["id"]?.ToString() == id);
+            if (old != null) items.Remove(old);
+            if (k[0] != "delete") items.Add(item);
+            ldtStore["CheckIn|" + list] = items.ToJsonString();
+            answer["get_" + list] = B64(items.ToJsonString());
+        }
+
+        // UPnP: device graph, browse, services and radios from StandIn.upnp; player commands change the
+        // player's state, whose info then goes to every client. Returns true when the answer is for all.
+        bool UPnP(string key, string val, Dictionary<string, string> answer)
+        {
+            JsonObject args = null;
+            try { args = JsonNode.Parse(val) as JsonObject; } catch (Exception) { }
+            args = args ?? new JsonObject();
+            var up = project.StandIn["upnp"] as JsonObject ?? new JsonObject();
+            string udn = args["udn"]?.ToString() ?? "";
+            switch (key)
+            {
+                case "upnpgraph": answer[key] = B64(Devices(up)); return false;
+                case "browse": answer[key] = B64((up["folders"]?[udn + "|" + args["id"]] ?? new JsonArray()).ToJsonString()); return false;
+                case "services": answer[key] = B64((up["services"] ?? new JsonArray()).ToJsonString()); return false;
+                case "searchradio": answer[key] = B64((up["radios"] ?? new JsonArray()).ToJsonString()); return false;
+                case "playerinfo": answer[key] = B64(PlayerInfo(udn)); return false;
+            }
+            if (!players.TryGetValue(udn, out var p)) return false;
+            switch (key)
+            {
+                case "play": p["playState"] = "playing"; break;
+                case "pause": p["playState"] = "paused"; break;
+                case "stop": p["playState"] = "stopped"; break;
+                case "volume": p["volumeValue"] = args["value"]?.ToString() ?? p["volumeValue"]; break;
+                case "mute": p["muteValue"] = args["value"]?.ToString() ?? p["muteValue"]; break;
+                case "playurl": p["trackName"] = args["url"]?.ToString() ?? ""; p["playState"] = "playing"; break;
+                case "playermode": p["playMode"] = args["playerMode"]?.ToString() ?? p["playMode"]; break;
+                default: if (key.StartsWith("playmode")) p["playMode"] = key.Substring(8); else if (key != "nexttrack" && key != "previoustrack") return false; break;
+            }
+            answer["playerinfo"] = B64(PlayerInfo(udn));
+            return true;
+        }
+
+        // Devices as the client's graph reads them; a "model" object is sent base64-encoded.
+        static string Devices(JsonObject up)
+        {
+            var list = (up["devices"] ?? new JsonArray()).DeepClone().AsArray();
+            foreach (var d in list)
+                if (d?["model"] is JsonObject m) d["model"] = B64(m.ToJsonString());
+            return list.ToJsonString();
+        }
+
+        string PlayerInfo(string udn)
+        {
+            if (!players.TryGetValue(udn, out var p)) return "[]";
+            return new JsonArray(p.Select(kv => (JsonNode)new JsonObject { [kv.Key] = kv.Value }).ToArray()).ToJsonString();
+        }
+
+        // Server state from the StandIn block: players of the UPnP graph, check-in users, and which writes
+        // refresh which charts.
+        readonly Dictionary<uint, List<uint>> chartsByPulse = new Dictionary<uint, List<uint>>();
+        void LoadStandIn()
+        {
+            players.Clear();
+            var up = project.StandIn["upnp"] as JsonObject;
+            foreach (var d in (up?["devices"] as JsonArray) ?? new JsonArray())
+                if ((string)d["device_type"] == "player")
+                    players[(string)d["udn"]] = new Dictionary<string, string>
+                    {
+                        ["trackPosition"] = "00:00:00", ["trackDuration"] = "00:03:30", ["playMode"] = "normal", ["playState"] = "stopped",
+                        ["volumeValue"] = "30", ["muteValue"] = "False", ["trackName"] = "", ["artistName"] = "", ["albumArtURI"] = ""
+                    };
+            var ci = project.StandIn["checkin"] as JsonObject;
+            foreach (var list in new[] { "users", "permissions" })
+                if (ci?[list] != null && !ldtStore.ContainsKey("CheckIn|" + list)) ldtStore["CheckIn|" + list] = ci[list].ToJsonString();
+            var zones = new JsonArray();
+            foreach (var kv in project.Components.Where(x => (string)x.Value["type"] == "access_control_zone"))
+            {
+                var gates = new JsonArray();
+                foreach (uint g in Ids(project.Gui(kv.Key, "gui/gates")))
+                    gates.Add(new JsonObject { ["id"] = g.ToString(), ["eve_id"] = g.ToString(), ["name"] = (string)project.Components[g]["name"] });
+                zones.Add(new JsonObject { ["id"] = kv.Key.ToString(), ["eve_id"] = kv.Key.ToString(), ["name"] = (string)kv.Value["name"], ["gates"] = gates });
+            }
+            ldtStore["CheckIn|zones"] = zones.ToJsonString();
+            chartsByPulse.Clear();
+            foreach (var kv in project.Components)
+                if (uint.TryParse(kv.Value["gui/remoterefreshpulse"]?.ToString(), out uint pulse))
+                {
+                    if (!chartsByPulse.ContainsKey(pulse)) chartsByPulse[pulse] = new List<uint>();
+                    chartsByPulse[pulse].Add(kv.Key);
+                }
+        }
+
+        // UIds named by a linked-components key: a JSON array (or its text) of {"UId"} objects.
+        IEnumerable<uint> Ids(string json)
+        {
+            if (string.IsNullOrEmpty(json)) yield break;
+            JsonArray a = null;
+            try { a = JsonNode.Parse(json) as JsonArray; } catch (Exception) { }
+            foreach (var x in a ?? new JsonArray())
+                if (project.Components.ContainsKey(uint.Parse(x["UId"].ToString()))) yield return uint.Parse(x["UId"].ToString());
+        }
+
+        // After a stored write: a chart's refresh pulse set to 1 sends the chart's data, and for a power
+        // meter's energy chart also the energy reading through the tunnel.
+        void OnStored(uint id, Value v)
+        {
+            if (!chartsByPulse.TryGetValue(id, out var charts) || v.Data.Length == 0 || v.Data[0] == 0) return;
+            foreach (uint chart in charts)
+            {
+                if (values.TryGetValue(chart, out Value data)) Broadcast(new Frame(Scope.Response, chart, data));
+                foreach (var pm in project.Components.Where(x => (string)x.Value["type"] == "powermeter" && project.Gui(x.Key, "gui/energychart") == chart.ToString()))
+                    if (uint.TryParse(project.Gui(pm.Key, "gui/activeenergy"), out uint energy) && values.TryGetValue(energy, out Value ev))
+                        LdtPush("PowerMeter", pm.Key.ToString(), "energyValue", B64(ev.ToString()));
+            }
+        }
+        #endregion
+    }
+}
