@@ -3,10 +3,9 @@
 // - EdenLogic (src/syvelin/Eden/EdenLogic*.cs): CharString JSON {"src","fid","msg":{"mid","cmd","args"}} on
 //   the shell, week-timer and remote-scenario ids. Each command is acked {"src","fid"}; a reply reuses the
 //   command's mid. Timers are kept per timer id and component (pid), remote scenarios per id.
-// - Logic data tunnel (LDT, on the logicdatatunnel component's id): a JSON envelope with plugin, command
-//   (Request/Response), sender, receiver, componentReference and string parameters. The reply mirrors the
-//   request's key names and value styles, swaps sender and receiver and answers the plugin's keys
-//   (Timer days_get/days_set, ForceTimer and TimerCalendar get/set, CheckIn, UPnP, others echoed).
+// - Logic data tunnel (LDT, on the logicdatatunnel component's id; the envelope of the client's
+//   LogicDataTunnelProtocol): answered per plugin (Timer days_get/days_set, ForceTimer and TimerCalendar
+//   get/set, CheckIn users/permissions/zones, UPnP graph/browse/player commands; others echoed).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,8 +18,6 @@ namespace EveServer
     sealed partial class Server
     {
         const string Src = "server@eve", LogicId = "EVELogic", BroadcastId = "EVEBroadcastMessage";
-        static readonly string[] Plugins = { "GoTo", "UPnP", "Form", "Message", "PowerMeter", "Alexa", "Onvif", "Bot", "RGBLight",
-            "ForceTimer", "Timer", "CheckIn", "TimerCalendar", "LogicPing", "RemoteScenario", "Unknown" };
         static readonly Random rnd = new Random();
 
         readonly Dictionary<uint, Dictionary<string, JsonObject>> timers = new Dictionary<uint, Dictionary<string, JsonObject>>();
@@ -28,7 +25,6 @@ namespace EveServer
         readonly Dictionary<uint, string> scenarioValue = new Dictionary<uint, string>();
         readonly Dictionary<string, string> ldtStore = new Dictionary<string, string>();   // plugin|ref|key -> JSON text
         readonly Dictionary<string, Dictionary<string, string>> players = new Dictionary<string, Dictionary<string, string>>();
-        JsonObject ldtTemplate;
 
         static string B64(string s) { return Convert.ToBase64String(Encoding.UTF8.GetBytes(s)); }
 
@@ -94,7 +90,7 @@ namespace EveServer
                 ["fid"] = rnd.Next().ToString(),
                 ["msg"] = new JsonObject { ["mid"] = mid ?? rnd.Next().ToString(), ["cmd"] = cmd, ["args"] = args.DeepClone() }
             };
-            return Frame.Str(Scope.Response, id, o.ToJsonString());
+            return Frame.Str(Scope.Response, id, o.ToJsonString(Project.J));
         }
 
         // Plays a recorded scenario: each step's value is applied after its duration, then the scenario stops.
@@ -123,93 +119,26 @@ namespace EveServer
         #endregion
 
         #region Logic data tunnel
-        // Which key of the envelope holds what; found by name, else by order for sender and receiver.
-        sealed class Envelope
-        {
-            public JsonObject Raw;
-            public string PluginKey, CommandKey, SenderKey, ReceiverKey, RefKey, ParamsKey;
-            public Dictionary<string, string> Params = new Dictionary<string, string>();
-
-            public static Envelope Of(JsonObject o)
-            {
-                var e = new Envelope { Raw = o };
-                var rest = new List<string>();
-                foreach (var kv in o)
-                {
-                    string k = kv.Key.ToLowerInvariant();
-                    if (k.Contains("plugin")) e.PluginKey = kv.Key;
-                    else if (k.Contains("param")) e.ParamsKey = kv.Key;
-                    else if (k.Contains("command") || k == "type" || k == "cmd") e.CommandKey = kv.Key;
-                    else if (k.Contains("component") || k.Contains("reference") || k == "ref") e.RefKey = kv.Key;
-                    else if (k.Contains("send") || k.Contains("src") || k.Contains("source") || k.Contains("from")) e.SenderKey = kv.Key;
-                    else if (k.Contains("receiv") || k.Contains("dest") || k.Contains("target") || k == "to" || k.Contains("dst")) e.ReceiverKey = kv.Key;
-                    else rest.Add(kv.Key);
-                }
-                if (e.SenderKey == null && rest.Count > 0) { e.SenderKey = rest[0]; rest.RemoveAt(0); }
-                if (e.ReceiverKey == null && rest.Count > 0) e.ReceiverKey = rest[0];
-                JsonNode p = e.ParamsKey == null ? null : o[e.ParamsKey];
-                if (p is JsonValue pv && pv.TryGetValue(out string ps))       // parameters sent as (base64) JSON text
-                {
-                    try { p = JsonNode.Parse(ps); } catch (Exception) { try { p = JsonNode.Parse(Encoding.UTF8.GetString(Convert.FromBase64String(ps))); } catch (Exception) { p = null; } }
-                }
-                if (p is JsonObject po)
-                    foreach (var kv in po) e.Params[kv.Key] = kv.Value is JsonValue v && v.TryGetValue(out string s) ? s : kv.Value?.ToJsonString() ?? "";
-                return e;
-            }
-
-            public string Get(string key) { return key != null && Raw[key] != null ? Raw[key].ToString() : ""; }
-            public string Plugin { get { string p = Get(PluginKey); return int.TryParse(p, out int i) && i >= 0 && i < Plugins.Length ? Plugins[i] : p; } }
-            public bool IsRequest { get { string c = Get(CommandKey); return c == "0" || c.Equals("Request", StringComparison.OrdinalIgnoreCase); } }
-
-            // The same layout with new values; enum values keep the request's style (number or name).
-            public string Build(string plugin, string sender, string receiver, string reference, Dictionary<string, string> parameters)
-            {
-                var o = new JsonObject();
-                foreach (var kv in Raw)
-                {
-                    string k = kv.Key;
-                    bool numeric = kv.Value is JsonValue jv && jv.TryGetValue(out double _);
-                    bool numText = int.TryParse(kv.Value?.ToString(), out int _);
-                    if (k == PluginKey) { int i = Array.IndexOf(Plugins, plugin); o[k] = numeric ? JsonValue.Create(i) : numText ? i.ToString() : plugin; }
-                    else if (k == CommandKey) o[k] = numeric ? JsonValue.Create(1) : numText ? "1" : "Response";
-                    else if (k == SenderKey) o[k] = sender;
-                    else if (k == ReceiverKey) o[k] = receiver;
-                    else if (k == RefKey) o[k] = reference;
-                    else if (k == ParamsKey)
-                    {
-                        var p = new JsonObject();
-                        foreach (var pk in parameters) p[pk.Key] = pk.Value;
-                        o[k] = kv.Value is JsonValue ? (JsonNode)p.ToJsonString() : p;
-                    }
-                    else o[k] = kv.Value?.DeepClone();
-                }
-                return o.ToJsonString();
-            }
-        }
-
-        static readonly JsonObject DefaultTemplate = new JsonObject
-        {
-            ["plugin"] = "Unknown", ["command"] = "Request", ["sender"] = "", ["receiver"] = "", ["componentReference"] = "", ["parameters"] = new JsonObject()
-        };
-
+        // A request {"plugin","command":"Request","source","destination","componentReference","parameters"}
+        // (parameter values base64) is answered with a Response from EVELogic to its source, carrying the
+        // same parameter names; UPnP player changes go to every client.
         void Ldt(Conn c, string text)
         {
-            Envelope e;
-            try { e = Envelope.Of(JsonNode.Parse(text).AsObject()); } catch (Exception) { Log("bad LDT frame " + text); return; }
-            ldtTemplate = e.Raw;
-            if (!e.IsRequest) { if (opt.Verbose) Log("LDT " + e.Plugin + " response kept"); ldtStore[e.Plugin + "||last"] = text; return; }
-            string plugin = e.Plugin, reference = e.Get(e.RefKey);
+            JsonObject o;
+            try { o = JsonNode.Parse(text).AsObject(); } catch (Exception) { Log("bad LDT frame " + text); return; }
+            if ((string)o["command"] != "Request") return;
+            string plugin = (string)o["plugin"], reference = (string)o["componentReference"] ?? "";
             var answer = new Dictionary<string, string>();
             bool toAll = false;
-            foreach (var kv in e.Params)
+            foreach (var kv in o["parameters"] as JsonObject ?? new JsonObject())
             {
-                string key = kv.Key, val = kv.Value, slot = plugin + "|" + reference + "|";
+                string key = kv.Key, val = Unb64(kv.Value?.ToString() ?? ""), slot = plugin + "|" + reference + "|";
                 switch (plugin + ":" + key)
                 {
-                    case "Timer:days_set": ldtStore[slot + "days"] = Plain(val); break;
-                    case "Timer:days_get": answer[key] = B64(ldtStore.TryGetValue(slot + "days", out var d) ? d : "[]"); break;
-                    case "ForceTimer:set": case "TimerCalendar:set": ldtStore[slot + "list"] = Plain(val); break;
-                    case "ForceTimer:get": case "TimerCalendar:get": answer[key] = B64(ldtStore.TryGetValue(slot + "list", out var l) ? l : "[]"); break;
+                    case "Timer:days_set": ldtStore[slot + "days"] = val; break;
+                    case "Timer:days_get": answer[key] = ldtStore.TryGetValue(slot + "days", out var d) ? d : "[]"; break;
+                    case "ForceTimer:set": case "TimerCalendar:set": ldtStore[slot + "list"] = val; break;
+                    case "ForceTimer:get": case "TimerCalendar:get": answer[key] = ldtStore.TryGetValue(slot + "list", out var l) ? l : "[]"; break;
                     default:
                         if (plugin == "CheckIn") CheckIn(key, val, answer);
                         else if (plugin == "UPnP") toAll |= UPnP(key, val, answer);
@@ -218,23 +147,26 @@ namespace EveServer
                 }
             }
             if (answer.Count == 0) return;
-            string reply = e.Build(plugin, LogicId, toAll ? BroadcastId : e.Get(e.SenderKey), reference, answer);
-            if (toAll) Broadcast(Frame.Str(Scope.Response, project.LdtId, reply));
-            else Reply(c, Frame.Str(Scope.Response, project.LdtId, reply));
+            var f = Frame.Str(Scope.Response, project.LdtId, Envelope(plugin, toAll ? BroadcastId : (string)o["source"], reference, answer));
+            if (toAll) Broadcast(f); else Reply(c, f);
         }
 
-        // A message of the server's own (PowerMeter readings, Message): laid out like the last request seen.
+        static string Envelope(string plugin, string destination, string reference, Dictionary<string, string> parameters)
+        {
+            var p = new JsonObject();
+            foreach (var kv in parameters) p[kv.Key] = B64(kv.Value);
+            return new JsonObject { ["plugin"] = plugin, ["command"] = "Response", ["source"] = LogicId, ["destination"] = destination,
+                ["componentReference"] = reference, ["parameters"] = p }.ToJsonString(Project.J);
+        }
+
+        // A message of the server's own (PowerMeter readings, Message) to every client.
         void LdtPush(string plugin, string reference, string key, string value)
         {
-            var e = Envelope.Of((JsonObject)(ldtTemplate ?? DefaultTemplate));
-            Broadcast(Frame.Str(Scope.Response, project.LdtId, e.Build(plugin, LogicId, BroadcastId, reference, new Dictionary<string, string> { [key] = value })));
+            Broadcast(Frame.Str(Scope.Response, project.LdtId, Envelope(plugin, BroadcastId, reference, new Dictionary<string, string> { [key] = value })));
         }
 
-        // Stored lists are plain JSON; a value that arrives base64-encoded is decoded first.
-        static string Plain(string v)
+        static string Unb64(string v)
         {
-            string t = v.TrimStart();
-            if (t.StartsWith("[") || t.StartsWith("{") || t == "") return v;
             try { return Encoding.UTF8.GetString(Convert.FromBase64String(v)); } catch (FormatException) { return v; }
         }
 
@@ -245,15 +177,15 @@ namespace EveServer
             if (k.Length < 2) return;
             string list = k[1] == "permissions" ? "permissions" : k[1] == "zones" ? "zones" : "users";
             var items = JsonNode.Parse(ldtStore.TryGetValue("CheckIn|" + list, out var s) ? s : "[]").AsArray();
-            if (k[0] == "get") { answer[key] = B64(items.ToJsonString()); return; }
-            var item = JsonNode.Parse(Plain(val)).AsObject();
+            if (k[0] == "get") { answer[key] = items.ToJsonString(Project.J); return; }
+            var item = JsonNode.Parse(val).AsObject();
             string id = item["id"]?.ToString();
             if (string.IsNullOrEmpty(id)) item["id"] = id = (items.Count + 1).ToString();
             var old = items.FirstOrDefault(x => x?["id"]?.ToString() == id);
             if (old != null) items.Remove(old);
             if (k[0] != "delete") items.Add(item);
-            ldtStore["CheckIn|" + list] = items.ToJsonString();
-            answer["get_" + list] = B64(items.ToJsonString());
+            ldtStore["CheckIn|" + list] = items.ToJsonString(Project.J);
+            answer["get_" + list] = items.ToJsonString(Project.J);
         }
 
         // UPnP: device graph, browse, services and radios from StandIn.upnp; player commands change the
@@ -267,11 +199,11 @@ namespace EveServer
             string udn = args["udn"]?.ToString() ?? "";
             switch (key)
             {
-                case "upnpgraph": answer[key] = B64(Devices(up)); return false;
-                case "browse": answer[key] = B64((up["folders"]?[udn + "|" + args["id"]] ?? new JsonArray()).ToJsonString()); return false;
-                case "services": answer[key] = B64((up["services"] ?? new JsonArray()).ToJsonString()); return false;
-                case "searchradio": answer[key] = B64((up["radios"] ?? new JsonArray()).ToJsonString()); return false;
-                case "playerinfo": answer[key] = B64(PlayerInfo(udn)); return false;
+                case "upnpgraph": answer[key] = Devices(up); return false;
+                case "browse": answer[key] = (up["folders"]?[udn + "|" + args["id"]] ?? new JsonArray()).ToJsonString(Project.J); return false;
+                case "services": answer[key] = (up["services"] ?? new JsonArray()).ToJsonString(Project.J); return false;
+                case "searchradio": answer[key] = (up["radios"] ?? new JsonArray()).ToJsonString(Project.J); return false;
+                case "playerinfo": answer[key] = PlayerInfo(udn); answer["udn"] = udn; return false;
             }
             if (!players.TryGetValue(udn, out var p)) return false;
             switch (key)
@@ -285,7 +217,8 @@ namespace EveServer
                 case "playermode": p["playMode"] = args["playerMode"]?.ToString() ?? p["playMode"]; break;
                 default: if (key.StartsWith("playmode")) p["playMode"] = key.Substring(8); else if (key != "nexttrack" && key != "previoustrack") return false; break;
             }
-            answer["playerinfo"] = B64(PlayerInfo(udn));
+            answer["playerinfo"] = PlayerInfo(udn);
+            answer["udn"] = udn;
             return true;
         }
 
@@ -294,14 +227,14 @@ namespace EveServer
         {
             var list = (up["devices"] ?? new JsonArray()).DeepClone().AsArray();
             foreach (var d in list)
-                if (d?["model"] is JsonObject m) d["model"] = B64(m.ToJsonString());
-            return list.ToJsonString();
+                if (d?["model"] is JsonObject m) d["model"] = B64(m.ToJsonString(Project.J));
+            return list.ToJsonString(Project.J);
         }
 
         string PlayerInfo(string udn)
         {
             if (!players.TryGetValue(udn, out var p)) return "[]";
-            return new JsonArray(p.Select(kv => (JsonNode)new JsonObject { [kv.Key] = kv.Value }).ToArray()).ToJsonString();
+            return new JsonArray(p.Select(kv => (JsonNode)new JsonObject { [kv.Key] = kv.Value }).ToArray()).ToJsonString(Project.J);
         }
 
         // Server state from the StandIn block: players of the UPnP graph, check-in users, and which writes
@@ -320,7 +253,7 @@ namespace EveServer
                     };
             var ci = project.StandIn["checkin"] as JsonObject;
             foreach (var list in new[] { "users", "permissions" })
-                if (ci?[list] != null && !ldtStore.ContainsKey("CheckIn|" + list)) ldtStore["CheckIn|" + list] = ci[list].ToJsonString();
+                if (ci?[list] != null && !ldtStore.ContainsKey("CheckIn|" + list)) ldtStore["CheckIn|" + list] = ci[list].ToJsonString(Project.J);
             var zones = new JsonArray();
             foreach (var kv in project.Components.Where(x => (string)x.Value["type"] == "access_control_zone"))
             {
@@ -329,7 +262,7 @@ namespace EveServer
                     gates.Add(new JsonObject { ["id"] = g.ToString(), ["eve_id"] = g.ToString(), ["name"] = (string)project.Components[g]["name"] });
                 zones.Add(new JsonObject { ["id"] = kv.Key.ToString(), ["eve_id"] = kv.Key.ToString(), ["name"] = (string)kv.Value["name"], ["gates"] = gates });
             }
-            ldtStore["CheckIn|zones"] = zones.ToJsonString();
+            ldtStore["CheckIn|zones"] = zones.ToJsonString(Project.J);
             chartsByPulse.Clear();
             foreach (var kv in project.Components)
                 if (uint.TryParse(kv.Value["gui/remoterefreshpulse"]?.ToString(), out uint pulse))
@@ -359,7 +292,7 @@ namespace EveServer
                 if (values.TryGetValue(chart, out Value data)) Broadcast(new Frame(Scope.Response, chart, data));
                 foreach (var pm in project.Components.Where(x => (string)x.Value["type"] == "powermeter" && project.Gui(x.Key, "gui/energychart") == chart.ToString()))
                     if (uint.TryParse(project.Gui(pm.Key, "gui/activeenergy"), out uint energy) && values.TryGetValue(energy, out Value ev))
-                        LdtPush("PowerMeter", pm.Key.ToString(), "energyValue", B64(ev.ToString()));
+                        LdtPush("PowerMeter", pm.Key.ToString(), "energyValue", ev.ToString());
             }
         }
         #endregion

@@ -8,6 +8,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
+using System.Text.Encodings.Web;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.Data.Sqlite;
 
@@ -15,6 +17,7 @@ namespace EveServer
 {
     sealed class Project
     {
+        public static readonly JsonSerializerOptions J = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         public byte[] Bytes;                 // the SQLite file as served
         public string Md5;                   // lowercase hex of Bytes
         public JsonObject StandIn;           // server-only data (values, UPnP, check-in)
@@ -50,7 +53,7 @@ namespace EveServer
                 if (type == "weektimer" || type == "remoteScenario") p.LogicIds.Add(id);
             }
             foreach (var u in root["Users"].AsArray()) p.Users.Add((string)u["name"]);
-            p.ProjectJson = root.ToJsonString();
+            p.ProjectJson = root.ToJsonString(Project.J);
 
             // Every string in the JSON that names a file beside the scene becomes a resource row.
             var files = new SortedSet<string>();

@@ -59,7 +59,9 @@ namespace EveServer
             lock (gate)
             {
                 project = p;
-                values = p.InitialValues();
+                var init = p.InitialValues();                  // a reload keeps the values already set
+                if (values != null) foreach (var kv in values) if (init.ContainsKey(kv.Key)) init[kv.Key] = kv.Value;
+                values = init;
                 LoadStandIn();
             }
             Log("project " + opt.Scene + " -> " + opt.Db + " (" + p.Bytes.Length + " bytes, md5 " + p.Md5 + ")");
@@ -238,7 +240,7 @@ namespace EveServer
                             Store(id, Value.Parse(type == T.UnKnown ? T.CharString : type, w.Length > 2 ? w[2] : ""));
                         }
                         break;
-                    case "message": lock (gate) LdtPush("Message", "EVEBroadcastMessage", "message", B64(line.Trim().Substring(8))); break;
+                    case "message": lock (gate) LdtPush("Message", BroadcastId, "message", line.Trim().Substring(8)); break;
                     case "stop": answering = false; Log("not answering"); break;
                     case "start": answering = true; Log("answering"); break;
                     case "kick": lock (gate) foreach (var c in conns.ToList()) c.Close(); break;
