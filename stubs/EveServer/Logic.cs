@@ -43,7 +43,7 @@ namespace EveServer
             {
                 case "timer_set":
                     byPid[pid] = (JsonObject)args.DeepClone();
-                    foreach (var m in conns.Where(x => x.IsMonitor && x != c.Monitor).ToList()) m.Send(LogicFrame(id, null, "timer_set", args));
+                    Broadcast(LogicFrame(id, null, "timer_set", args), c);             // the other clients learn it
                     break;
                 case "timer_get":
                     Reply(c, LogicFrame(id, mid, cmd, byPid.TryGetValue(pid, out var t) ? t : new JsonObject
@@ -103,11 +103,13 @@ namespace EveServer
                     int.TryParse(s["ms_duration"]?.ToString(), out int ms);
                     Thread.Sleep(Math.Max(ms, 100));
                     lock (gate)
-                    {
-                        uint pid = uint.Parse(s["pid"].ToString());
-                        byte type = values.TryGetValue(pid, out Value old) ? old.Type : Project.ValueType(project.TypeOf(pid));
-                        try { if (type != T.UnKnown) Store(pid, Value.Parse(type, s["value"].ToString())); } catch (FormatException) { }
-                    }
+                        try
+                        {
+                            uint pid = uint.Parse(s["pid"].ToString());
+                            byte type = values.TryGetValue(pid, out Value old) ? old.Type : Project.ValueType(project.TypeOf(pid));
+                            if (type != T.UnKnown) Store(pid, Value.Parse(type, s["value"]?.ToString() ?? ""));
+                        }
+                        catch (Exception e) { Log("scenario step " + s.ToJsonString(Project.J) + ": " + e.Message); }
                 }
                 lock (gate)
                 {

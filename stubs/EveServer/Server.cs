@@ -120,7 +120,9 @@ namespace EveServer
                 Log((c.IsMonitor ? "monitor " : "command ") + c.User + (answer[0] == 0 ? " uid " + c.Uid : " refused, code " + answer[0]));
                 if (answer[0] != 0) { Thread.Sleep(200); c.Close(); return; }
                 while ((f = Frame.Read(c.St)) != null)
-                    if (!c.IsMonitor && answering) lock (gate) Dispatch(c, f);
+                    if (!c.IsMonitor && answering)
+                        lock (gate)
+                            try { Dispatch(c, f); } catch (Exception e) { Log("bad request " + f + ": " + e.Message); }
             }
             catch (Exception e) when (e is IOException || e is SocketException || e is ObjectDisposedException) { }
             catch (Exception e) { Log("error: " + e); }
