@@ -88,7 +88,9 @@ namespace EveServer
         // "eve-kore-wa-desu|type|license|name" to the sender.
         static void Discovery(Options o)
         {
-            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, o.DiscoveryPort));
+            UdpClient udp;
+            try { udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, o.DiscoveryPort)); }
+            catch (SocketException e) { Server.Log("no discovery: " + e.Message); return; }
             Server.Log("discovery on udp 127.0.0.1:" + o.DiscoveryPort);
             new Thread(() =>
             {
