@@ -1,4 +1,5 @@
 using UnityEngine;
+using syvelin.Unity;
 
 /// <summary>
 /// Wraps a button controller (_base) and stacks a warning bar and a dropdown in front of it;

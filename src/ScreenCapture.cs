@@ -1,17 +1,18 @@
 using System;
 using syvelin.Unity;
 using UnityEngine;
+using Gui = syvelin.Unity.Gui;
 
 public class ScreenCapture : MonoBehaviour
 {
     /// <summary>
-    /// Only CaptureMethod.RenderTexture produces a texture; any other value returns null. The
+    /// Only CaptureMethod.RenderToTex_Synch produces a texture; any other value returns null. The
     /// caller owns the returned texture. The temporary RenderTexture is destroyed before returning.
     /// </summary>
     [Obsolete("This method assigns properties of the main camera !!")]
     public Texture2D GetScreenshot(CaptureMethod method)
     {
-        if (method == CaptureMethod.RenderTexture)
+        if (method == CaptureMethod.RenderToTex_Synch)
         {
             RenderTexture rt = new RenderTexture(Screen.width, Screen.height, 24);
             Texture2D screenShot = new Texture2D(Screen.width, Screen.height);
