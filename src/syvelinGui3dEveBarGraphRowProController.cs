@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Row showing a bar graph: in row style the name (left) and the value text (right) sit at the top and the
 /// bar graph fills the lower half; in icon and summary style the graph fills the item. The graph
-/// only shows the value; in timer mode a click on it raises onClickComponentCallback.
+/// only shows the value; in timer mode it takes the clicks and raises onClickComponentCallback,
+/// otherwise the clicks go to the row.
 /// </summary>
 public class syvelinGui3dEveBarGraphRowProController : syvelinIGui3dEveRowBarGraphProController, syvelinIGui3dBaseController
 {
@@ -24,7 +25,7 @@ public class syvelinGui3dEveBarGraphRowProController : syvelinIGui3dEveRowBarGra
 
     public syvelinGui3dEveRowChildComponentProEvent onClickComponentCallback { get { return _onClickComponentCallback; } set { _onClickComponentCallback = value; } }
     public bool isArrowSubMenuVisible { get { return _baseItem.isArrowSubMenuVisible; } set { _baseItem.isArrowSubMenuVisible = value; } }
-    public bool isTimerMode { get { return _isTimerMode; } set { _isTimerMode = value; } }
+    public bool isTimerMode { get { return _isTimerMode; } set { _isTimerMode = value; update_presentation(); } }
     public bool isDisable { get { return _isDisable; } set { _isDisable = value; _baseItem.IsDisable = value; update_presentation(); } }
     public bool isHide { get { return _isHide; } set { _isHide = value; _baseItem.IsHide = value; update_presentation(); } }
     public bool hideText { get { return _hideText; } set { _hideText = value; _valueText.gameObject.SetActive(!value); } }
@@ -66,7 +67,7 @@ public class syvelinGui3dEveBarGraphRowProController : syvelinIGui3dEveRowBarGra
         _barGraph.text.text = "";
         _barGraph.item.selectionCallbacks.onClickedCallback += oData =>
         {
-            if (_isTimerMode && _onClickComponentCallback != null) _onClickComponentCallback();
+            if (_onClickComponentCallback != null) _onClickComponentCallback();
         };
 
         _valueText = new syvelinGui3dMeshText(0);
@@ -108,7 +109,7 @@ public class syvelinGui3dEveBarGraphRowProController : syvelinIGui3dEveRowBarGra
         }
         _valueText.Update();
         _barGraph.item.mesh.isTrasparent = _isHide;
-        _barGraph.item.isInteractive = !_isDisable;
+        _barGraph.item.isInteractive = _isTimerMode && !_isDisable;
         _barGraph.Update();
         _baseItem.item.eVisualStyle = item.eVisualStyle;
         _baseItem.Update();
