@@ -6,7 +6,7 @@ using syvelin.Unity.Gui;
 /// Scene contract: Init once, StartBuild per project, Update every frame, DispatchData per server
 /// frame, Term at the end.
 /// </summary>
-public interface syvelinIEdenScenePlantController
+public partial interface syvelinIEdenScenePlantController
 {
     void StartBuild(syvelinIEdenClientController client, string strDbPath, string strUser);
 
@@ -16,6 +16,9 @@ public interface syvelinIEdenScenePlantController
     
     void RefreshValues();
     
+    /// <summary>
+    /// The same call pauses when given true and resumes when given false.
+    /// </summary>
     void Pause(bool bPause);
 
     void SetStateMode(string strMode);
