@@ -241,7 +241,7 @@ namespace syvelin.Unity
         {
             try
             {
-                EveClient.QueryLogicParameter(m_logic, node);
+                syvelin.Eden.EveClient.QueryLogicParameter(m_logic, node);
             }
             catch (Exception ex)
             {
@@ -253,7 +253,7 @@ namespace syvelin.Unity
         {
             try
             {
-                EveClient.DispatchNodeValue(m_eve, m_logic, oNode);
+                syvelin.Eden.EveClient.DispatchNodeValue(m_eve, m_logic, oNode);
             }
             catch (Exception ex)
             {
@@ -264,7 +264,7 @@ namespace syvelin.Unity
         public void DispatchTimer(SceneWeekTimer oTimer)
         {
             try {
-                EveClient.DispatchTimer(m_logic, oTimer);
+                syvelin.Eden.EveClient.DispatchTimer(m_logic, oTimer);
             }
             catch (Exception ex)
             {
