@@ -192,7 +192,7 @@ using Gui = syvelin.Unity.Gui;
     
                                                                 // The navigator is attached to the popup only after
                                                                 // its handlers are set, lower down.
-                                                                IGui3dEveTreeNavigatorProController _navigator = msFactory.CreateTreeNavigator();
+                                                                syvelinIGui3dEveTreeNavigatorProController _navigator = msFactory.CreateTreeNavigator();
                                                                 _navigator.item.name = "_navigator";
                                                                 // With no loaded scene the navigator stays empty,
                                                                 // and picking an element does nothing.
@@ -315,7 +315,7 @@ using Gui = syvelin.Unity.Gui;
                                                                 // The reference is a random number from
                                                                 // CreateRandom(1000, 5000). Two entries can get the
                                                                 // same value.
-                                                                newNode.reference = MathUtility.CreateRandom(1000, 5000).ToString();
+                                                                newNode.reference = syvelinMathUtility.CreateRandom(1000, 5000).ToString();
 
                                                                 // A main-bar entry needs at least one icon: the
                                                                 // row-list header and the map layout both read
@@ -484,7 +484,7 @@ using Gui = syvelin.Unity.Gui;
                                                                 editUISubPopUp.Update();
                                                                 editUISubPopUp.closeOnClick = false;
     
-                                                                IGui3dEveTreeNavigatorProController _navigator = msFactory.CreateTreeNavigator();
+                                                                syvelinIGui3dEveTreeNavigatorProController _navigator = msFactory.CreateTreeNavigator();
                                                                 _navigator.item.name = "_navigator";
                                                                 if (m_eve != null && m_eve.scene != null)
                                                                 {
@@ -754,7 +754,7 @@ using Gui = syvelin.Unity.Gui;
                                                         editUISubPopUp.Update();
                                                         editUISubPopUp.closeOnClick = false;
     
-                                                        IGui3dEveTreeNavigatorProController _navigator = msFactory.CreateTreeNavigator();
+                                                        syvelinIGui3dEveTreeNavigatorProController _navigator = msFactory.CreateTreeNavigator();
                                                         _navigator.item.name = "_navigator";
                                                         if (m_eve != null && m_eve.scene != null)
                                                         {
@@ -976,7 +976,7 @@ using Gui = syvelin.Unity.Gui;
                             _mapNavigator.tabBarHeight = (float)model.scene.tabBarHeight / (float)model.scene.canvas.h;
                             // The scene's main-bar font size is relative to a base of 18. For
                             // example, 27 gives 1.5 times the system font size.
-                            _mapNavigator.mainBarFontSize = Gui.System.fontSize * (model.scene.mainBarFontSize / 18f);
+                            _mapNavigator.mainBarFontSize = syvelinGui3dSystem.fontSize * (model.scene.mainBarFontSize / 18f);
 
                             // When the navigator finishes hiding, the current node's content is
                             // laid out in the zoomable area, then shown again. That is how a tab
@@ -1177,7 +1177,7 @@ using Gui = syvelin.Unity.Gui;
                                 _mapNavigator.item.size = new Vector3(msScreen.AppWidth, msScreen.AppHeight);
                                 _mapNavigator.item.AlignToScreen(msScreen.AlignmentMode);
                                 _mapNavigator.item.transform.localPosition = new Vector3(_mapNavigator.item.transform.localPosition.x, _mapNavigator.item.transform.localPosition.y, -Gui.System.mainCamera.camera.transform.localPosition.z);
-                                _mapNavigator.mainBarFontSize = Gui.System.fontSize * (model.scene.mainBarFontSize / 18f);
+                                _mapNavigator.mainBarFontSize = syvelinGui3dSystem.fontSize * (model.scene.mainBarFontSize / 18f);
                             };
                 
                         }

@@ -65,9 +65,9 @@ public partial class msSceneController
         if( _mapNavigator != null )
         {
             // Each component group of the navigator is emptied before its object is destroyed.
-            _mapNavigator.removeAllItem( syvelinIGui3dEveMapNavigatorProController.EComponentType.DragArea );
-            _mapNavigator.removeAllItem( syvelinIGui3dEveMapNavigatorProController.EComponentType.MainList );
-            _mapNavigator.removeAllItem( syvelinIGui3dEveMapNavigatorProController.EComponentType.TabList );
+            _mapNavigator.removeAllItem( EComponentType.DragArea );
+            _mapNavigator.removeAllItem( EComponentType.MainList );
+            _mapNavigator.removeAllItem( EComponentType.TabList );
             GameObject.Destroy( _mapNavigator.item.gameObject );
         }
 

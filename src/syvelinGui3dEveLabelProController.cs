@@ -65,6 +65,16 @@ public class syvelinGui3dEveLabelProController : syvelinIGui3dEveLabelProControl
         }
     }
 
+    /// <summary>
+    /// The node's behaviour callback: takes its hide and disable state and shows or hides the label.
+    /// </summary>
+    public void OnGuiBehaviourChanged(syvelin.Eden.SceneGraph.Base sender)
+    {
+        IsHide = sender.isHide;
+        IsDisable = sender.isDisable;
+        item.isActive = !sender.isHide;
+    }
+
     #region BehaviourImpl
 
     public void onAwake(MonoBehaviour behaviour)

@@ -342,6 +342,18 @@ public class syvelinGui3dEveTabListProController : syvelinIGui3dEveTabListProCon
     {
         _list.RemoveAllItems(destroy);
     }
+
+    /// <summary>
+    /// Puts every tab icon of the list back in its normal, unselected look.
+    /// </summary>
+    public void UnSelect()
+    {
+        foreach (syvelinIGui3dBaseController child in _list.children)
+        {
+            syvelinIGui3dEveIconProController icon = child as syvelinIGui3dEveIconProController;
+            if (icon != null) icon.setIconState(false);
+        }
+    }
     
     private void SetEditMode()
     {

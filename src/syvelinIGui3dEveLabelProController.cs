@@ -13,4 +13,5 @@ public interface syvelinIGui3dEveLabelProController : syvelinIGui3dBaseControlle
     /// </summary>
     float mapHSize { set; get; }
     bool isInMapTemplate { set; get; }
+    void OnGuiBehaviourChanged(syvelin.Eden.SceneGraph.Base sender);
 }

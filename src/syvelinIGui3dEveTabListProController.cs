@@ -13,6 +13,7 @@ public interface syvelinIGui3dEveTabListProController : syvelinIGui3dBaseControl
     /// </summary>
     void Animate(bool show);
     void Hide();
+    void UnSelect();
     syvelinGui3dEveTabListAnimationProEvent onEndAnimation { get; set; }
     syvelinGui3dEveTabListAnimationProEvent onStartAnimation { get; set; }
     syvelinGui3dEveTabListProEvent onOptionClickedCallback { get; set; }
