@@ -8,7 +8,7 @@ public class AccountsAPI
 	public static bool SaveAccountsToCloud()
 	{
 		bool ret = false;
-		UnityEngine.Debug.Log(Storage.Data.Setting.pathDb);
+		UnityEngine.Debug.Log(syvelin.Storage.Data.Setting.pathDb);
         return ret;
 	}
 
