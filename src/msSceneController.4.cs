@@ -12,19 +12,12 @@ using System.Linq;
 public partial class msSceneController
 {
     #region Properties
-    /// <summary>
-    /// This field is static, so every instance fires the same reload listeners.
-    /// </summary>
-    static mSceneControllerEvent _onReloadScene = null;
     bool animationIsDone = true;
 
     List<IBaseMVController> mvcListRowList = new List<IBaseMVController>();
     List<IBaseMVController> mvcListMainBar = new List<IBaseMVController>();
 
     bool rowBkgColorA = true;
-
-    static Dictionary< syvelinIGui3dBaseController, SceneNode > controller =
-        new Dictionary< syvelinIGui3dBaseController, SceneNode > ();
     #endregion
     public void Clean()
     {    
@@ -72,9 +65,9 @@ public partial class msSceneController
         if( _mapNavigator != null )
         {
             // Each component group of the navigator is emptied before its object is destroyed.
-            _mapNavigator.removeAllItem( syvelinIGui3dEveMapNavigatorProController.EComponentType.DragArea );
-            _mapNavigator.removeAllItem( syvelinIGui3dEveMapNavigatorProController.EComponentType.MainList );
-            _mapNavigator.removeAllItem( syvelinIGui3dEveMapNavigatorProController.EComponentType.TabList );
+            _mapNavigator.removeAllItem( EComponentType.DragArea );
+            _mapNavigator.removeAllItem( EComponentType.MainList );
+            _mapNavigator.removeAllItem( EComponentType.TabList );
             GameObject.Destroy( _mapNavigator.item.gameObject );
         }
 

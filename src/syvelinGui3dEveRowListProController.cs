@@ -2,73 +2,6 @@ using UnityEngine;
 using syvelin.Unity;
 using syvelin.Unity.Gui;
 
-public delegate void syvelinGui3dEveRowListAnimationProEvent();
-
-public interface syvelinIGui3dEveRowListProController : syvelinIGui3dBaseController
-{
-    syvelinIGui3dListProController list
-    {
-        get;
-        set;
-    }
-
-    syvelinGui3dMesh icon
-    {
-        get;
-        set;
-    }
-
-    syvelinGui3dEveBarProEvent onBackCallback
-    {
-        get;
-        set;
-    }
-
-    float barHeight
-    {
-        get;
-    }
-
-    syvelinGui3dEveRowListAnimationProEvent onEndAnimation
-    {
-        get;
-        set;
-    }
-
-    syvelinGui3dEveRowListAnimationProEvent onEndHide
-    {
-        get;
-        set;
-    }
-
-    syvelinGui3dEveRowListAnimationProEvent onStartShow
-    {
-        get;
-        set;
-    }
-
-    syvelinGui3dEveRowListProEvent onOptionClickedCallback
-    {
-        get;
-        set;
-    }
-
-    IconModel optionIcon
-    {
-        get;
-    }
-
-    bool isHide
-    {
-        get;
-    }
-
-    bool showOption
-    {
-        get;
-        set;
-    }
-}
 
 /// <summary>
 /// Row-list panel that wraps a list controller, slides in from the right edge and reports animation
@@ -77,6 +10,11 @@ public interface syvelinIGui3dEveRowListProController : syvelinIGui3dBaseControl
 /// </summary>
 public class syvelinGui3dEveRowListProController : syvelinIGui3dEveRowListProController
 {
+    // Graphic state passed by syvelinGui3dEveRowListProGfxEvent; no state is raised or read yet.
+    public enum EGfxState
+    {
+    }
+
     public syvelinIGui3dListProController list
     {
         get

@@ -2,11 +2,11 @@ using static syvelin.Eden.SceneGraph;
 using syvelin.Unity.Gui;
 using System.Collections.Generic;
 using UnityEngine;
+using Gui = syvelin.Unity.Gui;
 
 /** Represent a syvelinGui3dEveRowProController with a syvelinGui3dButtonProController.
 */
 #region Delegate
-public delegate void syvelinGui3dEveRowScenarioProEvent(syvelinGui3dEveRowScenarioProController sender);
 #endregion // Delegate
 
 /// <summary>
