@@ -1,4 +1,5 @@
 using syvelin;
+using Storage = syvelin.Storage;
 
 public class AccountsAPI
 {

@@ -298,7 +298,7 @@ public class monitor_main : MonoBehaviour
 	{
 		switch (iFrame.parameterID)
 		{
-			case (uint)EEveCommand.QueryParametersUID:
+			case (uint)EEveCommand.CmdQueryParametersUID:
 				uint[] parametersID = iFrame.GetDataAsUInt32Array();
 				// Names are cleared before re-querying, so IDs missing from the new list lose
 				// their name. Values that arrive before their configuration are logged with an
@@ -313,7 +313,7 @@ public class monitor_main : MonoBehaviour
 				}
 				break;
 
-			case (uint)EEveCommand.ParameterConfiguration:
+			case (uint)EEveCommand.CmdQueryParameterConfiguration:
 				{
 					XmlDocument xmlDocument = new XmlDocument();
 					xmlDocument.PreserveWhitespace = true;
@@ -376,7 +376,7 @@ public class monitor_main : MonoBehaviour
 				}
 				break;
 			
-			case (uint)EEveCommand.ParameterUIDAdd:
+			case (uint)EEveCommand.CmdRuntimeChange:
 					// When a parameter is added, the whole UID list is requested again, which
 					// rebuilds m_names.
 					sender.eve.QueryParametersUID();

@@ -28,7 +28,10 @@ public enum syvelinEEdenConponentGuiViewMode
     //
     // Descrizione:
     //     The GUI is visible in classic mode with text.
-    ClassicWithText = 5
+    ClassicWithText = 5,
+    Recipe,
+    Visible,
+    ForcedVisible
 }
 
 /// <summary>

@@ -1,3 +1,4 @@
+using syvelin.Unity;
 using System;
 using syvelin;
 using syvelin.Unity.Gui;

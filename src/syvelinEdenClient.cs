@@ -1,3 +1,4 @@
+using syvelin.Unity;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
@@ -131,7 +132,7 @@ public class syvelinEdenClient : MonoBehaviour
         {
             if (iDonwload.isEnd)
             {
-                if (iDonwload.error == syvelinTcpClientEve.EDatabaseError.None)
+                if (iDonwload.error == syvelin.EError.None)
                 {
                     print_client("", m_controller.colorOk);
                     return;

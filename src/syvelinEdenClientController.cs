@@ -1,3 +1,4 @@
+using syvelin.Unity;
 using UnityEngine;
 
 /// <summary>

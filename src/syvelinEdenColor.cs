@@ -1,3 +1,4 @@
+using syvelin.Unity;
 using syvelin;
 using syvelin.Unity.Gui;
 using UnityEngine;

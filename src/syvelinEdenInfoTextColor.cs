@@ -177,8 +177,7 @@ public class syvelinEdenInfoTextColor:MonoBehaviour
 		}
 		
 		// The text has its own state table, keyed by the same value.
-		state = _btn.text.GetGraphicState(key);
-		if(state != null)
+		if(_btn.text.GetGraphicState(key) != null)
 		{
 			_btn.text.SetGraphicState(key);
 		}

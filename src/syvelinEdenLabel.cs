@@ -63,7 +63,7 @@ public class syvelinEdenLabel:MonoBehaviour
 		// A label has no value, so text state 0 is always used.
 		int key = 0;
 
-		syvelinGui3dMeshGraphicState state = _btn.text.GetGraphicState(key);
+		syvelinGui3dMeshTextGraphicState state = _btn.text.GetGraphicState(key);
 		if(state != null)
 		{
 			_btn.text.SetGraphicState(key);

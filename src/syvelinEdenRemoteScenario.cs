@@ -1,3 +1,4 @@
+using syvelin.Unity;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -394,7 +394,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
         // COMANDI: I GESTURE
         m_gestureCallbacks = new syvelinGestureCallbacks();
         m_gestureCallbacks.onGestureCallback += on_gesture_broadcast;
-		m_selectionBroadcastCallbacks = new syvelinSelectionCallbacks();
+		m_selectionBroadcastCallbacks = new syvelinSelectionCallbacks(null);
 		
 		m_selectionBroadcastCallbacks.onDragStartCallback += (oData) =>
 		{

@@ -1,3 +1,4 @@
+using syvelin.Unity;
 using UnityEngine;
 
 using System;
@@ -86,7 +87,7 @@ public class syvelinEdenTuner : MonoBehaviour
 		// The tuner is made once here and then only shown or hidden. Its limits are fixed at
 		// -1000..1000 in steps of 0.1, so values from the parameter outside that range are given
 		// to the tuner as they are.
-		syvelinGui3dButton oBtnTunerInput = syvelinGui3dSystem.Create3dTuner();
+		syvelinGui3dTuner oBtnTunerInput = syvelinGui3dSystem.Create3dTuner();
 		_tuner = oBtnTunerInput.syvelinController;
 		_tuner.item.mesh.isTrasparent = true;
 		_tuner.item.transform.parent = transform;

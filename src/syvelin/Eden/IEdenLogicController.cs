@@ -19,7 +19,7 @@ namespace syvelin.Eden
         /// <summary>
         /// Unlike IEdenLogic.SendMessage, this returns nothing, so the frame is not exposed.
         /// </summary>
-        void            SendMessage                         ( uint id, string strCmdName, string jsonArgs, bool bWantsReturn, string tag, int msExpiringFrameTime = 0 );
+        void            SendMessage                         ( uint id, string strCmdName, string jsonArgs, bool bWantsReturn = false, string tag = "", int msExpiringFrameTime = 0 );
 
         void            Read                                ();
         void            ReadTimers                          ( uint paramterID );
