@@ -1,6 +1,7 @@
 // Host: plays the engine's part for the program (not Unity). It creates the scene's root object with
 // its root component (eveSelector unless --root names another), runs the stand-in's frame loop for N
-// frames or until Application.Quit, feeds taps, and at the end prints the active objects and their texts.
+// frames or until Application.Quit, feeds taps, typed text and keys, and at the end prints the active objects
+// and their texts. Tests use its input and print helpers too.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -9,17 +10,20 @@ using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
-static class Host
+public static class Host
 {
     const string Usage = "usage: Host [--root TYPE] [--frames N] [--size WxH] [--dpi D] [--userdata DIR] [--resources DIR]\n" +
-                         "            [--pref KEY=VALUE]... [--tap FRAME:OBJECTNAME | --tap FRAME:X,Y]... [--fast]";
+                         "            [--pref KEY=VALUE]... [--tap FRAME:OBJECTNAME | --tap FRAME:X,Y]... [--type FRAME:TEXT]... [--key FRAME:KEY]... [--fast]";
 
     static int Main(string[] args)
     {
         string root = "eveSelector";
+        int c;
         int frames = 600;
         bool fast = false;
         var taps = new List<(int frame, string target)>();
+        var typed = new List<(int frame, string text)>();
+        var keys = new List<(int frame, string key)>();
         var prefs = new List<string>();
         try
         {
@@ -35,7 +39,9 @@ static class Host
                     case "--userdata": Engine.UserDataFolder = v; i++; break;
                     case "--resources": Engine.ResourcesFolder = v; i++; break;
                     case "--pref": prefs.Add(v); i++; break;
-                    case "--tap": int c = v.IndexOf(':'); taps.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
+                    case "--tap": c = v.IndexOf(':'); taps.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
+                    case "--type": c = v.IndexOf(':'); typed.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
+                    case "--key": c = v.IndexOf(':'); keys.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
                     case "--fast": fast = true; break;
                     default: Console.Error.WriteLine(Usage); return 2;
                 }
@@ -56,6 +62,9 @@ static class Host
         {
             var start = DateTime.UtcNow;
             if (released.TryGetValue(f, out var up)) Press(up, TouchPhase.Ended, false);
+            foreach (var (_, key) in keys.Where(k => k.frame == f - 1)) Engine.SetKey(key, false);
+            foreach (var (_, key) in keys.Where(k => k.frame == f)) Engine.SetKey(key, true);
+            foreach (var (_, text) in typed.Where(k => k.frame == f)) Engine.SetInputString(text);
             foreach (var (frame, target) in taps.Where(t => t.frame == f))
             {
                 Vector2? p = PointOf(target);
@@ -70,14 +79,14 @@ static class Host
         Engine.Quit();
 
         Console.WriteLine("[host] screen after frame " + Time.frameCount + ":");
-        foreach (var go in Engine.Roots) Print(go.transform, 1);
+        Console.Write(ScreenText());
         Console.Out.Flush();
         Environment.Exit(0);
         return 0;
     }
 
     // KEY=VALUE: a whole number is stored as an int; "i:", "f:" or "s:" before the value forces the type.
-    static void SetPref(string kv)
+    public static void SetPref(string kv)
     {
         int e = kv.IndexOf('=');
         string key = kv.Substring(0, e), value = kv.Substring(e + 1);
@@ -88,7 +97,7 @@ static class Host
         else PlayerPrefs.SetString(key, value);
     }
 
-    static void Press(Vector2 p, TouchPhase phase, bool down)
+    public static void Press(Vector2 p, TouchPhase phase, bool down)
     {
         Engine.SetTouches(new Touch { fingerId = 0, position = p, phase = phase, tapCount = 1, deltaTime = Engine.FrameTime });
         Engine.SetMouse(p, down);
@@ -96,7 +105,7 @@ static class Host
 
     // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost camera
     // whose culling mask holds its layer.
-    static Vector2? PointOf(string target)
+    public static Vector2? PointOf(string target)
     {
         var xy = target.Split(',');
         if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
@@ -115,12 +124,20 @@ static class Host
         return null;
     }
 
-    static void Print(Transform t, int depth)
+    // What a screen would show: the active objects as an indented tree, with their TextMesh texts.
+    public static string ScreenText()
+    {
+        var sb = new System.Text.StringBuilder();
+        foreach (var go in Engine.Roots) Print(go.transform, 1, sb);
+        return sb.ToString();
+    }
+
+    static void Print(Transform t, int depth, System.Text.StringBuilder sb)
     {
         if (!t.gameObject.activeInHierarchy) return;
         var text = t.GetComponent<TextMesh>();
         string shown = text != null && !string.IsNullOrEmpty(text.text) ? ": \"" + text.text.Replace("\n", "\\n") + "\"" : "";
-        Console.WriteLine(new string(' ', depth * 2) + t.gameObject.name + shown);
-        foreach (var c in Engine.ChildrenOf(t)) Print(c, depth + 1);
+        sb.Append(new string(' ', depth * 2)).Append(t.gameObject.name).AppendLine(shown);
+        foreach (var c in Engine.ChildrenOf(t)) Print(c, depth + 1, sb);
     }
 }

@@ -1,0 +1,43 @@
+// Test support: the program started in-process as stubs/Host starts it (its root component on a new
+// GameObject), with taps, typed text and keys fed through the host's own helpers.
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+static class App
+{
+    /// <summary>A fresh engine and user-data folder, the preferences (KEY=VALUE as the host takes them), then the root.</summary>
+    public static GameObject Start(string root = "eveSelector", params string[] prefs)
+    {
+        StandIns.FreshUserData();
+        foreach (string p in prefs) Host.SetPref(p);
+        var type = typeof(eveSelector).Assembly.GetTypes().First(t => t.Name == root);
+        var scene = new GameObject(type.Name);
+        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(scene, null);
+        Steps(2);
+        return scene;
+    }
+
+    public static void Steps(int frames) { for (int i = 0; i < frames; i++) Engine.Step(); }
+
+    /// <summary>Taps the named active object (or "X,Y"): a touch that begins on one frame and ends on the next.</summary>
+    public static bool Tap(string target)
+    {
+        Vector2? p = Host.PointOf(target);
+        if (p == null) return false;
+        Host.Press(p.Value, TouchPhase.Began, true);
+        Engine.Step();
+        Host.Press(p.Value, TouchPhase.Ended, false);
+        Engine.Step();
+        Engine.SetMouse(p.Value, false);
+        Engine.Step();
+        return true;
+    }
+
+    public static void Type(string text) { Engine.SetInputString(text); Engine.Step(); }
+
+    public static void Key(string key) { Engine.SetKey(key, true); Engine.Step(); Engine.SetKey(key, false); Engine.Step(); }
+
+    /// <summary>What the host prints as the screen: the active objects and their texts.</summary>
+    public static string Screen => Host.ScreenText();
+}
