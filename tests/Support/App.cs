@@ -18,6 +18,26 @@ static class App
         return scene;
     }
 
+    /// <summary>
+    /// The saved favourite account for the stand-in server, kept in setting.eden through the app's own
+    /// storage, then the start: a single favourite with no PIN connects at start. Steps until the scene is built.
+    /// </summary>
+    public static GameObject StartLoggedIn(StandIns.Server server, string user = "admin", string root = "eveSelector", params string[] prefs)
+    {
+        string dir = StandIns.FreshUserData();
+        syvelin.Storage.Data.Setting.pathDb = System.IO.Path.Combine(dir, "setting.eden");
+        syvelin.Storage.Data.Setting.Create();
+        new syvelin.syvelinAccounts().AddStorage(new syvelin.syvelinAccount { name = "Stand-in", host = "127.0.0.1:" + server.Port,
+            user = user, password = "password", isFavorite = true, color = "FFFFFFFF", colorName = "FFFFFFFF" });
+        foreach (string p in prefs) Host.SetPref(p);
+        var type = typeof(eveSelector).Assembly.GetTypes().First(t => t.Name == root);
+        var scene = new GameObject(type.Name);
+        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(scene, null);
+        StandIns.StepUntil(() => GameObject.Find("_mapNavigator") != null || GameObject.Find("mainList") != null);
+        Steps(30);
+        return scene;
+    }
+
     public static void Steps(int frames) { for (int i = 0; i < frames; i++) Engine.Step(); }
 
     /// <summary>Taps the named active object (or "X,Y"): a touch that begins on one frame and ends on the next.</summary>
