@@ -1227,7 +1227,7 @@ namespace syvelin.Eden
             EVE = Eve,
             Server = Eve,
             GUI = Gui,
-            EChangerNone = None
+            EChangerNone = Eve
         }
 
         public enum EIPCameraFormat
