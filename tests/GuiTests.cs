@@ -1,0 +1,71 @@
+using UnityEngine;
+using Xunit;
+
+public class GuiTests
+{
+    class Root : MonoBehaviour { }
+
+    // The GUI system set up as eve_model.Awake sets it up (the skin JalrovexSetting.json names, effects on).
+    static void Init()
+    {
+        StandIns.FreshUserData();
+        syvelin.Unity.Gui.System.Init(new GameObject("root").AddComponent<Root>(), -1, false, syvelinEGui3dSkinPro.Eve, 1);
+        App.Steps(2);
+    }
+
+    static syvelinIGui3dButtonProController Button(string name, float x, syvelinGui3dButtonProEvent onClicked)
+    {
+        var b = syvelin.Unity.Gui.System.CreateButton();
+        b.item.name = name;
+        b.item.size = new Vector3(0.5f, 0.5f, 0);
+        b.item.transform.localPosition = new Vector3(x, 0, 0);
+        b.onClickedCallback = onClicked;
+        return b;
+    }
+
+    [Fact]
+    public void TappedControlsFireTheirClicks()
+    {
+        Init();
+        int clicks = 0;
+        Button("okButton", 0, s => clicks++);
+        var row = msFactory.CreateSwitch("lightRow");
+        string sent = null;
+        row.onValueChangeCallback = s => sent = s.GetValueAsString();
+
+        Assert.True(App.Tap("okButton"));
+        Assert.Equal(1, clicks);
+        Assert.True(App.Tap("_switch"));
+        Assert.Equal("1", sent);
+    }
+
+    [Fact]
+    public void ButtonRules()
+    {
+        Init();
+        int clicks = 0, lost = 0;
+        var off = Button("offButton", -1, s => clicks++);
+        off.disable = true;
+        App.Tap("offButton");
+        Assert.Equal(0, clicks);
+
+        var toggle = Button("toggleButton", 0, s => clicks++);
+        toggle.toggle = true;
+        App.Tap("toggleButton");
+        Assert.True(toggle.selected);
+        App.Tap("toggleButton");
+        Assert.False(toggle.selected);
+        Assert.Equal(2, clicks);
+
+        // Pressed on one button, dragged onto another and released there: a lost click, no click.
+        var pressed = Button("pressedButton", 1, s => clicks++);
+        pressed.onLostClickCallback = s => lost++;
+        Vector2 from = Host.PointOf("pressedButton").Value, to = Host.PointOf("toggleButton").Value;
+        Host.Press(from, TouchPhase.Began, true); Engine.Step();
+        Host.Press(to, TouchPhase.Moved, true); Engine.Step();
+        Host.Press(to, TouchPhase.Ended, false); Engine.Step();
+        Engine.SetMouse(to, false); Engine.Step();
+        Assert.Equal((2, 1), (clicks, lost));
+        Assert.False(toggle.selected);
+    }
+}
