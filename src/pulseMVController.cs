@@ -819,8 +819,6 @@ public class pulseMVController : IBaseMVController
         {
             case EChanger.Model:
                 break;
-            case EChanger.EVE:
-                break;
             case EChanger.Gui:
                 {
                     LogicDataTunnelProtocol message = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender_base.scene.logicDataTunnel.json, msUtility.InstanceID());
@@ -868,8 +866,6 @@ public class pulseMVController : IBaseMVController
         {
             case EChanger.Model:
                 break;
-            case EChanger.EVE:
-                break;
             case EChanger.Gui:
                 {
                     LogicDataTunnelProtocol message = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender_base.scene.logicDataTunnel.json, msUtility.InstanceID());
@@ -912,8 +908,6 @@ public class pulseMVController : IBaseMVController
         switch (eChanger)
         {
             case EChanger.Model:
-                break;
-            case EChanger.EVE:
                 break;
             case EChanger.Gui:
                 {

@@ -1211,23 +1211,24 @@ namespace syvelin.Eden
             Eve,
             Model,
             Engine,
-            Controller,
-            View,
-            User,
-            Logic,
-            Graphics,
-            Gui,
-            Remote,
-            Core,
-            Scene,
-            SceneNode,
-            Main,
-            None,
-            // Other names of the values above: a value from the server comes as Eve.
+            // Other names of Eve: the handlers read a change from the server under these names, and
+            // nothing sets any value but Eve (the server) and Model (a local change).
+            Controller = Eve,
+            View = Eve,
+            User = Eve,
+            Logic = Eve,
+            Graphics = Eve,
+            Gui = Eve,
+            Remote = Eve,
+            Core = Eve,
+            Scene = Eve,
+            SceneNode = Eve,
+            Main = Eve,
+            None = Eve,
             EVE = Eve,
             Server = Eve,
-            GUI = Gui,
-            EChangerNone = None
+            GUI = Eve,
+            EChangerNone = Eve
         }
 
         public enum EIPCameraFormat
