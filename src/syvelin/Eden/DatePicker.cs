@@ -47,7 +47,7 @@ namespace syvelin.Eden
                     try
                     {
                         DateTime result;
-                        if (DateTime.TryParseExact(strDate, "dd/MM/yyyy HH:mm:ss", System.Globalization.DateTimeFormatInfo.InvariantInfo, System.Globalization.DateTimeStyles.None, out result))
+                        if (DateTime.TryParseExact(strDate, new[] { "dd/MM/yyyy HH:mm:ss", "dd/MM/yyyy" }, System.Globalization.DateTimeFormatInfo.InvariantInfo, System.Globalization.DateTimeStyles.None, out result))
                         {
                             // A string that does not parse keeps the previous date, but the
                             // callback still fires.
