@@ -567,6 +567,7 @@ public class eve_model : MonoBehaviour
 
             // Create media manager
             gameObject.AddComponent<MediaStreamManager>();
+            gameObject.AddComponent<WebPageManager>();
 
             // Only a stored 1 enables notch handling, and a missing value counts as no notch.
             int int_haveNotch = PlayerPrefs.GetInt("haveNotch", -1); // 0 disabled

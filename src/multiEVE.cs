@@ -383,6 +383,7 @@ public class multiEVE : MonoBehaviour {
 
 		//Init mediaStreamManager
 		this.gameObject.AddComponent<MediaStreamManager>();
+		this.gameObject.AddComponent<WebPageManager>();
 
 		// Set use AutoDiscovery
 		bool resolveIP = true;
