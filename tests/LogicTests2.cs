@@ -1,0 +1,176 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using static syvelin.Eden.SceneGraph;
+
+// Forms and check-in, media, power meter and charts, cameras, web pages and lists, monitor_main and
+// the touch-pad: each from the program's start against the stand-in server, tapped through the host.
+public class LogicTests2
+{
+    static Scene Scene => msUtility.eve_model.GetComponent<syvelin.Unity.EveClient>().syvelinController.scene;
+
+    static void Tap(params string[] targets)
+    {
+        foreach (string t in targets)
+        {
+            Assert.True(App.Tap(t), t + " is not on the screen:\n" + App.Screen);
+            App.Steps(60);
+        }
+    }
+
+    static void Shows(string text, StandIns.Server server) =>
+        Assert.True(StandIns.StepUntil(() => App.Screen.Contains(text), 10), text + " not shown:\n" + App.Screen + server.Log);
+
+    static void Sent(StandIns.Server server, string frame) =>
+        Assert.True(StandIns.StepUntil(() => server.Log.Contains(frame), 10), frame + " not sent:\n" + server.Log);
+
+    // A touch that begins at p, moves by dx in two steps and is held (released by the caller).
+    static void Drag(Vector2 p, float dx)
+    {
+        Host.Press(p, TouchPhase.Began, true); Engine.Step();
+        Host.Press(p + new Vector2(dx / 10, 0), TouchPhase.Moved, true); Engine.Step();
+        Host.Press(p + new Vector2(dx, 0), TouchPhase.Moved, true); Engine.Step();
+    }
+
+    static void Release(Vector2 p) { Host.Press(p, TouchPhase.Ended, false); Engine.Step(); Engine.SetMouse(p, false); App.Steps(60); }
+
+    // The form's buttons answer through the Form plugin; the echo of the stand-in is the message sent.
+    [Fact]
+    public void FormButtonsSendTheirMessageAndCheckInShowsUsersPermissionsAndZones()
+    {
+        using var server = new StandIns.Server();
+        App.StartLoggedIn(server);
+        var forms = new List<string>();
+        msUtility.logicDataTunnelManager().onMessage += m =>
+        {
+            if (m.plugin == ELogicDataTunnelPluginType.Form) forms.Add(LogicDataTunnelProtocol.DecodeBase64(m.parameters["form"]));
+        };
+        Tap("Technical", "Scenes", "Form");
+        Shows("_textItem: \"Leaving home\"", server);
+        Tap("_button1", "Form", "_button3");
+        Assert.True(StandIns.StepUntil(() => forms.Count(f => f.Contains("\"buttonPressed\":\"3\"")) == 1));
+        Assert.Equal(1, forms.Count(f => f.Contains("\"buttonPressed\":\"1\"") && f.Contains("\"id\":\"101\"")));
+        Assert.Equal(2, forms.Count(f => f == "{\"openForm\":\"true\"}"));
+
+        // Users from the server; the user's permission with its gate named from the scene's zones.
+        Tap("Check-in", "Users");
+        Shows("_textItem: \"Ada Lovelace\"", server);
+        Tap("user_row_Ada_Lovelace", "_userPermissions");
+        Shows("_textItem: \"Sun Jan 5 8:00", server);                        // the permission's start
+        Tap("_scheduler_row/_optionButton");
+        Shows("_textItem: \"Entrance\"", server);
+        Shows("_textItem: \"   Front gate\"", server);
+    }
+
+    // UPnP through the tunnel: the graph's server browsed, a track played on the default player, paused,
+    // its volume dragged; each player info the server answers is shown.
+    [Fact]
+    public void MediaControllerBrowsesPlaysPausesAndSetsTheVolume()
+    {
+        using var server = new StandIns.Server();
+        App.StartLoggedIn(server);
+        var infos = new List<UPnPPlayerInfo>();
+        msUtility.logicDataTunnelManager().onUPnPPlayerInfoResponse += i => infos.Add((UPnPPlayerInfo)i);
+        Tap("_horizontalList/_driver/Media", "_zoomableContainer/Media", "Media server", "Music", "First track");
+        Shows("_playerControllerTitle\n                      _textItem: \"http://server.example/1.mp3\"", server);
+        Shows("_textItem: \"00:03:30\"", server);
+        Tap("_playerControllerPlayPauseButton");
+        Assert.True(StandIns.StepUntil(() => infos.Any(i => i.PlayerState == ERemotePlayerCurrentState.Pause)), server.Log);
+        Vector2 handle = Host.PointOf("_playerControllerVolumeSlider/_sliderHandler").Value;
+        Drag(handle, 150);
+        Release(handle);
+        Assert.True(StandIns.StepUntil(() => infos.Last().Volume > 30), "volume " + infos.Last().Volume);
+        Assert.Equal(ERemotePlayerCurrentState.Pause, infos.Last().PlayerState);
+    }
+
+    // The Energy map: the power meter's readings (the energy one through the PowerMeter plugin after the
+    // energy chart's refresh pulse), the period and date each chart sends, the chart JSON turned into points.
+    [Fact]
+    public void PowerMeterAndChartsSendPeriodAndDateAndDrawTheServersPoints()
+    {
+        using var server = new StandIns.Server("--verbose");
+        App.StartLoggedIn(server);
+        Tap("Technical");
+        Shows("_powerText\n            _textItem: \"1200\"", server);
+        Shows("_energyText\n            _textItem: \"35.2\"", server);
+        Shows("_textMesh_3000: \"3000\"", server);
+        Tap("_arrowPrev");
+        Sent(server, "[Write][CharString][119][13/12/2025]");                 // a day before the server's date
+        Tap("_viewSelector");
+        Transform week = Engine.ChildrenOf(GameObject.Find("_dropdownList/_driver").transform).ElementAt(2);
+        Vector3 p = GameObject.Find("_dropdownCamera").GetComponent<Camera>().WorldToScreenPoint(week.GetComponent<Collider>().bounds.center);
+        Tap(p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + p.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        Sent(server, "[Write][UChar][120][1]");                               // the week view
+
+        server.Control("set 122 {\"data\":[{\"type\":\"line\",\"name\":\"Power\",\"charttype\":\"line\",\"min\":\"0\",\"max\":\"4000\"," +
+            "\"text_rgba\":\"ffffffff\",\"grid_rgba\":\"ffffff40\",\"axis_rgba\":\"ffffffff\",\"bg_rgba\":\"00000000\",\"rgba\":\"40c0ffff\"," +
+            "\"points\":[{\"x\":\"0\",\"y\":\"0.25\"},{\"x\":\"0.5\",\"y\":\"0.75\"},{\"x\":\"1\",\"y\":\"0.5\"}]}]}");
+        Shows("_textMesh_4000: \"4000\"", server);
+        Vector2 marker = Host.PointOf("_timeLineButton").Value - new Vector2(50, 0);   // the knob beside the line
+        Drag(marker, 40);
+        Shows("_row0: \"Power\"\n              _row1: \"0.25\"", server);             // the first point's value
+        Release(marker);
+    }
+
+    // The camera's URLs come from its value XML (pushed here with the server's set line, pointing at the
+    // loopback camera): MJPEG frames and JPEG snapshots decoded into the view's texture. An RTSP
+    // (mpeg4) address goes to the media player, whose open fails here with the error event; the view
+    // was still loading then, so it shows no error and falls back to the url_image snapshots.
+    [Fact]
+    public void IPCameraShowsMjpegFramesAndJpegSnapshotsAndFallsBackFromRtsp()
+    {
+        using var camera = new CameraStandIn(32, 24, 40, 30);
+        using var server = new StandIns.Server();
+        App.StartLoggedIn(server);
+        var node = (IPCamera)Scene.components["128"][0];
+        syvelinIGui3dEveIPCameraProController Show(string value, System.Func<bool> parsed)
+        {
+            server.Control("set 128 " + value);
+            Assert.True(StandIns.StepUntil(parsed), "value not received: " + node.value);
+            Tap("_horizontalList/_driver/Lights", "_horizontalList/_driver/Media");      // the map built again
+            return GameObject.Find("_zoomableContainer/Camera").GetComponent<syvelinGui3dEveIPCameraPro>().syvelinController;
+        }
+        bool Decoded(syvelinIGui3dEveIPCameraProController v, int width) => StandIns.StepUntil(() => v.cameraTexture != null && v.cameraTexture.width == width, 10);
+
+        var view = Show("<url>" + camera.Url("/mjpeg") + "</url><format>mjpeg</format>", () => node.url == camera.Url("/mjpeg"));
+        Assert.True(Decoded(view, 32), "no MJPEG frame");
+        view = Show("<url>" + camera.Url("/snapshot.jpg") + "</url><format>jpeg</format>", () => node.format == EIPCameraFormat.Jpeg);
+        Assert.True(Decoded(view, 40), "no JPEG snapshot");
+        view = Show("<url>rtsp://127.0.0.1:" + camera.Port + "/live</url><url_image>" + camera.Url("/still.jpg") + "</url_image><format>mpeg4</format>",
+            () => node.format == EIPCameraFormat.Mpeg4);
+        Assert.True(Decoded(view, 40), "no snapshot for the RTSP camera");
+        Assert.False(view.errorOnLoadCamera);
+        Assert.True(view.loaderIsHide);
+    }
+
+    // The web page opens the URL of the server's value; the dynamic page opens its page view; the list
+    // shows its components' values as the server changes them; the event list shows the server's events.
+    [Fact]
+    public void WebPagesListsAndEventListsShowTheServersValues()
+    {
+        using var server = new StandIns.Server();
+        App.StartLoggedIn(server);
+        server.Control("set 143 <url>http://www.example/news</url>");
+        server.Control("set 146 [{\"description\":\"Door opened\",\"date\":\"14/12/2025 10:00\",\"user\":\"admin\"}," +
+            "{\"description\":\"Alarm armed\",\"date\":\"14/12/2025 11:00\",\"user\":\"ada\"}]");
+        var web = (Web)Scene.components["143"][0];
+        Assert.True(StandIns.StepUntil(() => web.url == "http://www.example/news"));
+        var log = new System.IO.StringWriter();
+        var stdout = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Tap("_horizontalList/_driver/Media", "Web page"); }
+        finally { System.Console.SetOut(stdout); }
+        Assert.Contains("Application.OpenURL http://www.example/news", log.ToString());
+        Tap("Dynamic page");
+        Shows("_webPage_Dynamic page", server);
+        Tap("_webPage_Dynamic page/_bar/backArrow", "Technical", "Scenes", "List");
+        Shows("Lamp\n            _textItem: \"Lamp\"\n            _lines\n            _info\n              _textItem: \"0\"", server);
+        server.Control("set 101 1");
+        Shows("Lamp\n            _textItem: \"Lamp\"\n            _lines\n            _info\n              _textItem: \"1\"", server);
+        Tap("popUp/bar/backArrow", "Events");
+        Shows("_textItem: \"Door opened\"", server);
+        Shows("_textItem: \"Alarm armed\"", server);
+        Shows("_textItem: \"ada\"", server);
+    }
+}
