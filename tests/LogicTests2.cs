@@ -173,4 +173,75 @@ public class LogicTests2
         Shows("_textItem: \"Alarm armed\"", server);
         Shows("_textItem: \"ada\"", server);
     }
+
+    // monitor_main logs in to the favourite and lists every frame with its id, scope, type and value;
+    // pausing closes the connection (nothing is listed), resuming connects again. Rows past the list's
+    // end are out of view, so the rows are read from the list itself.
+    [Fact]
+    public void MonitorListsFramesAndPausesAndResumes()
+    {
+        using var server = new StandIns.Server();
+        App.StartLoggedIn(server, "admin", "monitor_main");
+        bool Listed(string row) => Engine.Objects.Any(o => o.name.StartsWith("logRow_") &&
+            Engine.ChildrenOf(o.transform).Any(c => c.GetComponent<TextMesh>() != null && c.GetComponent<TextMesh>().text.EndsWith(row)));
+        Shows("_textItem: \"Monitor 127.0.0.1\"", server);
+        server.Control("set 101 1");
+        server.Control("set 112 22.5");
+        Assert.True(StandIns.StepUntil(() => Listed("\t101\t\tResponse\tUChar\t1") && Listed("\t112\t\tResponse\tCharString\t22.5")), server.Log);
+        Tap("_pauseButton");
+        Assert.True(StandIns.StepUntil(() => server.Log.Contains("monitor 1001 closed")), server.Log);
+        server.Control("set 101 0");
+        App.Steps(120);
+        Assert.False(Listed("\t101\t\tResponse\tUChar\t0"));
+        Tap("_pauseButton");
+        Assert.True(StandIns.StepUntil(() => server.Log.Contains("monitor admin uid 1003")), server.Log);   // connected again
+        // The monitor rebuilds its view on a connection of its own once the resumed one is ready: the
+        // server pushes the value until a monitor lists it.
+        int frames = 0;
+        Assert.True(StandIns.StepUntil(() =>
+        {
+            if (frames++ % 60 == 0) server.Control("set 114 1");
+            return Listed("\t114\t\tResponse\tUChar\t1");
+        }, 10), server.Log);
+    }
+
+    // tecno_main's uGUI controls come from its Unity scene: here they are made and handed to it
+    // before it wakes, as the scene would. The gateway, port and sensitivity are PlayerPrefs; a tap
+    // and a move on the touch-pad and typed text arrive as TcpClientDeviceInput frames on loopback UDP.
+    [Fact]
+    public void TouchPadSendsMouseAndKeyboardToThePreferredGateway()
+    {
+        using var gateway = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0));
+        gateway.Client.ReceiveTimeout = 5000;
+        StandIns.FreshUserData();
+        foreach (string pref in new[] { "gateway=s:127.0.0.1", "gateway_port=" + ((System.Net.IPEndPoint)gateway.Client.LocalEndPoint).Port, "type=s:udp", "start=1", "sensitivity=f:2" })
+            Host.SetPref(pref);
+        var scene = new GameObject("tecno_main");
+        scene.SetActive(false);
+        var pad = scene.AddComponent<syvelin.tecno_main>();
+        T Ui<T>(string name) where T : Component { var o = new GameObject(name); o.AddComponent<RectTransform>(); return o.AddComponent<T>(); }
+        pad.m_show = new GameObject("show").transform;
+        pad.m_options = Ui<UnityEngine.UI.Button>("options");
+        pad.m_sensitivity = Ui<UnityEngine.UI.Slider>("sensitivity");
+        pad.m_text = Ui<UnityEngine.UI.InputField>("text");
+        pad.m_gateway = Ui<UnityEngine.UI.InputField>("gateway");
+        pad.m_start = Ui<UnityEngine.UI.Toggle>("start");
+        pad.m_back = Ui<UnityEngine.UI.Button>("back");
+        pad.m_esc = Ui<UnityEngine.UI.Button>("esc");
+        scene.SetActive(true);
+        App.Steps(2);
+        string Received() { var from = new System.Net.IPEndPoint(0, 0); return System.BitConverter.ToString(gateway.Receive(ref from)); }
+
+        Assert.True(App.Tap("syvelinGui3dDeviceInputPro"));
+        Assert.Equal("01-00-04", Received());                                   // MouseLeftClick
+        Vector2 p = Host.PointOf("syvelinGui3dDeviceInputPro").Value;
+        Engine.SetTouches(new Touch { position = p, phase = TouchPhase.Began }); Engine.Step();
+        Engine.SetTouches(new Touch { position = p, deltaPosition = new Vector2(64, -36), phase = TouchPhase.Moved }); Engine.Step();
+        Engine.SetTouches(); Engine.Step();
+        Assert.Equal("09-00-06-CD-CC-CC-3D-CD-CC-CC-3D", Received());          // MouseMove 0.1, 0.1 (2 x 1/20 of the screen)
+        pad.m_text.text = "Hi";
+        Assert.Equal("05-00-08-02-00-48-69", Received());                      // KeyboardString "Hi"
+        pad.m_text.text = "H";
+        Assert.Equal("03-00-09-08-00", Received());                            // KeyboardVirtualKey Back
+    }
 }

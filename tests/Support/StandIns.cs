@@ -26,6 +26,11 @@ static class StandIns
         UnityEngine.Engine.Reset();
         UnityEngine.Engine.UserDataFolder = dir;
         syvelin.Globals.DirectoryUserData = dir;
+        // As in a new process, no handler of an earlier start stays on the app's static events: one of a
+        // destroyed scene throws and stops the handlers after it (eve_model's Awake among them).
+        foreach (var t in typeof(eveSelector).Assembly.GetTypes())
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsLiteral && !t.IsGenericTypeDefinition) f.SetValue(null, null);
         return dir;
     }
 
