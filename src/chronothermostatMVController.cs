@@ -263,6 +263,7 @@ public class chronothermostatMVController : IBaseMVController
                 syvelin.Unity.Gui.System.ShowLayerPopUp(_popupGfx);
                 _popupGfx.onClosePopUp = (senders) =>
                 {
+                    _chronothermostatNode.onValueChangeCallback -= onPopUpValueChangeCallback;
                     // Closing the popup pushes the edited temperatures into the node.
                     _chronothermostatNode.SetValue(_chronothermostatGfxPopUp.GetTemperaturesValue());
                     // The layer is hidden only outside the list view, where it was shown for this
@@ -407,7 +408,7 @@ public class chronothermostatMVController : IBaseMVController
                     _eve.DispatchNodeValue(sender);
                     _chronothermostatGfx.isFeedbackBarVisible = true;
                     break;
-                case EChanger.View:
+                case EChanger.Eve:
 
                     // On a controller-side change the bar follows the node's waiting state. Any
                     // nonzero mode shows the row as on.
@@ -436,7 +437,7 @@ public class chronothermostatMVController : IBaseMVController
 
                     _eve.DispatchNodeValue(senders);
                     break;
-                case EChanger.View:
+                case EChanger.Eve:
                     if (_chronothermostatGfxPopUp != null)
                     {
                         // The popup may already be closed, so it is updated only while it exists.

@@ -172,8 +172,8 @@ public class pulseMVController : IBaseMVController
 
         switch(eChanger)
         {
-            // UI --> Model
-            case EChanger.Gui:
+            // Eve --> UI
+            case EChanger.Eve:
             {
                 _pulseGfx.isFeedbackBarVisible = pulseSender.isWaitingResponse;
                 if (pulseSender.value == 0)
@@ -189,7 +189,7 @@ public class pulseMVController : IBaseMVController
             // Model --> Eve
             case EChanger.Model:
             {
-                // Model changes go to Eve. The feedback bar stays visible until a Gui-side update
+                // Model changes go to Eve. The feedback bar stays visible until a server update
                 // reports isWaitingResponse again.
                 _eve.DispatchNodeValue(sender);
                 _pulseGfx.isFeedbackBarVisible = true;

@@ -196,13 +196,13 @@ public class syvelinGui3dEveRowChronothermostatProController : syvelinIGui3dEveR
             }
         };
 
-        // The long press opens the popup only in RowStyle; in other styles the popup comes from
-        // the schedule button instead, so exactly one path is live per style.
+        // The long press opens the popup outside RowStyle, where the schedule button is hidden; in
+        // RowStyle the popup comes from the schedule button instead, so exactly one path is live per style.
         _switch.onLongDownCallback += delegate (syvelinIGui3dButtonProController sender)
         {
             if (!_isTimerMode)
             {
-                if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.RowStyle)
+                if (_baseItem.item.eVisualStyle != syvelinGui3dItem.EVisualStyle.RowStyle)
                 {
                     if (_onChronothermostatPopUpClick != null)
                         _onChronothermostatPopUpClick(this);
@@ -226,10 +226,9 @@ public class syvelinGui3dEveRowChronothermostatProController : syvelinIGui3dEveR
         {
             if (!_isTimerMode)
             {
-                // Mirror of the switch long-press rule: this click opens the popup only outside
-                // RowStyle. In IconStyle and SummaryStyle the button is deactivated, so this path
-                // rarely fires.
-                if (_baseItem.item.eVisualStyle != syvelinGui3dItem.EVisualStyle.RowStyle)
+                // Mirror of the switch long-press rule: this click opens the popup in RowStyle, the
+                // only style in which the button is shown.
+                if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.RowStyle)
                 {
                     if (_onChronothermostatPopUpClick != null)
                         _onChronothermostatPopUpClick(this);

@@ -923,7 +923,7 @@ public class syvelinGui3dEveRowShutterProController : syvelinIGui3dEveRowShutter
         // Timer rows never change view. The buttons still toggle and report values there.
         if (!_isTimerRow)
         {
-            if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.RowStyle)
+            if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.IconStyle)
             {
                 _baseItem.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.SummaryStyle;
                 // The row moves to the overlay layer before the overlay camera is shown, so the
@@ -951,8 +951,7 @@ public class syvelinGui3dEveRowShutterProController : syvelinIGui3dEveRowShutter
             {
                 if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.SummaryStyle)
                 {
-                    // Collapsing goes to IconStyle, not back to RowStyle, so after one
-                    // expand/collapse cycle the row shows a single icon.
+                    // Collapsing returns the map icon to IconStyle.
                     _baseItem.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.IconStyle;
                     _baseItem.item.layer = syvelin.Unity.Gui.System.mainLayerID;
                     syvelin.Unity.Gui.System.ShowOverlayCamera(false, false, null);

@@ -1200,7 +1200,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
     }
 
     /// <summary>
-    /// Toggles the expanded overlay: RowStyle grows to SummaryStyle on the overlay layer,
+    /// Toggles the expanded overlay: IconStyle grows to SummaryStyle on the overlay layer,
     /// SummaryStyle shrinks back to IconStyle on the main layer. Timer rows never change style
     /// here, and any other style is left alone.
     /// </summary>
@@ -1208,7 +1208,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
     {
         if (!_isTimerRow)
         {
-            if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.RowStyle)
+            if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.IconStyle)
             {
                 Debug.Log("Show");
                 _baseItem.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.SummaryStyle;

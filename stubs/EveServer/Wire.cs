@@ -118,7 +118,7 @@ namespace EveServer
             return true;
         }
 
-        public override string ToString() { return "[" + Scope + "][" + T.Names[Math.Min((int)Val.Type, 13)] + "][" + Id + "][" + Trim(Text) + "]"; }
+        public override string ToString() { return "[" + Scope + "][" + T.Names[Math.Min((int)Val.Type, 13)] + "][" + Id + "][" + Trim(Text) + "]" + (Val.Type == T.BinaryData ? " " + Val.Data.Length + " bytes" : ""); }
         static string Trim(string s) { return s.Length > 120 ? s.Substring(0, 120) + "…" : s; }
     }
 }
