@@ -807,7 +807,7 @@ public class climaMVController : IBaseMVController {
     public void UpdatePresentation() { }
 
     /// <summary>
-    /// The change handlers share one pattern. Eve (the server) pushes the node state and waiting flag into
+    /// The change handlers share one pattern. Graphics pushes the node state and waiting flag into
     /// the popup view. Model sends the node value to the client through DispatchNodeValue and shows
     /// the feedback bar while a response is pending.
     /// </summary>
@@ -815,7 +815,7 @@ public class climaMVController : IBaseMVController {
         Scenario scenario = sender as Scenario;
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                 _climaPopUp.SwitchOnScenario.isFeedbackBarVisible = scenario.isWaitingResponse;
                 // Only 0 and 1 change the switch; other values leave its current state.
                 if (_climaNode.powerOnScenario.value == 0)
@@ -838,7 +838,7 @@ public class climaMVController : IBaseMVController {
         Scenario scenario = sender as Scenario;
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                 _climaPopUp.SwitchOffScenario.isFeedbackBarVisible = scenario.isWaitingResponse;
                 if (_climaNode.powerOffScenario.value == 0)
                 {
@@ -860,7 +860,7 @@ public class climaMVController : IBaseMVController {
         Switch switch_onOff = sender as Switch;
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                 _climaPopUp.SwitchOnOff.isFeedbackBarVisible = switch_onOff.isWaitingResponse;
                 if (_climaNode.onOffSwitch.value == 0)
                 {
@@ -883,7 +883,7 @@ public class climaMVController : IBaseMVController {
 
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                     _climaPopUp.Tuner.isFeedbackBarVisible = thermostat.isWaitingResponse;
                     _climaPopUp.Tuner.SetValue(thermostat.value);
                 break;
@@ -901,7 +901,7 @@ public class climaMVController : IBaseMVController {
         switch (eChanger)
         {
 
-            case EChanger.Eve:
+            case EChanger.Graphics:
                 _climaPopUp.Chronothermostat.isFeedbackBarVisible = timedThermostat.isWaitingResponse;
                 if (timedThermostat.mode == 0)
                 {
@@ -927,7 +927,7 @@ public class climaMVController : IBaseMVController {
         TimedThermostat timedThermostat = senders as TimedThermostat;
         switch (eChanger)
         {
-            case EChanger.Eve:
+            case EChanger.Graphics:
                 // The temperature table is applied before the on/off state.
                 _chronothermostatGfxPopUp.SetValue(timedThermostat.temperatures);
                 if (timedThermostat.mode == 0)
@@ -949,7 +949,7 @@ public class climaMVController : IBaseMVController {
         Combo combo = sender as Combo;
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                 _climaPopUp.FanSpeedDropDown.selectedItem = combo.value;
                 _climaPopUp.FanSpeedDropDown.Update();
                 break;
@@ -964,7 +964,7 @@ public class climaMVController : IBaseMVController {
         Combo combo = sender as Combo;
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                 _climaPopUp.VerticalVanePositionDropDown.selectedItem = combo.value;
                 _climaPopUp.VerticalVanePositionDropDown.Update();
                 break;
@@ -979,7 +979,7 @@ public class climaMVController : IBaseMVController {
         Combo combo = sender as Combo;
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                 _climaPopUp.HorizontalVanePositionDropDown.selectedItem = combo.value;
                 _climaPopUp.HorizontalVanePositionDropDown.Update();
                 break;
@@ -994,7 +994,7 @@ public class climaMVController : IBaseMVController {
         Combo combo = sender as Combo;
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                 _climaPopUp.ModeDropDown.selectedItem = combo.value;
                 _climaPopUp.ModeDropDown.Update();
                 break;
@@ -1009,7 +1009,7 @@ public class climaMVController : IBaseMVController {
         Combo combo = sender as Combo;
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                 _climaPopUp.SeasonDropDown.selectedItem = combo.value;
                 _climaPopUp.SeasonDropDown.Update();
                 break;
@@ -1028,7 +1028,7 @@ public class climaMVController : IBaseMVController {
         syvelin.Eden.SceneGraph.Info info = sender as syvelin.Eden.SceneGraph.Info;
         switch(eChanger)  
         {
-                case EChanger.Eve:
+                case EChanger.Graphics:
                 if (info.TextFormat.Count > 0) {
                     _climaPopUp.TextTemperatureValue.text.text = msUtility.AsTextFormatString(info.value, msUtility.AsMSTextFormat(info.TextFormat));
                 } else {

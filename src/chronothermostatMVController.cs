@@ -408,7 +408,7 @@ public class chronothermostatMVController : IBaseMVController
                     _eve.DispatchNodeValue(sender);
                     _chronothermostatGfx.isFeedbackBarVisible = true;
                     break;
-                case EChanger.Eve:
+                case EChanger.View:
 
                     // On a controller-side change the bar follows the node's waiting state. Any
                     // nonzero mode shows the row as on.
@@ -437,7 +437,7 @@ public class chronothermostatMVController : IBaseMVController
 
                     _eve.DispatchNodeValue(senders);
                     break;
-                case EChanger.Eve:
+                case EChanger.View:
                     if (_chronothermostatGfxPopUp != null)
                     {
                         // The popup may already be closed, so it is updated only while it exists.

@@ -259,7 +259,7 @@ public class hueGroupMVController : IBaseMVController
 				{
 					switch (eChanger)
 					{
-					case EChanger.Eve:
+					case EChanger.Controller:
 					{
 						ColorPreset changedPreset = senders as ColorPreset;
 						if (changedPreset != null)
@@ -402,7 +402,7 @@ public class hueGroupMVController : IBaseMVController
 		syvelin.Eden.SceneGraph.RGBLight rgbLight = sender as syvelin.Eden.SceneGraph.RGBLight;
 		switch (eChanger)
 		{
-		case EChanger.Eve:
+		case EChanger.Controller:
 		{
 			_hueLightGfx.isFeedbackBarVisible = rgbLight.isWaitingResponse;
 			HSBColor hSBColor = new HSBColor(syvelinMathUtility.ColorFromUint32(rgbLight.value));
@@ -461,7 +461,7 @@ public class hueGroupMVController : IBaseMVController
 		syvelin.Eden.SceneGraph.Switch powerSwitch = sender as syvelin.Eden.SceneGraph.Switch;
 		switch (eChanger)
 		{
-		case EChanger.Eve:
+		case EChanger.Controller:
 			_hueLightGfx.isFeedbackBarVisible = powerSwitch.isWaitingResponse;
 			if (_hueGroupNode.virtualPower != null)
 			{
@@ -491,7 +491,7 @@ public class hueGroupMVController : IBaseMVController
 		syvelin.Eden.SceneGraph.Slider slider = sender as syvelin.Eden.SceneGraph.Slider;
 		switch (eChanger)
 		{
-		case EChanger.Eve:
+		case EChanger.Controller:
 			_hueLightGfx.isFeedbackBarVisible = slider.isWaitingResponse;
 			// Only brightness changes; hue and saturation come from the colour already on the row.
 			if (_hueGroupNode.intensity != null)

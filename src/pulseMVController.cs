@@ -172,8 +172,8 @@ public class pulseMVController : IBaseMVController
 
         switch(eChanger)
         {
-            // Eve --> UI
-            case EChanger.Eve:
+            // UI --> Model
+            case EChanger.Gui:
             {
                 _pulseGfx.isFeedbackBarVisible = pulseSender.isWaitingResponse;
                 if (pulseSender.value == 0)
@@ -189,7 +189,7 @@ public class pulseMVController : IBaseMVController
             // Model --> Eve
             case EChanger.Model:
             {
-                // Model changes go to Eve. The feedback bar stays visible until a server update
+                // Model changes go to Eve. The feedback bar stays visible until a Gui-side update
                 // reports isWaitingResponse again.
                 _eve.DispatchNodeValue(sender);
                 _pulseGfx.isFeedbackBarVisible = true;

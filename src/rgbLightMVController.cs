@@ -275,12 +275,12 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					{
 						switch (eChanger)
 						{
-							case EChanger.Eve:
+							case EChanger.Logic:
 								ColorPreset presetx = senders as ColorPreset;
 								if (presetx != null)
 								{
 									int index = senders.scene.colorPresets.IndexOf(presetx);
-									// Index 0 is skipped by this check, so a server change to
+									// Index 0 is skipped by this check, so a logic-side change to
 									// the first preset does not refresh its swatch in the open
 									// picker.
 									if (index > 0)
@@ -427,7 +427,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 		RGBLight node = sender as RGBLight;
 		switch (eChanger)
 		{
-			case EChanger.Eve:
+			case EChanger.Logic:
 				_rgbLightGfx.isFeedbackBarVisible = node.isWaitingResponse;
 				if (node.UseHSL)
 				{
@@ -454,7 +454,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 				break;
 			case EChanger.Model:
 				_eve.DispatchNodeValue(sender);
-				// The feedback bar stays shown until a server update reports that the node is
+				// The feedback bar stays shown until a logic-side update reports that the node is
 				// no longer waiting.
 				_rgbLightGfx.isFeedbackBarVisible = true;
 				break;
@@ -1004,7 +1004,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 		Switch node = sender as Switch;
 		switch (eChanger)
 		{
-			case EChanger.Eve:
+			case EChanger.Logic:
 				_rgbLightGfx.isFeedbackBarVisible = node.isWaitingResponse;
 				if (_rgbLightNode.virtualPower != null)
 				{

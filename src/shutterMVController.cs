@@ -176,9 +176,9 @@ public class shutterMVController : IBaseMVController {
     }
 
     /// <summary>
-    /// eChanger tells who caused the change. Eve means the home controller reported a value, so
+    /// eChanger tells who caused the change. Core means the home controller reported a value, so
     /// only the display is updated. Model means the local button changed it, so the value is sent
-    /// out and the feedback bar stays visible until an Eve update clears it.
+    /// out and the feedback bar stays visible until a Core update clears it.
     /// </summary>
     private void onValueChangeCallback(syvelin.Eden.SceneGraph.Base sender, syvelin.Eden.SceneGraph.EChanger eChanger) {
 
@@ -187,11 +187,11 @@ public class shutterMVController : IBaseMVController {
         }
 
         // Assumes this callback is only attached to Shutter nodes. For any other node type the
-        // 'as' yields null, and the Eve branch would throw on senders.
+        // 'as' yields null, and the Core branch would throw on senders.
         syvelin.Eden.SceneGraph.Shutter senders = (syvelin.Eden.SceneGraph.Shutter)(sender as syvelin.Eden.SceneGraph.Shutter);
 
         switch (eChanger) {
-            case syvelin.Eden.SceneGraph.EChanger.Eve:
+            case syvelin.Eden.SceneGraph.EChanger.Core:
                 _shutterGfx.isFeedbackBarVisible = senders.isWaitingResponse;
                 if (senders.value == syvelin.Eden.SceneGraph.EShutterValue.Close) {
                     _shutterGfx.SetValue((int)EBtnShutterProStatus.Downwards);

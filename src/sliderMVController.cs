@@ -165,14 +165,14 @@ public class sliderMVController : IBaseMVController {
         }
         Slider oSlider = sender as Slider;
         switch(eChanger) {
-            case EChanger.Eve:
+            case EChanger.View:
                 _sliderGfx.isFeedbackBarVisible = _sliderNode.isWaitingResponse;
                 _sliderGfx.SetValue(Mathf.Lerp(oSlider.min, oSlider.max, oSlider.value));
                 break;
             case EChanger.Model:
 
                 _eve.DispatchNodeValue(sender);
-                // The feedback bar stays up until a server update reports that no response is
+                // The feedback bar stays up until a view update reports that no response is
                 // pending.
                 _sliderGfx.isFeedbackBarVisible = true;
 

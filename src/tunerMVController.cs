@@ -119,7 +119,7 @@ public class tunerMVController : IBaseMVController
 	}
 
 	/// <summary>
-	/// An Eve (server) change only updates the display. A Model change comes from the local set and is
+	/// A User change only updates the display. A Model change comes from the local set and is
 	/// dispatched to the client, with the feedback bar shown until the reply arrives.
 	/// </summary>
 	private void onValueChangeCallback(SceneGraph.Base sender, SceneGraph.EChanger eChanger)
@@ -132,7 +132,7 @@ public class tunerMVController : IBaseMVController
 		UnityEngine.Debug.Log (string.Format ("value from {0} is : {1}", eChanger, sender_tuner.value));
 		switch (eChanger)
 		{
-		case SceneGraph.EChanger.Eve:
+		case SceneGraph.EChanger.User:
 			_tunerGfx.isFeedbackBarVisible = sender_tuner.isWaitingResponse;
 			_tunerGfx.SetValue(msUtility.RoundWithStep(sender_tuner.value, sender_tuner.step, sender_tuner.digits)); 
 			break;

@@ -191,7 +191,7 @@ internal class widgetDimmerMVController : IBaseMVController
     if( sender is syvelin.Eden.SceneGraph.Dimmer){
     switch(eChanger)
     {
-     case EChanger.Eve :{
+     case EChanger.Scene :{
       
       _baseGfx.isFeedbackBarVisible = this._node.isWaitingResponse;
       
@@ -214,7 +214,7 @@ internal class widgetDimmerMVController : IBaseMVController
      } break;
      
      case EChanger.Model : {
-      // Sends the user change on through Eve and shows the feedback bar until an Eve change
+      // Sends the user change on through Eve and shows the feedback bar until a Scene change
       // reports the node's waiting state.
       _eve.DispatchNodeValue(sender);
       
