@@ -43,7 +43,8 @@ namespace EveServer
                 case T.Bool: return Small(type, s == "1" || s.Equals("true", StringComparison.OrdinalIgnoreCase) ? 1u : 0u);
                 case T.Char: case T.Short: case T.Int: case T.Long: return Small(type, (uint)int.Parse(s, ci));
                 default:
-                    if (s.StartsWith("#")) return Small(type, uint.Parse(s.Substring(1), NumberStyles.HexNumber));
+                    // "#RRGGBB": a colour, packed as the client packs colours (red in the low byte).
+                    if (s.StartsWith("#")) { uint c = uint.Parse(s.Substring(1), NumberStyles.HexNumber); return Small(type, (c >> 16 & 0xFF) | (c & 0xFF00) | (c & 0xFF) << 16); }
                     return Small(type, uint.Parse(s, ci));
             }
         }

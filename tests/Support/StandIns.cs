@@ -24,6 +24,13 @@ static class StandIns
         string dir = Path.Combine(Path.GetTempPath(), "eve-tests-" + Path.GetRandomFileName());
         Directory.CreateDirectory(dir);
         UnityEngine.Engine.Reset();
+        // As in a new process: the app's screen watcher sees its first frame's screen as a change, and
+        // the screen events hold no handlers of the last start (they throw and stop the app's layout).
+        typeof(syvelin.Unity.syvelinSystem).GetField("_lastW", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+        syvelin.Unity.syvelinSystem.onScreenChangedCallback = null;
+        msScreen.onAppHeigthChange = null;
+        msScreen.onAppWidthChange = null;
+        msScreen.onScreenOrientationChange = null;
         UnityEngine.Engine.UserDataFolder = dir;
         syvelin.Globals.DirectoryUserData = dir;
         return dir;
