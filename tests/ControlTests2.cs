@@ -30,4 +30,37 @@ public class ControlTests2
         server.Control("set 107 0");
         Shows(() => !row.GetValue() && !row.isFeedbackBarVisible, server);
     }
+
+    [Fact]
+    public void ComboSendsThePickedEntryAndShowsTheServersValue()
+    {
+        using var server = new StandIns.Server("--verbose");
+        App.StartLoggedIn(server);
+        App.Tap("Climate");
+        App.Steps(60);
+        var row = Row<syvelinGui3dEveRowDropDownPro>("Climate mode").syvelinController;
+        Assert.Equal(1, row.selectedItem);
+        App.Tap("Climate mode/_dropDown");
+        App.Tap("_dropdownList/_driver/syvelin.Unity.DropDownItem");
+        Sent(server, "[Write][UChar][108][0]");
+        server.Control("set 108 2");
+        Shows(() => row.selectedItem == 2 && !row.isFeedbackBarVisible, server);
+    }
+
+    [Fact]
+    public void InfoDisplaysShowThePushedValues()
+    {
+        using var server = new StandIns.Server("--verbose");
+        App.StartLoggedIn(server);
+        App.Tap("Climate");
+        App.Steps(60);
+        var led = Row<syvelinGui3dEveRowInfoColorPro>("Alarm led").syvelinController.component.item.mesh;
+        Assert.Equal(new Color32(0, 255, 0, 255).ToString(), ((Color32)led.color).ToString());
+        Assert.Contains("_textItem: \"Closed\"", App.Screen);
+        server.Control("set 112 22.75");
+        server.Control("set 113 1");
+        server.Control("set 114 1");
+        Shows(() => App.Screen.Contains("_textItem: \"22.75\"") && App.Screen.Contains("_textItem: \"Open\""), server);
+        Assert.Equal(new Color32(255, 0, 0, 255), (Color32)led.color);
+    }
 }
