@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static syvelin.Eden.SceneGraph;
 
 // Controls of the scene tapped through the host's input from the program's start: each sends the Write
 // frame its node builds (the stand-in's --verbose log) and shows the value the server pushes back.
@@ -62,5 +63,23 @@ public class ControlTests2
         server.Control("set 114 1");
         Shows(() => App.Screen.Contains("_textItem: \"22.75\"") && App.Screen.Contains("_textItem: \"Open\""), server);
         Assert.Equal(new Color32(255, 0, 0, 255), (Color32)led.color);
+    }
+
+    [Fact]
+    public void SeekerSendsNextAndPreviousToItsPulsesAndShowsTheServersValue()
+    {
+        using var server = new StandIns.Server("--verbose");
+        App.StartLoggedIn(server);
+        App.Tap("Media");
+        App.Steps(60);
+        var row = Row<syvelinGui3dEveRowSeekerPro>("Seeker").syvelinController;
+        Assert.Equal(ESeekerValue.NextStop, row.GetValue());        // the queried value of the next pulse
+        App.Tap("Seeker/next");                                     // seeks and opens the overlay
+        Sent(server, "[Write][UChar][137][1]");
+        App.Tap("_selectionEventRegion");
+        server.Control("set 136 0");
+        Shows(() => row.GetValue() == ESeekerValue.PrevStop && GameObject.Find("Seeker/prev") != null && !row.isFeedbackBarVisible, server);
+        App.Tap("Seeker/prev");
+        Sent(server, "[Write][UChar][136][1]");
     }
 }
