@@ -82,4 +82,24 @@ public class ControlTests2
         App.Tap("Seeker/prev");
         Sent(server, "[Write][UChar][136][1]");
     }
+
+    [Fact]
+    public void RemoteControlNavigatorAndNumericPadSendTheirKeysAndTheServersAnswerEndsTheWait()
+    {
+        using var server = new StandIns.Server("--verbose");
+        App.StartLoggedIn(server);
+        App.Tap("Media");
+        App.Steps(60);
+        App.Tap("Remote/syvelin.Unity.Button");
+        App.Steps(60);
+        var popup = Row<syvelinGui3dEveRemoteControlPro>("remoteControl").syvelinController;
+        App.Tap("_remoteControllerButton");                         // the navigator's ok: pulse 105 pressed and released
+        Sent(server, "[Write][UChar][105][1]");
+        Sent(server, "[Write][UChar][105][0]");
+        Shows(() => !popup.isFeedbackBarVisible, server);
+        App.Tap("keyPadLeft");
+        App.Tap("_numPad/0");                                       // K1: scenario 130
+        Sent(server, "[Write][UChar][130][1]");
+        Shows(() => !popup.isFeedbackBarVisible, server);
+    }
 }
