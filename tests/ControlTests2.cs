@@ -102,4 +102,21 @@ public class ControlTests2
         Sent(server, "[Write][UChar][130][1]");
         Shows(() => !popup.isFeedbackBarVisible, server);
     }
+
+    [Fact]
+    public void ScenarioInTheClassicListSendsItsStartAndShowsTheServersValue()
+    {
+        using var server = new StandIns.Server("--verbose");
+        App.StartLoggedIn(server, "classic");
+        App.Tap("Scenes");
+        App.Steps(60);
+        App.Tap("All scenes");
+        App.Steps(60);
+        var row = Row<syvelinGui3dEveRowScenarioPro>("Good night").syvelinController;
+        Assert.False(row.GetValue());
+        App.Tap("Good night/syvelin.Unity.Button");
+        Sent(server, "[Write][UChar][130][1]");
+        server.Control("set 130 0");
+        Shows(() => !row.GetValue() && !row.isFeedbackBarVisible, server);
+    }
 }
