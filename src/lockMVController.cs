@@ -193,7 +193,7 @@ public class lockMVController : IBaseMVController
                 this._lockGfx.isFeedbackBarVisible = true;
 
                 break;
-            case EChanger.Eve:
+            case EChanger.User:
 
                 this._lockGfx.isFeedbackBarVisible = l.isWaitingResponse;
 
@@ -747,7 +747,7 @@ public class lockMVController : IBaseMVController
                 _eve.DispatchTimer(oTimer);
                 break;
             //DISPACH FROM USER TO MODEL
-            case EChanger.Eve:
+            case EChanger.User:
                 timers = new SceneWeekTimerCollection(sender.GetTimers());
 
                 if (_timerGfx != null)
@@ -895,7 +895,7 @@ public class lockMVController : IBaseMVController
         {
             case EChanger.Model:
                 break;
-            case EChanger.Eve:
+            case EChanger.User:
 
                 if (info != null)
                 {
@@ -922,7 +922,7 @@ public class lockMVController : IBaseMVController
             case EChanger.Model:
                 break;
 
-            case EChanger.Eve:
+            case EChanger.User:
 
                 LogicDataTunnelProtocol logicDataTunnelProtocol = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender_base.scene.logicDataTunnel.json, msUtility.InstanceID());
 
@@ -974,7 +974,7 @@ public class lockMVController : IBaseMVController
         {
             case EChanger.Model:
                 break;
-            case EChanger.Eve:
+            case EChanger.User:
 
                 LogicDataTunnelProtocol logicDataTunnelProtocol = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender_base.scene.logicDataTunnel.json, msUtility.InstanceID());
 
@@ -1017,7 +1017,7 @@ public class lockMVController : IBaseMVController
         {
             case EChanger.Model:
                 break;
-            case EChanger.Eve:
+            case EChanger.User:
 
                 LogicDataTunnelProtocol logicDataTunnelProtocol = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender_base.scene.logicDataTunnel.json, msUtility.InstanceID());
 

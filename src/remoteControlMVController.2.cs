@@ -60,7 +60,7 @@ public partial class remoteControlMVController : IBaseMVController
 							{
 								// Each key listener handles two cases. An EChanger.Model change is
 								// a local press: it is sent out through _eve, and the feedback bar
-								// is shown. An EChanger.Eve change is a reported state: the bar
+								// is shown. An EChanger.Remote change is a reported state: the bar
 								// follows isWaitingResponse and the key's on/off state is pushed
 								// to the popup.
 								multimediaDeviceNode.navigator.Up.onValueChangeCallback += (Base sender, EChanger eChanger) =>
@@ -93,7 +93,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.up;
 
@@ -210,7 +210,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.down;
 
@@ -317,7 +317,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.left;
 
@@ -424,7 +424,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.rigth;
 
@@ -531,7 +531,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.click;
 
@@ -638,7 +638,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.function0;
 
@@ -744,7 +744,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.function1;
 
@@ -851,7 +851,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.function2;
 
@@ -957,7 +957,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.function3;
 
@@ -1064,7 +1064,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.preset0;
 
@@ -1170,7 +1170,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.preset1;
 
@@ -1277,7 +1277,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.preset2;
 
@@ -1383,7 +1383,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.preset3;
 
@@ -1489,7 +1489,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.preset4;
 
@@ -1595,7 +1595,7 @@ public partial class remoteControlMVController : IBaseMVController
 										flagScenario = true;
 									}
 
-									if (eChanger == EChanger.Eve)
+									if (eChanger == EChanger.Remote)
 									{
 										ENavigatorCommand eCommand = ENavigatorCommand.preset5;
 
@@ -1708,7 +1708,7 @@ public partial class remoteControlMVController : IBaseMVController
 											flagPulse = true;
 										}
 
-										if (eChanger == EChanger.Eve)
+										if (eChanger == EChanger.Remote)
 										{
 											if (flagSwitch)
 											{
@@ -1839,7 +1839,7 @@ public partial class remoteControlMVController : IBaseMVController
 													flagScenario = true;
 												}
 
-												if (eChanger == EChanger.Eve)
+												if (eChanger == EChanger.Remote)
 												{
 													if (flagSwitch)
 													{

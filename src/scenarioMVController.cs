@@ -247,7 +247,7 @@ public class scenarioMVController : IBaseMVController
         if(eChanger == syvelin.Eden.SceneGraph.EChanger.Model)
         {
             // A Model change comes from the local UI and is sent to the controller. The feedback
-            // bar then stays up until an Eve change (from the server) reports the node is no longer waiting.
+            // bar then stays up until a Controller change reports the node is no longer waiting.
             _eve.DispatchNodeValue(sender);
             if(!isIcon)
             {
@@ -258,7 +258,7 @@ public class scenarioMVController : IBaseMVController
                 _scenarioGfxIcon.isFeedbackBarVisible = true;
             }
         }
-        else if (eChanger == syvelin.Eden.SceneGraph.EChanger.Eve)
+        else if (eChanger == syvelin.Eden.SceneGraph.EChanger.Controller)
         {
             if (!isIcon)
             {
@@ -1211,14 +1211,14 @@ public class scenarioMVController : IBaseMVController
             _timerGfx.isFeedbackBarVisible = sender.IsWaitingTimerResponse(oTimer);
         }
 
-        // Model means the node's timer was changed locally and must be sent out. Eve means
-        // the server's copy arrived, so the local working collection is rebuilt from it and
+        // Model means the node's timer was changed locally and must be sent out. Controller means
+        // the controller's copy arrived, so the local working collection is rebuilt from it and
         // the open timer view is redrawn.
         if(eChanger == syvelin.Eden.SceneGraph.EChanger.Model)
         {
             _eve.DispatchTimer(oTimer);
         }
-        else if (eChanger == syvelin.Eden.SceneGraph.EChanger.Eve)
+        else if (eChanger == syvelin.Eden.SceneGraph.EChanger.Controller)
         {
             // Replaces the working copy that the timer view callbacks edit. Edits made before this
             // point and not yet confirmed are dropped from it.
@@ -1373,7 +1373,7 @@ public class scenarioMVController : IBaseMVController
 
     void onCalendarDaysLogicDataMessage(syvelin.Eden.SceneGraph.Base sender_base, syvelin.Eden.SceneGraph.EChanger eChanger)
     {
-        if (eChanger == syvelin.Eden.SceneGraph.EChanger.Eve)
+        if (eChanger == syvelin.Eden.SceneGraph.EChanger.Controller)
         {
             // The logic data tunnel is shared by the whole scene. Every message is parsed, and
             // only replies for this scenario's reference and the expected plugin and command are
@@ -1419,7 +1419,7 @@ public class scenarioMVController : IBaseMVController
     }
     void onForceTimerLogicDataMessage(syvelin.Eden.SceneGraph.Base sender_base, syvelin.Eden.SceneGraph.EChanger eChanger)
     {
-        if (eChanger == syvelin.Eden.SceneGraph.EChanger.Eve)
+        if (eChanger == syvelin.Eden.SceneGraph.EChanger.Controller)
         {
             LogicDataTunnelProtocol protocol = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender_base.scene.logicDataTunnel.json, msUtility.InstanceID());
             if (protocol != null && protocol.componentReference == _scenarioNode.reference)
@@ -1454,7 +1454,7 @@ public class scenarioMVController : IBaseMVController
     }
     void onTimerCalendarLogicDataMessage(syvelin.Eden.SceneGraph.Base sender_base, syvelin.Eden.SceneGraph.EChanger eChanger)
     {
-        if (eChanger == syvelin.Eden.SceneGraph.EChanger.Eve)
+        if (eChanger == syvelin.Eden.SceneGraph.EChanger.Controller)
         {
             LogicDataTunnelProtocol protocol = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender_base.scene.logicDataTunnel.json, msUtility.InstanceID());
             if (protocol != null && protocol.componentReference == _scenarioNode.reference)

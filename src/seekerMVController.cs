@@ -161,9 +161,9 @@ public class seekerMVController : IBaseMVController
 
         switch(eChanger)
         {
-            // Eve means the value came from the server. The bar stays visible while the
+            // SceneNode means the change came from the scene side. The bar stays visible while the
             // node still waits for a response.
-            case EChanger.Eve:
+            case EChanger.SceneNode:
                 _seekerGfx.isFeedbackBarVisible = nodeSeeker.isWaitingResponse;
                 _seekerGfx.SetValue(nodeSeeker.value);
             break;
@@ -776,7 +776,7 @@ public class seekerMVController : IBaseMVController
 
         switch (eChanger)
         {
-            case EChanger.Eve:
+            case EChanger.SceneNode:
                 // A scene-side timer change replaces the working copy. If the editor is open, it
                 // also rebuilds its events so they match.
                 timers = new SceneWeekTimerCollection(sender.GetTimers());
@@ -884,7 +884,7 @@ public class seekerMVController : IBaseMVController
             case EChanger.Model:
                 break;
 
-            case EChanger.Eve: // Arrive LogicDataTunnelProtocol
+            case EChanger.SceneNode: // Arrive LogicDataTunnelProtocol
                 // Every tunnel message reaches every subscribed controller, so this filter keeps
                 // only Timer-plugin responses for this component that carry "days_get". Anything
                 // else is ignored without a trace.
@@ -936,7 +936,7 @@ public class seekerMVController : IBaseMVController
             case EChanger.Model:
                 break;
 
-            case EChanger.Eve: // Arrive LogicDataTunnelProtocol
+            case EChanger.SceneNode: // Arrive LogicDataTunnelProtocol
                 // Same filter as the calendar-days listener, but for ForceTimer responses carrying
                 // "get".
                 LogicDataTunnelProtocol ldtpr = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender_base.scene.logicDataTunnel.json, msUtility.InstanceID());
@@ -1004,7 +1004,7 @@ public class seekerMVController : IBaseMVController
             case EChanger.Model:
                 break;
 
-            case EChanger.Eve: // Arrive LogicDataTunnelProtocol
+            case EChanger.SceneNode: // Arrive LogicDataTunnelProtocol
                 // Same filter, for TimerCalendar responses carrying "get".
                 LogicDataTunnelProtocol ldtpr = LogicDataTunnelProtocol.ToLogicDataTunnelProtocol(sender_base.scene.logicDataTunnel.json, msUtility.InstanceID());
                 if (ldtpr != null &&
