@@ -119,4 +119,45 @@ public class ControlTests2
         server.Control("set 130 0");
         Shows(() => !row.GetValue() && !row.isFeedbackBarVisible, server);
     }
+
+    static void OpenScenesMap(StandIns.Server server)
+    {
+        App.StartLoggedIn(server);
+        App.Tap("Technical");
+        App.Steps(60);
+        App.Tap("Scenes");
+        App.Steps(60);
+    }
+
+    [Fact]
+    public void PinPadComponentSendsTheCodeEnteredAndTheServersAnswerEndsTheWait()
+    {
+        using var server = new StandIns.Server("--verbose");
+        OpenScenesMap(server);
+        var row = Row<syvelinGui3dEveRowPinPadPro>("Pin pad").syvelinController;
+        App.Tap("Pin pad/syvelin.Unity.Button");
+        App.Steps(60);
+        foreach (string key in new[] { "3", "0", "11" })             // digits 4 and 1, then save: too short, nothing sent
+            App.Tap("_pinPadPopUp/_numPad/" + key);
+        foreach (string key in new[] { "1", "1", "11" })             // 4 1 2 2
+            App.Tap("_pinPadPopUp/_numPad/" + key);
+        Sent(server, "[Write][CharString][138][4122]");
+        Assert.Single(System.Text.RegularExpressions.Regex.Matches(server.Log, @"\[Write\]\[CharString\]\[138\]"));
+        Shows(() => !row.baseItemRow.isFeedbackBarVisible && GameObject.Find("_pinPadPopUp") == null, server);
+    }
+
+    [Fact]
+    public void SeatShowsTheSeatsTheServerPushesAndSendsThePickedOne()
+    {
+        using var server = new StandIns.Server("--verbose");
+        OpenScenesMap(server);
+        var row = Row<syvelinGui3dEveSeatPro>("Seat").syvelinController;
+        Assert.Equal(0, row.countItems);
+        server.Control("set 142 {\"type\":\"stringlist\",\"data\":[\"C3\",\"Door seat\",\"D4\",\"Aisle seat\"]}");
+        Shows(() => row.countItems == 2, server);
+        App.Tap("Seat/_dropDown");
+        App.Tap("_dropdownList/_driver/syvelin.Unity.DropDownItem");
+        Sent(server, "[Write][CharString][141][C3]");
+        Sent(server, "[Write][CharString][140][Door seat]");
+    }
 }
