@@ -185,7 +185,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         // As in Unity: the first read of material gives this renderer its own copy of the one assigned.
         Material assigned, own;
-        public Material material { get => own ?? (assigned == null ? null : own = new Material(assigned)); set { assigned = value; own = null; } }
+        public Material material { get => own ?? ((object)assigned == null ? null : own = new Material(assigned)); set { assigned = value; own = null; } }
         public bool receiveShadows { get; set; } = true;
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
         public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; } = Rendering.ReflectionProbeUsage.BlendProbes;
