@@ -56,7 +56,7 @@ public class ControlTests2
         App.Tap("Climate");
         App.Steps(60);
         var led = Row<syvelinGui3dEveRowInfoColorPro>("Alarm led").syvelinController.component.item.mesh;
-        Assert.Equal(new Color32(0, 255, 0, 255).ToString(), ((Color32)led.color).ToString());
+        Assert.Equal(new Color32(0, 255, 0, 255), (Color32)led.color);
         Assert.Contains("_textItem: \"Closed\"", App.Screen);
         server.Control("set 112 22.75");
         server.Control("set 113 1");
