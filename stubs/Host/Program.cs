@@ -47,6 +47,8 @@ public static class Host
                 }
             }
             prefs.ForEach(SetPref);
+            System.IO.Directory.CreateDirectory(Engine.UserDataFolder); // setting.eden and the projects beside the preferences
+            syvelin.Globals.DirectoryUserData = Engine.UserDataFolder;
         }
         catch (Exception) { Console.Error.WriteLine(Usage); return 2; }
 
@@ -103,7 +105,7 @@ public static class Host
         Engine.SetMouse(p, down);
     }
 
-    // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost camera
+    // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost screen camera
     // whose culling mask holds its layer.
     public static Vector2? PointOf(string target)
     {
@@ -115,7 +117,7 @@ public static class Host
         var col = go.GetComponent<Collider>();
         Vector3 centre = col != null ? col.bounds.center : go.transform.position;
         var cams = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>())
-            .Where(c => c != null && c.enabled && (c.cullingMask & (1 << go.layer)) != 0).OrderByDescending(c => c.depth);
+            .Where(c => c != null && c.enabled && c.targetTexture == null && (c.cullingMask & (1 << go.layer)) != 0).OrderByDescending(c => c.depth);
         foreach (var cam in cams)
         {
             Vector3 s = cam.WorldToScreenPoint(centre);

@@ -20,7 +20,8 @@ static class App
 
     /// <summary>
     /// The saved favourite account for the stand-in server, kept in setting.eden through the app's own
-    /// storage, then the start: a single favourite with no PIN connects at start. Steps until the scene is built.
+    /// storage, then the start: a single favourite with no PIN connects at start. Steps until the scene (or the
+    /// frame monitor) is built.
     /// </summary>
     public static GameObject StartLoggedIn(StandIns.Server server, string user = "admin", string root = "eveSelector", params string[] prefs)
     {
@@ -33,7 +34,7 @@ static class App
         var type = typeof(eveSelector).Assembly.GetTypes().First(t => t.Name == root);
         var scene = new GameObject(type.Name);
         typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(scene, null);
-        StandIns.StepUntil(() => GameObject.Find("_mapNavigator") != null || GameObject.Find("mainList") != null);
+        StandIns.StepUntil(() => GameObject.Find("_mapNavigator") != null || GameObject.Find("mainList") != null || GameObject.Find("_monitorPopUp") != null);
         Steps(30);
         return scene;
     }
