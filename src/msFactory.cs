@@ -474,11 +474,13 @@ public class msFactory : MonoBehaviour {
     }
 
     /// <summary>
-    /// Row list of one main-bar entry: the row list above, named after the entry.
+    /// Row list of one main-bar entry: the row list above, named after the entry, starting hidden
+    /// (parked past the right edge of the view, as the row list is until it is shown).
     /// </summary>
     public static syvelinIGui3dEveRowListProController CreateMainBarRow(string name) {
         var _item = CreateRowList();
         _item.item.name = name;
+        _item.item.transform.localPosition = new Vector3(syvelin.Unity.Gui.System.mainCamera.worldViewMax.x, 1f - msScreen.SafeAreaDeltaHeight, 0.5f);
         return _item;
     }
 

@@ -2413,7 +2413,16 @@ public partial class msSceneController
                                 UnityEngine.GameObject.Destroy(guicontroller.base_Gfx.transform.parent.gameObject);
                                 UnityEngine.GameObject.Destroy(TabBarSeparatorController.TabBarSeparator);
 
+                                syvelinIGui3dEveRowListProController _prevRowList = rowList;
                                 rowList = msFactory.CreateMainBarRow(_TheMainRow.name);
+                                // The new row list takes over the handlers the row list was given when it
+                                // was made: rows dropped on hide, the safe button removed after the slide.
+                                if (_prevRowList != null)
+                                {
+                                    rowList.onEndAnimation = _prevRowList.onEndAnimation;
+                                    rowList.onEndHide = _prevRowList.onEndHide;
+                                    rowList.onOptionClickedCallback = _prevRowList.onOptionClickedCallback;
+                                }
                                 // Controllers registered on the main bar stop updating and are
                                 // dropped before the main bar is expanded again.
                                 foreach (IBaseMVController _iBasaMVC in mvcListMainBar)
