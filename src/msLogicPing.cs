@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Pings the server logic through the logic data tunnel every UpdateTime seconds while active
-/// (Init .. Stop). A LogicPing response marks the logic active and carries its version; a ping
-/// still unanswered when the next one is due marks it inactive. onResponseReceived fires on both.
+/// (Init .. Stop). A LogicPing response marks the logic active and carries its version (base64, as
+/// every tunnel parameter); a ping still unanswered when the next one is due marks it inactive.
+/// onResponseReceived fires on both.
 /// </summary>
 public class msLogicPing : MonoBehaviour
 {
@@ -64,7 +65,7 @@ public class msLogicPing : MonoBehaviour
         IsLogicActive = true;
         if (message.parameters != null && message.parameters.ContainsKey("version"))
         {
-            LogicVersion = message.parameters["version"];
+            LogicVersion = LogicDataTunnelProtocol.DecodeBase64(message.parameters["version"]);
         }
         if (onResponseReceived != null) onResponseReceived();
     }

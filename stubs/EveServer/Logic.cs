@@ -5,7 +5,8 @@
 //   command's mid. Timers are kept per timer id and component (pid), remote scenarios per id.
 // - Logic data tunnel (LDT, on the logicdatatunnel component's id; the envelope of the client's
 //   LogicDataTunnelProtocol): answered per plugin (Timer days_get/days_set, ForceTimer and TimerCalendar
-//   get/set, CheckIn users/permissions/zones, UPnP graph/browse/player commands; others echoed).
+//   get/set, CheckIn users/permissions/zones, UPnP graph/browse/player commands, LogicPing with the version;
+//   others echoed).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -148,6 +149,7 @@ namespace EveServer
                         break;
                 }
             }
+            if (plugin == "LogicPing") answer["version"] = opt.Version;          // the logic is alive, at the server's version
             if (answer.Count == 0) return;
             var f = Frame.Str(Scope.Response, project.LdtId, Envelope(plugin, toAll ? BroadcastId : (string)o["source"], reference, answer));
             if (toAll) Broadcast(f); else Reply(c, f);
