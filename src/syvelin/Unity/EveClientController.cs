@@ -1259,7 +1259,7 @@ namespace syvelin.Unity
         {
             try
             {
-                onError(m_eve.state, eventError.ToString());
+                onError(eventError.eState, eventError.ToString());
             }
             catch (System.Exception ex)
             {
