@@ -23,6 +23,10 @@ static class App
     /// storage, then the start: a single favourite with no PIN connects at start. Steps until the scene is built.
     /// </summary>
     public static GameObject StartLoggedIn(StandIns.Server server, string user = "admin", string root = "eveSelector", params string[] prefs)
+        => StartLoggedIn(server, user, () => GameObject.Find("_mapNavigator") != null || GameObject.Find("mainList") != null, root, prefs);
+
+    /// <summary>As above, stepping until done() (e.g. a refused login reported instead of the scene).</summary>
+    public static GameObject StartLoggedIn(StandIns.Server server, string user, System.Func<bool> done, string root = "eveSelector", params string[] prefs)
     {
         string dir = StandIns.FreshUserData();
         syvelin.Storage.Data.Setting.pathDb = System.IO.Path.Combine(dir, "setting.eden");
@@ -33,7 +37,7 @@ static class App
         var type = typeof(eveSelector).Assembly.GetTypes().First(t => t.Name == root);
         var scene = new GameObject(type.Name);
         typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(scene, null);
-        StandIns.StepUntil(() => GameObject.Find("_mapNavigator") != null || GameObject.Find("mainList") != null);
+        StandIns.StepUntil(done);
         Steps(30);
         return scene;
     }
