@@ -47,6 +47,8 @@ public static class Host
                 }
             }
             prefs.ForEach(SetPref);
+            System.IO.Directory.CreateDirectory(Engine.UserDataFolder); // setting.eden and the projects beside the preferences
+            syvelin.Globals.DirectoryUserData = Engine.UserDataFolder;
         }
         catch (Exception) { Console.Error.WriteLine(Usage); return 2; }
 
@@ -103,8 +105,8 @@ public static class Host
         Engine.SetMouse(p, down);
     }
 
-    // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost camera
-    // whose culling mask holds its layer (cameras that render into a texture are not on the screen).
+    // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost on-screen camera
+    // (not one drawing into a texture) whose culling mask holds its layer.
     public static Vector2? PointOf(string target)
     {
         var xy = target.Split(',');

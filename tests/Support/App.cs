@@ -20,10 +20,11 @@ static class App
 
     /// <summary>
     /// The saved favourite account for the stand-in server, kept in setting.eden through the app's own
-    /// storage, then the start: a single favourite with no PIN connects at start. Steps until the scene is built.
+    /// storage, then the start: a single favourite with no PIN connects at start. Steps until the scene (or the
+    /// frame monitor) is built.
     /// </summary>
     public static GameObject StartLoggedIn(StandIns.Server server, string user = "admin", string root = "eveSelector", params string[] prefs)
-        => StartLoggedIn(server, user, () => GameObject.Find("_mapNavigator") != null || GameObject.Find("mainList") != null, root, prefs);
+        => StartLoggedIn(server, user, () => GameObject.Find("_mapNavigator") != null || GameObject.Find("mainList") != null || GameObject.Find("_monitorPopUp") != null, root, prefs);
 
     /// <summary>As above, stepping until done() (e.g. a refused login reported instead of the scene).</summary>
     public static GameObject StartLoggedIn(StandIns.Server server, string user, System.Func<bool> done, string root = "eveSelector", params string[] prefs)
