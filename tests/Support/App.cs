@@ -24,6 +24,10 @@ static class App
     /// frame monitor) is built.
     /// </summary>
     public static GameObject StartLoggedIn(StandIns.Server server, string user = "admin", string root = "eveSelector", params string[] prefs)
+        => StartLoggedIn(server, user, () => GameObject.Find("_mapNavigator") != null || GameObject.Find("mainList") != null || GameObject.Find("_monitorPopUp") != null, root, prefs);
+
+    /// <summary>As above, stepping until done() (e.g. a refused login reported instead of the scene).</summary>
+    public static GameObject StartLoggedIn(StandIns.Server server, string user, System.Func<bool> done, string root = "eveSelector", params string[] prefs)
     {
         string dir = StandIns.FreshUserData();
         syvelin.Storage.Data.Setting.pathDb = System.IO.Path.Combine(dir, "setting.eden");
@@ -34,7 +38,7 @@ static class App
         var type = typeof(eveSelector).Assembly.GetTypes().First(t => t.Name == root);
         var scene = new GameObject(type.Name);
         typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(scene, null);
-        StandIns.StepUntil(() => GameObject.Find("_mapNavigator") != null || GameObject.Find("mainList") != null || GameObject.Find("_monitorPopUp") != null);
+        StandIns.StepUntil(done);
         Steps(30);
         return scene;
     }
