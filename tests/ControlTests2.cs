@@ -110,6 +110,10 @@ public class ControlTests2
         App.StartLoggedIn(server, "classic");
         App.Tap("Scenes");
         App.Steps(60);
+        App.Tap("_passwordMessageBox/_input");
+        App.Type("4321");
+        App.Key("return");
+        App.Steps(30);
         App.Tap("All scenes");
         App.Steps(60);
         var row = Row<syvelinGui3dEveRowScenarioPro>("Good night").syvelinController;

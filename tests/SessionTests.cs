@@ -11,9 +11,6 @@ using Xunit;
 // scene download and cache, navigation, protected menus, logout, broadcasts, info, reconnect, refusals.
 public class SessionTests
 {
-    // As in a fresh process: no edit-mode listeners left by the apps of earlier tests (only Logout clears them).
-    public SessionTests() { msUtility.onChangeEditMode = null; }
-
     // The full path of the first active object of that name (or path end) that is on the screen.
     static string Shown(string name) => Engine.Objects.Where(o => o.activeInHierarchy && ("/" + PathOf(o.transform)).EndsWith("/" + name))
         .Select(o => "/" + PathOf(o.transform)).FirstOrDefault(p => Host.PointOf(p) != null);

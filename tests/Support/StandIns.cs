@@ -24,6 +24,7 @@ static class StandIns
         string dir = Path.Combine(Path.GetTempPath(), "eve-tests-" + Path.GetRandomFileName());
         Directory.CreateDirectory(dir);
         UnityEngine.Engine.Reset();
+        msUtility.onChangeEditMode = null; // as in a fresh process: only Logout clears the earlier apps' listeners
         UnityEngine.Engine.UserDataFolder = dir;
         syvelin.Globals.DirectoryUserData = dir;
         return dir;
