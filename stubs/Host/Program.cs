@@ -47,6 +47,8 @@ public static class Host
                 }
             }
             prefs.ForEach(SetPref);
+            System.IO.Directory.CreateDirectory(Engine.UserDataFolder); // setting.eden and the projects beside the preferences
+            syvelin.Globals.DirectoryUserData = Engine.UserDataFolder;
         }
         catch (Exception) { Console.Error.WriteLine(Usage); return 2; }
 

@@ -31,6 +31,7 @@ static class StandIns
         msScreen.onAppHeigthChange = null;
         msScreen.onAppWidthChange = null;
         msScreen.onScreenOrientationChange = null;
+        msUtility.onChangeEditMode = null; // as in a fresh process: only Logout clears the earlier apps' listeners
         UnityEngine.Engine.UserDataFolder = dir;
         syvelin.Globals.DirectoryUserData = dir;
         return dir;
