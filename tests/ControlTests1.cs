@@ -62,7 +62,6 @@ public class ControlTests1
         var row = Row<syvelinGui3dEveRowSwitchPro>("Lamp").syvelinController;
         Tap("Lamp/_switch");
         Assert.True(Sent(server, "[UChar][101][1]"), server.Log);
-        Wait(0.2);
         Tap("Lamp/_switch");
         Assert.True(Sent(server, "[UChar][101][0]"), server.Log);
         Assert.True(Shows(server, "101 1", () => row.GetValue()));
