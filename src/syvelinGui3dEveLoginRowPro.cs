@@ -173,6 +173,7 @@ public class syvelinGui3dEveLoginRowProController : syvelinIGui3dEveLoginRowProC
         _star.text.Update();
         _star.onClickedCallback += delegate(syvelinIGui3dButtonProController sender) 
         { 
+            _data.isFavorite = _star.selected;
             if(_onFavoriteClick != null)
                 _onFavoriteClick(this, _star.selected);
         };

@@ -18,6 +18,18 @@ static class App
         return scene;
     }
 
+    /// <summary>The program started again on the same user data (setting.eden, PlayerPrefs), as after a quit.</summary>
+    public static GameObject Restart(string root = "eveSelector")
+    {
+        StandIns.FreshProcess();
+        syvelin.Globals.DirectoryUserData = Engine.UserDataFolder;
+        var type = typeof(eveSelector).Assembly.GetTypes().First(t => t.Name == root);
+        var scene = new GameObject(type.Name);
+        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(scene, null);
+        Steps(2);
+        return scene;
+    }
+
     /// <summary>
     /// The saved favourite account for the stand-in server, kept in setting.eden through the app's own
     /// storage, then the start: a single favourite with no PIN connects at start. Steps until the scene is built.
@@ -50,6 +62,21 @@ static class App
         Host.Press(p.Value, TouchPhase.Ended, false);
         Engine.Step();
         Engine.SetMouse(p.Value, false);
+        Engine.Step();
+        return true;
+    }
+
+    /// <summary>Drags a touch from the named object's centre (or "X,Y") by dx, dy pixels over a few frames, then lifts it.</summary>
+    public static bool Swipe(string target, float dx, float dy, int frames = 8)
+    {
+        Vector2? p = Host.PointOf(target);
+        if (p == null) return false;
+        Host.Press(p.Value, TouchPhase.Began, true);
+        Engine.Step();
+        for (int i = 1; i <= frames; i++) { Host.Press(p.Value + new Vector2(dx, dy) * i / frames, TouchPhase.Moved, true); Engine.Step(); }
+        Host.Press(p.Value + new Vector2(dx, dy), TouchPhase.Ended, false);
+        Engine.Step();
+        Engine.SetMouse(p.Value + new Vector2(dx, dy), false);
         Engine.Step();
         return true;
     }

@@ -1,6 +1,7 @@
 // Test support: the stand-in server as a child process, a fresh user-data folder, and the engine
 // stand-in's frame loop stepped until a condition holds (bounded).
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -23,10 +24,26 @@ static class StandIns
     {
         string dir = Path.Combine(Path.GetTempPath(), "eve-tests-" + Path.GetRandomFileName());
         Directory.CreateDirectory(dir);
-        UnityEngine.Engine.Reset();
+        FreshProcess();
         UnityEngine.Engine.UserDataFolder = dir;
         syvelin.Globals.DirectoryUserData = dir;
         return dir;
+    }
+
+    static Dictionary<FieldInfo, object> s_firstStatics;
+
+    /// <summary>
+    /// A fresh engine, and the program's static fields back to the values they had before its first start in
+    /// this process (each start in a test is a new run of the program, as it would be in its own process).
+    /// </summary>
+    public static void FreshProcess()
+    {
+        UnityEngine.Engine.Reset();
+        if (s_firstStatics != null) { foreach (var kv in s_firstStatics) kv.Key.SetValue(null, kv.Value); return; }
+        s_firstStatics = new Dictionary<FieldInfo, object>();
+        foreach (Type t in typeof(eveSelector).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+            foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                if (!f.IsLiteral && !f.IsInitOnly) try { s_firstStatics[f] = f.GetValue(null); } catch (TypeInitializationException) { }
     }
 
     /// <summary>Steps frames (in real time, the network runs on its own threads) until done() or the time-out.</summary>

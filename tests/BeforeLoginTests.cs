@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Data.Sqlite;
+using syvelin;
+using syvelin.Storage;
+using UnityEngine;
+using Xunit;
+
+// The jobs before login, from the program's start through taps and typing: accounts, connect, PIN,
+// settings, auto-search, QR-code account and the debug console.
+public class BeforeLoginTests
+{
+    // A text row of the account editor: tap its field, erase, type, then Return (the keyboard's Done).
+    static void Field(string row, string text, int erase = 0)
+    {
+        Assert.True(App.Tap(row + "/_icon/oText"), row);
+        Engine.SetKey("backspace", true);
+        for (int i = 0; i < erase; i++) App.Type("\b");
+        Engine.SetKey("backspace", false);
+        App.Type(text);
+        App.Key("return");
+    }
+
+    static void Back() { Assert.True(App.Tap("popUp/bar/backArrow")); App.Steps(10); }
+
+    // The "new account" button of the login screen ("login") or the dashboard ("_servers").
+    static void AddAccount(string screen, string title, string host, string user, string password)
+    {
+        Assert.True(App.Tap(screen + "/_bar/_editButton"));
+        App.Steps(5);
+        Field("Title", title, "New account".Length);
+        if (host != "") Field("IpAddress", host);
+        if (user != "") Field("Username", user);
+        if (password != "") Field("Password", password);
+    }
+
+    // A row swiped left shows its edit button.
+    static void EditAccount(string name)
+    {
+        Assert.True(App.Swipe(name + "/_slideItem", -300, 0));
+        App.Steps(60);
+        Assert.True(App.Tap(name + "/_editButton"));
+        App.Steps(5);
+    }
+
+    static void RemoveAccount(string name)
+    {
+        EditAccount(name);
+        Assert.True(App.Swipe("ColorText", 0, 400));  // the list scrolled to its last row
+        App.Steps(60);
+        Assert.True(App.Tap("DeleteLogin/_icon"));
+        App.Steps(10);
+    }
+
+    static Dictionary<string, Data.Setting.Login> Stored() => Data.Setting.LoadAllLogins().ToDictionary(l => l.NAME);
+
+    static List<(string name, string host, string user)> RawRows()
+    {
+        var rows = new List<(string, string, string)>();
+        using var db = new SqliteConnection("Data Source=" + Data.Setting.pathDb);
+        db.Open();
+        using var cmd = db.CreateCommand();
+        cmd.CommandText = "SELECT NAME, HOST, USER FROM LOGIN";
+        using var r = cmd.ExecuteReader();
+        while (r.Read()) rows.Add((r.GetString(0), r.GetString(1), r.GetString(2)));
+        return rows;
+    }
+
+    [Fact]
+    public void AccountsOnTheLoginScreenAreAddedEditedMadeFavouriteAndRemoved()
+    {
+        App.Start();
+        AddAccount("login", "Home", "127.0.0.1:18001", "admin", "password");
+        Assert.True(App.Tap("ColorText/_icon"));  // title colour: the picker's handle dragged
+        App.Steps(5);
+        Assert.True(App.Swipe("_colorPicker/_colorHandler", 100, 0));
+        Back();
+        Back();
+        AddAccount("login", "Home", "127.0.0.1:18002", "classic", "password");  // same title
+        Back();
+        AddAccount("login", "Office", "", "admin", "password");                 // no address
+        Back();
+
+        var rows = Stored();
+        Assert.Equal(("127.0.0.1:18001", "admin", "password", 0), (rows["Home"].HOST, rows["Home"].USER, rows["Home"].PASSWORD, rows["Home"].FAVORITE));
+        Assert.Equal("127.0.0.1:18002", rows["Home (1)"].HOST);
+        Assert.False(rows.ContainsKey("Office"));
+        Assert.NotEqual("FFFFFFFF", Data.Setting.LoadAllLoginsResources().Single(r => r.NAME == "Home").COLORNAME);
+        Assert.Contains((Utility.CryptMD5String("Home"), Utility.CryptMD5String("127.0.0.1:18001"), Utility.CryptMD5String("admin")), RawRows());
+
+        Assert.True(App.Tap("Home (1)/_slideItem/_star"));
+        App.Steps(5);
+        Assert.Equal(1, Stored()["Home (1)"].FAVORITE);
+        EditAccount("Home (1)");
+        Field("Username", "admin", 10);
+        Back();
+        Assert.Equal(("admin", 1), (Stored()["Home (1)"].USER, Stored()["Home (1)"].FAVORITE));
+        RemoveAccount("Home (1)");
+        Assert.False(Stored().ContainsKey("Home (1)"));
+
+        App.Restart();
+        App.Steps(30);
+        Assert.Contains("_textItem: \"Home\"", App.Screen);
+        Assert.DoesNotContain("Home (1)", App.Screen);
+    }
+}
