@@ -103,4 +103,59 @@ public class BeforeLoginTests
         Assert.Contains("_textItem: \"Home\"", App.Screen);
         Assert.DoesNotContain("Home (1)", App.Screen);
     }
+
+    [Fact]
+    public void AccountsOnTheDashboardAreAddedEditedAndRemoved()
+    {
+        App.Start("eveSelector", "AppVisualStyle=dashboard");
+        AddAccount("_servers", "Lab", "127.0.0.1:18003", "admin", "password");
+        Back();
+        AddAccount("_servers", "Lab", "127.0.0.1:18004", "admin", "password");
+        Back();
+        AddAccount("_servers", "Shed", "127.0.0.1:18005", "", "password");   // no user
+        Back();
+        Assert.Equal(new[] { "Lab", "Lab (1)" }, Stored().Keys.Where(k => k.StartsWith("Lab") || k == "Shed").OrderBy(k => k));
+
+        EditAccount("Lab");
+        Field("Password", "secret", 10);
+        Back();
+        Assert.Equal("secret", Stored()["Lab"].PASSWORD);
+        RemoveAccount("Lab (1)");
+        Assert.False(Stored().ContainsKey("Lab (1)"));
+
+        App.Restart();
+        App.Steps(30);
+        Assert.Contains("_servers", App.Screen);
+        Assert.Contains("_textItem: \"Lab\"", App.Screen);
+        Assert.DoesNotContain("Lab (1)", App.Screen);
+    }
+
+    static bool SceneBuilt() => StandIns.StepUntil(() => GameObject.Find("_mapNavigator") != null);
+
+    [Fact]
+    public void AnAccountOfTheListConnectsToTheHostAndPortOfItsAddress()
+    {
+        using var server = new StandIns.Server();
+        App.Start();
+        AddAccount("login", "Stand-in", "127.0.0.1:" + server.Port, "admin", "password");
+        Back();
+        Assert.True(App.Tap("Stand-in/_slideItem"));
+        Assert.True(SceneBuilt(), server.Log);
+        Assert.Contains("_textItem: \"Lights\"", App.Screen);
+    }
+
+    [Fact]
+    public void TheDashboardConnectsAnAccountAndItsSingleFavouriteAtTheNextStart()
+    {
+        using var server = new StandIns.Server();
+        App.Start("eveSelector", "AppVisualStyle=dashboard");
+        AddAccount("_servers", "Stand-in", "127.0.0.1:" + server.Port, "admin", "password");
+        Back();
+        Assert.True(App.Tap("Stand-in/_slideItem"));
+        Assert.True(SceneBuilt(), server.Log);
+
+        Assert.True(App.Tap("Stand-in/_slideItem/_star"));
+        App.Restart();
+        Assert.True(SceneBuilt(), server.Log);
+    }
 }
