@@ -158,4 +158,56 @@ public class BeforeLoginTests
         App.Restart();
         Assert.True(SceneBuilt(), server.Log);
     }
+
+    // The PIN pad's keys: digits 1-9 are buttons 0-8, then delete (9), 0 (10) and confirm (11).
+    static void EnterPin(string pad, string digits)
+    {
+        foreach (char d in digits) Assert.True(App.Tap(pad + "/_numPad/" + (d == '0' ? 10 : d - '1')));
+        Assert.True(App.Tap(pad + "/_numPad/11"));
+        App.Steps(5);
+    }
+
+    [Fact]
+    public void APinSetInTheSettingsLocksTheNextStartAndTheIdleTimeUntilItIsEntered()
+    {
+        using var server = new StandIns.Server();
+        App.Start();
+        AddAccount("login", "Stand-in", "127.0.0.1:" + server.Port, "admin", "password");
+        Back();
+        Assert.True(App.Tap("Stand-in/_slideItem/_star"));
+
+        Assert.True(App.Tap("login/_bar/_settingButton"));
+        App.Steps(5);
+        Assert.True(App.Swipe("UseFX", 0, 400));
+        App.Steps(60);
+        Assert.True(App.Tap("IdleTime/_flag"));
+        Assert.True(App.Tap("IdleTime/_icon"));
+        App.Steps(5);
+        Assert.True(App.Tap("_numPad/_numPad/6"));   // 1 minute
+        Assert.True(App.Tap("_numPad/_saveButton"));
+        Assert.True(App.Swipe("IdleTime", 0, -400));
+        App.Steps(60);
+        Assert.True(App.Tap("Pin/_flag"));
+        Assert.True(App.Tap("Pin/_icon"));
+        App.Steps(5);
+        EnterPin("_pin", "1234");
+        Back();
+        Assert.Equal((1, 1, 1), (PlayerPrefs.GetInt("pinActive", 0), PlayerPrefs.GetInt("idleTime", 0), PlayerPrefs.GetInt("idleTimeValue", 0)));
+
+        App.Restart();
+        App.Steps(10);
+        Assert.NotNull(GameObject.Find("_pin"));
+        EnterPin("_pin", "1111");
+        App.Steps(60);
+        Assert.NotNull(GameObject.Find("_pin"));
+        Assert.Null(GameObject.Find("_mapNavigator"));
+        Assert.True(App.Tap("_pin/_numPad/9"));        // delete
+        EnterPin("_pin", "1234");
+        Assert.Null(GameObject.Find("_pin"));
+        Assert.True(SceneBuilt(), server.Log);
+
+        Engine.Step(61);                                // a minute without input
+        App.Steps(2);
+        Assert.NotNull(GameObject.Find("_pin"));
+    }
 }
