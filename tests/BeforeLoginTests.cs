@@ -210,4 +210,49 @@ public class BeforeLoginTests
         App.Steps(2);
         Assert.NotNull(GameObject.Find("_pin"));
     }
+
+    // An item of a settings drop-down: the list opens on its own camera, its items share one name.
+    static void Pick(string row, int item)
+    {
+        Assert.True(App.Tap(row + "/syvelin.Unity.DropDown"));
+        App.Steps(5);
+        Assert.True(App.Tap(Engine.Objects.Where(g => g.name == "syvelin.Unity.DropDownItem" && g.activeInHierarchy).ElementAt(item)));
+        App.Steps(5);
+    }
+
+    [Fact]
+    public void SettingsRowsAreSavedAndHonouredAtTheNextStart()
+    {
+        using var server = new StandIns.Server();
+        App.Start();
+        AddAccount("login", "Stand-in", "127.0.0.1:" + server.Port, "admin", "password");
+        Back();
+        Assert.True(App.Tap("Stand-in/_slideItem/_star"));
+
+        Assert.True(App.Tap("login/_bar/_settingButton"));
+        App.Steps(5);
+        Assert.True(App.Tap("ScreenOrientation/_flag"));
+        Assert.True(App.Tap("ScreenOrientation/_icon"));
+        App.Steps(5);
+        Assert.True(App.Tap("_landscapeLeftButton"));
+        Back();
+        foreach (string row in new[] { "AlwaysOnScreen", "AutoLogoutOnUpToBackground", "UseFX" }) Assert.True(App.Tap(row + "/_flag"));
+        Pick("PowerConsumption", 2);   // low
+        Pick("ScaleSize", 2);          // small
+        Pick("IsArabic", 1);           // right to left
+        Back();
+        Assert.Equal((1, "LandscapeLeft", 1, 1, 0, 2, 2, 1), (PlayerPrefs.GetInt("screenOverride", -1), PlayerPrefs.GetString("defaultOrientation", ""),
+            PlayerPrefs.GetInt("alwaysOnScreen", -1), PlayerPrefs.GetInt("autoLogout", -1), PlayerPrefs.GetInt("useFX", -1),
+            PlayerPrefs.GetInt("powerconsumption", -1), PlayerPrefs.GetInt("displayscale", -1), PlayerPrefs.GetInt("isarabic", -1)));
+
+        App.Restart();
+        Assert.Equal((ScreenOrientation.LandscapeLeft, SleepTimeout.NeverSleep, 15, 0.7f, false, true),
+            (Screen.orientation, Screen.sleepTimeout, Application.targetFrameRate, msUtility.scaleFactor, msUtility.useFX, syvelinGui3dMeshText.isArabic));
+        Assert.True(SceneBuilt(), server.Log);
+        Engine.Pause(true);            // to the background: logged out
+        App.Steps(10);
+        Assert.Null(GameObject.Find("_mapNavigator"));
+        Engine.Pause(false);           // back: the single favourite connects again
+        Assert.True(SceneBuilt(), server.Log);
+    }
 }

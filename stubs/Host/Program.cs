@@ -110,7 +110,11 @@ public static class Host
         var xy = target.Split(',');
         if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
             && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) return new Vector2(x, y);
-        var go = GameObject.Find(target);
+        return PointOf(GameObject.Find(target));
+    }
+
+    public static Vector2? PointOf(GameObject go)
+    {
         if (go == null) return null;
         var col = go.GetComponent<Collider>();
         Vector3 centre = col != null ? col.bounds.center : go.transform.position;

@@ -53,9 +53,13 @@ static class App
     public static void Steps(int frames) { for (int i = 0; i < frames; i++) Engine.Step(); }
 
     /// <summary>Taps the named active object (or "X,Y"): a touch that begins on one frame and ends on the next.</summary>
-    public static bool Tap(string target)
+    public static bool Tap(string target) => Tap(Host.PointOf(target));
+
+    /// <summary>Taps an object found otherwise (e.g. one of several of the same name).</summary>
+    public static bool Tap(GameObject target) => Tap(Host.PointOf(target));
+
+    static bool Tap(Vector2? p)
     {
-        Vector2? p = Host.PointOf(target);
         if (p == null) return false;
         Host.Press(p.Value, TouchPhase.Began, true);
         Engine.Step();
