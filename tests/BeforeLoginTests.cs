@@ -255,4 +255,23 @@ public class BeforeLoginTests
         Engine.Pause(false);           // back: the single favourite connects again
         Assert.True(SceneBuilt(), server.Log);
     }
+
+    [Fact]
+    public void TheDashboardsVisualStyleRowQuitsAndTheNextStartIsTheNormalStyle()
+    {
+        App.Start("eveSelector", "AppVisualStyle=dashboard");
+        Assert.True(App.Tap("_servers/_bar/_settingButton"));
+        App.Steps(5);
+        Assert.True(App.Swipe("UseFX", 0, 600));
+        App.Steps(60);
+        Assert.True(App.Tap("MultiEVE/_icon"));
+        App.Steps(5);
+        Assert.True(App.Tap("syvelin.Unity.MessageBox/0"));   // "Yes"
+        Assert.True(Engine.QuitRequested);
+        Assert.Equal("Normal", PlayerPrefs.GetString("AppVisualStyle", ""));
+
+        App.Restart();
+        Assert.NotNull(GameObject.Find("login"));
+        Assert.Null(GameObject.Find("_servers"));
+    }
 }
