@@ -274,4 +274,25 @@ public class BeforeLoginTests
         Assert.NotNull(GameObject.Find("login"));
         Assert.Null(GameObject.Find("_servers"));
     }
+
+    [Fact]
+    public void TheDebugConsoleForwardsTheLogToTheAddressTypedOnALongPressOfTheLogo()
+    {
+        using var console = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0));
+        console.Client.ReceiveTimeout = 5000;
+        int port = ((System.Net.IPEndPoint)console.Client.LocalEndPoint).Port;
+        App.Start();
+        Assert.True(App.LongPress("_logoButton"));
+        Assert.True(App.Tap("_debugIpValue"));
+        App.Type("127.0.0.1:" + port);
+        App.Key("return");
+        Assert.Equal(("127.0.0.1", port), (PlayerPrefs.GetString("debugIP", ""), PlayerPrefs.GetInt("debugPort", 0)));
+
+        var from = new System.Net.IPEndPoint(System.Net.IPAddress.Any, 0);
+        Assert.Equal("Connected to ip --> 127.0.0.1 and port --> " + port + "\n", System.Text.Encoding.UTF8.GetString(console.Receive(ref from)));
+        Assert.True(App.Tap("login/_bar/_editButton"));           // an empty new account: the next lines follow
+        Back();
+        var lines = new List<string>();
+        while (!lines.Contains("Host or password or username are empty\n")) lines.Add(System.Text.Encoding.UTF8.GetString(console.Receive(ref from)));
+    }
 }
