@@ -295,4 +295,30 @@ public class BeforeLoginTests
         var lines = new List<string>();
         while (!lines.Contains("Host or password or username are empty\n")) lines.Add(System.Text.Encoding.UTF8.GetString(console.Receive(ref from)));
     }
+
+    static int FreeUdpPort()
+    {
+        using var probe = new System.Net.Sockets.UdpClient(new System.Net.IPEndPoint(System.Net.IPAddress.Loopback, 0));
+        return ((System.Net.IPEndPoint)probe.Client.LocalEndPoint).Port;
+    }
+
+    [Fact]
+    public void AutoSearchFindsTheServerAndFillsTheNewAccount()
+    {
+        int discovery = FreeUdpPort();
+        using var server = new StandIns.Server("--discovery-port", discovery.ToString());
+        App.Start();
+        syvelin.Eden.EveSearch.address = "127.0.0.1";   // instead of the broadcast address
+        syvelin.Eden.EveSearch.port = discovery;
+        syvelin.Eden.EveSearch.localPort = FreeUdpPort();
+        Assert.True(App.Tap("login/_bar/_editButton"));
+        Assert.True(StandIns.StepUntil(() => App.Screen.Contains("\"1 server found\""), 10), server.Log);
+        Pick("AutoSearch", 0);
+        Field("Title", "Found", "New account".Length);
+        Field("IpAddress", ":" + server.Port);          // the found address, on the stand-in's port
+        Back();
+        Assert.Equal(("127.0.0.1:" + server.Port, "admin", "password"), (Stored()["Found"].HOST, Stored()["Found"].USER, Stored()["Found"].PASSWORD));
+        Assert.True(App.Tap("Found/_slideItem"));
+        Assert.True(SceneBuilt(), server.Log);
+    }
 }

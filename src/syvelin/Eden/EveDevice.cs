@@ -241,6 +241,12 @@ namespace syvelin.Eden
         // Поток работает, пока true
         private static bool stop = false;
 
+        // Where the search is sent (the broadcast address of the local network) and the local port
+        // the answers come back to; a host or test may point them elsewhere.
+        public static string address = "255.255.255.255";
+        public static int port = 17001;
+        public static int localPort = 17000;
+
         // LIFE
 
         // Создание
@@ -249,13 +255,14 @@ namespace syvelin.Eden
             try
             {
                 Stop();
+                stop = true;
 
                 m_queueEvents = new Queue<IEveEvent>();
 
                 // создаём udp-клиента
                 udpClient = new System.Net.Sockets.UdpClient();
 
-                udpClient.Client.Bind(new System.Net.IPEndPoint(0, 17000));
+                udpClient.Client.Bind(new System.Net.IPEndPoint(0, localPort));
 
                 // Создание и запуск потока
                 th_receive = new Thread(thread_receive);
@@ -274,7 +281,8 @@ namespace syvelin.Eden
         {
             try
             {
-                stop = true;
+                // Thread.Abort does nothing on .NET: the threads end when they see the flag.
+                stop = false;
                 // Убиваем поток
                 if (th_receive != null)
                 {
@@ -407,7 +415,7 @@ namespace syvelin.Eden
                         {
                             if (data.Length > 0)
                             {
-                                udpClient.Send(data, data.Length, "255.255.255.255", 17001);
+                                udpClient.Send(data, data.Length, address, port);
                             }
                         }
                     }
