@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Component wrapper that owns the camera snapshot controller and forwards Awake and OnDestroy to it.
+/// Component wrapper that owns the camera snapshot controller and forwards Awake, Start, Update and
+/// OnDestroy to it.
 /// </summary>
 public class syvelinGui3dCameraSnapshotPro : MonoBehaviour
 {
@@ -13,6 +14,18 @@ public class syvelinGui3dCameraSnapshotPro : MonoBehaviour
 	{
 		useGUILayout = false;
 		_controller.onAwake(this);
+	}
+
+	// The camera opens with the view (its snapshot button then takes the picture) and its frames are
+	// followed every frame.
+	private void Start()
+	{
+		_controller.Play();
+	}
+
+	private void Update()
+	{
+		_controller.onUpdate();
 	}
 
 	private void OnDestroy()

@@ -321,4 +321,32 @@ public class BeforeLoginTests
         Assert.True(App.Tap("Found/_slideItem"));
         Assert.True(SceneBuilt(), server.Log);
     }
+
+    // What the stand-in camera sees: a QR code of the text, black on white, made with the ZXing.Net the app reads it with.
+    static Texture2D QrPicture(string text)
+    {
+        ZXing.Common.BitMatrix m = new ZXing.QrCode.QRCodeWriter().encode(text, ZXing.BarcodeFormat.QR_CODE, 300, 300);
+        var picture = new Texture2D(m.Width, m.Height);
+        var pixels = new Color[m.Width * m.Height];
+        for (int y = 0; y < m.Height; y++)
+            for (int x = 0; x < m.Width; x++) pixels[(m.Height - 1 - y) * m.Width + x] = m[x, y] ? Color.black : Color.white;
+        picture.SetPixels(pixels);
+        return picture;
+    }
+
+    [Fact]
+    public void AQrCodeOfAnEncryptedAccountFillsTheAccountEditor()
+    {
+        App.Start();
+        Engine.CameraPicture = QrPicture(Utility.CryptMD5String(
+            "{\"title\":\"Live Demo (Map)\",\"ipAddress\":\"127.0.0.1:18006\",\"username\":\"installer\",\"password\":\"1234\"}"));
+        Assert.True(App.Tap("login/_bar/_editButton"));
+        App.Steps(5);
+        Assert.True(App.Swipe("ColorText", 0, 400));
+        App.Steps(60);
+        Assert.True(App.Tap("QRCodeAccess/_icon"));
+        Assert.True(StandIns.StepUntil(() => Stored().ContainsKey("Live Demo (Map) (1)"), 10));   // the title made unique
+        var row = Stored()["Live Demo (Map) (1)"];
+        Assert.Equal(("127.0.0.1:18006", "installer", "1234"), (row.HOST, row.USER, row.PASSWORD));
+    }
 }

@@ -14,7 +14,8 @@ public static class Host
 {
     const string Usage = "usage: Host [--root TYPE] [--frames N] [--size WxH] [--dpi D] [--userdata DIR] [--resources DIR]\n" +
                          "            [--pref KEY=VALUE]... [--tap FRAME:OBJECTNAME | --tap FRAME:X,Y]... [--type FRAME:TEXT]... [--key FRAME:KEY]... [--fast]\n" +
-                         "            [--search ADDRESS:PORT[:LOCALPORT]] (where the auto-search asks, instead of 255.255.255.255:17001)";
+                         "            [--search ADDRESS:PORT[:LOCALPORT]] (where the auto-search asks, instead of 255.255.255.255:17001)\n" +
+                         "            [--camera PICTURE.png] (what the camera sees)";
 
     static int Main(string[] args)
     {
@@ -44,6 +45,7 @@ public static class Host
                     case "--type": c = v.IndexOf(':'); typed.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
                     case "--key": c = v.IndexOf(':'); keys.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
                     case "--fast": fast = true; break;
+                    case "--camera": Engine.CameraPicture = new Texture2D(1, 1); Engine.CameraPicture.LoadImage(System.IO.File.ReadAllBytes(v)); i++; break;
                     case "--search":
                         var sp = v.Split(':'); i++;
                         syvelin.Eden.EveSearch.address = sp[0]; syvelin.Eden.EveSearch.port = int.Parse(sp[1]);

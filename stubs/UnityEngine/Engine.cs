@@ -28,6 +28,8 @@ namespace UnityEngine
         public static string UserDataFolder = Path.Combine(Path.GetTempPath(), "unity-standin-userdata");
         /// <summary>Folder that Resources.Load reads: a file "&lt;path&gt;.&lt;ext&gt;" under it.</summary>
         public static string ResourcesFolder = Path.Combine(AppContext.BaseDirectory, "Resources");
+        /// <summary>What the stand-in camera device (WebCamTexture) sees; null: no camera on this host.</summary>
+        public static Texture2D CameraPicture;
         /// <summary>Value of Application.identifier.</summary>
         public static string AppIdentifier = "com.example.app";
 
@@ -83,6 +85,7 @@ namespace UnityEngine
             mouseButton = false; QuitRequested = false;
             Time.Reset(); Input.BeginFrame(new Touch[0], Vector2.zero, false, heldKeys, "", axes);
             PlayerPrefs.loadedFrom = null;
+            CameraPicture = null;
         }
 
         static MonoBehaviour[] Behaviours()

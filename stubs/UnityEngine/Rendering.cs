@@ -1,5 +1,6 @@
 // The engine's stand-in (not Unity): cameras, colliders and raycasts, meshes, materials, textures and
-// text. Data only: nothing is drawn. Only the members that src/ uses.
+// text. Nothing is drawn on screen; a camera rendering into a texture draws its meshes flat (see Render).
+// Only the members that src/ uses.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -34,7 +35,70 @@ namespace UnityEngine
         public bool allowHDR { get; set; }
         public bool allowMSAA { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public void Render() { }
+
+        // Into targetTexture only (screenshots): the active meshes of the culling mask, far to near, as flat
+        // triangles of the material's colour times its main texture (with its scale and offset), alpha
+        // blended over the background colour. No shaders, lighting, stencils or text.
+        public void Render()
+        {
+            RenderTexture rt = targetTexture;
+            if (rt == null) return;
+            int w = rt.width, h = rt.height;
+            Color[] px = rt.pixels = new Color[w * h];
+            Array.Fill(px, backgroundColor);
+            var drawn = new List<(float depth, MeshRenderer renderer, Mesh mesh)>();
+            foreach (var go in Engine.objects)
+            {
+                if (go.destroyed || !go.activeInHierarchy || (cullingMask & (1 << go.layer)) == 0) continue;
+                var r = go.GetComponent<MeshRenderer>(); var f = go.GetComponent<MeshFilter>();
+                if (r != null && r.enabled && r.material != null && f != null && f.mesh != null && f.mesh.topology == MeshTopology.Triangles)
+                    drawn.Add((WorldToScreenPoint(go.transform.position).z, r, f.mesh));
+            }
+            drawn.Sort((a, b) => b.depth.CompareTo(a.depth));
+            foreach (var (_, r, mesh) in drawn)
+            {
+                Vector3[] v = mesh.vertices; Vector2[] uv = mesh.uv; int[] tri = mesh.triangles;
+                var sp = new Vector3[v.Length];
+                for (int i = 0; i < v.Length; i++) sp[i] = WorldToScreenPoint(r.transform.TransformPoint(v[i]));
+                Material m = r.material;
+                Texture tex = m.mainTexture;
+                Vector2 scale = m.GetTextureScale("_MainTex"), offset = m.GetTextureOffset("_MainTex");
+                Color tint = m.color;
+                if (tint.a <= 0) continue;
+                for (int t = 0; t + 2 < tri.Length; t += 3)
+                {
+                    int i0 = tri[t], i1 = tri[t + 1], i2 = tri[t + 2];
+                    Vector3 a = sp[i0], b = sp[i1], c = sp[i2];
+                    float area = (b.x - a.x) * (c.y - a.y) - (c.x - a.x) * (b.y - a.y);
+                    if (Math.Abs(area) < 1e-6f) continue;
+                    int y0 = Math.Max(0, (int)Math.Floor(Math.Min(a.y, Math.Min(b.y, c.y)))), y1 = Math.Min(h - 1, (int)Math.Ceiling(Math.Max(a.y, Math.Max(b.y, c.y))));
+                    for (int y = y0; y <= y1; y++)
+                    {
+                        float py0 = y + 0.5f, xa = float.MaxValue, xb = float.MinValue;
+                        foreach (var (p, q) in new[] { (a, b), (b, c), (c, a) })   // the row's span inside the triangle
+                            if ((p.y <= py0) != (q.y <= py0)) { float xi = p.x + (py0 - p.y) * (q.x - p.x) / (q.y - p.y); xa = Math.Min(xa, xi); xb = Math.Max(xb, xi); }
+                        for (int x = Math.Max(0, (int)Math.Ceiling(xa - 0.5f)); x <= Math.Min(w - 1, (int)Math.Floor(xb - 0.5f)); x++)
+                        {
+                            float px0 = x + 0.5f;
+                            float l1 = ((px0 - a.x) * (c.y - a.y) - (c.x - a.x) * (py0 - a.y)) / area;
+                            float l2 = ((b.x - a.x) * (py0 - a.y) - (px0 - a.x) * (b.y - a.y)) / area;
+                            float l0 = 1 - l1 - l2;
+                            Color col = tint;
+                            if (tex != null && uv.Length == v.Length)
+                            {
+                                Vector2 tc = uv[i0] * l0 + uv[i1] * l1 + uv[i2] * l2;
+                                Color tx = tex.Sample(tc.x * scale.x + offset.x, tc.y * scale.y + offset.y);
+                                col = new Color(col.r * tx.r, col.g * tx.g, col.b * tx.b, col.a * tx.a);
+                            }
+                            if (col.a <= 0) continue;
+                            Color d = px[y * w + x];
+                            float k = Math.Min(col.a, 1);
+                            px[y * w + x] = new Color(d.r + (col.r - d.r) * k, d.g + (col.g - d.g) * k, d.b + (col.b - d.b) * k, d.a + (1 - d.a) * k);
+                        }
+                    }
+                }
+            }
+        }
 
         public static Camera main
         {
@@ -183,7 +247,13 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public Material material { get; set; }
+        // As in Unity, the first read of material gives this renderer its own copy of the material it was given.
+        Material _material; bool _ownMaterial;
+        public Material material
+        {
+            get { if (_material != null && !_ownMaterial) { _material = new Material(_material); _ownMaterial = true; } return _material; }
+            set { _material = value; _ownMaterial = false; }
+        }
         public bool receiveShadows { get; set; } = true;
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
         public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; } = Rendering.ReflectionProbeUsage.BlendProbes;
@@ -259,6 +329,9 @@ namespace UnityEngine
         public virtual int width { get; protected set; }
         public virtual int height { get; protected set; }
         public TextureWrapMode wrapMode { get; set; }
+        // The colour at (u, v), wrapped into 0..1, for Camera.Render.
+        internal virtual Color Sample(float u, float v) => Color.clear;
+        internal static float Wrap(float t) => t - (float)Math.Floor(t);
     }
 
     public sealed class Texture2D : Texture
@@ -314,6 +387,7 @@ namespace UnityEngine
                 for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
             return r;
         }
+        internal override Color Sample(float u, float v) => GetPixel((int)(Wrap(u) * width), (int)(Wrap(v) * height));
         Color GetPixel(int x, int y) => width == 0 || height == 0 ? Color.clear : pixels[Math.Clamp(y, 0, height - 1) * width + Math.Clamp(x, 0, width - 1)];
         public Color GetPixelBilinear(float u, float v)
         {
@@ -322,14 +396,16 @@ namespace UnityEngine
             float tx = fx - x, ty = fy - y;
             return Color.Lerp(Color.Lerp(GetPixel(x, y), GetPixel(x + 1, y), tx), Color.Lerp(GetPixel(x, y + 1), GetPixel(x + 1, y + 1), tx), ty);
         }
-        // Reads from RenderTexture.active; nothing is ever drawn, so the area reads as clear.
+        // Reads from RenderTexture.active: what a camera rendered into it, else clear.
         public void ReadPixels(Rect source, int destX, int destY)
         {
+            RenderTexture rt = RenderTexture.active;
             for (int j = 0; j < (int)source.height; j++)
                 for (int i = 0; i < (int)source.width; i++)
                 {
-                    int x = destX + i, y = destY + j;
-                    if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = Color.clear;
+                    int x = destX + i, y = destY + j, sx = (int)source.x + i, sy = (int)source.y + j;
+                    if (x >= 0 && y >= 0 && x < width && y < height)
+                        pixels[y * width + x] = rt?.pixels != null && sx >= 0 && sy >= 0 && sx < rt.width && sy < rt.height ? rt.pixels[sy * rt.width + sx] : Color.clear;
                 }
         }
     }
@@ -344,6 +420,7 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { }
         public static RenderTexture active { get; set; }
+        internal Color[] pixels;
         public void Release() { }
     }
 
@@ -353,20 +430,24 @@ namespace UnityEngine
         public bool isFrontFacing { get; internal set; }
     }
 
-    // No camera device on this host: it never plays.
+    // The stand-in camera device sees Engine.CameraPicture, a still picture; with none there is no camera
+    // on this host and it never plays.
     public sealed class WebCamTexture : Texture
     {
-        public WebCamTexture(int requestedWidth, int requestedHeight, int requestedFPS) { width = 16; height = 16; }
+        readonly Texture2D picture = Engine.CameraPicture;
+        bool playing;
+        public WebCamTexture(int requestedWidth, int requestedHeight, int requestedFPS) { width = picture?.width ?? 16; height = picture?.height ?? 16; }
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS) : this(requestedWidth, requestedHeight, requestedFPS) { }
-        public static WebCamDevice[] devices => new WebCamDevice[0];
-        public bool isPlaying => false;
-        public bool didUpdateThisFrame => false;
+        public static WebCamDevice[] devices => Engine.CameraPicture == null ? new WebCamDevice[0] : new[] { new WebCamDevice { name = "stand-in camera" } };
+        public bool isPlaying => playing;
+        public bool didUpdateThisFrame => playing;
         public int videoRotationAngle => 0;
-        public void Play() { }
-        public void Pause() { }
-        public void Stop() { }
-        public Color[] GetPixels() => new Color[width * height];
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) => new Color[blockWidth * blockHeight];
+        public void Play() { playing = picture != null; }
+        public void Pause() { playing = false; }
+        public void Stop() { playing = false; }
+        public Color[] GetPixels() => picture?.GetPixels() ?? new Color[width * height];
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight) => picture?.GetPixels(x, y, blockWidth, blockHeight) ?? new Color[blockWidth * blockHeight];
+        internal override Color Sample(float u, float v) => picture?.Sample(u, v) ?? Color.clear;
     }
 
     public sealed class TextMesh : Component
