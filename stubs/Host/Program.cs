@@ -38,7 +38,7 @@ public static class Host
                     case "--frames": frames = int.Parse(v); i++; break;
                     case "--size": var wh = v.Split('x'); Engine.SetScreen(int.Parse(wh[0]), int.Parse(wh[1]), Screen.dpi); i++; break;
                     case "--dpi": Engine.SetScreen(Screen.width, Screen.height, float.Parse(v, CultureInfo.InvariantCulture)); i++; break;
-                    case "--userdata": Engine.UserDataFolder = v; i++; break;
+                    case "--userdata": Engine.UserDataFolder = v; syvelin.Globals.DirectoryUserData = v; i++; break;
                     case "--resources": Engine.ResourcesFolder = v; i++; break;
                     case "--pref": prefs.Add(v); i++; break;
                     case "--tap": c = v.IndexOf(':'); taps.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
