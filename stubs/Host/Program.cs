@@ -55,6 +55,8 @@ public static class Host
                 }
             }
             prefs.ForEach(SetPref);
+            System.IO.Directory.CreateDirectory(Engine.UserDataFolder); // setting.eden and the projects beside the preferences
+            syvelin.Globals.DirectoryUserData = Engine.UserDataFolder;
         }
         catch (Exception) { Console.Error.WriteLine(Usage); return 2; }
 
@@ -111,8 +113,8 @@ public static class Host
         Engine.SetMouse(p, down);
     }
 
-    // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost camera
-    // whose culling mask holds its layer (not one that renders into a texture).
+    // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost on-screen camera
+    // (not one drawing into a texture) whose culling mask holds its layer.
     public static Vector2? PointOf(string target)
     {
         var xy = target.Split(',');

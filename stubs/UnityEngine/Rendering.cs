@@ -247,13 +247,9 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        // As in Unity, the first read of material gives this renderer its own copy of the material it was given.
-        Material _material; bool _ownMaterial;
-        public Material material
-        {
-            get { if (_material != null && !_ownMaterial) { _material = new Material(_material); _ownMaterial = true; } return _material; }
-            set { _material = value; _ownMaterial = false; }
-        }
+        // As in Unity: the first read of material gives this renderer its own copy of the one assigned.
+        Material assigned, own;
+        public Material material { get => own ?? ((object)assigned == null ? null : own = new Material(assigned)); set { assigned = value; own = null; } }
         public bool receiveShadows { get; set; } = true;
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
         public Rendering.ReflectionProbeUsage reflectionProbeUsage { get; set; } = Rendering.ReflectionProbeUsage.BlendProbes;
