@@ -18,6 +18,18 @@ static class App
         return scene;
     }
 
+    /// <summary>The program started again on the same user data (setting.eden, PlayerPrefs), as after a quit.</summary>
+    public static GameObject Restart(string root = "eveSelector")
+    {
+        StandIns.FreshProcess();
+        syvelin.Globals.DirectoryUserData = Engine.UserDataFolder;
+        var type = typeof(eveSelector).Assembly.GetTypes().First(t => t.Name == root);
+        var scene = new GameObject(type.Name);
+        typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(scene, null);
+        Steps(2);
+        return scene;
+    }
+
     /// <summary>
     /// The saved favourite account for the stand-in server, kept in setting.eden through the app's own
     /// storage, then the start: a single favourite with no PIN connects at start. Steps until the scene (or the
@@ -46,12 +58,46 @@ static class App
     public static void Steps(int frames) { for (int i = 0; i < frames; i++) Engine.Step(); }
 
     /// <summary>Taps the named active object (or "X,Y"): a touch that begins on one frame and ends on the next.</summary>
-    public static bool Tap(string target)
+    public static bool Tap(string target) => Tap(Host.PointOf(target));
+
+    /// <summary>Taps an object found otherwise (e.g. one of several of the same name).</summary>
+    public static bool Tap(GameObject target) => Tap(Host.PointOf(target));
+
+    static bool Tap(Vector2? p)
+    {
+        if (p == null) return false;
+        Host.Press(p.Value, TouchPhase.Began, true);
+        Engine.Step();
+        Host.Press(p.Value, TouchPhase.Ended, false);
+        Engine.Step();
+        Engine.SetMouse(p.Value, false);
+        Engine.Step();
+        return true;
+    }
+
+    /// <summary>Drags a touch from the named object's centre (or "X,Y") by dx, dy pixels over a few frames, then lifts it.</summary>
+    public static bool Swipe(string target, float dx, float dy, int frames = 8)
     {
         Vector2? p = Host.PointOf(target);
         if (p == null) return false;
         Host.Press(p.Value, TouchPhase.Began, true);
         Engine.Step();
+        for (int i = 1; i <= frames; i++) { Host.Press(p.Value + new Vector2(dx, dy) * i / frames, TouchPhase.Moved, true); Engine.Step(); }
+        Host.Press(p.Value + new Vector2(dx, dy), TouchPhase.Ended, false);
+        Engine.Step();
+        Engine.SetMouse(p.Value + new Vector2(dx, dy), false);
+        Engine.Step();
+        return true;
+    }
+
+    /// <summary>Holds a touch on the named object for the given seconds of frames, then lifts it.</summary>
+    public static bool LongPress(string target, float seconds = 1)
+    {
+        Vector2? p = Host.PointOf(target);
+        if (p == null) return false;
+        Host.Press(p.Value, TouchPhase.Began, true);
+        Engine.Step();
+        for (float t = 0; t < seconds; t += Engine.FrameTime) { Host.Press(p.Value, TouchPhase.Stationary, true); Engine.Step(); }
         Host.Press(p.Value, TouchPhase.Ended, false);
         Engine.Step();
         Engine.SetMouse(p.Value, false);
