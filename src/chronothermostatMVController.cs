@@ -263,6 +263,7 @@ public class chronothermostatMVController : IBaseMVController
                 syvelin.Unity.Gui.System.ShowLayerPopUp(_popupGfx);
                 _popupGfx.onClosePopUp = (senders) =>
                 {
+                    _chronothermostatNode.onValueChangeCallback -= onPopUpValueChangeCallback;
                     // Closing the popup pushes the edited temperatures into the node.
                     _chronothermostatNode.SetValue(_chronothermostatGfxPopUp.GetTemperaturesValue());
                     // The layer is hidden only outside the list view, where it was shown for this

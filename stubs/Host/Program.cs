@@ -13,7 +13,9 @@ using UnityEngine;
 public static class Host
 {
     const string Usage = "usage: Host [--root TYPE] [--frames N] [--size WxH] [--dpi D] [--userdata DIR] [--resources DIR]\n" +
-                         "            [--pref KEY=VALUE]... [--tap FRAME:OBJECTNAME | --tap FRAME:X,Y]... [--type FRAME:TEXT]... [--key FRAME:KEY]... [--fast]";
+                         "            [--pref KEY=VALUE]... [--tap FRAME:OBJECTNAME | --tap FRAME:X,Y]... [--type FRAME:TEXT]... [--key FRAME:KEY]... [--fast]\n" +
+                         "            [--search ADDRESS:PORT[:LOCALPORT]] (where the auto-search asks, instead of 255.255.255.255:17001)\n" +
+                         "            [--camera PICTURE.png] (what the camera sees)";
 
     static int Main(string[] args)
     {
@@ -36,17 +38,25 @@ public static class Host
                     case "--frames": frames = int.Parse(v); i++; break;
                     case "--size": var wh = v.Split('x'); Engine.SetScreen(int.Parse(wh[0]), int.Parse(wh[1]), Screen.dpi); i++; break;
                     case "--dpi": Engine.SetScreen(Screen.width, Screen.height, float.Parse(v, CultureInfo.InvariantCulture)); i++; break;
-                    case "--userdata": Engine.UserDataFolder = v; i++; break;
+                    case "--userdata": Engine.UserDataFolder = v; syvelin.Globals.DirectoryUserData = v; i++; break;
                     case "--resources": Engine.ResourcesFolder = v; i++; break;
                     case "--pref": prefs.Add(v); i++; break;
                     case "--tap": c = v.IndexOf(':'); taps.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
                     case "--type": c = v.IndexOf(':'); typed.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
                     case "--key": c = v.IndexOf(':'); keys.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
                     case "--fast": fast = true; break;
+                    case "--camera": Engine.CameraPicture = new Texture2D(1, 1); Engine.CameraPicture.LoadImage(System.IO.File.ReadAllBytes(v)); i++; break;
+                    case "--search":
+                        var sp = v.Split(':'); i++;
+                        syvelin.Eden.EveSearch.address = sp[0]; syvelin.Eden.EveSearch.port = int.Parse(sp[1]);
+                        if (sp.Length > 2) syvelin.Eden.EveSearch.localPort = int.Parse(sp[2]);
+                        break;
                     default: Console.Error.WriteLine(Usage); return 2;
                 }
             }
             prefs.ForEach(SetPref);
+            System.IO.Directory.CreateDirectory(Engine.UserDataFolder); // setting.eden and the projects beside the preferences
+            syvelin.Globals.DirectoryUserData = Engine.UserDataFolder;
         }
         catch (Exception) { Console.Error.WriteLine(Usage); return 2; }
 
@@ -110,7 +120,11 @@ public static class Host
         var xy = target.Split(',');
         if (xy.Length == 2 && float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float x)
             && float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) return new Vector2(x, y);
-        var go = GameObject.Find(target);
+        return PointOf(GameObject.Find(target));
+    }
+
+    public static Vector2? PointOf(GameObject go)
+    {
         if (go == null) return null;
         var col = go.GetComponent<Collider>();
         Vector3 centre = col != null ? col.bounds.center : go.transform.position;
