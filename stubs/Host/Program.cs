@@ -104,7 +104,7 @@ public static class Host
     }
 
     // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost camera
-    // whose culling mask holds its layer.
+    // (drawing to the screen, not to a texture) whose culling mask holds its layer.
     public static Vector2? PointOf(string target)
     {
         var xy = target.Split(',');
@@ -115,7 +115,7 @@ public static class Host
         var col = go.GetComponent<Collider>();
         Vector3 centre = col != null ? col.bounds.center : go.transform.position;
         var cams = Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Camera>())
-            .Where(c => c != null && c.enabled && (c.cullingMask & (1 << go.layer)) != 0).OrderByDescending(c => c.depth);
+            .Where(c => c != null && c.enabled && c.targetTexture == null && (c.cullingMask & (1 << go.layer)) != 0).OrderByDescending(c => c.depth);
         foreach (var cam in cams)
         {
             Vector3 s = cam.WorldToScreenPoint(centre);

@@ -305,9 +305,12 @@ namespace syvelin.Eden
 			string strHourMinuteSeconds = oEvent.hour.ToString("D2") + oEvent.minutes.ToString("D2") + oEvent.seconds.ToString("D2") + oEvent.daysMask.ToString("X2");
 			if (m_events.ContainsKey(strHourMinuteSeconds))
 			{
-				// An emptied list is kept under its key, so EventsCount does not drop and ToString
-				// writes its stray comma.
 				m_events[strHourMinuteSeconds].Remove(oEvent);
+				// An emptied list goes with its key, as in the other RemoveEvent.
+				if (m_events[strHourMinuteSeconds].Count == 0)
+				{
+					m_events.Remove(strHourMinuteSeconds);
+				}
 			}
 		}
 		public void DeleteAllEvents()
@@ -352,8 +355,7 @@ namespace syvelin.Eden
 			{
 				List<Event> ltValues = hmsitem.Value;
 				itemIndex++;
-				// Only the last key's last event omits the trailing comma; an empty last list
-				// leaves a dangling comma before ']'.
+				// Only the last key's last event omits the trailing comma.
 				if (itemIndex == m_events.Count)
 				{
 					int lastEventIndex = ltValues.Count - 1;
