@@ -48,9 +48,6 @@ public class LogicTests1
             Assert.True(App.Tap("_list/_driver/_eventSummary"));          // 18:45 changed to 08:00
             App.Steps(10);
             EventTime("0800");
-            Assert.True(App.Tap("_timer_Lamp/_titleBar/_btnLeft"));
-            Assert.True(App.LongPress("_homeButton"));                  // out of timer mode
-            UnityEngine.Engine.Quit();
 
             App.StartLoggedIn(server);
             EditMode(0);
@@ -61,6 +58,135 @@ public class LogicTests1
             Assert.Contains("\"08 : 00\"", App.Screen);
             Assert.DoesNotContain("\"07 : 30\"", App.Screen);
             Assert.DoesNotContain("\"18 : 45\"", App.Screen);
+        }
+    }
+
+    // The values of the force-timer rows on screen, in order.
+    static string[] ForceTimerRows() => UnityEngine.Engine.Objects.Where(o => o.name == "_rowForceTimer" && o.activeInHierarchy)
+        .Select(o => o.GetComponent<syvelinGui3dEveRowForceTimerPro>().syvelinController.componentValue).ToArray();
+
+    // Force timer: periods with a start and an end; timer calendar: days. Each row holds the lamp's value.
+    [Theory]
+    [InlineData(1, "_forceTimer")]
+    [InlineData(2, "_timerCalendar")]
+    public void ForceTimerAndTimerCalendarRowsAreSavedAndReadBack(int mode, string popup)
+    {
+        using (var server = new StandIns.Server("--verbose"))
+        {
+            App.StartLoggedIn(server);
+            EditMode(mode);
+            Assert.True(App.Tap("_zoomableContainer/Lamp"));
+            App.Steps(10);
+            for (int i = 0; i < 3; i++) { Assert.True(App.Tap(popup + "/_titleBar/_btnRight")); App.Steps(5); }
+            Assert.True(App.Tap("_rowForceTimer/_deleteButton"));
+            App.Steps(5);
+            Assert.True(App.Tap("_rowForceTimer/_component"));             // the first period switches the lamp on
+            App.Steps(5);
+            Assert.True(App.Tap("test/test/_switch"));
+            Assert.True(App.Tap("5,5"));
+            App.Steps(5);
+            Assert.Equal(new[] { "1", "0" }, ForceTimerRows());
+            Assert.True(App.Tap(popup + "/_titleBar/_btnLeft"));
+            App.Steps(10);
+            Assert.Empty(ForceTimerRows());
+
+            Assert.True(App.Tap("_zoomableContainer/Lamp"));
+            StandIns.StepUntil(() => ForceTimerRows().Length > 0, 5);
+            output.WriteLine(App.Screen);
+            output.WriteLine(server.Log);
+            Assert.Equal(new[] { "1", "0" }, ForceTimerRows());
+        }
+    }
+
+    // The path of a calendar's day cell that shows the given text (cells are named by their index).
+    static string Day(string calendar, string text) => calendar + "/" + UnityEngine.Engine.ChildrenOf(UnityEngine.GameObject.Find(calendar).transform)
+        .First(c => UnityEngine.Engine.ChildrenOf(c).Any(t => t.GetComponent<UnityEngine.TextMesh>()?.text == text)).name;
+
+    static syvelin.Eden.SceneWeekTimerCollectionCalendar Calendar(string id) =>
+        ((syvelin.Eden.SceneGraph.WeekTimerCalendar)msUtility.eveController.scene.GetComponentByReference(id)).timersCalendar;
+
+    // Year timer calendars: next month's days given to their (non-default) week, saved as the component's value.
+    [Fact]
+    public void YearTimerCalendarDaysAreSavedAndShownAtTheNextLogin()
+    {
+        using (var server = new StandIns.Server())
+        {
+            App.StartLoggedIn(server);
+            Assert.True(App.Tap("_horizontalList/_driver/Climate"));
+            App.Steps(30);
+            foreach (var (name, days) in new[] { ("Lamp calendar", new[] { "10", "20" }), ("Year calendar", new[] { "15" }) })
+            {
+                Assert.True(App.Tap("_zoomableContainer/" + name));
+                App.Steps(30);
+                Assert.True(App.Tap(name + "/_yearCalendar/_titleBar/_btnRight"));
+                App.Steps(10);
+                foreach (string d in days) Assert.True(App.Tap(Day(name + "/_yearCalendar", d)));
+                Assert.True(App.Tap(name + "/_titleBar/_btnLeft"));
+                App.Steps(10);
+            }
+
+            App.StartLoggedIn(server);
+            var next = new System.DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, 1).AddMonths(1);
+            Assert.Equal("Holiday", Calendar("711").GetWeekTimerNameByIndex(0));
+            Assert.Equal(new[] { next.AddDays(9), next.AddDays(19) }, Calendar("711").GetTimerDaysByIndex(0).OrderBy(d => d));
+            Assert.Equal("Week B", Calendar("712").GetWeekTimerNameByIndex(0));
+            Assert.Equal(new[] { next.AddDays(14) }, Calendar("712").GetTimerDaysByIndex(0));
+        }
+    }
+
+    // The week timer's calendar of days (LDT Timer days_set), read back when the timer is opened again (days_get).
+    [Fact]
+    public void WeekTimerCalendarDaysAreSentAndReadBack()
+    {
+        using (var server = new StandIns.Server())
+        {
+            App.StartLoggedIn(server);
+            EditMode(0);
+            Assert.True(App.Tap("_zoomableContainer/Lamp"));
+            App.Steps(10);
+            Assert.True(App.Tap("_timer_Lamp/_titleBar/_btnOption"));
+            App.Steps(10);
+            Assert.True(App.Tap("_calendar/_titleBar/_btnRight"));
+            App.Steps(10);
+            Assert.True(App.Tap(Day("_timer_Lamp/_calendar", "05")));
+            Assert.True(App.Tap(Day("_timer_Lamp/_calendar", "25")));
+            Assert.True(App.Tap("_calendarConfirmButton"));
+            App.Steps(10);
+            Assert.True(App.Tap("_timer_Lamp/_titleBar/_btnLeft"));
+            App.Steps(10);
+
+            Assert.True(App.Tap("_zoomableContainer/Lamp"));
+            var timer = UnityEngine.GameObject.Find("_timer_Lamp").GetComponent<syvelinGui3dEveTimerPro>().syvelinController;
+            Assert.True(StandIns.StepUntil(() => timer.selectedDateInCalendar.Length > 0, 5));
+            var next = new System.DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, 1).AddMonths(1);
+            Assert.Equal(new[] { next.AddDays(4), next.AddDays(24) }, timer.selectedDateInCalendar.OrderBy(d => d));
+        }
+    }
+
+    [Fact]
+    public void Scratch()
+    {
+        using (var server = new StandIns.Server("--verbose"))
+        {
+            App.StartLoggedIn(server);
+            var sc = msUtility.eveController.scene;
+            foreach (var r in new[]{"711","712"}) { var n = (syvelin.Eden.SceneGraph.WeekTimerCalendar)sc.GetComponentByReference(r); output.WriteLine(r + " weeks " + n.timersCalendar.timerWeekCount + " value " + n.value); }
+            Assert.True(App.Tap("_horizontalList/_driver/Climate"));
+            App.Steps(30);
+            Assert.True(App.Tap("_zoomableContainer/Lamp calendar"));
+            App.Steps(30);
+            foreach (var n in new[]{"Lamp calendar","Lamp calendar/_yearCalendar","Lamp calendar/_yearCalendar/_titleBar","Lamp calendar/_yearCalendar/_titleBar/_btnRight","Lamp calendar/_yearCalendar/17"}) { var g = UnityEngine.GameObject.Find(n); var col = g?.GetComponent<UnityEngine.Collider>(); output.WriteLine(n + " found " + (g != null) + " pos " + g?.transform.position + " layer " + g?.layer + " bounds " + (col == null ? "-" : col.bounds.center + " " + col.bounds.size) + " pt " + Host.PointOf(n)); }
+            Assert.True(App.Tap("Lamp calendar/_yearCalendar/_titleBar/_btnRight"));
+            App.Steps(10);
+            var dd = Day("Lamp calendar/_yearCalendar", "10"); output.WriteLine(dd + " " + Host.PointOf(dd) + " " + UnityEngine.GameObject.Find(dd)?.transform.position + App.Screen);
+            Assert.True(App.Tap(Day("Lamp calendar/_yearCalendar", "10")));
+            Assert.True(App.Tap(Day("Lamp calendar/_yearCalendar", "20")));
+            App.Steps(10);
+            output.WriteLine(App.Screen);
+            Assert.True(App.Tap("Lamp calendar/_titleBar/_btnLeft"));
+            App.Steps(10);
+            foreach (var r in new[]{"711","712"}) { var n = (syvelin.Eden.SceneGraph.WeekTimerCalendar)sc.GetComponentByReference(r); output.WriteLine(r + " weeks " + n.timersCalendar.timerWeekCount + " value " + n.value); }
+            output.WriteLine(server.Log);
         }
     }
 }

@@ -60,7 +60,7 @@ namespace UnityEngine
             if (destroyed) return null;
             if (typeof(T) == typeof(RectTransform)) return (T)(Component)Engine.MakeRect(this);
             foreach (RequireComponent r in typeof(T).GetCustomAttributes(typeof(RequireComponent), true))
-                if (FindComponent(r.type) == null) Add(r.type);
+                if (FindComponent(r.type) == null && typeof(Component).IsAssignableFrom(r.type)) Add(r.type);   // a type that is no component is not added
             return (T)Add(typeof(T));
         }
         Component FindComponent(Type t) => components.FirstOrDefault(c => t.IsInstanceOfType(c) && !c.destroyed);

@@ -23,9 +23,13 @@ static class StandIns
     {
         string dir = Path.Combine(Path.GetTempPath(), "eve-tests-" + Path.GetRandomFileName());
         Directory.CreateDirectory(dir);
+        UnityEngine.Engine.Quit();                    // the app of an earlier test ends as a process would
         UnityEngine.Engine.Reset();
         UnityEngine.Engine.UserDataFolder = dir;
         syvelin.Globals.DirectoryUserData = dir;
+        // As in a new process: normal mode, and no edit-mode listeners left by an earlier scene.
+        msUtility.onChangeEditMode = null;
+        msUtility.editMode = EEditMode.Normal;
         return dir;
     }
 
