@@ -163,29 +163,77 @@ public class LogicTests1
         }
     }
 
+    // The classic user's rows in Scenes / All scenes: Good night, Recorded scene, Favourites, Lamp, Timer editor.
+    static void AllScenes(StandIns.Server server)
+    {
+        App.StartLoggedIn(server, "classic");
+        Assert.True(App.Tap("Scenes"));
+        App.Steps(30);
+        Assert.True(App.Tap("All scenes"));
+        App.Steps(30);
+    }
+
+    static byte Lamp => ((syvelin.Eden.SceneGraph.Switch)msUtility.eveController.scene.GetComponentByReference("101")).value;
+
+    // Recorded in edit mode Recording (the scenario's record option, then a long press on home saves it),
+    // listed from the server, and played by the server.
+    [Fact]
+    public void RemoteScenarioIsRecordedListedAndPlayed()
+    {
+        using (var server = new StandIns.Server())
+        {
+            AllScenes(server);
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            App.Steps(10);
+            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnRight"));
+            App.Steps(10);
+            Assert.Equal(EEditMode.Recording, msUtility.editMode);
+            Assert.True(App.Tap("Lamp/_switch"));
+            App.Steps(10);
+            Assert.True(App.Tap("Good night/syvelin.Unity.Button"));
+            App.Steps(10);
+            Assert.True(App.LongPress("_homeButton"));
+            App.Steps(10);
+            Assert.Equal(EEditMode.Normal, msUtility.editMode);
+            Assert.True(App.Tap("Lamp/_switch"));
+            Assert.True(StandIns.StepUntil(() => Lamp == 0, 5));
+
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            Assert.True(StandIns.StepUntil(() => UnityEngine.GameObject.Find("_timingScheduler/list/_driver/event_summary_Good night") != null, 5));
+            Assert.NotNull(UnityEngine.GameObject.Find("_timingScheduler/list/_driver/event_summary_Lamp"));
+            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnLeft"));
+            App.Steps(10);
+
+            Assert.True(App.Tap("Recorded scene/syvelin.Unity.Button"));
+            Assert.True(StandIns.StepUntil(() => Lamp == 1, 5));
+        }
+    }
+
     [Fact]
     public void Scratch()
     {
         using (var server = new StandIns.Server("--verbose"))
         {
-            App.StartLoggedIn(server);
-            var sc = msUtility.eveController.scene;
-            foreach (var r in new[]{"711","712"}) { var n = (syvelin.Eden.SceneGraph.WeekTimerCalendar)sc.GetComponentByReference(r); output.WriteLine(r + " weeks " + n.timersCalendar.timerWeekCount + " value " + n.value); }
-            Assert.True(App.Tap("_horizontalList/_driver/Climate"));
+            App.StartLoggedIn(server, "classic");
+            Assert.True(App.Tap("Scenes"));
             App.Steps(30);
-            Assert.True(App.Tap("_zoomableContainer/Lamp calendar"));
+            Assert.True(App.Tap("All scenes"));
             App.Steps(30);
-            foreach (var n in new[]{"Lamp calendar","Lamp calendar/_yearCalendar","Lamp calendar/_yearCalendar/_titleBar","Lamp calendar/_yearCalendar/_titleBar/_btnRight","Lamp calendar/_yearCalendar/17"}) { var g = UnityEngine.GameObject.Find(n); var col = g?.GetComponent<UnityEngine.Collider>(); output.WriteLine(n + " found " + (g != null) + " pos " + g?.transform.position + " layer " + g?.layer + " bounds " + (col == null ? "-" : col.bounds.center + " " + col.bounds.size) + " pt " + Host.PointOf(n)); }
-            Assert.True(App.Tap("Lamp calendar/_yearCalendar/_titleBar/_btnRight"));
-            App.Steps(10);
-            var dd = Day("Lamp calendar/_yearCalendar", "10"); output.WriteLine(dd + " " + Host.PointOf(dd) + " " + UnityEngine.GameObject.Find(dd)?.transform.position + App.Screen);
-            Assert.True(App.Tap(Day("Lamp calendar/_yearCalendar", "10")));
-            Assert.True(App.Tap(Day("Lamp calendar/_yearCalendar", "20")));
-            App.Steps(10);
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            App.Steps(30);
+            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnRight"));
+            App.Steps(30);
+            output.WriteLine("MODE " + msUtility.editMode);
+            Assert.True(App.Tap("Lamp/_switch"));
+            App.Steps(30);
+            Assert.True(App.Tap("Good night/syvelin.Unity.Button"));
+            App.Steps(30);
+            Assert.True(App.LongPress("_homeButton"));
+            App.Steps(30);
+            output.WriteLine("MODE " + msUtility.editMode);
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            App.Steps(30);
             output.WriteLine(App.Screen);
-            Assert.True(App.Tap("Lamp calendar/_titleBar/_btnLeft"));
-            App.Steps(10);
-            foreach (var r in new[]{"711","712"}) { var n = (syvelin.Eden.SceneGraph.WeekTimerCalendar)sc.GetComponentByReference(r); output.WriteLine(r + " weeks " + n.timersCalendar.timerWeekCount + " value " + n.value); }
             output.WriteLine(server.Log);
         }
     }
