@@ -209,29 +209,54 @@ public class LogicTests1
         }
     }
 
+    // The favourites shown on the favourites row's page.
+    static string[] Favourites()
+    {
+        Assert.True(App.Tap("Favourites/_favoritesButton"));
+        App.Steps(10);
+        return UnityEngine.Engine.ChildrenOf(UnityEngine.GameObject.Find("_timingScheduler/list/_driver").transform).Select(t => t.name).Where(n => n.StartsWith("event_summary_")).ToArray();
+    }
+
+    // A favourite removed on the favourites page, one added in edit mode Favorites: saved as the favourites
+    // component's value and shown on its page at the next login.
+    [Fact]
+    public void FavouritesAreRemovedAddedAndShownAtTheNextLogin()
+    {
+        using (var server = new StandIns.Server())
+        {
+            AllScenes(server);
+            Assert.Equal(new[] { "event_summary_Lamp", "event_summary_Door bell" }, Favourites());
+            Assert.True(App.Swipe("event_summary_Door bell/Door bell", -200, 0));
+            Assert.True(App.Tap("event_summary_Door bell/Door bell/syvelin.Unity.Image"));
+            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnLeft"));
+            App.Steps(10);
+
+            Assert.Equal(new[] { "event_summary_Lamp" }, Favourites());
+            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnRight"));
+            App.Steps(10);
+            Assert.Equal(EEditMode.Favorites, msUtility.editMode);
+            Assert.True(App.Tap("Good night/syvelin.Unity.Button"));
+            Assert.True(App.Tap("Favourites/_favoritesButton"));
+            App.Steps(10);
+            Assert.Equal(EEditMode.Normal, msUtility.editMode);
+
+            AllScenes(server);
+            Assert.Equal(new[] { "event_summary_Lamp", "event_summary_Good night" }, Favourites());
+        }
+    }
+
     [Fact]
     public void Scratch()
     {
         using (var server = new StandIns.Server("--verbose"))
         {
-            App.StartLoggedIn(server, "classic");
-            Assert.True(App.Tap("Scenes"));
+            AllScenes(server);
+            Assert.True(App.Tap("Favourites/_favoritesButton"));
             App.Steps(30);
-            Assert.True(App.Tap("All scenes"));
+            Assert.True(App.Swipe("event_summary_Door bell/Door bell", -200, 0));
             App.Steps(30);
-            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
-            App.Steps(30);
-            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnRight"));
-            App.Steps(30);
-            output.WriteLine("MODE " + msUtility.editMode);
-            Assert.True(App.Tap("Lamp/_switch"));
-            App.Steps(30);
-            Assert.True(App.Tap("Good night/syvelin.Unity.Button"));
-            App.Steps(30);
-            Assert.True(App.LongPress("_homeButton"));
-            App.Steps(30);
-            output.WriteLine("MODE " + msUtility.editMode);
-            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            output.WriteLine(App.Screen);
+            Assert.True(App.Tap("event_summary_Door bell/Door bell/syvelin.Unity.Image"));
             App.Steps(30);
             output.WriteLine(App.Screen);
             output.WriteLine(server.Log);
