@@ -245,19 +245,45 @@ public class LogicTests1
         }
     }
 
+    static string TimerEditorValue => ((syvelin.Eden.SceneGraph.TimerEditor)msUtility.eveController.scene.GetComponentByReference("148")).value;
+
+    // The timer editor component: its button writes a new value and opens the week timer of the component
+    // it edits (the lamp); events added there come back at the next login.
+    [Fact]
+    public void TimerEditorOpensTheLampsWeekTimer()
+    {
+        using (var server = new StandIns.Server())
+        {
+            AllScenes(server);
+            Assert.Equal("", TimerEditorValue);
+            Assert.True(App.Tap("Timer editor/syvelin.Unity.Button"));
+            App.Steps(10);
+            foreach (string time in new[] { "0900", "2130" })
+            {
+                Assert.True(App.Tap("_timer_Lamp/_titleBar/_btnRight"));
+                App.Steps(10);
+                EventTime(time);
+            }
+            Assert.True(App.Tap("_timer_Lamp/_titleBar/_btnLeft"));
+            App.Steps(10);
+            string written = TimerEditorValue;
+            Assert.True(System.Guid.TryParse(written, out _));
+
+            AllScenes(server);
+            Assert.Equal(written, TimerEditorValue);
+            Assert.True(App.Tap("Timer editor/syvelin.Unity.Button"));
+            App.Steps(10);
+            Assert.Contains("\"09 : 00\"", App.Screen);
+            Assert.Contains("\"21 : 30\"", App.Screen);
+        }
+    }
+
     [Fact]
     public void Scratch()
     {
         using (var server = new StandIns.Server("--verbose"))
         {
             AllScenes(server);
-            Assert.True(App.Tap("Favourites/_favoritesButton"));
-            App.Steps(30);
-            Assert.True(App.Swipe("event_summary_Door bell/Door bell", -200, 0));
-            App.Steps(30);
-            output.WriteLine(App.Screen);
-            Assert.True(App.Tap("event_summary_Door bell/Door bell/syvelin.Unity.Image"));
-            App.Steps(30);
             output.WriteLine(App.Screen);
             output.WriteLine(server.Log);
         }
