@@ -1,12 +1,12 @@
+// Jobs of the logic and edit mode (issue 11, part A), from the program's start against the stand-in server:
+// week timers, force timer, timer calendars, the timer editor, remote scenarios, favourites, EditUI.
+using System;
 using System.Linq;
+using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
 public class LogicTests1
 {
-    readonly ITestOutputHelper output;
-    public LogicTests1(ITestOutputHelper output) { this.output = output; }
-
     // The edit-mode menu (long press on home) and one of its buttons: 0 Timer, 1 ForceTimer, 2 TimerCalendar, 3 EditUI, 4 Info.
     static void EditMode(int button)
     {
@@ -53,8 +53,6 @@ public class LogicTests1
             EditMode(0);
             Assert.True(App.Tap("_zoomableContainer/Lamp"));
             App.Steps(30);
-            output.WriteLine(App.Screen);
-            output.WriteLine(server.Log);
             Assert.Contains("\"08 : 00\"", App.Screen);
             Assert.DoesNotContain("\"07 : 30\"", App.Screen);
             Assert.DoesNotContain("\"18 : 45\"", App.Screen);
@@ -62,7 +60,7 @@ public class LogicTests1
     }
 
     // The values of the force-timer rows on screen, in order.
-    static string[] ForceTimerRows() => UnityEngine.Engine.Objects.Where(o => o.name == "_rowForceTimer" && o.activeInHierarchy)
+    static string[] ForceTimerRows() => Engine.Objects.Where(o => o.name == "_rowForceTimer" && o.activeInHierarchy)
         .Select(o => o.GetComponent<syvelinGui3dEveRowForceTimerPro>().syvelinController.componentValue).ToArray();
 
     // Force timer: periods with a start and an end; timer calendar: days. Each row holds the lamp's value.
@@ -71,7 +69,7 @@ public class LogicTests1
     [InlineData(2, "_timerCalendar")]
     public void ForceTimerAndTimerCalendarRowsAreSavedAndReadBack(int mode, string popup)
     {
-        using (var server = new StandIns.Server("--verbose"))
+        using (var server = new StandIns.Server())
         {
             App.StartLoggedIn(server);
             EditMode(mode);
@@ -92,15 +90,15 @@ public class LogicTests1
 
             Assert.True(App.Tap("_zoomableContainer/Lamp"));
             StandIns.StepUntil(() => ForceTimerRows().Length > 0, 5);
-            output.WriteLine(App.Screen);
-            output.WriteLine(server.Log);
             Assert.Equal(new[] { "1", "0" }, ForceTimerRows());
         }
     }
 
     // The path of a calendar's day cell that shows the given text (cells are named by their index).
-    static string Day(string calendar, string text) => calendar + "/" + UnityEngine.Engine.ChildrenOf(UnityEngine.GameObject.Find(calendar).transform)
-        .First(c => UnityEngine.Engine.ChildrenOf(c).Any(t => t.GetComponent<UnityEngine.TextMesh>()?.text == text)).name;
+    static string Day(string calendar, string text) => calendar + "/" + Engine.ChildrenOf(GameObject.Find(calendar).transform)
+        .First(c => Engine.ChildrenOf(c).Any(t => t.GetComponent<TextMesh>()?.text == text)).name;
+
+    static DateTime NextMonth => new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1).AddMonths(1);
 
     static syvelin.Eden.SceneWeekTimerCollectionCalendar Calendar(string id) =>
         ((syvelin.Eden.SceneGraph.WeekTimerCalendar)msUtility.eveController.scene.GetComponentByReference(id)).timersCalendar;
@@ -126,7 +124,7 @@ public class LogicTests1
             }
 
             App.StartLoggedIn(server);
-            var next = new System.DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, 1).AddMonths(1);
+            var next = NextMonth;
             Assert.Equal("Holiday", Calendar("711").GetWeekTimerNameByIndex(0));
             Assert.Equal(new[] { next.AddDays(9), next.AddDays(19) }, Calendar("711").GetTimerDaysByIndex(0).OrderBy(d => d));
             Assert.Equal("Week B", Calendar("712").GetWeekTimerNameByIndex(0));
@@ -156,9 +154,9 @@ public class LogicTests1
             App.Steps(10);
 
             Assert.True(App.Tap("_zoomableContainer/Lamp"));
-            var timer = UnityEngine.GameObject.Find("_timer_Lamp").GetComponent<syvelinGui3dEveTimerPro>().syvelinController;
+            var timer = GameObject.Find("_timer_Lamp").GetComponent<syvelinGui3dEveTimerPro>().syvelinController;
             Assert.True(StandIns.StepUntil(() => timer.selectedDateInCalendar.Length > 0, 5));
-            var next = new System.DateTime(System.DateTime.Today.Year, System.DateTime.Today.Month, 1).AddMonths(1);
+            var next = NextMonth;
             Assert.Equal(new[] { next.AddDays(4), next.AddDays(24) }, timer.selectedDateInCalendar.OrderBy(d => d));
         }
     }
@@ -199,8 +197,8 @@ public class LogicTests1
             Assert.True(StandIns.StepUntil(() => Lamp == 0, 5));
 
             Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
-            Assert.True(StandIns.StepUntil(() => UnityEngine.GameObject.Find("_timingScheduler/list/_driver/event_summary_Good night") != null, 5));
-            Assert.NotNull(UnityEngine.GameObject.Find("_timingScheduler/list/_driver/event_summary_Lamp"));
+            Assert.True(StandIns.StepUntil(() => GameObject.Find("_timingScheduler/list/_driver/event_summary_Good night") != null, 5));
+            Assert.NotNull(GameObject.Find("_timingScheduler/list/_driver/event_summary_Lamp"));
             Assert.True(App.Tap("_timingScheduler/_titleBar/_btnLeft"));
             App.Steps(10);
 
@@ -214,7 +212,7 @@ public class LogicTests1
     {
         Assert.True(App.Tap("Favourites/_favoritesButton"));
         App.Steps(10);
-        return UnityEngine.Engine.ChildrenOf(UnityEngine.GameObject.Find("_timingScheduler/list/_driver").transform).Select(t => t.name).Where(n => n.StartsWith("event_summary_")).ToArray();
+        return Engine.ChildrenOf(GameObject.Find("_timingScheduler/list/_driver").transform).Select(t => t.name).Where(n => n.StartsWith("event_summary_")).ToArray();
     }
 
     // A favourite removed on the favourites page, one added in edit mode Favorites: saved as the favourites
@@ -267,7 +265,7 @@ public class LogicTests1
             Assert.True(App.Tap("_timer_Lamp/_titleBar/_btnLeft"));
             App.Steps(10);
             string written = TimerEditorValue;
-            Assert.True(System.Guid.TryParse(written, out _));
+            Assert.True(Guid.TryParse(written, out _));
 
             AllScenes(server);
             Assert.Equal(written, TimerEditorValue);
@@ -278,14 +276,51 @@ public class LogicTests1
         }
     }
 
-    [Fact]
-    public void Scratch()
+    // "X,Y" of the named object that the main camera shows (a logout leaves the earlier session's lists off screen).
+    static string Shown(string name)
     {
-        using (var server = new StandIns.Server("--verbose"))
+        var cam = GameObject.Find("_mainCamera").GetComponent<Camera>();
+        return Engine.Objects.Where(o => o.name == name && o.activeInHierarchy)
+            .Select(o => cam.WorldToScreenPoint(o.GetComponent<Collider>().bounds.center))
+            .Where(p => cam.pixelRect.Contains(p)).Select(p => FormattableString.Invariant($"{p.x},{p.y}")).First();
+    }
+
+    // Edit mode EditUI: a row renamed, kept in <serial>_localUI.eden and shown at the next login (logout, login).
+    [Fact]
+    public void RenamedRowIsShownAtTheNextLogin()
+    {
+        using (var server = new StandIns.Server())
         {
-            AllScenes(server);
-            output.WriteLine(App.Screen);
-            output.WriteLine(server.Log);
+            App.StartLoggedIn(server, "classic");
+            Assert.True(App.Tap("Rooms"));
+            App.Steps(30);
+            Assert.True(App.Tap("Living room"));
+            App.Steps(30);
+            EditMode(3);
+            Assert.True(App.Tap("Lamp/_switch"));
+            App.Steps(10);
+            Assert.True(App.Tap("_componentName"));
+            Engine.SetKey("backspace", true);
+            for (int i = 0; i < 4; i++) App.Type("\b");
+            Engine.SetKey("backspace", false);
+            App.Type("Hall lamp");
+            App.Key("return");
+            Assert.True(App.Tap("5,5"));                                   // closes the edit panel
+            Assert.True(App.LongPress("_homeButton"));                     // out of edit mode
+            Assert.True(System.IO.File.Exists(System.IO.Path.Combine(syvelin.Globals.DirectoryUserData, "STANDIN0001_localUI.eden")));
+
+            Assert.True(App.Tap("_homeButton"));
+            App.Steps(30);
+            Assert.True(App.Tap("logoutButton"));
+            App.Steps(30);
+            Assert.True(App.Tap("Stand-in/_slideItem"));
+            Assert.True(StandIns.StepUntil(() => GameObject.Find("mainList") != null));
+            App.Steps(30);
+            Assert.True(App.Tap("Rooms"));
+            App.Steps(30);
+            Assert.True(App.Tap(Shown("Living room")));
+            App.Steps(30);
+            Assert.NotNull(GameObject.Find("Hall lamp/_switch"));
         }
     }
 }
