@@ -37,7 +37,7 @@ public class ClientServerTests
         Assert.Equal(EType.Switch, scene.components["101"][0].eType);
         Assert.Equal(EType.Slider, scene.components["103"][0].eType);
         Assert.Equal("990001", scene.logicDataTunnel.reference);
-        Assert.Equal(2, scene.weekTimers.Count);
+        Assert.Equal(3, scene.weekTimers.Count);
 
         // As switchMVController: a model change is dispatched, the server's answer comes back as Eve.
         Switch lamp = (Switch)scene.components["101"][0];
