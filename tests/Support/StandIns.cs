@@ -25,6 +25,7 @@ static class StandIns
         Directory.CreateDirectory(dir);
         UnityEngine.Engine.Quit();                    // the app of an earlier test ends as a process would
         UnityEngine.Engine.Reset();
+        msUtility.onChangeEditMode = null; // as in a fresh process: only Logout clears the earlier apps' listeners
         UnityEngine.Engine.UserDataFolder = dir;
         syvelin.Globals.DirectoryUserData = dir;
         // As in a new process: normal mode, and no edit-mode listeners left by an earlier scene.
