@@ -161,53 +161,54 @@ public class LogicTests1
         }
     }
 
-    // The classic user's rows in Scenes / All scenes: Good night, Recorded scene, Favourites, Lamp, Timer editor.
-    static void AllScenes(StandIns.Server server)
+    // The map user's Scenes map (Technical / Scenes): Good night, Recorded scene, Favourites, Timer editor,
+    // Irrigation zone 1 among others.
+    static void ScenesMap(StandIns.Server server)
     {
-        App.StartLoggedIn(server, "classic");
+        App.StartLoggedIn(server);
+        Assert.True(App.Tap("Technical"));
+        App.Steps(60);
         Assert.True(App.Tap("Scenes"));
-        App.Steps(30);
-        Assert.True(App.Tap("All scenes"));
-        App.Steps(30);
+        App.Steps(60);
     }
 
-    static byte Lamp => ((syvelin.Eden.SceneGraph.Switch)msUtility.eveController.scene.GetComponentByReference("101")).value;
+    static string Value(string id) => msUtility.eveController.scene.GetComponentByReference(id).ValueToString();
 
-    // Recorded in edit mode Recording (the scenario's record option, then a long press on home saves it),
-    // listed from the server, and played by the server.
+    // Recorded in edit mode Recording (the scenario's record option; a long press on it saves), listed from the
+    // server, and played by the server.
     [Fact]
     public void RemoteScenarioIsRecordedListedAndPlayed()
     {
         using (var server = new StandIns.Server())
         {
-            AllScenes(server);
+            ScenesMap(server);
             Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
             App.Steps(10);
             Assert.True(App.Tap("_timingScheduler/_titleBar/_btnRight"));
             App.Steps(10);
             Assert.Equal(EEditMode.Recording, msUtility.editMode);
-            Assert.True(App.Tap("Lamp/_switch"));
+            Assert.True(App.Tap("Irrigation zone 1/_switch"));
             App.Steps(10);
-            Assert.True(App.Tap("Good night/syvelin.Unity.Button"));
+            Assert.True(App.Tap("_zoomableContainer/Good night"));
             App.Steps(10);
-            Assert.True(App.LongPress("_homeButton"));
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
             App.Steps(10);
             Assert.Equal(EEditMode.Normal, msUtility.editMode);
-            Assert.True(App.Tap("Lamp/_switch"));
-            Assert.True(StandIns.StepUntil(() => Lamp == 0, 5));
+            Assert.True(App.Tap("Irrigation zone 1/_switch"));
+            Assert.True(StandIns.StepUntil(() => Value("162") == "0", 5));
 
             Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
             Assert.True(StandIns.StepUntil(() => GameObject.Find("_timingScheduler/list/_driver/event_summary_Good night") != null, 5));
-            Assert.NotNull(GameObject.Find("_timingScheduler/list/_driver/event_summary_Lamp"));
+            Assert.NotNull(GameObject.Find("_timingScheduler/list/_driver/event_summary_Irrigation zone 1"));
             Assert.True(App.Tap("_timingScheduler/_titleBar/_btnLeft"));
             App.Steps(10);
 
             Assert.True(App.Tap("Recorded scene/syvelin.Unity.Button"));
-            Assert.True(StandIns.StepUntil(() => Lamp == 1, 5));
+            Assert.True(StandIns.StepUntil(() => Value("162") == "1", 5));
         }
     }
 
-    // The favourites shown on the favourites row's page.
+    // The favourites shown on the favourites component's page.
     static string[] Favourites()
     {
         Assert.True(App.Tap("Favourites/_favoritesButton"));
@@ -222,7 +223,7 @@ public class LogicTests1
     {
         using (var server = new StandIns.Server())
         {
-            AllScenes(server);
+            ScenesMap(server);
             Assert.Equal(new[] { "event_summary_Lamp", "event_summary_Door bell" }, Favourites());
             Assert.True(App.Swipe("event_summary_Door bell/Door bell", -200, 0));
             Assert.True(App.Tap("event_summary_Door bell/Door bell/syvelin.Unity.Image"));
@@ -233,13 +234,14 @@ public class LogicTests1
             Assert.True(App.Tap("_timingScheduler/_titleBar/_btnRight"));
             App.Steps(10);
             Assert.Equal(EEditMode.Favorites, msUtility.editMode);
-            Assert.True(App.Tap("Good night/syvelin.Unity.Button"));
+            Assert.True(App.Tap("_zoomableContainer/Good night"));
+            Assert.True(App.Tap("Irrigation zone 1/_switch"));
             Assert.True(App.Tap("Favourites/_favoritesButton"));
             App.Steps(10);
             Assert.Equal(EEditMode.Normal, msUtility.editMode);
 
-            AllScenes(server);
-            Assert.Equal(new[] { "event_summary_Lamp", "event_summary_Good night" }, Favourites());
+            ScenesMap(server);
+            Assert.Equal(new[] { "event_summary_Lamp", "event_summary_Good night", "event_summary_Irrigation zone 1" }, Favourites());
         }
     }
 
@@ -252,7 +254,7 @@ public class LogicTests1
     {
         using (var server = new StandIns.Server())
         {
-            AllScenes(server);
+            ScenesMap(server);
             Assert.Equal("", TimerEditorValue);
             Assert.True(App.Tap("Timer editor/syvelin.Unity.Button"));
             App.Steps(10);
@@ -267,7 +269,7 @@ public class LogicTests1
             string written = TimerEditorValue;
             Assert.True(Guid.TryParse(written, out _));
 
-            AllScenes(server);
+            ScenesMap(server);
             Assert.Equal(written, TimerEditorValue);
             Assert.True(App.Tap("Timer editor/syvelin.Unity.Button"));
             App.Steps(10);
@@ -276,16 +278,7 @@ public class LogicTests1
         }
     }
 
-    // "X,Y" of the named object that the main camera shows (a logout leaves the earlier session's lists off screen).
-    static string Shown(string name)
-    {
-        var cam = GameObject.Find("_mainCamera").GetComponent<Camera>();
-        return Engine.Objects.Where(o => o.name == name && o.activeInHierarchy)
-            .Select(o => cam.WorldToScreenPoint(o.GetComponent<Collider>().bounds.center))
-            .Where(p => cam.pixelRect.Contains(p)).Select(p => FormattableString.Invariant($"{p.x},{p.y}")).First();
-    }
-
-    // Edit mode EditUI: a row renamed, kept in <serial>_localUI.eden and shown at the next login (logout, login).
+    // Edit mode EditUI: a row renamed, kept in <serial>_localUI.eden and shown when the program starts again.
     [Fact]
     public void RenamedRowIsShownAtTheNextLogin()
     {
@@ -306,19 +299,14 @@ public class LogicTests1
             App.Type("Hall lamp");
             App.Key("return");
             Assert.True(App.Tap("5,5"));                                   // closes the edit panel
-            Assert.True(App.LongPress("_homeButton"));                     // out of edit mode
             Assert.True(System.IO.File.Exists(System.IO.Path.Combine(syvelin.Globals.DirectoryUserData, "STANDIN0001_localUI.eden")));
 
-            Assert.True(App.Tap("_homeButton"));
-            App.Steps(30);
-            Assert.True(App.Tap("logoutButton"));
-            App.Steps(30);
-            Assert.True(App.Tap("Stand-in/_slideItem"));
+            App.Restart();
             Assert.True(StandIns.StepUntil(() => GameObject.Find("mainList") != null));
             App.Steps(30);
             Assert.True(App.Tap("Rooms"));
             App.Steps(30);
-            Assert.True(App.Tap(Shown("Living room")));
+            Assert.True(App.Tap("Living room"));
             App.Steps(30);
             Assert.NotNull(GameObject.Find("Hall lamp/_switch"));
         }

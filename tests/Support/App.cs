@@ -105,36 +105,6 @@ static class App
         return true;
     }
 
-    /// <summary>Holds a touch on the named active object (or "X,Y") for the given seconds, then lifts it.</summary>
-    public static bool LongPress(string target, float seconds = 1)
-    {
-        Vector2? p = Host.PointOf(target);
-        if (p == null) return false;
-        Host.Press(p.Value, TouchPhase.Began, true);
-        Engine.Step();
-        for (float t = 0; t < seconds; t += Engine.FrameTime) { Host.Press(p.Value, TouchPhase.Stationary, true); Engine.Step(); }
-        Host.Press(p.Value, TouchPhase.Ended, false);
-        Engine.Step();
-        Engine.SetMouse(p.Value, false);
-        Engine.Step();
-        return true;
-    }
-
-    /// <summary>Drags a touch from the named active object (or "X,Y") by (dx, dy) pixels over a few frames, then lifts it.</summary>
-    public static bool Swipe(string target, float dx, float dy)
-    {
-        Vector2? p = Host.PointOf(target);
-        if (p == null) return false;
-        Host.Press(p.Value, TouchPhase.Began, true);
-        Engine.Step();
-        for (int i = 1; i <= 5; i++) { Host.Press(p.Value + new Vector2(dx, dy) * (i / 5f), TouchPhase.Moved, true); Engine.Step(); }
-        Host.Press(p.Value + new Vector2(dx, dy), TouchPhase.Ended, false);
-        Engine.Step();
-        Engine.SetMouse(p.Value + new Vector2(dx, dy), false);
-        Engine.Step();
-        return true;
-    }
-
     public static void Type(string text) { Engine.SetInputString(text); Engine.Step(); }
 
     public static void Key(string key) { Engine.SetKey(key, true); Engine.Step(); Engine.SetKey(key, false); Engine.Step(); }
