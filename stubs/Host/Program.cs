@@ -27,6 +27,7 @@ public static class Host
         var typed = new List<(int frame, string text)>();
         var keys = new List<(int frame, string key)>();
         var prefs = new List<string>();
+        syvelin.Eden.EveSearch.address = "127.0.0.1"; // the auto-search asks this machine unless --search says otherwise
         try
         {
             for (int i = 0; i < args.Length; i++)

@@ -27,6 +27,7 @@ static class StandIns
         FreshProcess();
         UnityEngine.Engine.UserDataFolder = dir;
         syvelin.Globals.DirectoryUserData = dir;
+        syvelin.Eden.EveSearch.address = "127.0.0.1"; // the account editor's auto-search asks this machine, not the broadcast address
         return dir;
     }
 
