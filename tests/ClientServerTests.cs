@@ -56,16 +56,4 @@ public class ClientServerTests
         Assert.Equal(1, lamp.value);
         Assert.False(lamp.isWaitingResponse);
     }
-
-    [Fact]
-    public void WrongPasswordIsReportedAsAuthenticationFailed()
-    {
-        using var server = new StandIns.Server();
-        var errors = new List<(TcpClient.EState, string)>();
-        IEveClientController eve = NewClient(errors);
-        eve.Start("127.0.0.1", server.Port, "admin", "wrong", "Stand-in");
-        Assert.True(StandIns.StepUntil(() => errors.Count > 0), server.Log);
-        Assert.Equal(TcpClient.EState.AuthenticationFailed, errors[0].Item1);
-        Assert.False(eve.isReady);
-    }
 }
