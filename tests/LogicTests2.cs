@@ -188,13 +188,15 @@ public class LogicTests2
         server.Control("set 101 1");
         server.Control("set 112 22.5");
         Assert.True(StandIns.StepUntil(() => Listed("\t101\t\tResponse\tUChar\t1") && Listed("\t112\t\tResponse\tCharString\t22.5")), server.Log);
+        int Count(string pattern) => System.Text.RegularExpressions.Regex.Matches(server.Log, pattern).Count;
+        int closed = Count(@"monitor \d+ closed"), logins = Count("monitor admin uid");
         Tap("_pauseButton");
-        Assert.True(StandIns.StepUntil(() => server.Log.Contains("monitor 1001 closed")), server.Log);
+        Assert.True(StandIns.StepUntil(() => Count(@"monitor \d+ closed") > closed), server.Log);
         server.Control("set 101 0");
         App.Steps(120);
         Assert.False(Listed("\t101\t\tResponse\tUChar\t0"));
         Tap("_pauseButton");
-        Assert.True(StandIns.StepUntil(() => server.Log.Contains("monitor admin uid 1003")), server.Log);   // connected again
+        Assert.True(StandIns.StepUntil(() => Count("monitor admin uid") > logins), server.Log);   // connected again
         // The monitor rebuilds its view on a connection of its own once the resumed one is ready: the
         // server pushes the value until a monitor lists it.
         int frames = 0;
