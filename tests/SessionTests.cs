@@ -173,7 +173,7 @@ public class SessionTests
         Assert.True(StandIns.StepUntil(() => App.Screen.Contains("Connection error : lost connection"), 25), server.Log);
         server.Control("start");
         Assert.True(StandIns.StepUntil(() => msUtility.eveController.isReady && !App.Screen.Contains("lost connection"), 25), server.Log);
-        Assert.True(Count(server.Log, "monitor admin uid") >= 2);
+        Assert.True(StandIns.StepUntil(() => Count(server.Log, "monitor admin uid") >= 2), server.Log);
     }
 
     [Fact]

@@ -28,7 +28,7 @@ public class StartTests
         {
             App.StartLoggedIn(server);
             Assert.Contains("_textItem: \"Lights\"", App.Screen);
-            Assert.Contains("[Read][UInt][101]", server.Log); // the values are queried
+            Assert.True(StandIns.StepUntil(() => server.Log.Contains("[Read][UInt][101]")), server.Log); // the values are queried
         }
     }
 
