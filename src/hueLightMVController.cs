@@ -8,8 +8,9 @@ using static syvelin.Eden.SceneGraph;
 /// <summary>
 /// Binds a HUE light node to its row: the power switch writes the light's power Switch (or, without
 /// one, asks the RGB light plugin), the brightness writes its intensity Slider, and the colour
-/// pop-up writes its RGBLight; server values of the three sub-nodes are drawn back on the row.
-/// White lights only show power and brightness.
+/// pop-up writes its RGBLight and the scene's colour presets; server values of the three sub-nodes
+/// are drawn back on the row, and of the presets on the pop-up. White lights only show power and
+/// brightness.
 /// </summary>
 public class hueLightMVController : IBaseMVController
 {
@@ -99,12 +100,30 @@ public class hueLightMVController : IBaseMVController
                 // Written with alpha 0, as the RGB light expects.
                 _hueLightNode.color.SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(new Color(color.r, color.g, color.b, 0f))));
             };
+            List<ColorPreset> presets = _hueLightNode.scene.colorPresets;
+            for (int i = 0; i < presets.Count; i++)
+            {
+                _rgbPopUp.SetPresetColor(i, syvelinMathUtility.ColorFromUint32(presets[i].value));
+                presets[i].onValueChangeCallback += onPresetValueChangeCallback;
+            }
+            _rgbPopUp.onColorPresetClickCallback += (syvelinIGui3dEveRGBProController rgb, int id, Color color) =>
+            {
+                _hueLightNode.color.SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(new Color(color.r, color.g, color.b, 0f))));
+            };
+            _rgbPopUp.onColorPresetChangeCallback += (syvelinIGui3dEveRGBProController rgb, int id, Color color) =>
+            {
+                // A preset keeps the hue and saturation picked, with the slot's shade as brightness.
+                HSBColor preset = new HSBColor(color);
+                preset.b = rgb.GetPresetButton(id).shadeAlpha;
+                presets[id].SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(preset.ToColor())));
+            };
             _popupGfx.onClosePopUp = (syvelinIGui3dEvePopUpProController popup) =>
             {
                 if (!isListViewCmp)
                 {
                     syvelin.Unity.Gui.System.HideLayerPopUp();
                 }
+                presets.ForEach(x => x.onValueChangeCallback -= onPresetValueChangeCallback);
                 _rgbPopUp = null;
                 _popupGfx = null;
             };
@@ -131,6 +150,7 @@ public class hueLightMVController : IBaseMVController
                 subNode.onValueChangeCallback -= onValueChangeCallback;
             }
             _hueLightNode.onGuiBehaviourChangeCallback -= onGuiBehaviourChangeCallback;
+            _hueLightNode.scene.colorPresets.ForEach(x => x.onValueChangeCallback -= onPresetValueChangeCallback);
         }
         if (_popupGfx != null)
         {
@@ -216,6 +236,19 @@ public class hueLightMVController : IBaseMVController
             case EChanger.Model:
                 _eve.DispatchNodeValue(sender);
                 _hueLightGfx.isFeedbackBarVisible = true;
+                break;
+        }
+    }
+
+    private void onPresetValueChangeCallback(Base sender, EChanger eChanger)
+    {
+        switch (eChanger)
+        {
+            case EChanger.Eve:
+                _rgbPopUp.SetPresetColor(sender.scene.colorPresets.IndexOf((ColorPreset)sender), syvelinMathUtility.ColorFromUint32(((ColorPreset)sender).value));
+                break;
+            case EChanger.Model:
+                _eve.DispatchNodeValue(sender);
                 break;
         }
     }

@@ -169,6 +169,9 @@ public class ControlTests1
         Tap("backArrow");
         Assert.True(Shows(server, "115 #00FF00", () => row.GetColor.g > 0 && row.GetColor.r == 0 && row.GetColor.b == 0));
         Assert.True(Shows(server, "116 1", () => row.SwitchValue));
+        Tap("Hue light/_color");
+        Tap("_presetsHandler/7");                   // 900008 = #0080FF
+        Assert.True(Sent(server, "[UInt][115][16744192]"), server.Log);
     }
 
     [Fact]
