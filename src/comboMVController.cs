@@ -101,6 +101,7 @@ public class comboMVController : IBaseMVController
         if (index >= 0)
         {
             _comboGfx.selectedItem = index;
+            _comboGfx.Update();
         }
     }
 

@@ -44,8 +44,11 @@ public class ControlTests2
         App.Tap("Climate mode/_dropDown");
         App.Tap("_dropdownList/_driver/syvelin.Unity.DropDownItem");
         Sent(server, "[Write][UChar][108][0]");
-        server.Control("set 108 2");
-        Shows(() => row.selectedItem == 2 && !row.isFeedbackBarVisible, server);
+        server.Control("set 108 1");
+        var drawn = Row<syvelinGui3dDropDownPro>("Climate mode/_dropDown").syvelinController;  // the row draws the pushed entry
+        var entry = row.GetItem(1);
+        Shows(() => row.selectedItem == 1 && !row.isFeedbackBarVisible && drawn.text.text == entry.name
+            && drawn.icon.item.mesh.textureOffset == new Vector2(entry.textureTransform.z, entry.textureTransform.w), server);
     }
 
     [Fact]
