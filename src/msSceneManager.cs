@@ -70,7 +70,20 @@ public static class msSceneManager
         if (controller != null) Expand(controller.CurrentNode, controller, offlineMode);
     }
 
-    public static void ExpandScenarioIcon(Base node, syvelinIGui3dEveTabListProController tabList, msSceneController controller) { Expand(node, controller, node != null && node.scene.offlineMode); }
+    /// <summary>
+    /// A GoTo icon opens its target, main bar x and tab y (1-based), as BuildAtIndex does but as a
+    /// user click; any other scenario icon opens its own node.
+    /// </summary>
+    public static void ExpandScenarioIcon(Base node, syvelinIGui3dEveTabListProController tabList, msSceneController controller)
+    {
+        GoTo goTo = node as GoTo;
+        if (goTo == null) { Expand(node, controller, node != null && node.scene.offlineMode); return; }
+        MainBar mainBar = (goTo.x > 0 && goTo.y > 0) ? goTo.scene.GetChildByIndex(goTo.x - 1) as MainBar : null;
+        TabBar tabBar = mainBar != null ? mainBar.GetChildByIndex(goTo.y - 1) as TabBar : null;
+        if (tabBar != null && controller != null && controller.onClickedCallback != null)
+            controller.onClickedCallback(tabBar, !goTo.scene.offlineMode, false, true, goTo.x, goTo.y);
+    }
+
     public static void ExpandRemoteScenarioRow(Base node, msSceneController controller, bool offlineMode, ResourcesManager resources) { Expand(node, controller, offlineMode); }
     public static void ExpandFavoritesRow(Base node, msSceneController controller, bool offlineMode, ResourcesManager resources, Icon icon) { Expand(node, controller, offlineMode); }
 }

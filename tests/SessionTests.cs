@@ -96,6 +96,7 @@ public class SessionTests
         using var server = new StandIns.Server();
         App.StartLoggedIn(server);
         Assert.True(OnScreen("_zoomableContainer/Lamp") && OnScreen("Climate"));
+        Assert.True(TapAndWait("_zoomableContainer/Go to climate", () => OnScreen("_zoomableContainer/Temperature") && !OnScreen("Lamp")));   // menu 1, tab 2
 
         Assert.True(TapAndWait("_homeButton", () => OnScreen("Technical") && !OnScreen("Lamp")));
         Assert.True(TapAndWait("Technical", () => OnScreen("Scenes") && OnScreen("_zoomableContainer/Active power")));
