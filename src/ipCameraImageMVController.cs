@@ -16,6 +16,7 @@ public class ipCameraImageMVController : IBaseMVController
     private syvelinIGui3dEveIPCameraProController _cameraGfx;
     private msJPEG _jpeg;
     private Texture2D _texture;
+    private int _frameLoop;
     private msSceneController _msSceneController;
 
     public syvelinIGui3dBaseController baseGfx { get { return _cameraGfx; } }
@@ -46,7 +47,13 @@ public class ipCameraImageMVController : IBaseMVController
                 _jpeg = new msJPEG();
                 _jpeg.URL = _cameraNode.url;
                 _jpeg.Start();
-                behaviour.StartCoroutine(showFrames());
+                behaviour.StartCoroutine(showFrames(_frameLoop));
+                // Placing the row in an inactive container stops the loop; the row's fade-in starts it again.
+                _cameraGfx.item.onTransparencyCallback += (float transparency) =>
+                {
+                    if (behaviour.gameObject.activeInHierarchy)
+                        behaviour.StartCoroutine(showFrames(++_frameLoop));
+                };
             }
         }
     }
@@ -77,11 +84,12 @@ public class ipCameraImageMVController : IBaseMVController
     }
 
     /// <summary>
-    /// Each frame, shows the newest downloaded picture; ends when the controller is destroyed.
+    /// Each frame, shows the newest downloaded picture; ends when the controller is destroyed or a
+    /// newer loop starts.
     /// </summary>
-    private IEnumerator showFrames()
+    private IEnumerator showFrames(int loop)
     {
-        while (_jpeg != null && _cameraGfx != null)
+        while (_jpeg != null && _cameraGfx != null && loop == _frameLoop)
         {
             byte[] newest = null;
             byte[] frame;

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static syvelin.Eden.SceneGraph;
@@ -116,12 +118,17 @@ public class LogicTests2
     // The camera's URLs come from its value XML (pushed here with the server's set line, pointing at the
     // loopback camera): MJPEG frames and JPEG snapshots decoded into the view's texture. An RTSP
     // (mpeg4) address goes to the media player, whose open fails here with the error event; the view
-    // was still loading then, so it shows no error and falls back to the url_image snapshots.
+    // was still loading then, so it shows no error and falls back to the url_image snapshots. The camera
+    // snapshot component (129, its gui/imagepath at the loopback camera in a copy of the scene) shows them too.
     [Fact]
     public void IPCameraShowsMjpegFramesAndJpegSnapshotsAndFallsBackFromRtsp()
     {
         using var camera = new CameraStandIn(32, 24, 40, 30);
-        using var server = new StandIns.Server();
+        string scene = Path.GetTempFileName();            // the snapshot component 129 from the camera's snapshots
+        File.WriteAllText(scene, File.ReadAllText(typeof(LogicTests2).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
+            .First(a => a.Key == "SampleScene").Value).Replace("\"gui/imagepath\": \"http://camera.example/snapshot.jpg\"", "\"gui/imagepath\": \"" + camera.Url("/image.jpg") + "\""));
+        using var server = new StandIns.Server("--scene", scene);
+        File.Delete(scene);
         App.StartLoggedIn(server);
         var node = (IPCamera)Scene.components["128"][0];
         syvelinIGui3dEveIPCameraProController Show(string value, System.Func<bool> parsed)
@@ -142,6 +149,9 @@ public class LogicTests2
         Assert.True(Decoded(view, 40), "no snapshot for the RTSP camera");
         Assert.False(view.errorOnLoadCamera);
         Assert.True(view.loaderIsHide);
+        var snapshots = GameObject.Find("_zoomableContainer/Camera snapshot").GetComponent<syvelinGui3dEveIPCameraPro>().syvelinController;
+        Assert.True(Decoded(snapshots, 40), "no picture for the camera snapshot");
+        Assert.True(snapshots.loaderIsHide);
     }
 
     // The web page opens the URL of the server's value; the dynamic page opens its page view; the list
