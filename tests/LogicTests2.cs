@@ -75,8 +75,8 @@ public class LogicTests2
         var infos = new List<UPnPPlayerInfo>();
         msUtility.logicDataTunnelManager().onUPnPPlayerInfoResponse += i => infos.Add((UPnPPlayerInfo)i);
         Tap("_horizontalList/_driver/Media", "_zoomableContainer/Media", "Media server", "Music", "First track");
-        Shows("_playerControllerTitle\n                      _textItem: \"http://server.example/1.mp3\"", server);
-        Shows("_textItem: \"00:03:30\"", server);
+        Shows("_playerControllerTitle\n                      _textItem: \"First track\"", server);
+        Shows("_textItem: \"00:04:12\"", server);
         Tap("_playerControllerPlayPauseButton");
         Assert.True(StandIns.StepUntil(() => infos.Any(i => i.PlayerState == ERemotePlayerCurrentState.Pause)), server.Log);
         Vector2 handle = Host.PointOf("_playerControllerVolumeSlider/_sliderHandler").Value;

@@ -217,13 +217,23 @@ namespace EveServer
                 case "stop": p["playState"] = "stopped"; break;
                 case "volume": p["volumeValue"] = args["value"]?.ToString() ?? p["volumeValue"]; break;
                 case "mute": p["muteValue"] = args["value"]?.ToString() ?? p["muteValue"]; break;
-                case "playurl": p["trackName"] = args["url"]?.ToString() ?? ""; p["playState"] = "playing"; break;
+                case "playurl":                                                  // the played item's entry in the library
+                    string url = args["url"]?.ToString() ?? "";
+                    var item = (up["folders"] as JsonObject ?? new JsonObject()).SelectMany(f => f.Value.AsArray()).FirstOrDefault(e => (string)FolderData(e)?["item_uri"] == url);
+                    p["trackName"] = item?["name"]?.ToString() ?? url; p["artistName"] = (string)FolderData(item)?["artist"] ?? "";
+                    p["trackDuration"] = (string)FolderData(item)?["duration"] ?? "00:00:00"; p["playState"] = "playing"; break;
                 case "playermode": p["playMode"] = args["playerMode"]?.ToString() ?? p["playMode"]; break;
                 default: if (key.StartsWith("playmode")) p["playMode"] = key.Substring(8); else if (key != "nexttrack" && key != "previoustrack") return false; break;
             }
             answer["playerinfo"] = PlayerInfo(udn);
             answer["udn"] = udn;
             return true;
+        }
+
+        // A library entry's folder_data as an object (none for a folder's empty one).
+        static JsonObject FolderData(JsonNode entry)
+        {
+            try { return JsonNode.Parse((string)entry?["folder_data"]) as JsonObject; } catch (Exception) { return null; }
         }
 
         // Devices as the client's graph reads them; a "model" object is sent base64-encoded.
@@ -252,7 +262,7 @@ namespace EveServer
                 if ((string)d["device_type"] == "player")
                     players[(string)d["udn"]] = new Dictionary<string, string>
                     {
-                        ["trackPosition"] = "00:00:00", ["trackDuration"] = "00:03:30", ["playMode"] = "normal", ["playState"] = "stopped",
+                        ["trackPosition"] = "00:00:00", ["trackDuration"] = "00:00:00", ["playMode"] = "normal", ["playState"] = "stopped",
                         ["volumeValue"] = "30", ["muteValue"] = "False", ["trackName"] = "", ["artistName"] = "", ["albumArtURI"] = ""
                     };
             var ci = project.StandIn["checkin"] as JsonObject;
