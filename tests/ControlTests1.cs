@@ -30,20 +30,14 @@ public class ControlTests1
 
     static void Hold(string target, int frames = 40)
     {
-        Vector2 p = Host.PointOf(target).Value;
-        Host.Press(p, TouchPhase.Began, true); Engine.Step();
-        for (int i = 0; i < frames; i++) { Host.Press(p, TouchPhase.Stationary, true); Engine.Step(); }
-        Host.Press(p, TouchPhase.Ended, false); Engine.Step();
-        Engine.SetMouse(p, false); Wait(0.3);
+        Host.Gesture(Host.PointOf(target).Value, Vector2.zero, frames, Engine.Step);
+        Wait(0.3);
     }
 
     static void Drag(string target, float dx)
     {
-        Vector2 from = Host.PointOf(target).Value, to = from + new Vector2(dx, 0);
-        Host.Press(from, TouchPhase.Began, true); Engine.Step();
-        for (int i = 1; i <= 10; i++) { Host.Press(Vector2.Lerp(from, to, i / 10f), TouchPhase.Moved, true); Engine.Step(); }
-        Host.Press(to, TouchPhase.Ended, false); Engine.Step();
-        Engine.SetMouse(to, false); Wait(0.3);
+        Host.Gesture(Host.PointOf(target).Value, new Vector2(dx, 0), 10, Engine.Step);
+        Wait(0.3);
     }
 
     static bool Blue(Color c) => c.r < 0.01f && c.g < 0.01f && c.b > 0.99f;

@@ -21,14 +21,7 @@ public class SessionTests
 
     static void LongPress(string name)
     {
-        Vector2 p = Host.PointOf(name).Value;
-        Host.Press(p, TouchPhase.Began, true);
-        App.Steps(1);
-        Host.Press(p, TouchPhase.Stationary, true);
-        App.Steps(45);                                     // > 0.5 s of frames: a long press
-        Host.Press(p, TouchPhase.Ended, false);
-        App.Steps(1);
-        Engine.SetMouse(p, false);
+        Host.Gesture(Host.PointOf(name).Value, Vector2.zero, 45, Engine.Step);   // > 0.5 s of frames: a long press
         App.Steps(10);
     }
 

@@ -1,7 +1,7 @@
 // Host: plays the engine's part for the program (not Unity). It creates the scene's root object with
 // its root component (eveSelector unless --root names another), runs the stand-in's frame loop for N
-// frames or until Application.Quit, feeds taps, typed text and keys, and at the end prints the active objects
-// and their texts. Tests use its input and print helpers too.
+// frames or until Application.Quit, feeds taps, holds, drags, typed text, keys and pauses, and at the end prints the
+// active objects and their texts. Tests use its input (holds and drags too) and print helpers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -14,8 +14,13 @@ public static class Host
 {
     const string Usage = "usage: Host [--root TYPE] [--frames N] [--size WxH] [--dpi D] [--userdata DIR] [--resources DIR]\n" +
                          "            [--pref KEY=VALUE]... [--tap FRAME:OBJECTNAME | --tap FRAME:X,Y]... [--type FRAME:TEXT]... [--key FRAME:KEY]... [--fast]\n" +
+                         "            [--hold FRAME:TARGET[:FRAMES]]... [--drag FRAME:TARGET:DX,DY[:FRAMES]]... [--pause FRAME:FRAMES]...\n" +
                          "            [--search ADDRESS:PORT[:LOCALPORT]] (where the auto-search asks, instead of 255.255.255.255:17001)\n" +
                          "            [--camera PICTURE.png] (what the camera sees)";
+
+    // Frames of a hold unless given: 0.75 s at 60 a second, past the app's long press (downThresholdTime, 0.5 s).
+    const int HoldFrames = 45;
+    const int DragFrames = 10;
 
     static int Main(string[] args)
     {
@@ -27,6 +32,9 @@ public static class Host
         var typed = new List<(int frame, string text)>();
         var keys = new List<(int frame, string key)>();
         var prefs = new List<string>();
+        var gestures = new List<(int frame, string target, Vector2 delta, int frames)>();
+        var pauses = new List<(int frame, int frames)>();
+        string[] g;
         syvelin.Eden.EveSearch.address = "127.0.0.1"; // the auto-search asks this machine unless --search says otherwise
         try
         {
@@ -45,6 +53,13 @@ public static class Host
                     case "--tap": c = v.IndexOf(':'); taps.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
                     case "--type": c = v.IndexOf(':'); typed.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
                     case "--key": c = v.IndexOf(':'); keys.Add((int.Parse(v.Substring(0, c)), v.Substring(c + 1))); i++; break;
+                    case "--hold": g = v.Split(':'); gestures.Add((int.Parse(g[0]), g[1], Vector2.zero, g.Length > 2 ? int.Parse(g[2]) : HoldFrames)); i++; break;
+                    case "--drag":
+                        g = v.Split(':'); var d = g[2].Split(','); i++;
+                        gestures.Add((int.Parse(g[0]), g[1], new Vector2(float.Parse(d[0], CultureInfo.InvariantCulture), float.Parse(d[1], CultureInfo.InvariantCulture)),
+                            g.Length > 3 ? int.Parse(g[3]) : DragFrames));
+                        break;
+                    case "--pause": g = v.Split(':'); pauses.Add((int.Parse(g[0]), int.Parse(g[1]))); i++; break;
                     case "--fast": fast = true; break;
                     case "--camera": Engine.CameraPicture = new Texture2D(1, 1); Engine.CameraPicture.LoadImage(System.IO.File.ReadAllBytes(v)); i++; break;
                     case "--search":
@@ -69,9 +84,27 @@ public static class Host
         typeof(GameObject).GetMethod("AddComponent").MakeGenericMethod(type).Invoke(scene, null);
 
         var released = new Dictionary<int, Vector2>();
+        var began = new Dictionary<int, Vector2>(); // gesture → where its touch began
         for (int f = 1; f <= frames && !Engine.QuitRequested; f++)
         {
             var start = DateTime.UtcNow;
+            foreach (var (frame, n) in pauses)
+            {
+                if (f == frame) { Console.WriteLine("[host] frame " + f + ": to the background for " + n + " frames"); Engine.Pause(true); }
+                if (f == frame + n) { Console.WriteLine("[host] frame " + f + ": back from the background"); Engine.Pause(false); }
+            }
+            for (int k = 0; k < gestures.Count; k++)
+            {
+                var (frame, target, delta, n) = gestures[k];
+                if (f == frame)
+                {
+                    Vector2? p = PointOf(target);
+                    string what = delta == Vector2.zero ? "hold " + target : "drag " + target + " by " + delta;
+                    if (p == null) Console.WriteLine("[host] frame " + f + ": nothing to " + what);
+                    else { Console.WriteLine("[host] frame " + f + ": " + what + " at " + p.Value + " for " + n + " frames"); began[k] = p.Value; }
+                }
+                if (began.TryGetValue(k, out var from) && f - frame <= n + 1) Press(from, delta, n, f - frame);
+            }
             if (released.TryGetValue(f, out var up)) Press(up, TouchPhase.Ended, false);
             foreach (var (_, key) in keys.Where(k => k.frame == f - 1)) Engine.SetKey(key, false);
             foreach (var (_, key) in keys.Where(k => k.frame == f)) Engine.SetKey(key, true);
@@ -112,6 +145,20 @@ public static class Host
     {
         Engine.SetTouches(new Touch { fingerId = 0, position = p, phase = phase, tapCount = 1, deltaTime = Engine.FrameTime });
         Engine.SetMouse(p, down);
+    }
+
+    // Frame k of a touch that begins at from (k = 0), is held or moved by delta * k / frames (1..frames) and is
+    // lifted at from + delta (frames + 1): the host's --hold and --drag, and the tests' holds and drags.
+    public static void Press(Vector2 from, Vector2 delta, int frames, int k)
+    {
+        Vector2 p = from + delta * Math.Min(k, frames) / frames;
+        Press(p, k == 0 ? TouchPhase.Began : k > frames ? TouchPhase.Ended : delta == Vector2.zero ? TouchPhase.Stationary : TouchPhase.Moved, k <= frames);
+    }
+
+    // The whole gesture, step() after each of its frames.
+    public static void Gesture(Vector2 from, Vector2 delta, int frames, Action step)
+    {
+        for (int k = 0; k <= frames + 1; k++) { Press(from, delta, frames, k); step(); }
     }
 
     // "X,Y" in pixels, or the screen point of an active object's centre as seen by the topmost on-screen camera

@@ -80,12 +80,7 @@ static class App
     {
         Vector2? p = Host.PointOf(target);
         if (p == null) return false;
-        Host.Press(p.Value, TouchPhase.Began, true);
-        Engine.Step();
-        for (int i = 1; i <= frames; i++) { Host.Press(p.Value + new Vector2(dx, dy) * i / frames, TouchPhase.Moved, true); Engine.Step(); }
-        Host.Press(p.Value + new Vector2(dx, dy), TouchPhase.Ended, false);
-        Engine.Step();
-        Engine.SetMouse(p.Value + new Vector2(dx, dy), false);
+        Host.Gesture(p.Value, new Vector2(dx, dy), frames, Engine.Step);
         Engine.Step();
         return true;
     }
@@ -95,12 +90,7 @@ static class App
     {
         Vector2? p = Host.PointOf(target);
         if (p == null) return false;
-        Host.Press(p.Value, TouchPhase.Began, true);
-        Engine.Step();
-        for (float t = 0; t < seconds; t += Engine.FrameTime) { Host.Press(p.Value, TouchPhase.Stationary, true); Engine.Step(); }
-        Host.Press(p.Value, TouchPhase.Ended, false);
-        Engine.Step();
-        Engine.SetMouse(p.Value, false);
+        Host.Gesture(p.Value, Vector2.zero, (int)(seconds / Engine.FrameTime) + 1, Engine.Step);
         Engine.Step();
         return true;
     }
