@@ -160,7 +160,7 @@ public class CheckInPermission
             // Dates use the invariant short "g" pattern, which has no seconds, so seconds are lost
             // on a round trip; 10:15:42 comes back as 10:15.
             json += "{" +
-                    "\"id\":\"" + permission.ID + "\"," +
+                    "\"id\":\"" + CheckInUser.EscapeJson(permission.ID) + "\"," +
                     "\"user\":" + CheckInUser.ToJSON(permission.User) + "," +
                     "\"start\":\"" + permission.Start.ToString("g", CultureInfo.InvariantCulture) + "\"," +
                     "\"end\":\"" + permission.End.ToString("g", CultureInfo.InvariantCulture) + "\"," +
@@ -188,7 +188,7 @@ public class CheckInPermission
     {
         string json = "{";
 
-        json += "\"id\":\"" + permission.ID + "\"," +
+        json += "\"id\":\"" + CheckInUser.EscapeJson(permission.ID) + "\"," +
                 "\"user\":" + CheckInUser.ToJSON(permission.User) + "," +
                 "\"start\":\"" + permission.Start.ToString("g", CultureInfo.InvariantCulture) + "\"," +
                 "\"end\":\"" + permission.End.ToString("g", CultureInfo.InvariantCulture) + "\"," +
@@ -217,18 +217,19 @@ public class CheckInPermission
 
                 if (j != null)
                 {
-                    // Shared across iterations, so an object missing a key reuses the previous
-                    // permission's value.
-                    string id = "";
-                    CheckInUser user = null;
-                    DateTime start = DateTime.MinValue;
-                    DateTime end = DateTime.MinValue;
-                    int dayMask = 0;
-                    bool isDailyInterval = false;
-                    List<CheckInGate> gates = null;
-
                     foreach (Dictionary<string, object> o in j)
                     {
+                        // Reset for each element, so an object missing a key gets the default value.
+                        string id = "";
+                        CheckInUser user = null;
+                        DateTime start = DateTime.MinValue;
+                        DateTime end = DateTime.MinValue;
+                        int dayMask = 0;
+                        bool isDailyInterval = false;
+                        List<CheckInGate> gates = null;
+
+                        try
+                        {
                         if (o.ContainsKey("id"))
                         {
                             id = o["id"].ToString();
@@ -242,7 +243,7 @@ public class CheckInPermission
                         if (o.ContainsKey("start"))
                         {
                             // Parse and not TryParse: one bad date throws, and the catch drops
-                            // this permission and every later one in the array.
+                            // only this permission.
                             start = DateTime.Parse(o["start"].ToString(), CultureInfo.InvariantCulture);
                         }
                         if (o.ContainsKey("end"))
@@ -263,6 +264,10 @@ public class CheckInPermission
                         }
 
                         output.Add(new CheckInPermission(user, start, end, dayMask, isDailyInterval, gates) { ID = id });
+                        }
+                        catch (Exception)
+                        {
+                        }
                     }
                 }
             }
