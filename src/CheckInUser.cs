@@ -142,11 +142,11 @@ public class CheckInUser
         foreach (var user in users)
         {
             json += "{" +
-                    "\"id\":\"" + user.ID + "\"," +
-                    "\"name\":\"" + user.name + "\"," +
-                    "\"surname\":\"" + user.surname + "\"," +
-                    "\"phone\":\"" + user.phone + "\"," +
-                    "\"email\":\"" + user.email + "\"," +
+                    "\"id\":\"" + EscapeJson(user.ID) + "\"," +
+                    "\"name\":\"" + EscapeJson(user.name) + "\"," +
+                    "\"surname\":\"" + EscapeJson(user.surname) + "\"," +
+                    "\"phone\":\"" + EscapeJson(user.phone) + "\"," +
+                    "\"email\":\"" + EscapeJson(user.email) + "\"," +
                     "\"accessCodes\":[";
 
             // A null access-code list is written as an empty array, so after a round trip it reads
@@ -155,7 +155,7 @@ public class CheckInUser
             {
                 foreach (var accCode in user.accessCodes)
                 {
-                    json += "\"" + accCode + "\",";
+                    json += "\"" + EscapeJson(accCode) + "\",";
                 }
 
                 // Removes the comma after the last code only when at least one code was written.
@@ -191,18 +191,18 @@ public class CheckInUser
 
         // Throws NullReferenceException when user is null; CheckInPermission.ToJSON passes its
         // User unchecked.
-        json += "\"id\":\"" + user.ID + "\"," +
-                "\"name\":\"" + user.name + "\"," +
-                "\"surname\":\"" + user.surname + "\"," +
-                "\"phone\":\"" + user.phone + "\"," +
-                "\"email\":\"" + user.email + "\"," +
+        json += "\"id\":\"" + EscapeJson(user.ID) + "\"," +
+                "\"name\":\"" + EscapeJson(user.name) + "\"," +
+                "\"surname\":\"" + EscapeJson(user.surname) + "\"," +
+                "\"phone\":\"" + EscapeJson(user.phone) + "\"," +
+                "\"email\":\"" + EscapeJson(user.email) + "\"," +
                 "\"accessCodes\":[";
 
         if (user.accessCodes != null)
         {
             foreach (var accCode in user.accessCodes)
             {
-                json += "\"" + accCode + "\",";
+                json += "\"" + EscapeJson(accCode) + "\",";
             }
 
             if (user.accessCodes.Count > 0)
@@ -234,17 +234,16 @@ public class CheckInUser
 
                 if (j != null)
                 {
-                    // These are shared across loop iterations, so a missing field inherits the
-                    // value from the previous user in the array.
-                    string id = "";
-                    string name = "";
-                    string surname = "";
-                    string phone = "";
-                    string email = "";
-                    List<string> accessCodes = null;
-
+                    // These are reset for each user, so a missing field keeps its default value.
                     foreach (Dictionary<string, object> o in j)
                     {
+                        string id = "";
+                        string name = "";
+                        string surname = "";
+                        string phone = "";
+                        string email = "";
+                        List<string> accessCodes = null;
+
                         if (o.ContainsKey("id"))
                         {
                             id = o["id"].ToString();
@@ -362,6 +361,28 @@ public class CheckInUser
         }
 
         return output;
+    }
+
+    /// <summary>
+    /// Escapes a string value for use inside a JSON string literal
+    /// </summary>
+    internal static string EscapeJson(string value)
+    {
+        if (value == null) return "";
+        var sb = new System.Text.StringBuilder();
+        foreach (char c in value)
+        {
+            switch (c)
+            {
+                case '"': sb.Append("\\\""); break;
+                case '\\': sb.Append("\\\\"); break;
+                default:
+                    if (c < ' ') sb.Append("\\u").Append(((int)c).ToString("x4"));
+                    else sb.Append(c);
+                    break;
+            }
+        }
+        return sb.ToString();
     }
     #endregion
 }
