@@ -112,9 +112,9 @@ public class CheckInZone
         foreach (var zone in zones)
         {
             json += "{" +
-                    "\"id\":\"" + zone.ID + "\"," +
-                    "\"eve_id\":\"" + zone.eve_id + "\"," +
-                    "\"name\":\"" + zone.name + "\"," +
+                    "\"id\":\"" + CheckInUser.EscapeJson(zone.ID) + "\"," +
+                    "\"eve_id\":\"" + CheckInUser.EscapeJson(zone.eve_id) + "\"," +
+                    "\"name\":\"" + CheckInUser.EscapeJson(zone.name) + "\"," +
                     "\"gates\":" + CheckInGate.ToJSON(zone.gates) +
                    "},";
         }
@@ -138,9 +138,9 @@ public class CheckInZone
         // Gates are serialized through CheckInGate.ToJSON, which throws if the gate list is null.
         string json = "{";
         
-        json += "\"id\":\"" + zone.ID + "\"," +
-                "\"eve_id\":\"" + zone.eve_id + "\"," +
-                "\"name\":\"" + zone.name + "\"," +
+        json += "\"id\":\"" + CheckInUser.EscapeJson(zone.ID) + "\"," +
+                "\"eve_id\":\"" + CheckInUser.EscapeJson(zone.eve_id) + "\"," +
+                "\"name\":\"" + CheckInUser.EscapeJson(zone.name) + "\"," +
                 "\"gates\":" + CheckInGate.ToJSON(zone.gates);
 
         json += "}";
@@ -164,15 +164,13 @@ public class CheckInZone
 
                if (j != null)
                 {
-                    // Declared outside the loop, so fields left out of one zone carry over from
-                    // the zone before it.
-                    string id = "";
-                    string eve_id = "";
-                    string name = "";
-                    List<CheckInGate> gates = null;
-
                     foreach (Dictionary<string, object> o in j)
                     {
+                        // Declared inside the loop, so fields left out of one zone keep their defaults.
+                        string id = "";
+                        string eve_id = "";
+                        string name = "";
+                        List<CheckInGate> gates = null;
                         if (o.ContainsKey("id"))
                         {
                             id = o["id"].ToString();
@@ -190,7 +188,7 @@ public class CheckInZone
                             gates = CheckInGate.ToCheckInGates(JSON.ToJSON(o["gates"]));
                         }
 
-                        // gates stays null when no zone so far had a "gates" key; a null list then
+                        // gates stays null when this zone has no "gates" key; a null list then
                         // makes ToJSON throw.
                         output.Add(new CheckInZone(eve_id, name, gates) { ID = id });
                     }
