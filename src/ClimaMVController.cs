@@ -17,6 +17,7 @@ public class climaMVController : IBaseMVController {
     private syvelinIGui3dEveChronothermostatProController _chronothermostatGfxPopUp;
     private msSceneController _msSceneController;
     private Icon _tmpIcon;
+    private mSceneControllerEvent _onReloadScene;
 
     private UnityEngine.Color32 iconColor = UnityEngine.Color.clear;
 
@@ -93,7 +94,7 @@ public class climaMVController : IBaseMVController {
 
         // On scene reload both popups are destroyed and their references cleared, so the next
         // click builds new ones instead of touching destroyed objects.
-        msSceneController.onReloadScene += () => {
+        msSceneController.onReloadScene += _onReloadScene = () => {
             if (_popUpGfx != null) {
                 UnityEngine.Object.Destroy(_popUpGfx.item.gameObject);
                 _popUpGfx = null;
@@ -640,7 +641,7 @@ public class climaMVController : IBaseMVController {
 
                 _popUpGfx.list.AddItem(_climaPopUp);
                 // Removes every node-to-view callback added while building, so a closed popup
-                // stops receiving updates. The timed thermostat row callback is not removed here.
+                // stops receiving updates.
                 _popUpGfx.onClosePopUp = s => {
                     if (_climaNode != null) {
                         if (_climaNode.powerOnScenario != null) {
@@ -673,6 +674,10 @@ public class climaMVController : IBaseMVController {
                         if (_climaNode.onOffSwitch != null)
                         {
                             _climaNode.onOffSwitch.onValueChangeCallback -= onSwitchOnOffChange;
+                        }
+                        if (_climaNode.timedThermostat != null)
+                        {
+                            _climaNode.timedThermostat.onValueChangeCallback -= onTimedThermostatChange;
                         }
                     }
 
@@ -748,6 +753,7 @@ public class climaMVController : IBaseMVController {
     /// </summary>
     public void Destroy() {
         msUtility.onChangeEditMode -= onChangeEditMode;
+        msSceneController.onReloadScene -= _onReloadScene;
 
         if (_climaNode != null) {
             if (_climaNode.powerOnScenario != null) {
@@ -783,6 +789,7 @@ public class climaMVController : IBaseMVController {
             }
             if (_climaNode.timedThermostat != null) {
                 _climaNode.timedThermostat.onValueChangeCallback -= onPopUpValueChangeCallback;
+                _climaNode.timedThermostat.onValueChangeCallback -= onTimedThermostatChange;
             }
             // The close handler is detached before the popup is destroyed, so its unsubscribe and
             // hide-layer steps do not run during teardown.
