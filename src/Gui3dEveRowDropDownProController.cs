@@ -142,7 +142,12 @@ public class syvelinGui3dEveRowDropDownProController : syvelinIGui3dEveRowDropDo
   public syvelinGui3dEveRowProEvent onClickedCallback
   {
     get { return (this._onClickedCallback); }
-    set { this._onClickedCallback = value; }
+    set
+    {
+      this._baseItem.onClickedCallback -= this._onClickedCallback;
+      this._onClickedCallback = value;
+      this._baseItem.onClickedCallback += value;
+    }
   }
 
   public syvelinGui3dEveRowChildComponentProEvent onClickComponentCallback
@@ -336,14 +341,14 @@ public class syvelinGui3dEveRowDropDownProController : syvelinIGui3dEveRowDropDo
   } 
 
   /// <summary>
-  /// When disabled, the value is inverted and scaled by the skin's disable factor. For example,
-  /// with transparency 0.2 and factor 0.5 the children get 0.8 * 0.5 = 0.4.
+  /// When disabled, the opacity is scaled by the skin's disable factor. For example, with
+  /// transparency 0.2 and factor 0.5 the children get 1 - 0.8 * 0.5 = 0.6.
   /// </summary>
   private void onTransparencyChanged(float transparency)
   {
     if (this._isDisable)
     {
-      this._textDrp.item.transparency = this._dropDown.item.transparency = (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+      this._textDrp.item.transparency = this._dropDown.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
     }
     else
     {
@@ -500,7 +505,7 @@ public class syvelinGui3dEveRowDropDownProController : syvelinIGui3dEveRowDropDo
 
     if (this._isDisable)
     {
-      this._dropDown.item.transparency = (1 - this._baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+      this._dropDown.item.transparency = 1 - (1 - this._baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
 
       // Pushes the state to the base item again here because the base Update below redraws from
       // it.
