@@ -267,10 +267,13 @@ public class JalrovexScreenshot : MonoBehaviour
             // Clearing the target lets the camera render to the screen again between captures.
             oCam.targetTexture = null;
             RenderTexture.active = null;
+            rt.Release();
+            Destroy(rt);
             byte[] bytes = screenShot.EncodeToPNG();
+            Destroy(screenShot);
             fs = System.IO.File.Open(
                 path + data.Name,
-                System.IO.FileMode.OpenOrCreate,
+                System.IO.FileMode.Create,
                 System.IO.FileAccess.ReadWrite
             );
             fs.Write(bytes, 0, bytes.Length);
