@@ -79,10 +79,8 @@ internal class powerMeterMVController : IBaseMVController
 
         msUtility.onChangeEditMode += new msUtilityEvent(this.onChangeEditMode);
 
-        // This lambda is never removed in Destroy, so it still runs after Destroy. It only touches
-        // fields that Destroy sets to null and checks each one, so a later reload finds nothing to
-        // act on.
-        global::msSceneController.onReloadScene += () =>
+        // Destroy removes this lambda; it closes the popups itself, so nothing is lost on a reload.
+        global::msSceneController.onReloadScene += this._onReloadScene = () =>
         {
             if (!msScreen.IsForced)
             {
@@ -199,6 +197,7 @@ internal class powerMeterMVController : IBaseMVController
                 // The first icon is required. An empty icons list throws here while the row is
                 // being built, before any popup exists.
                 this._iconPowerPopUp = this._node.powerChart.icons[0];
+                this._node.powerChart.onValueChangeCallback += this.onPowerChartValueChangeCallback;
 
                 //GUI POPUP
                 if (this._node.powerChart.enableDataReceive != null)
@@ -411,6 +410,7 @@ internal class powerMeterMVController : IBaseMVController
             if (this._node.energyChart != null)
             {
                 this._iconEnergyPopUp = this._node.energyChart.icons[0];
+                this._node.energyChart.onValueChangeCallback += this.onEnergyChartValueChangeCallback;
 
                 //GUI POPUP
                 if (this._node.energyChart.enableDataReceive != null)
@@ -616,6 +616,7 @@ internal class powerMeterMVController : IBaseMVController
     public void Destroy()
     {
         msUtility.onChangeEditMode -= this.onChangeEditMode;
+        global::msSceneController.onReloadScene -= this._onReloadScene;
         // Stop comes before Term so that no refresh tick fires during teardown.
         if (this._powerChartRequestTimer != null)
         {
@@ -645,9 +646,8 @@ internal class powerMeterMVController : IBaseMVController
 
             if (this._node.powerChart != null)
             {
-                // onPowerChartValueChangeCallback and onEnergyChartValueChangeCallback are only
-                // removed here. The constructor never adds them, so those handlers only run if
-                // they are attached somewhere else.
+                // onPowerChartValueChangeCallback and onEnergyChartValueChangeCallback are added
+                // by the constructor and removed here.
                 this._node.powerChart.onValueChangeCallback -= this.onPowerChartValueChangeCallback;
 
                 if (this._node.powerChart.viewSelector != null)
@@ -1224,6 +1224,7 @@ internal class powerMeterMVController : IBaseMVController
     private syvelinIGui3dEvePowerMeterProController _baseGfx;
 
     private msSceneController _msSceneController;
+    private mSceneControllerEvent _onReloadScene;
 
     //GUI POPUP
     private syvelinIGui3dEveChartProController _powerChartPopUp;
