@@ -111,10 +111,9 @@ namespace Services.Helpers
             get
             {
                 var list = new List<string>();
-                // Iterates the whole backing array, so after a Remove or Clear the unused slots
-                // show up as null keys; KeyCollection is bounded by Count instead.
-                foreach (var pair in _pairs)
-                    list.Add(pair.Key);
+                // Bounded by Count, like KeyCollection, so unused slots of the backing array are skipped.
+                for (var i = 0; i < _count; i++)
+                    list.Add(_pairs[i].Key);
                 return list;
             }
         }
@@ -135,8 +134,8 @@ namespace Services.Helpers
             get
             {
                 var list = new List<string>();
-                foreach (var pair in _pairs)
-                    list.Add(pair.Value);
+                for (var i = 0; i < _count; i++)
+                    list.Add(_pairs[i].Value);
                 return list;
             }
         }
