@@ -488,7 +488,7 @@ public class VideoStreaming {
                 if (_mjpeg != null)
                 {
                     _mjpeg.Stop();
-                    _mjpeg.Start(AddressFamily.InterNetwork);
+                    _mjpeg.Start(_addressFamily);
                 }
             }
             catch { }
@@ -497,7 +497,7 @@ public class VideoStreaming {
                 if (_imageStream != null)
                 {
                     _imageStream.Stop();
-                    _imageStream.Start(AddressFamily.InterNetwork);
+                    _imageStream.Start(_addressFamily);
                 }
             }
             catch { }
