@@ -344,7 +344,8 @@ public class ZwaveDeviceConfiguration
                         }
                         // As with the parameter names, each description child's first attribute is
                         // taken as its culture.
-                        List<NanoXMLNode> nodeConfig = valueNode["description"].SubNodes.ToList<NanoXMLNode>();
+                        NanoXMLNode descriptionNode = valueNode["description"];
+                        List<NanoXMLNode> nodeConfig = descriptionNode != null ? descriptionNode.SubNodes.ToList<NanoXMLNode>() : new List<NanoXMLNode>();
                         List<CultureString> descriptions = new List<CultureString>();
                         foreach (NanoXMLNode n in nodeConfig)
                         {
