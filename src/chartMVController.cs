@@ -21,6 +21,7 @@ public class chartMVController : IBaseMVController {
     EMsScreenOrientation defaultOrientation;
 	syvelin.Eden.SceneGraph.Icon _iconPopUp;
 	msSceneController _msSceneController;
+	mSceneControllerEvent _onReloadScene;
 
 	public syvelin.Eden.SceneGraph.Chart ChartNode{
 		get{return _chartNode;}
@@ -79,9 +80,9 @@ public class chartMVController : IBaseMVController {
 		
 		msUtility.onChangeEditMode += new msUtilityEvent(onChangeEditMode);
 	   
-		// msSceneController is dereferenced without a null check here even though the parameter
-		// defaults to null; a caller that omits it gets an exception.
-		msSceneController.onReloadScene += delegate() {
+		// onReloadScene is static, so a null msSceneController is fine here; Destroy removes the
+		// handler and runs it once, since a reload destroys the controllers first.
+		msSceneController.onReloadScene += _onReloadScene = delegate() {
             // Setting Portrait then Eve forces an orientation change even when the screen is
             // already in Eve mode.
             if (!msScreen.IsForced)
@@ -373,6 +374,7 @@ public class chartMVController : IBaseMVController {
 		// Unsubscribing with a new delegate works because delegate equality compares target and
 		// method.
 		msUtility.onChangeEditMode -= new msUtilityEvent(onChangeEditMode);
+		msSceneController.onReloadScene -= _onReloadScene;
 		if(_requestTimer != null){
 			_requestTimer.Stop();
 			// Term is called after Stop so the timer can't fire into the cleared fields below.
@@ -398,6 +400,7 @@ public class chartMVController : IBaseMVController {
 		_chartNode = null;
 		_chartGfx = null;
 		_chartPopUp = null;
+		_onReloadScene();
 	}
 	
 	public void UpdatePresentation()
