@@ -23,6 +23,7 @@ public class chronothermostatMVController : IBaseMVController
     private SceneWeekTimerCollection timers;
     private msSceneController _msSceneController;
     private bool _isListViewCmp;
+    private mSceneControllerEvent _onReloadScene;
 
     private IconModel _iconSwitch = new IconModel();
     
@@ -83,7 +84,7 @@ public class chronothermostatMVController : IBaseMVController
         // On scene reload the popup's callbacks are cleared and the reference dropped so the old
         // popup can no longer write into the node. The row is then re-synced from the node's mode.
         // The popup GameObject is destroyed whether or not the node is still present.
-        global::msSceneController.onReloadScene += () => {
+        global::msSceneController.onReloadScene += _onReloadScene = () => {
             if (_chronothermostatGfxPopUp != null && _chronothermostatNode != null)
             {
                 _chronothermostatGfxPopUp.onTemperatureChangeCallback = null;
@@ -317,6 +318,7 @@ public class chronothermostatMVController : IBaseMVController
         // Every subscription is removed before the fields are nulled, so handlers do not run on a
         // destroyed presenter.
         msUtility.onChangeEditMode -= onChangeEditMode;
+        global::msSceneController.onReloadScene -= _onReloadScene;
 
         if (_chronothermostatNode != null)
         {
@@ -331,6 +333,7 @@ public class chronothermostatMVController : IBaseMVController
 
         if (_timerGfx != null)
         {
+            _chronothermostatNode.scene.logicDataTunnel.onValueChangeCallback -= onCalendarDaysLogicDataMessage;
             UnityEngine.Object.Destroy(_timerGfx.item.gameObject);
             _timerGfx = null;
         }
