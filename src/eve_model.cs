@@ -1200,12 +1200,19 @@ public class eve_model : MonoBehaviour
 
     IEnumerator co_DownloadSliderError()
     {
+        Color32 clStart = new Color32();
         try
         {
-            Color32 clStart = _loginLoader.Slider.filledAreaColor;
+            clStart = _loginLoader.Slider.filledAreaColor;
             _loginLoader.Slider.filledAreaColor = new Color32(255, 79, 0, 100);
+        }
+        catch (Exception)
+        {
+        }
 
-            new WaitForSeconds(1.0f);
+        yield return new WaitForSeconds(1.0f);
+        try
+        {
             _loginLoader.Slider.filledAreaColor = clStart;
         }
         catch (Exception)
@@ -1468,8 +1475,9 @@ public class eve_model : MonoBehaviour
                 _sceneController.SetMode(mode);
             };
         }
-        catch (Exception)
+        catch (Exception e)
         {
+            Console.WriteLine(e);
         }
         _logicDataTunnelManager.RefreshUPnPGraph();
     }
@@ -3170,7 +3178,7 @@ public class eve_model : MonoBehaviour
                                                         _configurationParameterPopUp.oneItem = false;
                                                         _configurationParameterPopUp.Update();
 
-                                                        ZwaveDeviceConfiguration conf = null;
+                                                        ZwaveDeviceConfiguration conf = configuration;
 
                                                         if (conf != null)
                                                         {
