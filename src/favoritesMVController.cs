@@ -34,6 +34,9 @@ public class favoritesMVController : IBaseMVController
     //Internal MVC for rows
     List<IBaseMVController> mvcList = new List<IBaseMVController>();
 
+    // Favourites the popup could not show; SaveData keeps them.
+    List<Base> _notShown = new List<Base>();
+
     /// <summary>
     /// msSceneController is optional. Without it, the recording buttons do nothing and EditUI
     /// removal skips the refresh.
@@ -83,13 +86,14 @@ public class favoritesMVController : IBaseMVController
             // whose type has no builder below, are skipped.
             _favoritesGfx.onFavoritesPopUpClick += delegate (syvelinIGui3dEveFavoritesRowProController sender)
             {
+                _notShown.Clear();
                 foreach (Base node in _favoritesNode.favoriteList)
                 {
                     if (node != null)
                     {
                         syvelinIGui3dFavoriteEventSummaryProController item = CreateGfxComponent(node, _resource_manager);
                         // CreateGfxComponent returns null when it could not build the item, and
-                        // that item is left out of the popup.
+                        // that item is left out of the popup but not out of the saved list.
                         if (item != null)
                         {
                             // The id set here is what SaveData writes back, so it must be the
@@ -97,6 +101,8 @@ public class favoritesMVController : IBaseMVController
                             item.id = node.reference;
                             sender.addItemToList(item);
                         }
+                        else
+                            _notShown.Add(node);
                     }
                 }
             };
@@ -1495,6 +1501,8 @@ public class favoritesMVController : IBaseMVController
                         if (child != null)
                             ret += "{\"id\":\"" + child.id + "\"},";
                     }
+                    foreach (Base node in _notShown)
+                        ret += "{\"id\":\"" + node.reference + "\"},";
                     // Drops the trailing comma, but only if at least one entry was written.
                     if (ret != "[")
                         ret = ret.Substring(0, ret.Length - 1);
