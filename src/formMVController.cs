@@ -31,6 +31,8 @@ class formMVController : IBaseMVController
 
 	List<IBaseMVController> mvcList = new List<IBaseMVController>();
 
+	List<ChildChangeWatcher> _childWatchers = new List<ChildChangeWatcher>();
+
 	public formMVController(Form formNode,
 		IEveClientController eve, syvelinIGui3dEveRowFormProController formGfx, ResourcesManager m_resources,
 		msSceneController msSceneController = null)
@@ -64,13 +66,7 @@ class formMVController : IBaseMVController
 			_formNode.onValueChangeCallback += onValueChangeCallback;
 
             // close popup if change scene
-            msSceneController.onReloadScene += () =>
-            {
-                if (_popUpGfx != null)
-                {
-                    GameObject.Destroy(_popUpGfx.item.gameObject);
-                }
-            };
+            msSceneController.onReloadScene += onReloadSceneCallback;
 
 			_formGfx.onFormPopUpClick += (sender) =>
 			{
@@ -242,20 +238,7 @@ class formMVController : IBaseMVController
 					{
 						mvcCmp.baseGfx.text.color = Gui.System.skin.textColor * 0.8f;
 						mvcCmp.baseGfx.text.Update();
-						mvcCmp.nodeBase.onValueChangeCallback += (Base _do, EChanger b)=>{
-							// The Contains check keeps each node in _changedNode only once,
-							// however many changes it reports.
-							if(!_changedNode.Contains(mvcCmp.nodeBase)){
-								_changedNode.Add(mvcCmp.nodeBase);
-
-								// baseGfx may be null, so only the bookkeeping is done and the
-								// recolouring is skipped.
-								if(mvcCmp.baseGfx!= null){
-									mvcCmp.baseGfx.text.color = Gui.System.skin.textColor;
-									mvcCmp.baseGfx.text.Update();
-								}
-							}
-						};
+						_childWatchers.Add(new ChildChangeWatcher(this, mvcCmp));
 					}
 
 	                // The form is added to the popup list before the popup is shown and updated.
@@ -279,6 +262,7 @@ class formMVController : IBaseMVController
 						// The changed set is emptied so that the next opening starts with every
 						// row dimmed and reported as unchanged.
 						_changedNode.Clear();
+                        _popUpGfx = null;
                     };
                     _popUpGfx.Update();
                     // The open notification is sent only after the popup is fully built and shown.
@@ -319,6 +303,7 @@ class formMVController : IBaseMVController
 	public void Destroy()
 	{
         msUtility.onChangeEditMode -= onChangeEditMode;
+		msSceneController.onReloadScene -= onReloadSceneCallback;
 
 		if (_formNode != null)
 		{
@@ -358,6 +343,50 @@ class formMVController : IBaseMVController
             _formGfx.Update();
         }
     }
+
+	private void onReloadSceneCallback()
+	{
+		if (_popUpGfx != null)
+		{
+			GameObject.Destroy(_popUpGfx.item.gameObject);
+		}
+	}
+
+	private class ChildChangeWatcher
+	{
+		readonly formMVController _owner;
+		readonly IBaseMVController _mvc;
+		readonly Base _node;
+
+		public ChildChangeWatcher(formMVController owner, IBaseMVController mvc)
+		{
+			_owner = owner;
+			_mvc = mvc;
+			_node = mvc.nodeBase;
+			_node.onValueChangeCallback += OnChange;
+		}
+
+		public void Detach()
+		{
+			_node.onValueChangeCallback -= OnChange;
+		}
+
+		void OnChange(Base _do, EChanger b)
+		{
+			// The Contains check keeps each node in _changedNode only once,
+			// however many changes it reports.
+			if(!_owner._changedNode.Contains(_node)){
+				_owner._changedNode.Add(_node);
+
+				// baseGfx may be null, so only the bookkeeping is done and the
+				// recolouring is skipped.
+				if(_mvc.baseGfx!= null){
+					_mvc.baseGfx.text.color = Gui.System.skin.textColor;
+					_mvc.baseGfx.text.Update();
+				}
+			}
+		}
+	}
 
 	/// <summary>
 	/// Mirrors the node's hide and disable flags onto the row.
@@ -428,6 +457,11 @@ class formMVController : IBaseMVController
 	/// </summary>
 	void Clean()
 	{
+		foreach (ChildChangeWatcher w in _childWatchers) {
+			w.Detach();
+		}
+		_childWatchers.Clear();
+
 		if (mvcList != null) {
 			foreach (IBaseMVController mvcCmp in mvcList) {
 				mvcCmp.Destroy();
