@@ -104,6 +104,11 @@ public class goToMVController : IBaseMVController
 			GoTo goToNode = _goToNode;
 			goToNode.onGuiBehaviourChangeCallback = (Base.PtrOnGuiBehaviourChangeCallback)Delegate.Remove(goToNode.onGuiBehaviourChangeCallback, new Base.PtrOnGuiBehaviourChangeCallback(onGuiBehaviourChangeCallback));
 		}
+		if (_iconGfx != null)
+		{
+			syvelinIGui3dEveIconProController icon = _iconGfx;
+			icon.onClickComponentCallback = (syvelinGui3dEveRowChildComponentProEvent)Delegate.Remove(icon.onClickComponentCallback, new syvelinGui3dEveRowChildComponentProEvent(onBuildOptions));
+		}
 		_eve = null;
 		_goToNode = null;
 		// Once cleared, onGuiBehaviourChangeCallback would fail on a null icon, which is why the
