@@ -30,6 +30,8 @@ public class hueGroupMVController : IBaseMVController
 
 	private msSceneController _msSceneController;
 
+	private mSceneControllerEvent _onReloadScene;
+
 	public syvelin.Eden.SceneGraph.HUEGroup HUEGroupNode
 	{
 		get
@@ -94,7 +96,7 @@ public class hueGroupMVController : IBaseMVController
 		msUtility.onChangeEditMode = (msUtilityEvent)Delegate.Combine(msUtility.onChangeEditMode, new msUtilityEvent(onChangeEditMode));
 		// A scene reload destroys any open pop-up's game object so it does not survive into the
 		// new scene.
-		global::msSceneController.onReloadScene = (mSceneControllerEvent)Delegate.Combine(global::msSceneController.onReloadScene, (mSceneControllerEvent)delegate
+		global::msSceneController.onReloadScene = (mSceneControllerEvent)Delegate.Combine(global::msSceneController.onReloadScene, _onReloadScene = delegate
 		{
 			if (_popupGfx != null)
 			{
@@ -197,8 +199,7 @@ public class hueGroupMVController : IBaseMVController
 			{
 				rgbPopUp.SetColor(syvelinMathUtility.ColorFromUint32(_hueGroupNode.color.value));
 			}
-			// The loop over presets wires twelve fixed entries; fewer than twelve presets throws
-			// when indexed.
+			// The loop over presets wires at most twelve entries, one per defined preset.
 			List<ColorPreset> presets = _hueGroupNode.scene.colorPresets;
 			// Closing clears every preset callback, including any set by other subscribers, and
 			// sets popUpisClose so row brightness edits are applied again.
@@ -250,7 +251,7 @@ public class hueGroupMVController : IBaseMVController
 					_hueGroupNode.color.SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(new Color(color.r, color.g, color.b, 0f))));
 				}
 			});
-			for (int i = 0; i < 12; i++)
+			for (int i = 0; i < Math.Min(12, presets.Count); i++)
 			{
 				ColorPreset colorPreset = presets[i];
 				// Controller feedback repaints the matching preset slot, located by its index in
@@ -323,6 +324,7 @@ public class hueGroupMVController : IBaseMVController
 	public void Destroy()
 	{
 		msUtility.onChangeEditMode = (msUtilityEvent)Delegate.Remove(msUtility.onChangeEditMode, new msUtilityEvent(onChangeEditMode));
+		global::msSceneController.onReloadScene = (mSceneControllerEvent)Delegate.Remove(global::msSceneController.onReloadScene, _onReloadScene);
 		if (_hueGroupNode != null)
 		{
 			if (_hueGroupNode.color != null)
