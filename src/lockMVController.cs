@@ -145,6 +145,7 @@ public class lockMVController : IBaseMVController
         //Timer Destroy.
         if (_timerGfx != null)
         {
+            _lockNode.scene.logicDataTunnel.onValueChangeCallback -= onCalendarDaysLogicDataMessage;
             UnityEngine.GameObject.Destroy(_timerGfx.item.gameObject);
             _timerGfx = null;
         }
