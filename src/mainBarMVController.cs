@@ -92,6 +92,11 @@ public class mainBarMVController : IBaseMVController
 			_mainBarNode.onGuiBehaviourChangeCallback -= onGuiBehaviourChangeCallback;
 		}
 
+		if (_mainBarGfx != null)
+		{
+			_mainBarGfx.onClickComponentCallback -= onBuildOptions;
+		}
+
 		_eve = null;
 		_mainBarNode = null;
 		_mainBarGfx = null;
