@@ -30,6 +30,7 @@ internal class mapTemplateMVController : IBaseMVController
     List<IBaseMVController> mvcPopupList = new List<IBaseMVController>();
     private ResourcesManager m_resourcesManager;
     Icon tmpIcon;
+    mSceneControllerEvent _onReloadScene;
 
     public syvelin.Eden.IEveClientController Eve { get { return _eve; } }
     public syvelinIGui3dEveMapTemplateProController BaseGfx {get { return _baseGfx; } }
@@ -63,10 +64,9 @@ internal class mapTemplateMVController : IBaseMVController
         // RGBLight and TimedThermostat controllers.
         tmpIcon = node.icons[0];
 
-        // Subscribes to a static event with a lambda that captures this instance. Destroy() never
-        // unsubscribes, so the handler keeps running on every scene reload for the rest of the
-        // process.
-        global::msSceneController.onReloadScene += () =>
+        // Subscribes to a static event with a lambda that captures this instance. Destroy()
+        // unsubscribes it and runs it once, since a reload destroys the controllers first.
+        global::msSceneController.onReloadScene += _onReloadScene = () =>
         {
             // A reload destroys the popup GameObject directly. It does not go through
             // OpenCenterMode(false), so the controllers in mvcPopupList are not destroyed on this
@@ -87,15 +87,14 @@ internal class mapTemplateMVController : IBaseMVController
             // Computed right after subscribing, so the callback can observe the first computation.
             _node.ComputeGuiBehaviour();
 
-            // A missing ContainerSize falls back to a 100x100 canvas. Later lines still read
-            // ContainerSize.h without a check, so only this assignment is covered.
+            // A missing ContainerSize falls back to a 100x100 canvas, and the height updates below
+            // are skipped.
             if (node.ContainerSize != null)
                 _baseGfx.CanvasSize = new Vector2(node.ContainerSize.w, node.ContainerSize.h);
             else
                 _baseGfx.CanvasSize = new Vector2(100, 100);
 
-            // A missing position defaults to the origin, but the per-component offsets below still
-            // subtract ContainerPosition.x and .y directly.
+            // A missing position defaults to the origin, for the per-component offsets below too.
             if (node.ContainerPosition != null)
                 _baseGfx.CanvasPosition = new Vector2(node.ContainerPosition.x, node.ContainerPosition.y);
             else
@@ -126,7 +125,8 @@ internal class mapTemplateMVController : IBaseMVController
             // camera gives a height of 540.
             _baseGfx.item.onScreenChangedCallback += delegate (float a, float b)
             {
-                _baseGfx.item.size = new Vector3(_baseGfx.item.size.x, node.ContainerSize.h * syvelin.Unity.Gui.System.mainCamera.pixelSize.y, 0);
+                if (node.ContainerSize != null)
+                    _baseGfx.item.size = new Vector3(_baseGfx.item.size.x, node.ContainerSize.h * syvelin.Unity.Gui.System.mainCamera.pixelSize.y, 0);
             };
 
             // Components are added in list order. Each is placed relative to the container origin.
@@ -141,7 +141,7 @@ internal class mapTemplateMVController : IBaseMVController
                     // -0.005 and i = 3 gives -0.02, so later components sit nearer the camera and
                     // overlap earlier ones. The drawn size comes from each component's icons[0],
                     // so every component needs at least one icon.
-                    _baseGfx.addItemToList(gfxComp, new Vector3(node.Components[i].position.x - node.ContainerPosition.x, node.Components[i].position.y - node.ContainerPosition.y, -0.005f * (i + 1)), new Vector2(node.Components[i].icons[0].size.w, node.Components[i].icons[0].size.h));
+                    _baseGfx.addItemToList(gfxComp, new Vector3(node.Components[i].position.x - (node.ContainerPosition != null ? node.ContainerPosition.x : 0), node.Components[i].position.y - (node.ContainerPosition != null ? node.ContainerPosition.y : 0), -0.005f * (i + 1)), new Vector2(node.Components[i].icons[0].size.w, node.Components[i].icons[0].size.h));
                 }
             }
 
@@ -184,7 +184,8 @@ internal class mapTemplateMVController : IBaseMVController
 
                 // Same height rule as onScreenChangedCallback, applied once here for the initial
                 // layout.
-                _baseGfx.item.size = new Vector3(_baseGfx.item.size.x, node.ContainerSize.h * syvelin.Unity.Gui.System.mainCamera.pixelSize.y, 0);
+                if (node.ContainerSize != null)
+                    _baseGfx.item.size = new Vector3(_baseGfx.item.size.x, node.ContainerSize.h * syvelin.Unity.Gui.System.mainCamera.pixelSize.y, 0);
             }
         }
         else if (_node != null && _baseRowGfx != null)
@@ -201,11 +202,14 @@ internal class mapTemplateMVController : IBaseMVController
     }
 
     /// <summary>
-    /// Unsubscribes from the node's events, destroys the inline child controllers, then drops
-    /// references. It does not close an open popup or destroy mvcPopupList.
+    /// Unsubscribes from the reload and node events, destroys the inline child controllers, then
+    /// drops references. The reload handler runs once, so an open popup's object is destroyed, but
+    /// not mvcPopupList.
     /// </summary>
     public void Destroy()
     {
+        global::msSceneController.onReloadScene -= _onReloadScene;
+        _onReloadScene();
         if (_node != null)
         {
             ((MapTemplate)_node).onGuiBehaviourChangeCallback -= onGuiBehaviourChangeCallback;
@@ -407,9 +411,8 @@ internal class mapTemplateMVController : IBaseMVController
                         c_ic_gfx.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
                         c_ic_gfx.baseItemRow.isMapStyle = true;
                         c_ic_gfx.text.text = node.name;
-                        // Reads ContainerSize.h with no null check. A missing size throws into the
-                        // catch and yields an error row.
-                        c_ic_gfx.mapHSize = _node.ContainerSize.h;
+                        if (_node.ContainerSize != null)
+                            c_ic_gfx.mapHSize = _node.ContainerSize.h;
                         c_ic_gfx.textScaleFactor = node.scaleFactor;
                         c_ic_gfx.text.Update();
 
@@ -452,7 +455,8 @@ internal class mapTemplateMVController : IBaseMVController
 
                         c_itxt_cnt.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
                         c_itxt_cnt.baseItemRow.isMapStyle = true;
-                        c_itxt_cnt.mapHSize = _node.ContainerSize.h;
+                        if (_node.ContainerSize != null)
+                            c_itxt_cnt.mapHSize = _node.ContainerSize.h;
                         // In map style the text scale is fixed, from the component and template
                         // scale factors and 1500 divided by the scene canvas height. Example: 1 *
                         // 1 * 1500 / 750 = 2.
@@ -470,6 +474,8 @@ internal class mapTemplateMVController : IBaseMVController
                                 // Example: canvas at 540 pixels, camera at 1080 pixels,
                                 // CanvasSize.y = 0.5 gives 540 / 1080 / 0.5 = 1.0 times
                                 // node.scaleFactor.
+                                if (_baseGfx == null)
+                                    return;
                                 c_itxt_cnt.textScaleFactor = node.scaleFactor * (_baseGfx.canvas.item.size.y/syvelin.Unity.Gui.System.mainCamera.pixelSize.y / _baseGfx.CanvasSize.y);
                                 c_itxt_cnt.Update();
                             };
@@ -513,7 +519,8 @@ internal class mapTemplateMVController : IBaseMVController
 
                         c_i_cnt.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
                         c_i_cnt.baseItemRow.isMapStyle = true;
-                        c_i_cnt.mapHSize = _node.ContainerSize.h;
+                        if (_node.ContainerSize != null)
+                            c_i_cnt.mapHSize = _node.ContainerSize.h;
                         c_i_cnt.baseItemRow.withoutBackground = node.disableCircle;
                         if (_node.scene.isGuiMapStyle)
                         {
@@ -525,6 +532,8 @@ internal class mapTemplateMVController : IBaseMVController
                             // Same resize-driven scale rule as InfoText.
                             c_i_cnt.item.onSizeChangedCallback += (a, b, c) =>
                             {
+                                if (_baseGfx == null)
+                                    return;
                                 c_i_cnt.textScaleFactor = node.scaleFactor * (_baseGfx.canvas.item.size.y/syvelin.Unity.Gui.System.mainCamera.pixelSize.y / _baseGfx.CanvasSize.y);
                                 c_i_cnt.Update();
                             };
@@ -1667,12 +1676,15 @@ internal class mapTemplateMVController : IBaseMVController
                             
                             _labelGfx.item.onSizeChangedCallback += (a, b, c) =>
                             {
+                                if (_baseGfx == null)
+                                    return;
                                 _labelGfx.textScaleFactor = node.scaleFactor * (_baseGfx.canvas.item.size.y/syvelin.Unity.Gui.System.mainCamera.pixelSize.y / _baseGfx.CanvasSize.y);
                                 _labelGfx.Update();
                             };
                             _labelGfx.Update();
                         }
-                        _labelGfx.mapHSize = _node.ContainerSize.h;
+                        if (_node.ContainerSize != null)
+                            _labelGfx.mapHSize = _node.ContainerSize.h;
                         _labelGfx.Update();
 
                         // The icon colour, when present, is applied first. The colour from
@@ -2218,7 +2230,7 @@ internal class mapTemplateMVController : IBaseMVController
                     if (gfxComp != null)
                     {
                         gfxComp.Update();
-                        c_mt_gfx.addItemToList(gfxComp, new Vector3(_node.Components[i].position.x - _node.ContainerPosition.x, _node.Components[i].position.y - _node.ContainerPosition.y, -0.005f * (i + 1)), new Vector2(_node.Components[i].icons[0].size.w, _node.Components[i].icons[0].size.h));
+                        c_mt_gfx.addItemToList(gfxComp, new Vector3(_node.Components[i].position.x - (_node.ContainerPosition != null ? _node.ContainerPosition.x : 0), _node.Components[i].position.y - (_node.ContainerPosition != null ? _node.ContainerPosition.y : 0), -0.005f * (i + 1)), new Vector2(_node.Components[i].icons[0].size.w, _node.Components[i].icons[0].size.h));
                     }
                 }
                 _popupGfx.list.AddItem(c_mt_gfx);
