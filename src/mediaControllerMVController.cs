@@ -25,6 +25,7 @@ public class mediaControllerMVController: IBaseMVController
     private msSceneController _msSceneController;
     private Icon _popUpIcon;
     private UPnPGraph _upnpGraph;
+    private mSceneControllerEvent _onReloadScene;
 #region PROPERTY
     public MediaController MediaControllerNode
     {
@@ -90,6 +91,7 @@ public class mediaControllerMVController: IBaseMVController
     private int _lastRadioIDSelected = -1;
     private string _currentUUIDToRefresh = "";
     private string _prevRadioLink = "";
+    private List<string> _radioLinks = new List<string>();
     private List<string> _prevBrowseID = new List<string>();
     private List<string> _nextBrowseID = new List<string>();
     private List<UPnPFolderItem> _currentItemsInBrowseList = new List<UPnPFolderItem>();
@@ -117,7 +119,7 @@ public class mediaControllerMVController: IBaseMVController
         msUtility.onChangeEditMode += this.onChangeEditMode;
 
         // On scene reload the popup's GameObject is destroyed if a popup is open.
-        global::msSceneController.onReloadScene+=()=>{
+        global::msSceneController.onReloadScene+=_onReloadScene=()=>{
             if(_popUpGfx!=null)
                 GameObject.Destroy(_popUpGfx.item.gameObject);
         };
@@ -164,7 +166,9 @@ public class mediaControllerMVController: IBaseMVController
 
                         // In services mode, back either repeats the radio search for the
                         // remembered link or requests the services list again when no link is set.
-                        if(!string.IsNullOrEmpty(this._prevRadioLink)){
+                        if(this._radioLinks.Count > 0) this._radioLinks.RemoveAt(this._radioLinks.Count - 1);
+                        this._prevRadioLink = this._radioLinks.Count > 0 ? this._radioLinks[this._radioLinks.Count - 1] : null;
+                        if(this._prevRadioLink != null){
                             //Request Radio List
                             Debug.Log("Get Radio");
                             Dictionary<string,string> argS = new Dictionary<string, string>();
@@ -299,11 +303,12 @@ public class mediaControllerMVController: IBaseMVController
                                     Dictionary<string,string> argS = new Dictionary<string, string>();
                                     
                                     // An empty radioURL requests the top-level radio list.
-                                    // Clearing _prevRadioLink makes a later back press in services
-                                    // mode request the services list.
+                                    // The link history restarts at that list, so a back press
+                                    // there requests the services list.
                                     argS.Add("radioURL", "");
 
                                     _prevRadioLink = "";
+                                    _radioLinks = new List<string>() { "" };
                                     
                                     LogicDataTunnelProtocol msg = new LogicDataTunnelProtocol(
                                         ELogicDataTunnelPluginType.UPnP,
@@ -352,6 +357,7 @@ public class mediaControllerMVController: IBaseMVController
                             Dictionary<string,string> argS = new Dictionary<string, string>();
                             
                             argS.Add("radioURL", this._currentRadios[id].url);
+                            this._radioLinks.Add(this._currentRadios[id].url);
                             
                             LogicDataTunnelProtocol msg = new LogicDataTunnelProtocol(
                                 ELogicDataTunnelPluginType.UPnP,
@@ -607,7 +613,7 @@ public class mediaControllerMVController: IBaseMVController
                 _remotePlayerPopUpGfx.onItemSelectedChange+=()=>{
 
                     if(isInServicesMode){
-                        if(_remotePlayerPopUpGfx.itemSelected >= 0 && this._currentRadios.Count >= _remotePlayerPopUpGfx.itemSelected){
+                        if(_remotePlayerPopUpGfx.itemSelected >= 0 && this._currentRadios.Count > _remotePlayerPopUpGfx.itemSelected){
                             Dictionary<string,string> argS = new Dictionary<string, string>();
                             
                             argS.Add("radioURL", this._currentRadios[_remotePlayerPopUpGfx.itemSelected].url);
@@ -905,6 +911,7 @@ public class mediaControllerMVController: IBaseMVController
 	/// </summary>
 	public void Destroy(){
 		msUtility.onChangeEditMode -= this.onChangeEditMode;
+		global::msSceneController.onReloadScene -= _onReloadScene;
 
         if(_mediaControllerNode != null){
             _mediaControllerNode.onGuiBehaviourChangeCallback -= this.onGuiBehaviourChangeCallback;
