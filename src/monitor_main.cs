@@ -523,11 +523,21 @@ public class monitor_main : MonoBehaviour
 
 	IEnumerator co_DownloadSliderError()
 	{
+		Color32 c = new Color32();
 		try
 		{
-			Color32 c = _loginLoader.Slider.filledAreaColor;
+			c = _loginLoader.Slider.filledAreaColor;
 			_loginLoader.Slider.filledAreaColor = new Color32(255, 79, 0, 100); //Rosso arancio
-			new WaitForSeconds(1f);
+		}
+		catch (Exception)
+		{
+
+		}
+
+		yield return new WaitForSeconds(1f);
+
+		try
+		{
 			_loginLoader.Slider.filledAreaColor = c;
 		}
 		catch (Exception)
@@ -806,7 +816,7 @@ public class monitor_main : MonoBehaviour
 
 		#region AutoLogin
 		//AutoLogin
-		if (accounts.favoriteAccounts.Count == 1 && this.pinValue == 0)
+		if (accounts.favoriteAccounts.Count == 1 && this.pinValue == 0 && !isLogged)
 		{
             #region EveClassic
             //EveClassic
