@@ -37,7 +37,7 @@ public class msRadioModel
     /// </summary>
     public override string ToString()
     {
-		return "{\"name\":\"" + _name + "\",\"url\":\"" + _url + "\",\"iconURL\":\"" + _iconURL + "\" , \"isStramingURL\" : \"" + _isStreamingURL.ToString() + "\"}";
+		return "{\"name\":\"" + _name + "\",\"url\":\"" + _url + "\",\"iconURL\":\"" + _iconURL + "\" , \"isStreamingURL\" : \"" + _isStreamingURL.ToString() + "\"}";
     }
 
 
