@@ -646,12 +646,12 @@ internal class msUPnPMessage
 
 	public static Dictionary<string, string> CreateVolumeParameters(string udn, float value)
 	{
-		// The float is formatted with float.ToString, which uses the current culture's decimal
-		// separator. A value of 0.5 may therefore become "0.5" or "0,5" depending on the locale.
+		// The float is formatted with the invariant culture, so a value of 0.5 always becomes
+		// "0.5" whatever the locale.
 		Dictionary<string, string> volume_parameters = new Dictionary<string, string>()
 		{
 			{"udn", udn },
-			{"value", value.ToString() }
+			{"value", value.ToString(System.Globalization.CultureInfo.InvariantCulture) }
 		};		
 		return volume_parameters;
 	}
@@ -1030,15 +1030,15 @@ internal class msUPnPMessage
 	 */
 	public static string CreatePlayUrlLogicDataProtocolRequest(string udn, string url, bool autostart = true)
 	{
-		// Arguments are passed in order to CreatePlayURLParameters, whose first two parameters are
-		// url and then udn. The metadata falls back to its default "", so the encoded uri_metadata
+		// Arguments are passed to CreatePlayURLParameters in its own order, whose first two
+		// parameters are url and then udn. The metadata falls back to its default "", so the encoded uri_metadata
 		// is the Base64 of an empty string.
 		return new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.UPnP,
 		                                   ELogicDataTunnelCommandType.Request,
 		                                   _instanceID,
 		                                   LogicDataTunnelProtocol.EVEBroadcastID,
 		                                   LogicDataTunnelProtocol.EVEBroadcastID,
-		                                   GetParameters(EmsUPnPCommand.PlayUrl, CreatePlayURLParameters(udn, url, autostart))).ToString();
+		                                   GetParameters(EmsUPnPCommand.PlayUrl, CreatePlayURLParameters(url, udn, autostart))).ToString();
 	}
 
 	/**
@@ -1175,6 +1175,14 @@ internal class msUPnPMessage
 			return EmsUPnPCommand.Ack;
 		case "upnpgraph":
 			return EmsUPnPCommand.UPnPGraph;
+		case "playerinfo":
+			return EmsUPnPCommand.PlayerInfo;
+		case "playermode":
+			return EmsUPnPCommand.PlayerMode;
+		case "services":
+			return EmsUPnPCommand.Services;
+		case "searchradio":
+			return EmsUPnPCommand.SearchRadio;
 		default:
 			return EmsUPnPCommand.Unknown;
 		}
