@@ -784,7 +784,7 @@ public class msUtility : MonoBehaviour
 
     #region HAVE NOTCH
     private static bool _haveNotch = false;
-    public static bool HaveNotch { get { return true; } set { _haveNotch = value; } }
+    public static bool HaveNotch { get { return _haveNotch; } set { _haveNotch = value; } }
     #endregion
     #region LANGUAGE
     public static string Language { get { return _language; } set { _language = value; } }
