@@ -967,8 +967,9 @@ public class multiEVE : MonoBehaviour {
 					_sceneController.SetMode(mode);
 				};
 			}
-			catch(System.Exception)
+			catch(System.Exception ex)
 			{
+				Console.WriteLine("Error on scene ready: " + ex.Message);
 			}
 				
 			// Reached even when the scene has no logic data tunnel, in which case
@@ -1056,7 +1057,7 @@ public class multiEVE : MonoBehaviour {
 						if(_sceneController.onClickedCallback != null)
 						{
 							// Routed through the scene controller's click callback, with
-							// isGoToCallback true, so a remote GoTo follows the same path as a
+							// isUserClick false, so a remote GoTo follows the same path as a
 							// click but is not reported back as a user click.
 							_sceneController.onClickedCallback(node, false, false, true, x, y);
 						}
