@@ -67,9 +67,8 @@ internal class pinPadMVController : IBaseMVController
         this._tmpIcon = tmpIcon;
         this._msSceneController = msSceneController;
         this._resourcesManager = resourcesManager;
-        // The handler is added to a static event and is not removed in Destroy, so it keeps this
-        // controller reachable and runs on every scene reload for as long as the process lives.
-        global::msSceneController.onReloadScene = (mSceneControllerEvent)Delegate.Combine(global::msSceneController.onReloadScene, new mSceneControllerEvent(delegate ()
+        // The handler is added to a static event and is removed again in Destroy.
+        global::msSceneController.onReloadScene = (mSceneControllerEvent)Delegate.Combine(global::msSceneController.onReloadScene, this._onReloadScene = new mSceneControllerEvent(delegate ()
         {
             bool flag = this._popUpGfx != null;
             if (flag)
@@ -164,11 +163,14 @@ internal class pinPadMVController : IBaseMVController
     }
 
     /// <summary>
-    /// Only the behaviour callback is detached. The value-change handler, the row click handlers
-    /// and the static reload handler stay attached.
+    /// Only the behaviour callback and the static reload handler are detached; the reload
+    /// handler runs once here, so an open popup is still torn down. The value-change handler and
+    /// the row click handlers stay attached.
     /// </summary>
     public void Destroy()
     {
+        global::msSceneController.onReloadScene = (mSceneControllerEvent)Delegate.Remove(global::msSceneController.onReloadScene, this._onReloadScene);
+        this._onReloadScene();
         bool flag = this._node != null;
         if (flag)
         {
@@ -283,4 +285,6 @@ internal class pinPadMVController : IBaseMVController
     private syvelin.Unity.ResourcesManager _resourcesManager;
 
     private syvelin.Eden.SceneGraph.Icon _tmpIcon;
+
+    private mSceneControllerEvent _onReloadScene;
 }
