@@ -123,6 +123,7 @@ public class pulseMVController : IBaseMVController
 
         if (_timerGfx != null)
         {
+            _pulseNode.scene.logicDataTunnel.onValueChangeCallback -= onCalendarDaysLogicDataMessage;
             GameObject.Destroy(_timerGfx.item.gameObject);
             _timerGfx = null;
         }
@@ -515,7 +516,7 @@ public class pulseMVController : IBaseMVController
                     _timerGfx.Update();
 
                     // Subscribe before sending days_get so the reply is not missed. The handle is
-                    // removed again only in onBackCallback.
+                    // removed again in onBackCallback or in Destroy.
                     _pulseNode.scene.logicDataTunnel.onValueChangeCallback += onCalendarDaysLogicDataMessage;
 
                     Dictionary<string, string> misc2 = new Dictionary<string, string>();
@@ -547,9 +548,12 @@ public class pulseMVController : IBaseMVController
 
             // FAVORITA
             case EEditMode.Favorites:
-                // Here _msSceneController is used without a null check, unlike the EditUI branch.
-                _msSceneController.AddFavoriteToCurrentNode(_pulseNode);
-                _pulseGfx.baseItemRow.isConfirmActionBarVisible = true;
+                // As in the EditUI branch, _msSceneController is used only if one was given.
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_pulseNode);
+                    _pulseGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
 
             case EEditMode.ForceTimer:
