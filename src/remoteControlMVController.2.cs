@@ -10,6 +10,7 @@ public partial class remoteControlMVController : IBaseMVController
 	List<IBaseMVController> mvcList = new List<IBaseMVController>();
 	List<IBaseMVController> mvcListMainBar = new List<IBaseMVController>();
 	bool bkgColorA = true;
+	mSceneControllerEvent _onReloadScene;
 
 	/// <summary>
 	/// Row controller for one RemoteControl node. Nothing is built when it is constructed: the
@@ -30,8 +31,8 @@ public partial class remoteControlMVController : IBaseMVController
 		onChangeEditMode(msUtility.editMode);
 		msUtility.onChangeEditMode += new msUtilityEvent(onChangeEditMode);
 		// On scene reload, any open popup's GameObject is destroyed, and the row background flag
-		// is reset.
-		global::msSceneController.onReloadScene += new mSceneControllerEvent(() =>
+		// is reset. Destroy removes the handler again.
+		global::msSceneController.onReloadScene += _onReloadScene = new mSceneControllerEvent(() =>
 		{
 			if (_popUpGfx != null)
 			{
@@ -3435,7 +3436,7 @@ public partial class remoteControlMVController : IBaseMVController
 							{
 								// MenuRow children are left out of the list model entirely. They
 								// take no index.
-								if (tmpChildNode.eType != EType.MenuRow)
+								if (tmpChildNode == null || tmpChildNode.eType != EType.MenuRow)
 								{
 									Texture2D tmpIcon;
 									Texture2D tmpIcon1;
@@ -4573,6 +4574,36 @@ public partial class remoteControlMVController : IBaseMVController
 									if (multimediaDeviceNode.navigator.F4 != null)
 									{
 										multimediaDeviceNode.navigator.F4.onValueChangeCallback = null;
+									}
+
+									if (multimediaDeviceNode.navigator.Preset1 != null)
+									{
+										multimediaDeviceNode.navigator.Preset1.onValueChangeCallback = null;
+									}
+
+									if (multimediaDeviceNode.navigator.Preset2 != null)
+									{
+										multimediaDeviceNode.navigator.Preset2.onValueChangeCallback = null;
+									}
+
+									if (multimediaDeviceNode.navigator.Preset3 != null)
+									{
+										multimediaDeviceNode.navigator.Preset3.onValueChangeCallback = null;
+									}
+
+									if (multimediaDeviceNode.navigator.Preset4 != null)
+									{
+										multimediaDeviceNode.navigator.Preset4.onValueChangeCallback = null;
+									}
+
+									if (multimediaDeviceNode.navigator.Preset5 != null)
+									{
+										multimediaDeviceNode.navigator.Preset5.onValueChangeCallback = null;
+									}
+
+									if (multimediaDeviceNode.navigator.Preset6 != null)
+									{
+										multimediaDeviceNode.navigator.Preset6.onValueChangeCallback = null;
 									}
 								}
 
