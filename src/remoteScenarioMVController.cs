@@ -251,9 +251,10 @@ public class remoteScenarioMVController: IBaseMVController
 			_remoteScenarioNode.onTimerChangeCallback -= new Base.PtrOnTimerChangeCallback(onTimerChange);
 			if(_remoteScenarioNode.scene != null && _remoteScenarioNode.scene.logicDataTunnel != null) 
 			{
-				// Both tunnel handlers are detached in case a force-timer or calendar panel was
-				// still open when the row was destroyed.
+				// The tunnel handlers are detached in case a timer, force-timer or calendar panel
+				// was still open when the row was destroyed.
 				if(_remoteScenarioNode.scene.logicDataTunnel.onValueChangeCallback != null) {
+					_remoteScenarioNode.scene.logicDataTunnel.onValueChangeCallback -= new syvelin.Eden.SceneGraph.Base.PtrOnValueChangeCallback(onCalendarDaysLogicDataMessage);
 					_remoteScenarioNode.scene.logicDataTunnel.onValueChangeCallback -= new syvelin.Eden.SceneGraph.Base.PtrOnValueChangeCallback(onForceTimerLogicDataMessage);
 					_remoteScenarioNode.scene.logicDataTunnel.onValueChangeCallback -= new syvelin.Eden.SceneGraph.Base.PtrOnValueChangeCallback(onTimerCalendarLogicDataMessage);
 				}
@@ -1708,6 +1709,7 @@ public class remoteScenarioMVController: IBaseMVController
 							// Calendar timers are shown with the start-date-only row style, even
 							// though each row is first added as StartEndDate.
 							forceTimerItem.uiStyle = EForceTimerRowStyle.StartDate;
+							forceTimerItem.AddComponent( gfxRow );
 							forceTimerItem.Update();
 						}
 					}
