@@ -89,16 +89,8 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 		onChangeEditMode(msUtility.editMode);
 		msUtility.onChangeEditMode += onChangeEditMode;
 		
-		// This lambda is anonymous, so Destroy cannot unsubscribe it; it keeps the controller
-		// reachable after a scene reload.
-		global::msSceneController.onReloadScene += () =>
-		{
-			if (_popupGfx != null)
-			{
-				GameObject.Destroy(_popupGfx.item.gameObject);
-			}
-			_popupGfx = null;
-		};
+		// The reload handler is a named method so Destroy can unsubscribe it.
+		global::msSceneController.onReloadScene += onReloadSceneCallback;
 		
 		if (_rgbLightNode != null && _rgbLightGfx != null && m_resources != null)
 		{
@@ -262,10 +254,9 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					else
 						_rgbLightNode.SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(new Color(color.r, color.g, color.b, 0))));
 				};
-				// Wires a value-change handler on the first 12 presets by index, so the scene must
-				// hold at least 12 colour presets or this loop throws; presets past the twelfth
-				// get no handler.
-				for (int itx = 0; itx < 12; itx++)
+				// Wires a value-change handler on at most the first 12 presets by index, one per
+				// defined preset; presets past the twelfth get no handler.
+				for (int itx = 0; itx < System.Math.Min(12, presets.Count); itx++)
 				{
 					ColorPreset cp = presets[itx];
 					// Each opening of the picker adds another handler to the same presets; the
@@ -346,6 +337,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 	public void Destroy()
 	{
 		msUtility.onChangeEditMode -= onChangeEditMode;
+		global::msSceneController.onReloadScene -= onReloadSceneCallback;
 		if (_rgbLightNode != null)
 		{
 			_rgbLightNode.onValueChangeCallback -= onValueChangeCallback;
@@ -366,6 +358,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 		}
 		if (_timerGfx != null)
 		{
+			_rgbLightNode.scene.logicDataTunnel.onValueChangeCallback -= this.onCalendarDaysLogicDataMessage;
 			UnityEngine.GameObject.Destroy(_timerGfx.item.gameObject);
 			_timerGfx = null;
 		}
@@ -1069,6 +1062,15 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 	private bool isValid()
 	{
 		return _rgbLightGfx != null && _eve != null && _rgbLightNode != null;
+	}
+	
+	private void onReloadSceneCallback()
+	{
+		if (_popupGfx != null)
+		{
+			GameObject.Destroy(_popupGfx.item.gameObject);
+		}
+		_popupGfx = null;
 	}
 	
 	/// <summary>
