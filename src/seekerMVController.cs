@@ -117,6 +117,7 @@ public class seekerMVController : IBaseMVController
         // Clear timer gfx
         if (_timerGfx != null)
         {
+            _seekerNode.scene.logicDataTunnel.onValueChangeCallback -= onCalendarDaysLogicDataMessage;
             GameObject.Destroy(_timerGfx.item.gameObject);
             _timerGfx = null;
         }
