@@ -133,6 +133,7 @@ public class shutterMVController : IBaseMVController {
 		}
 
         if (_timerGfx != null) {
+            _shutterNode.scene.logicDataTunnel.onValueChangeCallback -= onCalendarDaysLogicDataMessage;
 		    UnityEngine.Object.Destroy( _timerGfx.item.gameObject );
 		    _timerGfx = null;
         }
