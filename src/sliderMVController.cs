@@ -128,6 +128,7 @@ public class sliderMVController : IBaseMVController {
         }
 
         if (_timerGfx != null) {
+            _sliderNode.scene.logicDataTunnel.onValueChangeCallback -= onCalendarDaysLogicDataMessage;
             GameObject.Destroy(_timerGfx.item.gameObject);
             _timerGfx = null;
         }
@@ -455,10 +456,12 @@ public class sliderMVController : IBaseMVController {
 
 
             case EEditMode.Favorites:
-                // Favorites mode uses the scene controller without a null check, unlike the other
-                // uses of it in this class.
-                _msSceneController.AddFavoriteToCurrentNode(_sliderNode);
-                _sliderGfx.baseItemRow.isConfirmActionBarVisible = true;
+                // Favorites mode needs the scene controller to record the favorite, so nothing is
+                // done when none was supplied.
+                if (_msSceneController != null) {
+                    _msSceneController.AddFavoriteToCurrentNode(_sliderNode);
+                    _sliderGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
 
             case EEditMode.ForceTimer:
@@ -502,7 +505,7 @@ public class sliderMVController : IBaseMVController {
                 _forceTimerGfx.onAddCallback = (sender) => {
                     syvelinIGui3dEveRowForceTimerProController row= _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
                     syvelinIGui3dEveRowSliderProController slider = CloneComponent();
-                    slider.SetValue(_sliderNode.value);
+                    slider.SetValue(Mathf.Lerp(_sliderNode.min, _sliderNode.max, _sliderNode.value));
                     row.AddComponent(slider);
                     row.Update();
                 };
@@ -555,7 +558,7 @@ public class sliderMVController : IBaseMVController {
                 _forceTimerGfx.onAddCallback = (sender) => {
                     syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartDate);
                     syvelinIGui3dEveRowSliderProController slider = CloneComponent();
-                    slider.SetValue(_sliderNode.value);
+                    slider.SetValue(Mathf.Lerp(_sliderNode.min, _sliderNode.max, _sliderNode.value));
                     row.AddComponent(slider);
                     row.Update();
                 };
