@@ -165,6 +165,7 @@ public class switchMVController : IBaseMVController
 
             if (_timerGfx != null)
             {
+                _switchNode.scene.logicDataTunnel.onValueChangeCallback -= new Base.PtrOnValueChangeCallback(onCalendarDaysLogicDataMessage);
                 UnityEngine.Object.Destroy(_timerGfx.item.gameObject);
                 _timerGfx = null;
             }
