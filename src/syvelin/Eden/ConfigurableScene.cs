@@ -153,10 +153,9 @@ namespace syvelin.Eden
 
             public float GetIntensityValue()
             {
-                // The check is against 0, not the float.MinValue the field starts at. A fresh
-                // dimmer therefore returns float.MinValue without consulting the slider, and the
-                // fallback only runs once the value has been set to exactly 0.
-                if ((double)this.m_intensity_value == 0.0 && this.intensity != null)
+                // float.MinValue is the "not yet known" sentinel set at construction, so the first
+                // read falls back to the intensity slider's stored value.
+                if ((double)this.m_intensity_value == (double)float.MinValue && this.intensity != null)
                     this.m_intensity_value = this.intensity.value;
                 return this.m_intensity_value;
             }
@@ -238,12 +237,12 @@ namespace syvelin.Eden
             }
 
             /// <summary>
-            /// Only the argument is lower-cased, so a stored value with any upper-case letter never
-            /// matches. The argument must be non-null.
+            /// Both sides are lower-cased, so the comparison ignores letter case. The argument must
+            /// be non-null.
             /// </summary>
             public override bool HasValueEqualTo(string strCompare)
             {
-                return this.m_value == strCompare.ToLower();
+                return this.m_value?.ToLower() == strCompare.ToLower();
             }
 
             public string value
@@ -378,7 +377,7 @@ namespace syvelin.Eden
 
             public override bool HasValueEqualTo(string strCompare)
             {
-                return this.m_value == strCompare.ToLower();
+                return this.m_value?.ToLower() == strCompare.ToLower();
             }
 
             public string value
@@ -865,7 +864,7 @@ namespace syvelin.Eden
 
             public override bool HasValueEqualTo(string strCompare)
             {
-                return this.m_value == strCompare.ToLower();
+                return this.m_value?.ToLower() == strCompare.ToLower();
             }
 
             public string value
@@ -938,7 +937,7 @@ namespace syvelin.Eden
 
             public override bool HasValueEqualTo(string strCompare)
             {
-                return this.m_value == strCompare.ToLower();
+                return this.m_value?.ToLower() == strCompare.ToLower();
             }
 
             public string value
@@ -1009,7 +1008,7 @@ namespace syvelin.Eden
 
             public override bool HasValueEqualTo(string strCompare)
             {
-                return this.m_value == strCompare.ToLower();
+                return this.m_value?.ToLower() == strCompare.ToLower();
             }
 
             public string value
