@@ -57,6 +57,7 @@ namespace syvelin.Eden
 		{
 			_source			= EdenLogicProtocol.name;
 			_tag			= tag;
+			_mid			= mid;
 			_wantsReturn	= false;
 			_msExpiringTime	= msExpiringTime;
 			EdenLogicProtocol.BuildMessageReturn(strCommand,jsonArgs,mid,out _fid,out _rawCommand);
