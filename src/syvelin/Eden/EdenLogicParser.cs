@@ -400,7 +400,7 @@ namespace syvelin.Eden
 
 
 							// Command return here
-							EdenLogicFrame efResponse = new EdenLogicFrame(mid,strCommandType,jsonArgsDictionary.ToString(),"",m_msExpiringFrameTime);
+							EdenLogicFrame efResponse = new EdenLogicFrame(mid,strCommandType,fastJSON.JSON.ToJSON(jsonArgsDictionary),"",m_msExpiringFrameTime);
 
 							if(m_onSendAckMessageCallback != null)
 							{
