@@ -645,16 +645,14 @@ public class EveClient : IEveClientController
     }
   }
   /// <summary>
-  /// After a fresh download only the scene is rebuilt. Logic references are registered by
-  /// _onSceneReady and are not registered here.
+  /// After a fresh download the scene is rebuilt and logic references are registered through
+  /// _onSceneReady.
   /// </summary>
   private void _onDbChanged()
   {
     try
     {
-      m_sceneGraph.ParseFromDb(localDb, userName, serverVersion);
-      if(m_onSceneReadyCallback != null)
-        m_onSceneReadyCallback(this);
+      _onSceneReady();
     }
     catch(Exception ex)
     {
@@ -980,6 +978,12 @@ public class EveClient : IEveClientController
     try
     {
       Stop();
+      if(m_logic==null)
+      {
+        m_logic = new EdenLogic(m_eve);
+        m_logic.onAckCallback     += _onLogicAckCallback;
+        m_logic.onCommandCallback += _onLogicCommandCallback;
+      }
 
       // The logic protocol name is built from the user name plus the "@everemote" suffix. It is a
       // static value, so it is shared by every client instance.
