@@ -231,7 +231,7 @@ namespace syvelin.Eden
 
         public double GetAsDouble()
         {
-            if (typeValue == EValue.Double)
+            if (typeValue == EValue.Double && m_pBuffer.Length >= headerSize + 8)
             {
                 return BitConverter.ToDouble(m_pBuffer, (int)headerSize);
             }
@@ -338,7 +338,7 @@ namespace syvelin.Eden
             {
                 case EValue.CharString:
                     {
-                        obj = System.Text.Encoding.UTF8.GetString(m_pBuffer, (int)headerSize, m_pBuffer.Length - (int)headerSize - 1).Replace("\0", "");
+                        obj = System.Text.Encoding.UTF8.GetString(m_pBuffer, (int)headerSize, Math.Max(0, m_pBuffer.Length - (int)headerSize - 1)).Replace("\0", "");
                     }
                     break;
 
