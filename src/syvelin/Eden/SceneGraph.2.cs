@@ -85,7 +85,7 @@ namespace syvelin.Eden
                 }
 
                 // Check if UUID have been provided
-                if (jsonComponent.ContainsKey("guiUUID"))
+                if (jsonComponent != null && jsonComponent.ContainsKey("guiUUID"))
                 {
                     // Get UUID as string
                     uuid = syvelinJson.GetValueAsString(jsonComponent["guiUUID"]);
@@ -227,7 +227,8 @@ namespace syvelin.Eden
                     {
                         guiListLink.Add(sceneComponent.blinkIcon);
                     }
-                    if (guiListLink.Count > 0) m_gui_linked_components.Add(sceneComponent, guiListLink);
+                    if (guiListLink.Count > 0 && m_gui_linked_components.ContainsKey(sceneComponent)) m_gui_linked_components[sceneComponent].AddRange(guiListLink);
+                    else if (guiListLink.Count > 0) m_gui_linked_components.Add(sceneComponent, guiListLink);
                 }
 
                 // This runs only when every step above succeeded. Any exception skips it, so a
