@@ -162,9 +162,9 @@ namespace syvelin.Eden
                                 }
                             }
 
-                            if (jsonMainBlock.ContainsKey("userlevel"))
+                            if (jsonTabBlock.ContainsKey("userlevel"))
                             {
-                                string userlevel = syvelinJson.GetValueAsString(jsonMainBlock["userlevel"]);
+                                string userlevel = syvelinJson.GetValueAsString(jsonTabBlock["userlevel"]);
                                 if (!string.IsNullOrEmpty(userlevel))
                                 {
                                     tabItem.userlevel = userlevel.Split(',').ToList();
@@ -813,30 +813,30 @@ namespace syvelin.Eden
 
                     if (m_jsonCurrentUser.ContainsKey("mapmainmenutextvisible"))
                     {
-                        m_scene.isMapMainMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["mainmenutextvisible"]));
+                        m_scene.isMapMainMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["mapmainmenutextvisible"]));
                     }
                     if (m_jsonCurrentUser.ContainsKey("mapsubmenutextvisible"))
                     {
-                        m_scene.isMapSubMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["submenutextvisible"]));
+                        m_scene.isMapSubMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["mapsubmenutextvisible"]));
                     }
                     if (m_jsonCurrentUser.ContainsKey("mapbarmenutextvisible"))
                     {
-                        m_scene.isMapBarMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["barmenutextvisible"]));
+                        m_scene.isMapBarMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["mapbarmenutextvisible"]));
                     }
                 }
                 else
                 {
                     if (m_jsonCurrentUser.ContainsKey("classicmainmenutextvisible"))
                     {
-                        m_scene.isClassicMainMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["mainmenutextvisible"]));
+                        m_scene.isClassicMainMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["classicmainmenutextvisible"]));
                     }
                     if (m_jsonCurrentUser.ContainsKey("classicsubmenutextvisible"))
                     {
-                        m_scene.isClassicSubMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["submenutextvisible"]));
+                        m_scene.isClassicSubMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["classicsubmenutextvisible"]));
                     }
                     if (m_jsonCurrentUser.ContainsKey("classicbarmenutextvisible"))
                     {
-                        m_scene.isClassicBarMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["barmenutextvisible"]));
+                        m_scene.isClassicBarMenuTextVisible = bool.Parse(syvelinJson.GetValueAsString(m_jsonCurrentUser["classicbarmenutextvisible"]));
                     }
                 }
             }
