@@ -413,9 +413,8 @@ namespace syvelin.Eden
 
 			override public bool HasValueEqualTo(string strCompare)
 			{
-				// Only the argument is lower-cased, so a stored value containing upper-case
-				// letters never matches.
-				return (m_value == strCompare.ToLower());
+				// Both sides are lower-cased, so the comparison ignores letter case.
+				return (m_value?.ToLower() == strCompare.ToLower());
 			}
 
 			public string value
@@ -1025,10 +1024,10 @@ namespace syvelin.Eden
 					max = nodeTimedThermostat.max;
 					step = nodeTimedThermostat.step;
 					m_mode = nodeTimedThermostat.mode;
-					// The source array is shared, not copied. Because the arrays are then the same
-					// instance, the following SetValue finds no difference and neither marks the
+					// The source array is copied, not shared. Because the copy then holds the same
+					// values, the following SetValue finds no difference and neither marks the
 					// node as waiting nor notifies.
-					m_temperatures = nodeTimedThermostat.temperatures;
+					m_temperatures = (float[])nodeTimedThermostat.temperatures.Clone();
 					SetValue(nodeTimedThermostat.temperatures);
 					// SetValue(byte) only reacts when the mode differs, and m_mode was already
 					// assigned above, so this call never records or notifies.
