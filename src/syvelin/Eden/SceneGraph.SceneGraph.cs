@@ -1429,7 +1429,7 @@ namespace syvelin.Eden
                                                                     // Component-specific styling applies only to Info
                                                                     // and InfoText. Other linked types keep their own
                                                                     // look.
-                                                                    if (comp.eType == SceneGraph.EType.Info)
+                                                                    if (comp != null && comp.eType == SceneGraph.EType.Info)
                                                                     {
 
                                                                         if (component2.ContainsKey("custom"))
@@ -1507,7 +1507,7 @@ namespace syvelin.Eden
                                                                             }
                                                                         }
                                                                     }
-                                                                    else if (comp.eType == SceneGraph.EType.InfoText)
+                                                                    else if (comp != null && comp.eType == SceneGraph.EType.InfoText)
                                                                     {
                                                                         if (component2.ContainsKey("custom"))
                                                                         {
@@ -1539,10 +1539,9 @@ namespace syvelin.Eden
                                                                         {
                                                                             var custom = component2["custom"] as Dictionary<string, object>;
                                                                             float fontSize = 0.0f;
-                                                                            // For Info this reads font_size without checking
-                                                                            // that the key exists. When it is absent, the lookup
-                                                                            // throws and the rest of the template is lost.
-                                                                            if (float.TryParse(custom["font_size"].ToString(), out fontSize))
+                                                                            // For Info the position is shifted only when
+                                                                            // font_size is present and parses.
+                                                                            if (custom.ContainsKey("font_size") && float.TryParse(custom["font_size"].ToString(), out fontSize))
                                                                             {
                                                                                 // Info text is shifted left and up by offsets
                                                                                 // derived from the font size, so the drawn text
@@ -1587,9 +1586,9 @@ namespace syvelin.Eden
                                                                                 {
                                                                                     if(bool.TryParse(custom["circle_icon"].ToString(), out bool enableCircle))
                                                                                     {
-                                                                                        // The parsed circle_icon value is stored directly in
+                                                                                        // The parsed circle_icon value is stored inverted in
                                                                                         // disableCircle.
-                                                                                        comp.disableCircle = enableCircle;
+                                                                                        comp.disableCircle = !enableCircle;
                                                                                     }
                                                                                 }
                                                                             }
@@ -2170,13 +2169,12 @@ namespace syvelin.Eden
                                         {
                                             case "gui/up":
                                                 // "none", in any case, clears the slot. Any other
-                                                // UId is resolved and adopted by the pad. If that
-                                                // UId resolves to null, SetParent throws and the pad
-                                                // is lost.
+                                                // UId is resolved and adopted by the pad when it
+                                                // resolves to a component.
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Up = parse_global_component(cid);
-                                                    navigationPad.Up.SetParent(navigationPad);
+                                                    navigationPad.Up?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2187,7 +2185,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Down = parse_global_component(cid);
-                                                    navigationPad.Down.SetParent(navigationPad);
+                                                    navigationPad.Down?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2198,7 +2196,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Left = parse_global_component(cid);
-                                                    navigationPad.Left.SetParent(navigationPad);
+                                                    navigationPad.Left?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2209,7 +2207,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Right = parse_global_component(cid);
-                                                    navigationPad.Right.SetParent(navigationPad);
+                                                    navigationPad.Right?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2220,7 +2218,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Ok = parse_global_component(cid);
-                                                    navigationPad.Ok.SetParent(navigationPad);
+                                                    navigationPad.Ok?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2231,7 +2229,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.F1 = parse_global_component(cid);
-                                                    navigationPad.F1.SetParent(navigationPad);
+                                                    navigationPad.F1?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2242,7 +2240,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.F2 = parse_global_component(cid);
-                                                    navigationPad.F2.SetParent(navigationPad);
+                                                    navigationPad.F2?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2253,7 +2251,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.F3 = parse_global_component(cid);
-                                                    navigationPad.F3.SetParent(navigationPad);
+                                                    navigationPad.F3?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2264,7 +2262,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.F4 = parse_global_component(cid);
-                                                    navigationPad.F4.SetParent(navigationPad);
+                                                    navigationPad.F4?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2275,7 +2273,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Preset1 = parse_global_component(cid);
-                                                    navigationPad.Preset1.SetParent(navigationPad);
+                                                    navigationPad.Preset1?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2286,7 +2284,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Preset2 = parse_global_component(cid);
-                                                    navigationPad.Preset2.SetParent(navigationPad);
+                                                    navigationPad.Preset2?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2297,7 +2295,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Preset3 = parse_global_component(cid);
-                                                    navigationPad.Preset3.SetParent(navigationPad);
+                                                    navigationPad.Preset3?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2308,7 +2306,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Preset4 = parse_global_component(cid);
-                                                    navigationPad.Preset4.SetParent(navigationPad);
+                                                    navigationPad.Preset4?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2319,7 +2317,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Preset5 = parse_global_component(cid);
-                                                    navigationPad.Preset5.SetParent(navigationPad);
+                                                    navigationPad.Preset5?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2330,7 +2328,7 @@ namespace syvelin.Eden
                                                 if (cid.ToLower() != "none")
                                                 {
                                                     navigationPad.Preset6 = parse_global_component(cid);
-                                                    navigationPad.Preset6.SetParent(navigationPad);
+                                                    navigationPad.Preset6?.SetParent(navigationPad);
                                                 }
                                                 else
                                                 {
@@ -2641,12 +2639,15 @@ namespace syvelin.Eden
                                         var node = syvelinJson.GetNodeAt(nodes, 0);
 
                                         // Only the first node's "value" UId is used. A UId that is
-                                        // not an Info gives null, and registering it then throws.
+                                        // not an Info gives null, and nothing is registered.
                                         underbar.item.data = parse_global_component(syvelinJson.GetValueAsString(node["value"])) as Info;
 
-                                        this.scene_update_component_reference(underbar.item.data.reference, underbar.item.data);
+                                        if (underbar.item.data != null)
+                                        {
+                                            this.scene_update_component_reference(underbar.item.data.reference, underbar.item.data);
 
-                                        underbar.item.data.onValueChangeCallback += new Base.PtrOnValueChangeCallback(underbar.RadarMapValueChangedSetpoint);
+                                            underbar.item.data.onValueChangeCallback += new Base.PtrOnValueChangeCallback(underbar.RadarMapValueChangedSetpoint);
+                                        }
                                     }
                                 }
                                 else
@@ -3152,7 +3153,7 @@ namespace syvelin.Eden
                                                     if (m_jsonComponents.ContainsKey(widgetDimmer.intensity.reference))
                                                     {
                                                         var jsonComponent = m_jsonComponents[widgetDimmer.intensity.reference];
-                                                        widgetDimmer.power.name = syvelinJson.GetValueAsString(jsonComponent["name"]);
+                                                        widgetDimmer.intensity.name = syvelinJson.GetValueAsString(jsonComponent["name"]);
 
                                                         var iconsNodes = syvelinJson.GetArray(jsonComponent["icons"]);
 
