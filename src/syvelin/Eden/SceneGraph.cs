@@ -226,13 +226,13 @@ namespace syvelin.Eden
                             }
 
 
-                            if (m_jsonCurrentUser.ContainsKey("locale"))
+                            if (mapJsonUsers[userName].ContainsKey("locale"))
                             {
                                 var userplus = mapJsonUsers[userName];
 								m_scene.user.locale = syvelinJson.GetValueAsString(userplus["locale"]);
                             }
 
-                            if (m_jsonCurrentUser.ContainsKey("userlevel"))
+                            if (mapJsonUsers[userName].ContainsKey("userlevel"))
                             {
                                 var userplus = mapJsonUsers[userName];
 								var userLevel = syvelinJson.GetValueAsString(userplus["userlevel"]);
@@ -712,6 +712,7 @@ namespace syvelin.Eden
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                throw;
             }
         }
 
@@ -771,6 +772,7 @@ namespace syvelin.Eden
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                throw;
             }
         }
 
