@@ -148,9 +148,8 @@ namespace syvelin.Eden
 					json += ",";
 				}
 			}
-			// The playMode object is always appended after a comma, so with no records the array
-			// starts with a comma and is not valid JSON.
-			json += ",{\"playMode\":\"" + (int)m_playMode + "\"}";
+			// The playMode object follows a comma only when records precede it.
+			json += (m_records.Count > 0 ? "," : "") + "{\"playMode\":\"" + (int)m_playMode + "\"}";
 			json += "]}";
 			return json;
 		}
@@ -173,7 +172,7 @@ namespace syvelin.Eden
 					json += ",";
 				}
 			}
-			json+=",{\"playMode\":\""+(int)m_playMode+"\"}";
+			json+=(m_records.Count > 0 ? "," : "")+"{\"playMode\":\""+(int)m_playMode+"\"}";
 			json += "]}";
 			return json;
 		}
