@@ -102,18 +102,20 @@ namespace syvelin.Eden
 			return m_defaultTimer == timerWeek.name;
 		}
 		/// <summary>
-		/// index is unused; this returns true whenever any timer's name equals the default.
+		/// Returns true when the timer at index has the default timer's name.
 		/// </summary>
 		public bool IsDefaultTimerWeek(int index)
 		{
 			SceneWeekTimer timer=null;
+			int i = 0;
 			foreach(KeyValuePair<string,SceneWeekTimer> item in m_timers)
 			{
 				timer=item.Value;
-				if (m_defaultTimer==timer.name)
+				if (i == index && m_defaultTimer==timer.name)
 				{
 					return true;
 				}
+				i++;
 			}
 			return false;
 		}
