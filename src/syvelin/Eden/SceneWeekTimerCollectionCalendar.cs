@@ -204,8 +204,8 @@ namespace syvelin.Eden
 			return lt;
 		}
 		/// <summary>
-		/// A date maps to one tid, but assigning it to a second timer leaves it in the first
-		/// timer's m_daysID list too, so both lists hold it.
+		/// A date maps to one tid; assigning it to a second timer removes it from the first
+		/// timer's m_daysID list.
 		/// </summary>
 		public void SetTimerDay(uint tid,ushort year,byte month, byte day)
 		{
@@ -221,6 +221,11 @@ namespace syvelin.Eden
 				}
 				else
 				{
+					uint oldTid = m_days[strDate];
+					if (oldTid != tid && m_daysID.ContainsKey(oldTid))
+					{
+						m_daysID[oldTid].Remove(strDate);
+					}
 					m_days[strDate]= tid;
 				}
 				List<string> ldays;
