@@ -118,6 +118,11 @@ namespace syvelin.Eden {
         public void Stop() {
             try {
                 try {
+                    if (m_threadMonitor != null) {
+                        bool bMustReleaseExit = m_safeAccess.WaitOne();
+                        m_threadMonitorExit = true;
+                        if (bMustReleaseExit) m_safeAccess.ReleaseMutex();
+                    }
                     if (m_so != null) {
                         try {
                             m_so.Shutdown(SocketShutdown.Both);
@@ -334,11 +339,13 @@ namespace syvelin.Eden {
                 } while (!bExit);
             }
             catch (SocketException e) {
+                if (m_threadMonitorExit) return;
                 m_eState = EState.StreamError;
                 if (m_onErrorCallback != null)
                     m_onErrorCallback(this, Utility.SynthesizeException(e));
             }
             catch (Exception e) {
+                if (m_threadMonitorExit) return;
                 m_eState = EState.StreamError;
                 if (m_onErrorCallback != null)
                     m_onErrorCallback(this, Utility.SynthesizeException(e));
@@ -550,6 +557,16 @@ namespace syvelin.Eden {
                         else { // Received small frame, clear and wait response data
                             tcpClient.m_receivedBytes = 0;
                             tcpClient.m_recvFrame = new Frame();
+                            tcpClient.add_async_result(
+                                tcpClient.m_so.BeginReceive(
+                                    tcpClient.m_headerFrame,
+                                    0,
+                                    tcpClient.m_headerFrame.Length,
+                                    SocketFlags.None,
+                                    new AsyncCallback(on_receive_authentication_frame_callback),
+                                    tcpClient
+                                )
+                            );
                         }
                     }
                 }
