@@ -407,7 +407,7 @@ namespace syvelin.Eden
                         {
                             // WaitOne(0) tests the event without blocking, so only the first
                             // finisher publishes a result.
-                            if (m_remainingAddress < 1 && m_eventEveConnection.WaitOne(0) == false)
+                            if (m_remainingAddress < 1 && m_eventEveConnection.WaitOne(0) == false && HasOpenedCommand() == false)
                             {
                                 m_eveConnectionResponse = "0.0.0.0";
                                 m_eventEveConnection.Set();
@@ -419,7 +419,7 @@ namespace syvelin.Eden
                             return;
                         }
 
-                        if (m_remainingAddress < 1 && senderCommand.state!=TcpClient.EState.Opened && m_eventEveConnection.WaitOne(0) == false)
+                        if (m_remainingAddress < 1 && senderCommand.state!=TcpClient.EState.Opened && m_eventEveConnection.WaitOne(0) == false && HasOpenedCommand() == false)
                         {
                             m_eveConnectionResponse = "0.0.0.0";
                             m_eventEveConnection.Set();
@@ -513,6 +513,18 @@ namespace syvelin.Eden
             {
                 Console.WriteLine(ex);
             }
+        }
+
+        private bool HasOpenedCommand()
+        {
+            foreach (TcpClient command in m_eveMapClients.Keys)
+            {
+                if (command.state == TcpClient.EState.Opened)
+                {
+                    return true;
+                }
+            }
+            return false;
         }
 
         public bool WaitEveConnectionAddressResponse(int ms = 5000)
