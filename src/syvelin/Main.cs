@@ -375,7 +375,7 @@ namespace syvelin
 
                 // Options
                 var pos = m_show.transform.position;
-                pos.x = pos.x - m_options.transform.position.x;
+                pos.x = _show ? 0 : -m_options.transform.position.x;
                 m_show.transform.position = pos;
 
 
@@ -528,12 +528,16 @@ namespace syvelin
         void onChangeStart(bool isOn)
         {
             PlayerPrefs.SetInt("start", isOn ? 1 : 0);
+            m_alwaysStart = isOn;
 
             if( isOn )
             {
                 string type = PlayerPrefs.GetString("type");
                 string gateway = PlayerPrefs.GetString ("gateway");
                 ushort gateway_port = ( ushort )PlayerPrefs.GetInt ("gateway_port");
+                if (string.IsNullOrEmpty(type)) type = "udp";
+                if (string.IsNullOrEmpty(gateway)) gateway = "192.168.11.202";
+                if (gateway_port == 0) gateway_port = 19000;
 
                 m_deviceInput.SetGateway(gateway, gateway_port, type);
                 m_deviceInput.Start();
