@@ -584,7 +584,8 @@ namespace syvelin.Storage
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
                     SqliteCommand cmd = connection.CreateCommand();
-                    cmd.CommandText = "UPDATE LOGIN SET EDITABLE=" + (bIsEditable == true ? "1" : "0") + " WHERE NAME=@NAME";
+                    cmd.CommandText = "UPDATE LOGIN SET IS_EDITABLE=@IS_EDITABLE WHERE NAME=@NAME";
+                    cmd.Parameters.AddWithValue("@IS_EDITABLE", Utility.CryptMD5String(bIsEditable == true ? "true" : "false") ?? string.Empty);
                     cmd.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(name) ?? string.Empty);
                     cmd.ExecuteNonQuery();
                     cmd.Connection = null;
@@ -605,10 +606,11 @@ namespace syvelin.Storage
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
                     SqliteCommand cmd = connection.CreateCommand();
-                    // AUTORESOLVEIP is written here as the plain text "1"/"0", without the
-                    // transform SaveLogin applies. LoadLogin passes it through
-                    // Utility.DecryptMD5String anyway.
-                    cmd.CommandText = "UPDATE LOGIN SET AUTORESOLVEIP=" + (bAutoResolveIP == true ? "1" : "0") + " WHERE NAME=@NAME";
+                    // AUTORESOLVEIP is written here as the text "1"/"0" with the same
+                    // transform SaveLogin applies, so LoadLogin can pass it through
+                    // Utility.DecryptMD5String.
+                    cmd.CommandText = "UPDATE LOGIN SET AUTORESOLVEIP=@AUTORESOLVEIP WHERE NAME=@NAME";
+                    cmd.Parameters.AddWithValue("@AUTORESOLVEIP", Utility.CryptMD5String(bAutoResolveIP == true ? "1" : "0") ?? string.Empty);
                     cmd.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(name) ?? string.Empty);
                     cmd.ExecuteNonQuery();
                     cmd.Connection = null;
