@@ -593,12 +593,9 @@ namespace syvelin.Unity
         {
             try
             {
-                // A database change only re-parses the scene. Unlike onSceneReady, no logic
-                // references are registered here.
-                m_sceneGraph.ParseFromDb(localDb, userName, serverVersion);
-
-                if (m_onSceneReadyCallback != null)
-                    m_onSceneReadyCallback.Invoke(this);
+                // A database change rebuilds the scene as onSceneReady does, including the
+                // registration of logic references.
+                onSceneReady();
             }
             catch (Exception ex)
             {
