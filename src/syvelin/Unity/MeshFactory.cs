@@ -462,7 +462,7 @@ namespace syvelin.Unity
             float tmpW = w;
             float tmpH = h;
             // For an inner border the first ring uses radius + thickness, so its corners stay
-            // concentric with the inner ring built later at radius thickness.
+            // concentric with the inner ring built later at radius.
             var tmpRadius = bInner? radius + thickness : radius;
             
             var halfPI = (Mathf.PI * 0.5f);
@@ -547,7 +547,7 @@ namespace syvelin.Unity
             // larger otherwise. tmpOffset moves its corner centres by the same amount.
             if(bInner)
             {
-                tmpRadius = thickness;
+                tmpRadius = radius;
                 tmpW = w - thickness * 2;
                 tmpH = h - thickness * 2;
                 tmpOffset = thickness;
@@ -701,8 +701,8 @@ namespace syvelin.Unity
             }
 
             // UV goes 0/1 across the outline in pairs and v is 0 on the first ring and 1 on the
-            // second. The pairing steps by 2, so lineVertCount must be even, or i + 1 runs past
-            // the first ring or past the array.
+            // second. The pairing steps by 2, so with an odd lineVertCount the first loop spills
+            // one entry into the second ring, which the second loop then overwrites.
             for (int i = 0; i < lineVertCount; i+=2)
             {
                 uv[i].x = 0;
@@ -714,6 +714,8 @@ namespace syvelin.Unity
             {
                 uv[i].x = 0;
                 uv[i].y = 1;
+                if (i + 1 >= vertCount)
+                    break;
                 uv[i + 1].x = 1;
                 uv[i + 1].y = 1;
             }
