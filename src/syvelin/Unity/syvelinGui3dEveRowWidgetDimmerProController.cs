@@ -483,9 +483,9 @@ namespace syvelin.Unity
 
             if (_isDisable == true)
             {
-                // When disabled, the children use (1 - transparency) * (1 - disableFactor). With
+                // When disabled, the children use 1 - (1 - transparency) * (1 - disableFactor). With
                 // transparency 0 and disableFactor 0.5 that gives 0.5.
-                oSlider.item.transparency = _textValue.item.transparency = _switch.item.transparency = (1f - transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+                oSlider.item.transparency = _textValue.item.transparency = _switch.item.transparency = 1f - (1f - transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
             }
             else
                 oSlider.item.transparency = _textValue.item.transparency = _switch.item.transparency = transparency;
@@ -641,7 +641,7 @@ namespace syvelin.Unity
                 // Disabled: the slider fill is drawn at alpha 0.5 and every child stops taking
                 // input. Enabled restores alpha 1.
                 oSlider.filledAreaColor = new Color(oSlider.filledAreaColor.r, oSlider.filledAreaColor.g, oSlider.filledAreaColor.b, 0.5f);
-                _textValue.item.transparency = _switch.item.transparency = (1f - _baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+                _textValue.item.transparency = _switch.item.transparency = 1f - (1f - _baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
                 oSlider.item.isInteractive = false;
                 oSlider.handler.item.isInteractive = false;
                 _baseItem.IsDisable = _isDisable;
@@ -652,7 +652,7 @@ namespace syvelin.Unity
                 oSlider.filledAreaColor = new Color(oSlider.filledAreaColor.r, oSlider.filledAreaColor.g, oSlider.filledAreaColor.b, 1f);
                 _textValue.item.transparency = _switch.item.transparency = _baseItem.item.transparency;
                 oSlider.item.isInteractive = true;
-                oSlider.handler.item.isInteractive = true;
+                oSlider.handler.item.isInteractive = !_isTimerMode;
                 _baseItem.IsDisable = _isDisable;
                 _switch.item.isInteractive = true;
             }       
