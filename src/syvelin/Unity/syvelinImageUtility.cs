@@ -53,11 +53,11 @@ namespace syvelin.Unity
                 if (pFilterMode == ImageFilterMode.Nearest)
                 {
                     // IMPORTANT! this fixes my rounding errors (pixels being writen at 49.99/50.01)
-                    sourcePixel.x = Mathf.Round(sourcePixel.x);
-                    sourcePixel.y = Mathf.Round(sourcePixel.y);
+                    sourcePixel.x = Mathf.Min(Mathf.Round(sourcePixel.x), sourceSize.x - 1);
+                    sourcePixel.y = Mathf.Min(Mathf.Round(sourcePixel.y), sourceSize.y - 1);
 
-                    // Source row times width plus column. When rounding reaches the source width
-                    // or height, this index lands one row or column too far.
+                    // Source row times width plus column. Rounding is kept within the last column
+                    // and row, so this index stays inside the source.
                     int index = (int)(sourcePixel.y * sourceSize.x + sourcePixel.x);
                     aColor[i] = aSourceColor[index];
                 }
@@ -69,9 +69,9 @@ namespace syvelin.Unity
                     float y_diff1 = sourcePixel.y - Mathf.Floor(sourcePixel.y);
 
                     int index_BL = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Floor(sourcePixel.x));
-                    int index_BR = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Ceil(sourcePixel.x));
-                    int index_TL = (int)(Mathf.Ceil(sourcePixel.y) * sourceSize.x + Mathf.Floor(sourcePixel.x));
-                    int index_TR = (int)(Mathf.Ceil(sourcePixel.y) * sourceSize.x + Mathf.Ceil(sourcePixel.x));
+                    int index_BR = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
+                    int index_TL = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Floor(sourcePixel.x));
+                    int index_TR = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
 
                     aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_diff1), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_diff1), y_diff1);
                 }
@@ -148,8 +148,8 @@ namespace syvelin.Unity
                 if (pFilterMode == ImageFilterMode.Nearest)
                 {
                     // IMPORTANT! this fixes my rounding errors (pixels being writen at 49.99/50.01)
-                    sourcePixel.x = Mathf.Round(sourcePixel.x);
-                    sourcePixel.y = Mathf.Round(sourcePixel.y);
+                    sourcePixel.x = Mathf.Min(Mathf.Round(sourcePixel.x), sourceSize.x - 1);
+                    sourcePixel.y = Mathf.Min(Mathf.Round(sourcePixel.y), sourceSize.y - 1);
 
                     int index = (int)(sourcePixel.y * sourceSize.x + sourcePixel.x);
 
@@ -161,9 +161,9 @@ namespace syvelin.Unity
                     float y_diff1 = sourcePixel.y - Mathf.Floor(sourcePixel.y);
 
                     int index_BL = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Floor(sourcePixel.x));
-                    int index_BR = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Ceil(sourcePixel.x));
-                    int index_TL = (int)(Mathf.Ceil(sourcePixel.y) * sourceSize.x + Mathf.Floor(sourcePixel.x));
-                    int index_TR = (int)(Mathf.Ceil(sourcePixel.y) * sourceSize.x + Mathf.Ceil(sourcePixel.x));
+                    int index_BR = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
+                    int index_TL = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Floor(sourcePixel.x));
+                    int index_TR = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
 
                     aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_diff1), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_diff1), y_diff1);
                 }
@@ -203,7 +203,7 @@ namespace syvelin.Unity
             // Sized to the whole screen. The area is cut out later by the camera's viewport rect.
             RenderTexture renderTexture = new RenderTexture(Screen.width, Screen.height, 24);
 
-            // Uses a new orthographic camera on each call, and it is not destroyed here.
+            // Uses a new orthographic camera on each call, destroyed before returning.
             Camera rtCamera = syvelin.Unity.Factory.CreateOrthographicCamera(null, -1, 1.0f);
 
             Bounds bounds = new Bounds();
@@ -214,18 +214,21 @@ namespace syvelin.Unity
             //Render
             rtCamera.targetTexture = renderTexture;
             RenderTexture.active   = renderTexture;
+            rtCamera.Render();
 
-            // Bounds size is read as a fraction of the render texture. Bounds given in world units
-            // larger than 1 give an oversized texture.
-            Texture2D outTexture = new Texture2D((int)(bounds.size.x * renderTexture.width), (int)(bounds.size.y * renderTexture.height), TextureFormat.RGB24, false);
+            // Sized to the camera's viewport in pixels of the render texture.
+            Texture2D outTexture = new Texture2D(rtCamera.pixelWidth, rtCamera.pixelHeight, TextureFormat.RGB24, false);
 
-            // Reads from the active render texture starting at its bottom-left corner.
-            outTexture.ReadPixels(new Rect(0, 0, outTexture.width, outTexture.height), 0, 0);
+            // Reads the camera's viewport area from the active render texture.
+            outTexture.ReadPixels(rtCamera.pixelRect, 0, 0);
             outTexture.Apply();
 
             // Clears the active target so later rendering goes back to the screen.
             RenderTexture.active   = null;
             rtCamera.targetTexture = null;
+            renderTexture.Release();
+            UnityEngine.Object.Destroy(renderTexture);
+            UnityEngine.Object.Destroy(rtCamera.gameObject);
 
             return outTexture;
         }
