@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 using syvelin.Eden;
 
@@ -107,9 +108,9 @@ namespace syvelin
             if (index > -1) str_value = str_value.Substring(0, index);
 
             float value = 0;
-            // float.TryParse follows the current culture. Text that cannot be parsed, including an
+            // float.TryParse uses the invariant culture. Text that cannot be parsed, including an
             // empty frame, sets the bar to 0 rather than keeping the old value.
-            if( float.TryParse(str_value, out value ) )
+            if( float.TryParse(str_value, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value ) )
             {
                 _bar.value = value;
             }
