@@ -364,7 +364,7 @@ namespace syvelin
 			// Which path runs depends only on whether any bound parameter is still waiting for a
 			// response.
 			syvelinEdenParameterController oWaitingResponse = get_waiting_response();
-			if (oWaitingResponse == null)
+			if (oWaitingResponse != null)
 			{
 				waiting_state();
 
