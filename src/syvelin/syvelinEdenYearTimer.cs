@@ -119,7 +119,7 @@ namespace syvelin
 			}
 			//---------------------------------------------
 
-			yTimerC.onBackCallback += delegate (syvelinIGui3dYearTimerCalendarProController sender)
+			yTimerC.onBackCallback = delegate (syvelinIGui3dYearTimerCalendarProController sender)
 			{
 				// On Back, every day is cleared and rebuilt from the calendar, so days removed in
 				// the calendar are removed from the collection too.
