@@ -81,6 +81,7 @@ public class syvelinAnimationClipEmpty : MonoBehaviour {
             }
             yield return null;
         }
+        m_clip.Stop();
         if (m_clip.onEndCallback != null) {
             m_clip.onEndCallback(m_clip, 1f);
         }
@@ -120,6 +121,7 @@ public class syvelinAnimationClipPosition : MonoBehaviour {
         }
         // Snaps to end because OutExpo never reaches 1 exactly.
         oGui3dItem.transform.position = oEnd;
+        m_clip.Stop();
         if (m_clip.onEndCallback != null) {
             m_clip.onEndCallback(m_clip, 1f);
         }
@@ -156,6 +158,7 @@ public class syvelinAnimationClipRotation : MonoBehaviour {
             yield return null;
         }
         oGui3dItem.transform.rotation = oEnd;
+        m_clip.Stop();
         if (m_clip.onEndCallback != null) {
             m_clip.onEndCallback(m_clip, 1f);
         }
@@ -192,6 +195,7 @@ public class syvelinAnimationClipScale : MonoBehaviour {
             yield return null;
         }
         oGui3dItem.transform.localScale = oEnd;
+        m_clip.Stop();
         if (m_clip.onEndCallback != null) {
             m_clip.onEndCallback(m_clip, 1f);
         }
@@ -228,6 +232,7 @@ public class syvelinAnimationClipTransparency : MonoBehaviour {
             yield return null;
         }
         oGui3dItem.transparency = oEnd;
+        m_clip.Stop();
         if (m_clip.onEndCallback != null) {
             m_clip.onEndCallback(m_clip, 1f);
         }
