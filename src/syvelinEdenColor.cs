@@ -234,16 +234,20 @@ public class syvelinEdenColor : MonoBehaviour {
     if(oState!=null) {
       _btn.item.mesh.SetGraphicState(oIndex);
       _background.item.isActive = _componentGui.enableCircle;
-      // With the circle enabled, a coloured state shows its colour in the background at the skin's
-      // alpha and the button is drawn white.
+      Color oValueColor = syvelinMathUtility.ColorFromUint32(_value);
+      oValueColor.a = 1.0f;
+      // With the circle enabled, a coloured state shows the current colour in the background at the
+      // skin's alpha and the button is drawn white.
       if(_componentGui.enableCircle) {
         if(oState.isColored) {
           _btn.item.mesh.color = Color.white;
-          _background.item.mesh.color = new Color(oState.color.r,oState.color.g,oState.color.b,syvelinGui3dSystem.skin.itemBackgroundColor.a);
+          _background.item.mesh.color = new Color(oValueColor.r,oValueColor.g,oValueColor.b,syvelinGui3dSystem.skin.itemBackgroundColor.a);
         }
         else
           _background.item.mesh.color = syvelinGui3dSystem.skin.itemBackgroundColor;
       }
+      else if(oState.isColored)
+        _btn.item.mesh.color = oValueColor;
     }
     switch(_componentGui.viewMode) {
       case syvelinEEdenConponentGuiViewMode.Hidden: {
