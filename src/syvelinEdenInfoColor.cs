@@ -141,6 +141,13 @@ public class syvelinEdenInfoColor:MonoBehaviour
 	{
 		int key = _value;
 		
+		//restore alpha after waiting state
+		Color fullColor = _btn.item.mesh.color;
+		Color fullTextColor = _btn.text.color;
+		fullColor.a = fullTextColor.a = 1f;
+		_btn.item.mesh.color = fullColor;
+		_btn.text.color = fullTextColor;
+		
 		syvelinGui3dMeshGraphicState state = _btn.item.mesh.GetGraphicState(key);
 		if(state != null)
 		{
