@@ -78,17 +78,18 @@ public class syvelinEdenPulse:MonoBehaviour
 		}
 	void syvelin_OnDown(syvelinSelectionManager.SelectionData oData)
 		{
+		if(_componentGui.readOnly) return;
 		switch (_componentGui.viewMode)
 			{
 		case syvelinEEdenConponentGuiViewMode.Classic:
 		case syvelinEEdenConponentGuiViewMode.TextOnly:
-		// Down and Up do not check readOnly, so a read-only pulse button still sends values in
-		// these modes.
+		// Down and Up, like clicks, send nothing while readOnly is set.
 		case syvelinEEdenConponentGuiViewMode.Hidden:	set_value(_bReversed?(byte)0:(byte)1);break;
 			}
 		}
 	void syvelin_OnUp(syvelinSelectionManager.SelectionData oData)
 		{
+		if(_componentGui.readOnly) return;
 		switch (_componentGui.viewMode)
 			{
 		case syvelinEEdenConponentGuiViewMode.Classic:
@@ -185,9 +186,9 @@ public class syvelinEdenPulse:MonoBehaviour
 			{
 			_btn.item.mesh.isTrasparent =_background.item.mesh.isTrasparent =  true; 
 			// In TextOnly mode the button shrinks to its text bounds and takes the state colour;
-			// gs is read without a null check here.
+			// the colour is kept when the value has no graphic state.
 			_btn.item.size = _btn.text.textBounds.size;
-			_btn.text.color = gs.color;
+			if(gs!=null)_btn.text.color = gs.color;
 			// Transparency 1 hides the text when the component is hidden, 0 shows it.
 			_btn.text.transparency = _componentGui.isHide?1:0;
 			_btn.item.isInteractive = _componentGui.isInteractive;
