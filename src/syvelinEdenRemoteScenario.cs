@@ -205,16 +205,8 @@ public class syvelinEdenRemoteScenario : MonoBehaviour
     }
     private void syvelin_OnBox_Select(syvelinIGui3dButtonController oBtn, int id)
     {
-        // Any pick in the box toggles the value, whatever id was selected, and notifies the
-        // controller.
-        if (_value == 0)
-        {
-            set_value(1, true);
-        }
-        else
-        {
-            set_value(0, true);
-        }
+        // The picked entry's id is the value sent, and the controller is notified.
+        set_value((byte)id, true);
         // Stops the alpha pulse before fading out the picked entry; the pulse is not started again
         // here.
         StopAllCoroutines();
@@ -429,9 +421,10 @@ public class syvelinEdenRemoteScenario : MonoBehaviour
                     StopAllCoroutines();
                     break;
                 case 1:
-                    // Starts a pulse at speed 2 by name. Calling it again without value 0 first
-                    // starts a second pulse next to the running one.
-                    StartCoroutine("co_pulse_alpha", 2);
+                    // Starts a pulse at speed 2 by name. A pulse that is already running is
+                    // stopped first, so only one pulse runs at a time.
+                    StopCoroutine("co_pulse_alpha");
+                    StartCoroutine("co_pulse_alpha", 2f);
                     break;
             }
         }
