@@ -589,6 +589,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
             m_edenGuis.Clear();
             m_edenParameters.Clear();
             m_edenSids.Clear();
+            m_timers = new syvelinTimerWeekCollection();
 
             m_uiNavigatorEdenSids.Clear();
             m_navigatorRanges = "";
@@ -1289,7 +1290,11 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
 
         m_crossButton.item.isActive = false;
 
-        // Only references are dropped here. The GameObjects are not destroyed in this method.
+        // The dock and the tab lists are destroyed here, then the references are dropped.
+        if (m_mainDock != null)
+            GameObject.Destroy(m_mainDock.gameObject);
+        foreach (syvelinGui3dTabList oTabList in m_mapTabs.Values)
+            GameObject.Destroy(oTabList.gameObject);
         m_mainDock = null;
         m_currentTab = null;   
         m_mapTabs.Clear();
@@ -3729,6 +3734,8 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
                 }
 			    int leftBar = Int32.Parse(jsonUser["leftBar"].ToString());
 			    int topBar = Int32.Parse(jsonUser["topBar"].ToString());
+			    m_mainDockVisible = true;
+			    m_tabVisible = true;
 			    // A zero size hides the bar. The bar still gets a fallback pixel size, because its
 			    // layout is kept and only shifted off screen.
 			    if (leftBar == 0) { leftBar = 230; m_mainDockVisible = false;}
@@ -4118,7 +4125,8 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
                                 eViewMode = (syvelinEEdenConponentGuiViewMode)int.Parse(objMapComponents["viewmode"].ToString());
                             }
                             string strComponentReference = objMapComponents["reference"].ToString();
-                            Dictionary<string, object> objWidgetNode = mapComponents[strComponentReference];
+                            Dictionary<string, object> objWidgetNode = null;
+                            mapComponents.TryGetValue(strComponentReference, out objWidgetNode);
 
                             Dictionary<string, object> objWidgetPos = objMapComponents["position"] as Dictionary<string, object>;
                             Dictionary<string, object> objWidgetIcon = (objMapComponents["icons"] as List<object>)[0] as Dictionary<string, object>;
