@@ -195,6 +195,10 @@ public class syvelinEdenSeat : MonoBehaviour
         catch (Exception ex)
         {
             syvelin.Console.WriteLine(ex);
+            if (_menu != null)
+            {
+                syvelin_OnLostFocus();
+            }
         }
     }
     private void syvelin_OnLostFocus()
