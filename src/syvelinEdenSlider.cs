@@ -208,6 +208,12 @@ public class syvelinEdenSlider : MonoBehaviour
 
 	void refresh_gui()
 	{
+		Color btnColor = _btn.item.mesh.color;
+		Color textColor = _btn.text.color;
+		btnColor.a = textColor.a = 1f;
+		_btn.item.mesh.color = btnColor;
+		_btn.text.color = textColor;
+
 		// The state comes from the slider position, not from _value, so a dragged but uncommitted
 		// position also picks the graphic.
 		int state = get_state_from_value();
