@@ -120,10 +120,7 @@ public class syvelinEdenVRScenario : MonoBehaviour
 	void syvelin_OnBox_Select(syvelinIGui3dButtonController oBtn, int id)
 	{
 		//------
-		if (_value == 0)
-			set_value(1);
-		else
-			set_value(0);
+		set_value((byte)id);
 		//-------		
 		StopAllCoroutines();
 		// The coroutine is started by name, so renaming co_fade_out silently breaks this call.
@@ -273,7 +270,7 @@ public class syvelinEdenVRScenario : MonoBehaviour
 		case 1:
 			// Refreshing again while at 1 starts a further pulse coroutine each time, and they all
 			// write the alpha.
-			StartCoroutine("co_pulse_alpha", 2);
+			StartCoroutine("co_pulse_alpha", 2f);
 			break;
 		case 0:
 			StopAllCoroutines();
