@@ -165,6 +165,7 @@ public class syvelinEdenVideoStream : MonoBehaviour
 				_image.item.transform.position = v;
 				_image.Update();
 				_image.item.MoveInsideScreen();
+				_image.Start();
 				//---------
 				syvelinGui3dSystem.ShowModalRegionUnder(_image.item, true, false, delegate()
 				{
