@@ -86,6 +86,9 @@ using System.Collections.Generic;
                 if (id < 0) id = 0;
                 selectedbutton = _buttons[id];
                 /* 	deselect the requested button and mark it as current */
+                if (_selectedButton != -1 && _selectedButton != id) {
+                    deselect_button(_buttons[_selectedButton], _selectedButton);
+                }
                 deselect_button(selectedbutton, id);
                 _selectedButton = id;
             }
