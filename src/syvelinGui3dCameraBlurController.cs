@@ -25,9 +25,9 @@ using syvelin.Unity;
         public void onAwake(Camera oObj) {
             m_camera = oObj;
             // Height follows the screen aspect so the small texture keeps screen proportions. At
-            // aspect 2.0 it is 128 x 64. It has no depth buffer, unlike the one rebuilt on screen
+            // aspect 2.0 it is 128 x 64. It has a depth buffer, like the one rebuilt on screen
             // change.
-            m_renderTexture = new RenderTexture(m_size, (int)((float)m_size / syvelinSystem.aspect), 0);
+            m_renderTexture = new RenderTexture(m_size, (int)((float)m_size / syvelinSystem.aspect), 24);
             m_camera.targetTexture = m_renderTexture;
             syvelinSystem.onScreenChangedCallback += new syvelinSystem.PtrOnScreenChanged(on_screen_changed);
         }
