@@ -373,6 +373,7 @@ public class syvelinGui3dCameraSnapshotProController : syvelinIGui3dCameraSnapsh
     }
     public void onDestroy()
     {
+        destroy_webtexture();
         _upBorder.Term();
         _downBorder.Term();
         _textItem.Term();
