@@ -2,6 +2,7 @@ using System;
 using syvelin.Unity;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class syvelinGui3dChart : MonoBehaviour
@@ -77,8 +78,8 @@ public class syvelinGui3dChart : MonoBehaviour
 				{
 					type = EChartType.AreaLine;
 				}
-				this._controller.min = float.Parse(dictionary["min"].ToString());
-				this._controller.max = float.Parse(dictionary["max"].ToString());
+				this._controller.min = float.Parse(dictionary["min"].ToString(), CultureInfo.InvariantCulture);
+				this._controller.max = float.Parse(dictionary["max"].ToString(), CultureInfo.InvariantCulture);
 				this._controller.backgroundColor = syvelinMathUtility.ColorFromHex(dictionary["rgba"].ToString());
 				this._controller.meshChart.eType = type;
 				List<object> list = dictionary["bars"] as List<object>;
@@ -92,10 +93,10 @@ public class syvelinGui3dChart : MonoBehaviour
 					// The rgba list must be at least as long as steps, since it is indexed by the
 					// same j.
 					int count2 = list2.Count;
-					this._controller.meshChart.SetBarProperties(i, float.Parse(dictionary2["w"].ToString()), float.Parse(dictionary2["s"].ToString()), count2);
+					this._controller.meshChart.SetBarProperties(i, float.Parse(dictionary2["w"].ToString(), CultureInfo.InvariantCulture), float.Parse(dictionary2["s"].ToString(), CultureInfo.InvariantCulture), count2);
 					for (int j = 0; j < count2; j++)
 					{
-						this._controller.meshChart.SetBarStepProperties(i, j, float.Parse(list2[j].ToString()), syvelinMathUtility.ColorFromHex(list3[j].ToString()));
+						this._controller.meshChart.SetBarStepProperties(i, j, float.Parse(list2[j].ToString(), CultureInfo.InvariantCulture), syvelinMathUtility.ColorFromHex(list3[j].ToString()));
 					}
 				}
 				this._controller.meshChart.Update();
