@@ -559,16 +559,16 @@ public class syvelinGui3dChartController : syvelinIGui3dChartController, syvelin
 
                         // x and y fall back to 0 when they cannot be parsed or are NaN, whereas r
                         // and pt throw on bad input and abort the whole build.
-                        if (!float.TryParse(oTextData["x"].ToString(), out position.x))
+                        if (!float.TryParse(oTextData["x"].ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out position.x))
                             position.x = 0;
-                        if (!float.TryParse(oTextData["y"].ToString(), out position.y))
+                        if (!float.TryParse(oTextData["y"].ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out position.y))
                             position.y = 0;
                         if (float.IsNaN(position.x))
                             position.x = 0;
                         if (float.IsNaN(position.y))
                             position.y = 0;
 
-                        rotation.z = float.Parse(oTextData["r"].ToString());
+                        rotation.z = float.Parse(oTextData["r"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
                         fontSize = int.Parse(oTextData["pt"].ToString());
 
                         if (oTextData.ContainsKey("rgba"))
@@ -659,8 +659,8 @@ public class syvelinGui3dChartController : syvelinIGui3dChartController, syvelin
                         else if(strType.Equals("mixedline"))
                             eType = EChartType.MixedLine;
 
-                        min = float.Parse(oData["min"].ToString());
-                        max = float.Parse(oData["max"].ToString());
+                        min = float.Parse(oData["min"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+                        max = float.Parse(oData["max"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
                         
                         // Equal bounds would make the range zero and divide by zero in the layout,
                         // so such a range is replaced with 0..1.
@@ -693,10 +693,10 @@ public class syvelinGui3dChartController : syvelinIGui3dChartController, syvelin
                                         List<System.Object> oColors = oDataBars["rgba"] as List<System.Object>;
                                         int numSteps = oSteps.Count;
 
-                                        meshChart.SetBarProperties(j, float.Parse(oDataBars["w"].ToString()), float.Parse(oDataBars["x"].ToString()), numSteps);
+                                        meshChart.SetBarProperties(j, float.Parse(oDataBars["w"].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(oDataBars["x"].ToString(), System.Globalization.CultureInfo.InvariantCulture), numSteps);
                                         for (int k = 0; k < numSteps; ++k)
                                         {
-                                            meshChart.SetBarStepProperties(j, k, float.Parse(oSteps[k].ToString()), syvelinMathUtility.ColorFromHex(oColors[k].ToString()));
+                                            meshChart.SetBarStepProperties(j, k, float.Parse(oSteps[k].ToString(), System.Globalization.CultureInfo.InvariantCulture), syvelinMathUtility.ColorFromHex(oColors[k].ToString()));
                                         }
                                     }
                                 }
@@ -721,7 +721,7 @@ public class syvelinGui3dChartController : syvelinIGui3dChartController, syvelin
                                 for (int j = 0; j < oPoints.Count; ++j)
                                 {
                                     Dictionary<string, System.Object> oCurrentPoint = oPoints[j] as Dictionary<string, System.Object>;
-                                    vPoints[j] = new Vector3(float.Parse(oCurrentPoint["x"].ToString()), float.Parse(oCurrentPoint["y"].ToString()), 0);
+                                    vPoints[j] = new Vector3(float.Parse(oCurrentPoint["x"].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(oCurrentPoint["y"].ToString(), System.Globalization.CultureInfo.InvariantCulture), 0);
                                 }
 
                                 meshChart.SetAreaLine(vPoints, c);
@@ -751,7 +751,7 @@ public class syvelinGui3dChartController : syvelinIGui3dChartController, syvelin
                                     for (int j = 0; j < oPoints.Count; ++j)
                                     {
                                         Dictionary<string, System.Object> oCurrentPoint = oPoints[j] as Dictionary<string, System.Object>;
-                                        vPoints[j] = new Vector3(float.Parse(oCurrentPoint["x"].ToString()), float.Parse(oCurrentPoint["y"].ToString()), 0);
+                                        vPoints[j] = new Vector3(float.Parse(oCurrentPoint["x"].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(oCurrentPoint["y"].ToString(), System.Globalization.CultureInfo.InvariantCulture), 0);
                                         colors[j] = syvelinMathUtility.ColorFromHex(oColors[j].ToString());
                                     }
                                 }
@@ -760,7 +760,7 @@ public class syvelinGui3dChartController : syvelinIGui3dChartController, syvelin
                                     for (int j = 0; j < oPoints.Count; ++j)
                                     {
                                         Dictionary<string, System.Object> oCurrentPoint = oPoints[j] as Dictionary<string, System.Object>;
-                                        vPoints[j] = new Vector3(float.Parse(oCurrentPoint["x"].ToString()), float.Parse(oCurrentPoint["y"].ToString()), 0);
+                                        vPoints[j] = new Vector3(float.Parse(oCurrentPoint["x"].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(oCurrentPoint["y"].ToString(), System.Globalization.CultureInfo.InvariantCulture), 0);
                                         colors[j] = c;
                                     }
                                 }
@@ -793,8 +793,8 @@ public class syvelinGui3dChartController : syvelinIGui3dChartController, syvelin
                                     for (int j = 0; j < oPoints.Count; ++j, index+=2)
                                     {
                                         Dictionary<string, System.Object> oCurrentPoint = oPoints[j] as Dictionary<string, System.Object>;
-                                        vPoints[index] = new Vector3(float.Parse(oCurrentPoint["x0"].ToString()), float.Parse(oCurrentPoint["y0"].ToString()), 0);
-                                        vPoints[index+1] = new Vector3(float.Parse(oCurrentPoint["x1"].ToString()), float.Parse(oCurrentPoint["y1"].ToString()), 0);
+                                        vPoints[index] = new Vector3(float.Parse(oCurrentPoint["x0"].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(oCurrentPoint["y0"].ToString(), System.Globalization.CultureInfo.InvariantCulture), 0);
+                                        vPoints[index+1] = new Vector3(float.Parse(oCurrentPoint["x1"].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(oCurrentPoint["y1"].ToString(), System.Globalization.CultureInfo.InvariantCulture), 0);
                                         colors[index] = syvelinMathUtility.ColorFromHex(oColors[j].ToString());
                                         // Both ends of a segment share the segment's color.
                                         colors[index+1] = colors[index];
@@ -805,8 +805,8 @@ public class syvelinGui3dChartController : syvelinIGui3dChartController, syvelin
                                     for (int j = 0; j < oPoints.Count; ++j, index+=2)
                                     {
                                         Dictionary<string, System.Object> oCurrentPoint = oPoints[j] as Dictionary<string, System.Object>;
-                                        vPoints[index] = new Vector3(float.Parse(oCurrentPoint["x0"].ToString()), float.Parse(oCurrentPoint["y0"].ToString()), 0);
-                                        vPoints[index+1] = new Vector3(float.Parse(oCurrentPoint["x1"].ToString()), float.Parse(oCurrentPoint["y1"].ToString()), 0);
+                                        vPoints[index] = new Vector3(float.Parse(oCurrentPoint["x0"].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(oCurrentPoint["y0"].ToString(), System.Globalization.CultureInfo.InvariantCulture), 0);
+                                        vPoints[index+1] = new Vector3(float.Parse(oCurrentPoint["x1"].ToString(), System.Globalization.CultureInfo.InvariantCulture), float.Parse(oCurrentPoint["y1"].ToString(), System.Globalization.CultureInfo.InvariantCulture), 0);
                                         colors[index] = colors[index+1] = c;
                                     }
                                 }
