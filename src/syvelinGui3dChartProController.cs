@@ -2,6 +2,7 @@ using UnityEngine;
 using syvelin.Unity;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class syvelinGui3dChartProController : syvelinIGui3dChartProController, syvelinIGui3dBaseController {
   private MonoBehaviour              _behaviour           = null;
@@ -515,7 +516,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
           float newX            = 0.0f;
           float newY            = Mathf.Lerp(0.0f, _baseItem.size.x, Mathf.Abs(offset));
           cd.mesh.transform.localRotation = Quaternion.identity;
-          cd.mesh.canvasSize        = new Vector3(_baseItem.size.x, _baseItem.size.y/mul, 0.0f);
+          cd.mesh.canvasSize        = new Vector3(_baseItem.size.x/mul, _baseItem.size.y, 0.0f);
           cd.mesh.Update();
           cd.mesh.transform.localPosition = new Vector3(newY, newX, originalZ);
         }break;
@@ -688,10 +689,10 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
             // A bad x or y falls back to 0 and NaN is also forced to 0. By contrast, "r", "pt",
             // "s", "a" and "name" are required: a missing key or bad number throws and sends the
             // whole build to the fallback.
-            if (float.TryParse( d["x"].ToString(), out position.x) == false) {
+            if (float.TryParse( d["x"].ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out position.x) == false) {
               position.x = 0;
             }
-            if (float.TryParse( d["y"].ToString(), out position.y) == false) {
+            if (float.TryParse( d["y"].ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out position.y) == false) {
               position.y = 0;
             }
             if(System.Single.IsNaN( position.x )) {
@@ -701,7 +702,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                 position.y = 0;
             }
             // Rotation is applied around z only, in degrees.
-            rotation.z      = float.Parse( d["r"].ToString() );
+            rotation.z      = float.Parse( d["r"].ToString(), CultureInfo.InvariantCulture );
             fontSize        = int.Parse( d["pt"].ToString() );
             if (d.ContainsKey("rgba")) {
               color         = syvelinMathUtility.ColorFromHex( d["rgba"].ToString() );
@@ -761,8 +762,8 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
           // A type outside these four stays Unknown, and the switch below then sets no geometry.
           if (eChartTypeClean.Equals("mixedline")) eChartType = EChartType.MixedLine;
 
-          min                       = float.Parse( root["min"].ToString() );
-          max                       = float.Parse( root["max"].ToString() );
+          min                       = float.Parse( root["min"].ToString(), CultureInfo.InvariantCulture );
+          max                       = float.Parse( root["max"].ToString(), CultureInfo.InvariantCulture );
           // Equal min and max would divide by zero in update_presentation, so the range falls back
           // to 0..1.
           if (Mathf.Abs(max-min) == 0) {
@@ -785,9 +786,9 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                 int stepsCount        = steps.Count;
                 // Each bar needs at least as many rgba entries as steps, otherwise the index
                 // throws and the fallback is used.
-                meshChart.SetBarProperties(         bar, float.Parse( data["w"].ToString() ), float.Parse( data["x"].ToString() ), stepsCount );
+                meshChart.SetBarProperties(         bar, float.Parse( data["w"].ToString(), CultureInfo.InvariantCulture ), float.Parse( data["x"].ToString(), CultureInfo.InvariantCulture ), stepsCount );
                 for(int step=0;step<stepsCount;step++) {
-                  var f = float.Parse( steps[step].ToString() );
+                  var f = float.Parse( steps[step].ToString(), CultureInfo.InvariantCulture );
                   meshChart.SetBarStepProperties(     bar, step, f, syvelinMathUtility.ColorFromHex( rgbas[step].ToString() ) );
                 }
               }
@@ -806,7 +807,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
               Vector3[]    vertices          = new Vector3[inputPoints.Count];
               for(int j=0; j<inputPoints.Count; j++) {
                   var d                 = inputPoints[ j ] as Dictionary<string, object>;
-                  vertices[j]           = new Vector3( float.Parse( d["x"].ToString() ), float.Parse( d["y"].ToString() ), 0.0f );
+                  vertices[j]           = new Vector3( float.Parse( d["x"].ToString(), CultureInfo.InvariantCulture ), float.Parse( d["y"].ToString(), CultureInfo.InvariantCulture ), 0.0f );
               }
               // The area's vertices are white and the tint is applied through the mesh color, so
               // "rgba" colours the whole area.
@@ -833,13 +834,13 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                 var         inputColors     = root["colors"] as List<object>;
                 for(int j=0; j<inputPoints.Count; j++) {
                     var d                 = inputPoints[ j ] as Dictionary<string, object>;
-                    vertices[j]           = new Vector3( float.Parse( d["x"].ToString() ), float.Parse( d["y"].ToString() ), 0.0f );
+                    vertices[j]           = new Vector3( float.Parse( d["x"].ToString(), CultureInfo.InvariantCulture ), float.Parse( d["y"].ToString(), CultureInfo.InvariantCulture ), 0.0f );
                     pointsColors[j]       = syvelinMathUtility.ColorFromHex( inputColors[ j ].ToString() );
                 }
               }else{
                 for(int j=0; j<inputPoints.Count; j++) {
                     var d                 = inputPoints[ j ] as Dictionary<string, object>;
-                    vertices[j]           = new Vector3( float.Parse( d["x"].ToString() ), float.Parse( d["y"].ToString() ), 0.0f );
+                    vertices[j]           = new Vector3( float.Parse( d["x"].ToString(), CultureInfo.InvariantCulture ), float.Parse( d["y"].ToString(), CultureInfo.InvariantCulture ), 0.0f );
                     pointsColors[j]       = Color.white;
                 }
                 meshChart.color       = color;
@@ -868,8 +869,8 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                 var         inputColors     = root["colors"] as List<object>;
                 for(int j=0; j<inputPoints.Count; j++) {
                     var d                     = inputPoints[ j ] as Dictionary<string, object>;
-                    vertices[index]           = new Vector3( float.Parse( d["x0"].ToString() ), float.Parse( d["y0"].ToString() ), 0.0f );
-                    vertices[index+1]         = new Vector3( float.Parse( d["x1"].ToString() ), float.Parse( d["y1"].ToString() ), 0.0f );
+                    vertices[index]           = new Vector3( float.Parse( d["x0"].ToString(), CultureInfo.InvariantCulture ), float.Parse( d["y0"].ToString(), CultureInfo.InvariantCulture ), 0.0f );
+                    vertices[index+1]         = new Vector3( float.Parse( d["x1"].ToString(), CultureInfo.InvariantCulture ), float.Parse( d["y1"].ToString(), CultureInfo.InvariantCulture ), 0.0f );
                     pointsColors[index]       = syvelinMathUtility.ColorFromHex( inputColors[ j ].ToString() );
                     pointsColors[index+1]     = pointsColors[index];
                     index                     += 2;
@@ -877,8 +878,8 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
               }else{
                 for(int j=0; j<inputPoints.Count; j++) {
                     var d                 = inputPoints[ j ] as Dictionary<string, object>;
-                    vertices[index]           = new Vector3( float.Parse( d["x0"].ToString() ), float.Parse( d["y0"].ToString() ), 0.0f );
-                    vertices[index+1]         = new Vector3( float.Parse( d["x1"].ToString() ), float.Parse( d["y1"].ToString() ), 0.0f );
+                    vertices[index]           = new Vector3( float.Parse( d["x0"].ToString(), CultureInfo.InvariantCulture ), float.Parse( d["y0"].ToString(), CultureInfo.InvariantCulture ), 0.0f );
+                    vertices[index+1]         = new Vector3( float.Parse( d["x1"].ToString(), CultureInfo.InvariantCulture ), float.Parse( d["y1"].ToString(), CultureInfo.InvariantCulture ), 0.0f );
                     pointsColors[index]       = pointsColors[index + 1] = color;
                     index                     += 2;
                 }
