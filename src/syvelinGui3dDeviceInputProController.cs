@@ -134,12 +134,14 @@ public class syvelinGui3dDeviceInputProController : syvelinIGui3dDeviceInputProC
 				{
 					_trakState	&= ~1;
 					
-					if((_trakState & 2) != 2)
+					if((_trakState & 0x10) == 0x10)
+						onMouseLeftUp(Input.GetTouch(0).position, Input.GetTouch(0).deltaPosition);
+					else if((_trakState & 2) != 2)
 						onMouseLeftClick(Input.GetTouch(0).position, Input.GetTouch(0).deltaPosition);
 					else
 						onMouseLeftUp(Input.GetTouch(0).position, Input.GetTouch(0).deltaPosition);
 					
-					_trakState	&= ~2;
+					_trakState	&= ~0x12;
 				}
 				break;
 			case TouchPhase.Moved:
@@ -185,9 +187,9 @@ public class syvelinGui3dDeviceInputProController : syvelinIGui3dDeviceInputProC
 
 			// A double tap by either finger counts as a right click, and finger 0 is checked first
 			// when both have double-tapped.
-			if(oTouch0.tapCount >= 2 || oTouch1.tapCount >= 2)
+			if((oTouch0.tapCount >= 2 && oTouch0.phase == TouchPhase.Began) || (oTouch1.tapCount >= 2 && oTouch1.phase == TouchPhase.Began))
 			{
-				if(oTouch0.tapCount >= 2)
+				if(oTouch0.tapCount >= 2 && oTouch0.phase == TouchPhase.Began)
 					onMouseRightClick(Input.GetTouch(0).position, Input.GetTouch(0).deltaPosition);
 				else if(oTouch1.tapCount >= 2)
 					onMouseRightClick(Input.GetTouch(1).position, Input.GetTouch(1).deltaPosition);
