@@ -9,7 +9,7 @@ public class syvelinGui3dDropDownItemProController : syvelinIGui3dDropDownItemPr
 	private syvelinGui3dMeshChart			_lines;
 	private Vector3[]					_linesPoints				= new Vector3[2];
 	private Color[]						_linesColors				= new Color[2];
-	private Color[]						_colorsCache				= new Color[2];
+	private Color[]						_colorsCache				= new Color[3];
 	private float						_zHeight;
 
 	public syvelinIGui3dItem				item { get { return _baseItem; } }
@@ -114,10 +114,11 @@ public class syvelinGui3dDropDownItemProController : syvelinIGui3dDropDownItemPr
 
 	private void onDown(syvelinSelectionManager.SelectionData oData)
 	{
-		// Saves the background and icon colours so that onUp can restore them. The text colour is
-		// restored from the icon's saved colour.
+		// Saves the background, icon and text colours so that onUp can restore them. The text colour is
+		// saved separately from the icon's colour.
 		_colorsCache[0] = _baseItem.mesh.color;
 		_colorsCache[1] = _icon.item.mesh.color;
+		_colorsCache[2] = _textItem.color;
 
 		_textItem.color = _icon.item.mesh.color = syvelin.Unity.Gui.System.skin.textSelectedColor;
 		_baseItem.mesh.color = syvelin.Unity.Gui.System.skin.selectionColor;
@@ -128,7 +129,8 @@ public class syvelinGui3dDropDownItemProController : syvelinIGui3dDropDownItemPr
 	private void onUp(syvelinSelectionManager.SelectionData oData)
 	{
 		_baseItem.mesh.color		= _colorsCache[0];
-		_textItem.color = _icon.item.mesh.color = _colorsCache[1];
+		_icon.item.mesh.color		= _colorsCache[1];
+		_textItem.color				= _colorsCache[2];
 	
 		_textItem.Update();
 	}
