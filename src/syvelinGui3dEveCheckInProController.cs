@@ -154,7 +154,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 
 		var pos = Vector3.zero;
 		// The list sits 0.001 in front of the background so the two do not z-fight.
-		pos.z = _base.zHeight - 0.001f;
+		pos.z = -0.001f;
 
 		_menu = syvelin.Unity.Gui.System.CreateList ();
 		_menu.item.transform.parent = _base.item.transform;
@@ -664,6 +664,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 						}
 					}
 					_currentUser = null;
+					_newUser = null;
 					_users.Remove(user);
 					// _currentUser is cleared before Back, so Back does not send an update for the
 					// deleted user.
@@ -960,13 +961,15 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 				row.isPassword = false;
 				row.isOnlyText = false;
 				row.flag = false;
+				string currentCode = accessCode;
 				row.setText (accessCode	,"code");
 				row.onTextChange += delegate(syvelinIGui3dEveCustomRowProController sender, string value) 
 				{
 					// An edited code replaces the first equal entry and is appended at the end of
 					// the list, so editing moves a code to the last position.
-					user.accessCodes.Remove(accessCode);
+					user.accessCodes.Remove(currentCode);
 					user.accessCodes.Add(value);
+					currentCode = value;
 				};
 				row.text.Update ();
 				row.Update ();
@@ -1226,6 +1229,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 			// again.
 			var permission = new CheckInPermission (_currentUser,row.startDateTime,row.endDateTime,row.dayMask,row.isDailyInterval,new List<CheckInGate>());
 			_permissions.Add(permission);
+			_newPermissions.Add(permission);
 			row.onOptionButtonCallback += delegate(syvelinIGui3dEveRowSchedulerProController sender) 
 			{
 				if(_schedulerZonePopUp != null)
@@ -1324,6 +1328,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 									item.setFlagValue(false);
 								}
 							}
+							permission.Gates = (from x in permission.Gates group x by x.eve_id into g select g.First()).ToList();
 							string dumpGates = "";
 							permission.Gates.ForEach(x=>
 							{
@@ -1386,6 +1391,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 			{
 				_schedulerPopUp.list.RemoveItem(sender,true);
 				_permissions.Remove(permission);
+				_newPermissions.Remove(permission);
 				update_presentation ();
 			};
 			row.onDailyIntervalValueChangeCallback += delegate(syvelinIGui3dEveRowSchedulerProController sender) 
@@ -1580,8 +1586,10 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 				_schedulerPopUp.list.RemoveItem(sender,true);
 				_permissions.Remove(permission);
 				// Only permissions that already existed are queued in _permissionsToRemove for the
-				// host. Rows added in this popup are just dropped from _permissions.
-				_permissionsToRemove.Add(permission);
+				// host. A new one not yet sent (the scheduler opened again) is just dropped from
+				// _newPermissions, as rows added in this popup are.
+				if(!_newPermissions.Remove(permission))
+					_permissionsToRemove.Add(permission);
 				update_presentation ();
 			};
 			row.onDailyIntervalValueChangeCallback += delegate(syvelinIGui3dEveRowSchedulerProController sender) 
@@ -1740,7 +1748,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 
 
 	/// <summary>
-	/// Destroys the partecipants popup, the date picker and the scheduler popup, then nulls the
+	/// Destroys the partecipants popup, the date picker, the scheduler popup and the zones popup, then nulls the
 	/// fields so later null checks skip them.
 	/// </summary>
 	private void CloseAllWindows()
@@ -1762,6 +1770,12 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 		{
 			GameObject.Destroy(_schedulerPopUp.item.gameObject);
 			_schedulerPopUp= null;
+		}
+
+		if (_schedulerZonePopUp != null)
+		{
+			GameObject.Destroy(_schedulerZonePopUp.item.gameObject);
+			_schedulerZonePopUp = null;
 		}
 	}
 
@@ -1874,7 +1888,9 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 			ShowFirstPage ();
 			break;
 		case ECheckInState.UserSettingsPage:
-			if(_newUser != null)
+			// Only the new user's own page takes this branch; a new user left incomplete stays
+			// new until it is completed, and the other users' pages still send their updates.
+			if(_newUser != null && _newUser == _currentUser)
 			{
 				// A new user is handed to the host only when both name and surname are filled in.
 				// _newUser is cleared first, so a second Back does not add the same user again.
@@ -1901,7 +1917,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 				}
 				if(_currentUser != null)
 				{
-					var permissions = GetAllUserPermissions(_currentUser,_permissions);
+					var permissions = GetAllUserPermissions(_currentUser,_permissions).Except(_newPermissions).ToList();
 					// On leaving a user's settings, the host is told in this order: updates to the
 					// user's permissions, then deletions, then additions. Afterwards both pending
 					// lists are cleared so the next user starts empty.
