@@ -318,7 +318,7 @@ public class syvelinGui3dEveClimaProController : syvelinIGui3dEveClimaProControl
 
         // This panel reports its depth as the base depth minus 0.001, through zHeight.
         Vector3 z = Vector3.zero;
-        z.z = _base.zHeight + -.001f;
+        z.z = -.001f;
         _zHeight = z.z;
 	}
 
