@@ -172,7 +172,7 @@ public class syvelinGui3dEveCursorProController : syvelinIGui3dEveCursorProContr
                         _behaviour.StopAllCoroutines();
                         // This slow rate uses 1 second here, while OnEnable restarts the same mode
                         // with 0.7.
-                        _behaviour.StartCoroutine("co_BlinkNormal", 1);
+                        _behaviour.StartCoroutine("co_BlinkNormal", 1f);
                         break;
 
                     case EBlinkType.Fade:
