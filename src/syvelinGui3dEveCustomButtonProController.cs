@@ -112,7 +112,7 @@ public class syvelinGui3dEveCustomButtonProController : syvelinIGui3dEveCustomBu
         // The icon always matches the base size and sits 0.001 in front of it, centered on x and
         // y.
         _icon.item.size = _baseItem.item.size;
-        _icon.item.transform.localPosition = new Vector3(0, 0, _baseItem.item.transform.localPosition.z - 0.001f);
+        _icon.item.transform.localPosition = new Vector3(0, 0, -0.001f);
 
     }
 
