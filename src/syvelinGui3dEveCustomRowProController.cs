@@ -398,7 +398,7 @@ public class syvelinGui3dEveCustomRowProController : syvelinIGui3dEveCustomRowPr
         {
             _iconRow.item.size = msUtility.CalculateComponentSize(_baseItem.item.size.x, 1);
             _iconRow.item.mesh.scale = msUtility.CalculateScale(_iconRow.item.size, _iconRowScale);
-            _iconRow.item.transform.localPosition = new Vector3(0, -(_baseItem.item.size.y - _icon.item.size.y)/2f, -0.001f);
+            _iconRow.item.transform.localPosition = new Vector3(0, -(_baseItem.item.size.y - _iconRow.item.size.y)/2f, -0.001f);
             _iconRow.item.mesh.Update();            
             
             // The label is pushed right by the row icon's width so the two do not overlap.
@@ -475,7 +475,7 @@ public class syvelinGui3dEveCustomRowProController : syvelinIGui3dEveCustomRowPr
         if(_withoutIcon)
         {
             _icon.item.isActive = false;
-            _flag.item.transform.localPosition = new Vector3((_baseItem.item.size.x - _flag.item.size.x), -(_baseItem.item.size.y - _icon.item.size.y)/2f, -0.001f);
+            _flag.item.transform.localPosition = new Vector3((_baseItem.item.size.x - _flag.item.size.x), -(_baseItem.item.size.y - _flag.item.size.y)/2f, -0.001f);
             _flag.item.mesh.Update();
         }
     
