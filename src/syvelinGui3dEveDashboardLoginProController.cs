@@ -611,6 +611,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           {
             this.accounts.RemoveStorage(oldName);
             UnityEngine.Object.Destroy((UnityEngine.Object) this.popUpEdit.item.gameObject);
+            this.popUpEdit = null;
             this.LoadAccountList(false);
             if (this.onRemoveLogin == null)
               return;
