@@ -32,7 +32,7 @@ public class syvelinGui3dEveDatePickerProController : syvelinIGui3dEveDatePicker
     /// <summary>
     /// The calendar's -0.001 offset is added to the base depth.
     /// </summary>
-    public float zHeight{get{return _base.zHeight + _zHeight;}}
+    public float zHeight{get{return _zHeight;}}
     public string label {get{return _base.text.text;}set{_base.text.text = value;}}
 
     public void Update()
