@@ -19,10 +19,10 @@ public class syvelinGui3dEveDateTimePickerProController : syvelinIGui3dEveDateTi
 	protected bool _isDaysSelectorEnabled;
 	protected DateTime _calendarMinDate = DateTime.MinValue;
 	/// <summary>
-	/// Both bounds start at MinValue; they only change through SetCalendarMinMaxDate, including the
+	/// The minimum starts at MinValue and the maximum at MaxValue; they only change through SetCalendarMinMaxDate, including the
 	/// call SetValue makes by default.
 	/// </summary>
-	protected DateTime _calendarMaxDate = DateTime.MinValue;
+	protected DateTime _calendarMaxDate = DateTime.MaxValue;
 	#endregion
 
 	public syvelinGui3dEveDateTimePickerProEvent onCancelCallback {
