@@ -249,9 +249,10 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
             else
                 this.selectedDay = 0;
 
-            // Called on every click in both modes without a null check, so a click throws if no
-            // single-day listener has been assigned.
-            this._onDayChangeCallback(this);
+            // Called on every click in both modes; the single-day listener is optional and is
+            // checked for null.
+            if (this._onDayChangeCallback != null)
+                this._onDayChangeCallback(this);
         };
 
         // Tuesday
@@ -283,7 +284,8 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
             }
             else
                 this.selectedDay = 1;
-            this._onDayChangeCallback(this);
+            if (this._onDayChangeCallback != null)
+                this._onDayChangeCallback(this);
         };
         var eObjName2 = "tuesdayButton";
         this._tuesday.item.name = eObjName2;
@@ -318,7 +320,8 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
             }
             else
                 this.selectedDay = 2;
-            this._onDayChangeCallback(this);
+            if (this._onDayChangeCallback != null)
+                this._onDayChangeCallback(this);
         };
         this._wednesday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
         var eObjName3 = "wednesdayButton";
@@ -354,7 +357,8 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
             }
             else
                 this.selectedDay = 3;
-            this._onDayChangeCallback(this);
+            if (this._onDayChangeCallback != null)
+                this._onDayChangeCallback(this);
         };
         this._thursday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
         var eObjName4 = "thursdayButton";
@@ -390,7 +394,8 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
             }
             else
                 this.selectedDay = 4;
-            this._onDayChangeCallback(this);
+            if (this._onDayChangeCallback != null)
+                this._onDayChangeCallback(this);
         };
         this._friday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
         var eObjName5 = "fridayButton";
@@ -426,7 +431,8 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
             }
             else
                 this.selectedDay = 5;
-            this._onDayChangeCallback(this);
+            if (this._onDayChangeCallback != null)
+                this._onDayChangeCallback(this);
         };
         this._saturday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
         var eObjName6 = "saturdayButton";
@@ -462,7 +468,8 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
             }
             else
                 this.selectedDay = 6;
-            this._onDayChangeCallback(this);
+            if (this._onDayChangeCallback != null)
+                this._onDayChangeCallback(this);
         };
         this._sunday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
         var eObjName7 = "sundayButton";
