@@ -96,14 +96,14 @@ public class syvelinGui3dEveDynamicProController : syvelinIGui3dEveDynamicProCon
 	{
 		get
 		{
-			// Read-only is stored as the dropdown's interactivity, so there is no separate flag to
-			// keep in sync.
+			// Read-only is read back from the dropdown's interactivity.
 			return _dropDown.item.isInteractive == false;
 		}
 		set
 		{
 			// The arrow follows the read-only state: hidden while read-only, shown otherwise.
 			_dropDown.item.isInteractive = value == false;
+			_isDropDownInteractive = value == false;
 			if (_dropDown.item.isInteractive == false)
 			{
 				_dropDown.Arrow.item.isActive = false;
@@ -235,6 +235,7 @@ public class syvelinGui3dEveDynamicProController : syvelinIGui3dEveDynamicProCon
 			_isTimerMode = value;
 			_dropDownOverButton.item.isInteractive = value;
 			_dropDown.item.isInteractive = (value == false);
+			_isDropDownInteractive = (value == false);
 		}
 	}
 
@@ -326,7 +327,7 @@ public class syvelinGui3dEveDynamicProController : syvelinIGui3dEveDynamicProCon
 			// When disabled, the transparency is inverted and scaled by the skin's disable factor.
 			// For example, with transparency 0.2 and a factor of 0.5, the result is 0.8 × 0.5 =
 			// 0.4.
-			_dropDown.item.transparency = (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+			_dropDown.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
 		}
 		else
 		{
@@ -446,7 +447,7 @@ public class syvelinGui3dEveDynamicProController : syvelinIGui3dEveDynamicProCon
 		
 		if(_isDisable)
 		{
-			_dropDown.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+			_dropDown.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
 			_baseItem.IsDisable = IsDisable;
 			_dropDown.item.isInteractive = false;
 		}
@@ -454,7 +455,7 @@ public class syvelinGui3dEveDynamicProController : syvelinIGui3dEveDynamicProCon
 		{
 			_dropDown.item.transparency = _baseItem.item.transparency;
 			_baseItem.IsDisable = IsDisable;
-			_dropDown.item.isInteractive = true;
+			_dropDown.item.isInteractive = _isDropDownInteractive;
 		}
 		
 		_dropDown.Update();
@@ -468,6 +469,7 @@ public class syvelinGui3dEveDynamicProController : syvelinIGui3dEveDynamicProCon
 		// Unlike isReadOnly, this leaves the arrow's visibility unchanged.
 		item.isInteractive = !value; 
 		_dropDown.item.isInteractive = !value;
+		_isDropDownInteractive = !value;
 	}
 	
 	private MonoBehaviour _behaviour;
@@ -481,4 +483,5 @@ public class syvelinGui3dEveDynamicProController : syvelinIGui3dEveDynamicProCon
 	private bool _isDisable;
 	private bool _useTimerUI;
 	private bool _isTimerMode;
+	private bool _isDropDownInteractive = true;
 }
