@@ -119,7 +119,7 @@ public class syvelinGui3dEveEditUIProController : syvelinIGui3dEveEditUIProContr
 		// Records the name field's depth as 0.001 in front of the base button.
 		localPos.z = _base.zHeight + -0.001f;
 
-		_zHeight = localPos.z;
+		_zHeight = localPos.z - _base.zHeight;
 	}
 	
 	public void onDestroy()
