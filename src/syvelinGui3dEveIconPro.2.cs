@@ -310,9 +310,9 @@ public class syvelinGui3dEveIconProController : syvelinIGui3dEveIconProControlle
                     if (!iconState)
                     {
                         iconState = !iconState;
-                        _iconLetterBox.item.mesh.texture = _icon.Icon;
-                        _iconLetterBox.item.mesh.textureOffset = _icon.IconTextureOffset;
-                        _iconLetterBox.item.mesh.textureSize = _icon.IconTextureSize;
+                        _iconLetterBox.item.mesh.texture = _icon.IconSelected;
+                        _iconLetterBox.item.mesh.textureOffset = _icon.IconSelectedTextureOffset;
+                        _iconLetterBox.item.mesh.textureSize = _icon.IconSelectedTextureSize;
                     }
                 }
 
@@ -479,7 +479,7 @@ public class syvelinGui3dEveIconProController : syvelinIGui3dEveIconProControlle
             _confirmActionBar.transparency = 
             _editButton.item.transparency = 
             _timerIcon.transparency = 
-            _iconLetterBox.item.transparency = (1 - transparency) * ( 1 - syvelin.Unity.Gui.System.skin.disableFactor);
+            _iconLetterBox.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
             return;
         }
 
