@@ -110,9 +110,12 @@ public class syvelinGui3dEveIconsViewerProController : syvelinIGui3dEveIconsView
 		// Size Icon
 		foreach(syvelinIGui3dBaseController icon in _iconsList.children)
 		{
-			// Re-sizes existing icons to a quarter of the list width, which differs from the sixth
-			// used when they are created.
-			icon.item.size = new Vector3(_iconsList.item.size.x / 4, _iconsList.item.size.x / 4);
+			// Re-sizes ID rows to a full-width row, and icons to the sixth of the list width used
+			// when they are created.
+			if (_isInIdView)
+				icon.item.size = new Vector3(_iconsList.item.size.x, msUtility.CalculateHeightRow());
+			else
+				icon.item.size = new Vector3(_iconsList.item.size.x / 6, _iconsList.item.size.x / 6);
 		}
 		
 		_iconsList.Reorder(false);
@@ -197,9 +200,8 @@ public class syvelinGui3dEveIconsViewerProController : syvelinIGui3dEveIconsView
 			}
 		}
 		
-		update_presentation();
-
 		_isInIdView = false;
+		update_presentation();
 	}
 
 	/// <summary>
