@@ -175,7 +175,7 @@ public class syvelinGui3dEveInputTextProController : syvelinIGui3dEveInputTextPr
         set
         {
             _isTimerMode = value;
-            _icon.item.isInteractive = !value;
+            _icon.item.isInteractive = true;
             _inputText.editable = !value;
         }
         get
@@ -311,12 +311,15 @@ public class syvelinGui3dEveInputTextProController : syvelinIGui3dEveInputTextPr
                     update_presentation();
                 }
 
-                // onValueChange fires only when a handler is set and the text really changed; with
-                // no handler, _actualValue is not updated here.
-                if (_onValueChange != null && _actualValue != _inputText.text.text)
+                // onValueChange fires only when a handler is set and the text really changed; the
+                // new text is stored either way.
+                if (_actualValue != _inputText.text.text)
                 {
                     _actualValue = _inputText.text.text;
-                    _onValueChange(this);
+                    if (_onValueChange != null)
+                    {
+                        _onValueChange(this);
+                    }
                 }
             }
         };
@@ -406,7 +409,7 @@ public class syvelinGui3dEveInputTextProController : syvelinIGui3dEveInputTextPr
         {
             // While disabled, children show the inverse of the row transparency scaled by the skin
             // disable factor.
-            _icon.item.transparency = _inputText.item.transparency = (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+            _icon.item.transparency = _inputText.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
         }
         else
         {
@@ -520,10 +523,11 @@ public class syvelinGui3dEveInputTextProController : syvelinIGui3dEveInputTextPr
                             _icon.item.isActive = true;
                             _inputText.item.isActive = false;
                         }
-
-                        // This runs after the edit-mode branch, so the icon ends up hidden in
-                        // summary style.
-                        _icon.item.isActive = false;
+                        else
+                        {
+                            // Outside the edit-mode branch the icon is hidden in summary style.
+                            _icon.item.isActive = false;
+                        }
 
                         _icon.item.size = _inputText.item.size;
                         _icon.item.transform.localPosition = new Vector3(
@@ -580,7 +584,7 @@ public class syvelinGui3dEveInputTextProController : syvelinIGui3dEveInputTextPr
 
         if (_isDisable == true)
         {
-            _inputText.item.transparency = (1f - _baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _inputText.item.transparency = 1f - (1f - _baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
             _inputText.item.isInteractive = false;
         }
@@ -685,8 +689,12 @@ public class syvelinGui3dEveInputTextProController : syvelinIGui3dEveInputTextPr
             _baseItem.item.layer = syvelin.Unity.Gui.System.overlayLayerID;
             _editMode = true;
             _inputText.editable = true;
-            // Forwards the tap to the field's own click handler so the keyboard opens at once.
-            _inputText.item.selectionCallbacks.onClickedCallback(oData);
+            // A tap that came through the icon is forwarded to the field's own click handler so
+            // the keyboard opens at once.
+            if (_alwaysOpen == false)
+            {
+                _inputText.item.selectionCallbacks.onClickedCallback(oData);
+            }
             _inputText.Update();
         }
     }
