@@ -26,9 +26,9 @@ public class syvelinGui3dEveLabelProController : syvelinIGui3dEveLabelProControl
 
     public float zHeight
     {
-        // Sum of the wrapped depth and the -0.001 offset that onAwake captures, so anything
+        // The wrapped depth plus the -0.001 offset, as onAwake captures it, so anything
         // stacked above sits just in front of this label.
-        get { return _base.zHeight + _zHeight; }
+        get { return _zHeight; }
     }
 
 
@@ -203,9 +203,8 @@ public class syvelinGui3dEveLabelProController : syvelinIGui3dEveLabelProControl
         _base.item.isInteractive = false;
 
         
-        // Hide wins over disable: a hidden label returns with transparency 1. Otherwise the line
-        // after the hide block resets transparency to 0, so the 0.5 disabled value does not
-        // survive the refresh.
+        // Hide wins over disable: a hidden label returns with transparency 1. Otherwise a disabled
+        // label keeps 0.5 and an enabled one 0.
         if (_isDisable) _base.text.transparency = 0.5f;
         else _base.text.transparency = 0;
         if (_isHide)
@@ -213,8 +212,6 @@ public class syvelinGui3dEveLabelProController : syvelinIGui3dEveLabelProControl
             _base.text.transparency = 1;
             return;
         }
-
-        _base.text.transparency = 0f;
     }
 
     #endregion
