@@ -202,7 +202,7 @@ public class syvelinGui3dEveMainListProController : syvelinIGui3dEveMainListProC
     }
     void onTransparencyChanged(float transparency)
     {
-        _base.item.transparency = _base.item.transparency = transparency;
+        _list.item.transparency = _base.item.transparency = transparency;
         _lines.transparency = transparency;
     }
 
@@ -437,12 +437,13 @@ public class syvelinGui3dEveMainListProController : syvelinIGui3dEveMainListProC
             clip.duration = 0.25f;
             clip.easeType = syvelinAnimatorEase.EType.OutLinear;
             
-            // Assumes the list has at least one child and that the first child is an icon; an
-            // empty list throws here.
-            syvelinIGui3dEveIconProController first = _list.children[0] as syvelinIGui3dEveIconProController;
+            // Uses the first child when it is an icon; otherwise the panel keeps its current x and
+            // width.
+            syvelinIGui3dEveIconProController first = _list.children.Count > 0 ? _list.children[0] as syvelinIGui3dEveIconProController : null;
 
             Vector3 pos = _base.item.transform.position;
-            pos.x = first.content.item.transform.position.x;
+            if (first != null)
+                pos.x = first.content.item.transform.position.x;
             // Before animating, the panel is snapped to the first icon's content x and width,
             // which are the strip's starting shape.
             _base.item.transform.position = pos;
@@ -450,7 +451,8 @@ public class syvelinGui3dEveMainListProController : syvelinIGui3dEveMainListProC
             Vector3 size = _base.item.size;
 
             size = _base.item.size;
-            size.x = first.content.item.size.x;
+            if (first != null)
+                size.x = first.content.item.size.x;
             _base.item.size = size;
 
             clip.start = new Vector3[] { item.transform.position , Vector3.one, item.size};
@@ -514,9 +516,9 @@ public class syvelinGui3dEveMainListProController : syvelinIGui3dEveMainListProC
                 _base.Update();
 
                 isOnAnimation = false;
-                // Unlike Show, the flag only flips when the clip ends, so Hide can be started
+                // Unlike Show, the flag is only set when the clip ends, so Hide can be started
                 // again while it runs.
-                _isHide = !_isHide;
+                _isHide = true;
 
                 if (_onEndAnimation != null)
                     _onEndAnimation();
