@@ -329,9 +329,9 @@ public class syvelinGui3dEveMonitorProController : syvelinIGui3dEveMonitorProCon
             // trimmed.
             if(_list.children.Count == 100)
     		{            
-                // This holds a reference to the live list rather than a copy, so children[i]
-                // refers to a list that is shrinking while the loop runs.
-                List<syvelinIGui3dBaseController> children = _list.children;
+                // This holds a copy of the live list, so children[i] keeps referring to the
+                // original rows while they are removed.
+                List<syvelinIGui3dBaseController> children = new List<syvelinIGui3dBaseController>(_list.children);
                    
     			for(int i = 0; i < 10; i++)
                 {                                            
