@@ -243,9 +243,9 @@ public class syvelinGui3dEveNumericPadProController : syvelinIGui3dEveNumericPad
                             minus = "-";
                         }
 
-                        // decimal.ToString uses the current thread culture, which may differ from
-                        // _cultureInfo.
-                        _textValue.text.text = minus + dNumber.ToString().Replace(".", _cultureInfo.NumberFormat.NumberDecimalSeparator);
+                        // decimal.ToString uses _cultureInfo so the separator matches the
+                        // keypad's.
+                        _textValue.text.text = minus + dNumber.ToString(_cultureInfo).Replace(".", _cultureInfo.NumberFormat.NumberDecimalSeparator);
                     }
 
                     // A separator alone never parses as a number after a digit, so it is appended
@@ -437,9 +437,8 @@ public class syvelinGui3dEveNumericPadProController : syvelinIGui3dEveNumericPad
 
     public void SetText(double value)
     {
-        // double.ToString uses the current thread culture, not _cultureInfo, so the separator may
-        // not match the keypad's.
-        _textValue.text.text = value.ToString();
+        // double.ToString uses _cultureInfo so the separator matches the keypad's.
+        _textValue.text.text = value.ToString(_cultureInfo);
         _textValue.text.Update();
     }
 
