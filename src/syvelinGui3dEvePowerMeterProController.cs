@@ -291,9 +291,9 @@ public class syvelinGui3dEvePowerMeterProController : syvelinIGui3dEvePowerMeter
 			syvelinIGui3dItem energyChart = _energyChart.item;
 			syvelinIGui3dItem powerChart = _powerChart.item;
 
-			// When disabled, the incoming value is inverted and scaled by the skin disable factor.
-			// For example, transparency 0.2 with disableFactor 0.5 gives (1-0.2)*(1-0.5) = 0.4.
-			_barGraph.item.transparency = _baseItem.item.transparency = (1.0f - transparency) * (1.0f - syvelinGui3dSystem.skin.disableFactor);
+			// When disabled, the incoming opacity is scaled by the skin disable factor.
+			// For example, transparency 0.2 with disableFactor 0.5 gives 1-(1-0.2)*(1-0.5) = 0.6.
+			_barGraph.item.transparency = _baseItem.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelinGui3dSystem.skin.disableFactor);
 			energyChart.transparency = powerChart.transparency = energyText.transparency = powerText.transparency = _baseItem.item.transparency;
 		}
         else
@@ -613,7 +613,8 @@ public class syvelinGui3dEvePowerMeterProController : syvelinIGui3dEvePowerMeter
 		if (_energyChart != null)
 			_energyChart.item.isActive = isEnergyButtonVisible;
 		
-		update_presentation();
+		if (_powerChart != null && _energyChart != null)
+			update_presentation();
 	}
 
 }
