@@ -625,8 +625,9 @@ public class syvelinGui3dEveRGBProController : syvelinIGui3dEveRGBProController,
         else
         {
             // In HSL mode saturation is fixed at 1 and _brightness is used as lightness. _color is
-            // not updated here, so the change check below compares against an unchanged value.
+            // kept in step with the HSL colour so the change check below sees the new value.
             _hslColor = new HSLColor(_hue, 1.0, _brightness);
+            _color = HSLColor.HSLToColor32(_hslColor);
             _colorHandler.item.mesh.color = HSLColor.HSLToColor32(_hslColor);
         }
 
@@ -787,6 +788,7 @@ public class syvelinGui3dEveRGBProController : syvelinIGui3dEveRGBProController,
                 // Going through HSL and back quantises the colour to bytes. The stored preset gets
                 // alpha 255.
                 HSLColor hsl_color = HSLColor.RGBToHSL(color);
+                _presetsHsl[id] = hsl_color;
                 syvelinIGui3dEveButtonPresetProController button_preset = _presetsHandler.GetButton(id);
                 button_preset.shadeAlpha = 0.0f;
 
@@ -839,6 +841,7 @@ public class syvelinGui3dEveRGBProController : syvelinIGui3dEveRGBProController,
                 HSLColor hsl = HSLColor.RGBToHSL(color);
                 // HSL mode always shows full saturation, matching the handle kept on the rim.
                 hsl.S = 1.0;
+                _hslColor = hsl;
 
                 if (_brightnessHandler.item.isActive)
                     _brightnessHandler.SetValue((float)hsl.L);
@@ -857,8 +860,9 @@ public class syvelinGui3dEveRGBProController : syvelinIGui3dEveRGBProController,
     public void SetColor(HSLColor color)
     {
         // Unlike the RGB overload, this runs without a change check and always notifies listeners.
-        // It reports _color, which this method does not change.
+        // It reports _color, which is set from the given HSL colour.
         _hslColor = color;
+        _color = HSLColor.HSLToColor32(color);
 
         if (_brightnessHandler.item.isActive)
             _brightnessHandler.SetValue((float)color.L);
