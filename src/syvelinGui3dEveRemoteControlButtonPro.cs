@@ -84,14 +84,14 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dEveR
 				// Without icon2 no swap happens, but the caller is still notified.
 				if( !_isPulse )
 				{
-					// _switchState is only read here and never assigned in this class, so as shown
-					// each click takes the else branch and shows icon2.
+					// _switchState records whether icon2 is shown, so each click alternates
+					// between the first icon and icon2.
 					if( _switchState )
 					{
 						if( this.icon2 != null )
 						{
-							// Restores the first icon from the fields kept by the iconTextureSize
-							// and iconTextureOffset setters.
+							// Restores the first icon from the fields kept when icon2 was shown.
+							_switchState = false;
 							icon.image = this._iconTexture;
 							icon.imageColor = _iconColor;
 							icon.imageTextureOffset = _iconTextureOffset;
@@ -102,6 +102,11 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dEveR
 					{
 						if( this.icon2 != null )
 						{
+							_switchState = true;
+							_iconTexture = this._icon.image as Texture2D;
+							_iconColor = this._icon.imageColor;
+							_iconTextureOffset = this._icon.imageTextureOffset;
+							_iconTextureSize = this._icon.imageTextureSize;
 							this._icon.image = _icon2;
 							this._icon.imageColor = _iconColor2;
 							this._icon.imageTextureOffset = _iconTextureOffset2;
@@ -119,6 +124,10 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dEveR
 				// the first icon back.
 				if( _isPulse && this.icon2 != null )
 				{
+					_iconTexture = this._icon.image as Texture2D;
+					_iconColor = this._icon.imageColor;
+					_iconTextureOffset = this._icon.imageTextureOffset;
+					_iconTextureSize = this._icon.imageTextureSize;
 					this._icon.image = _icon2;
 					this._icon.imageColor = _iconColor2;
 					this._icon.imageTextureOffset = _iconTextureOffset2;
@@ -149,7 +158,7 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dEveR
 		item.onTransparencyCallback += onTransparencyChanged;
 		
 		Vector3 myPosition = Vector3.zero;
-		myPosition.z = _base.zHeight + ( -0.001f ); // move a little text over the z axis for avoid z-fing
+		myPosition.z = ( -0.001f ); // move a little text over the z axis for avoid z-fing
 		
 		_icon = syvelin.Unity.Gui.System.CreateImage( );
 		_icon.item.transform.parent = _base.item.transform;
