@@ -272,7 +272,7 @@ public class syvelinGui3dEveRemoteControlProController : syvelinIGui3dEveRemoteC
 		_feedbackBar.Update();
 
 		// This forward offset is kept, so zHeight covers the children drawn in front of the base.
-		_zHeight = offset.z;
+		_zHeight = offset.z - _base.zHeight;
 	}
 
 	/// <summary>
