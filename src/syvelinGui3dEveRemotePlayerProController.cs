@@ -1057,7 +1057,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
 
         // Records the bar depth offset before the first layout so zHeight is right from the first
         // frame.
-        _zHeight = v.z;
+        _zHeight = v.z - _base.zHeight;
         update_presentation();
     }
 
@@ -1403,7 +1403,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
             // The popup covers the whole screen at z = -1, in front of the panel.
             _playerControllerPopUp.item.size = new Vector3(msScreen.AppWidth, msScreen.AppHeight);
             _playerControllerPopUp.item.AlignToScreen(msScreen.AlignmentMode);
-            _playerControllerPopUp.item.transform.localPosition = new Vector3(_playerControllerBase.item.transform.localPosition.x, _playerControllerBase.item.transform.localPosition.y, -1);
+            _playerControllerPopUp.item.transform.localPosition = new Vector3(_playerControllerPopUp.item.transform.localPosition.x, _playerControllerPopUp.item.transform.localPosition.y, -1);
             _playerControllerPopUp.item.mesh.Update();
             _playerControllerPopUp.Update();
             _playerControllerPopUp.item.layer = _base.item.layer;
