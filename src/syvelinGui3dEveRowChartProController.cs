@@ -175,7 +175,7 @@ public class syvelinGui3dEveRowChartProController : syvelinIGui3dEveRowChartProC
 	{
 		if (_isDisable == true)
 		{
-			_chartButton.item.transparency = (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+			_chartButton.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
 		}
 		else
 		{
@@ -195,11 +195,11 @@ public class syvelinGui3dEveRowChartProController : syvelinIGui3dEveRowChartProC
                     Vector3 rowpos = _baseItem.item.size;
 
                     _chartButton.item.size = msUtility.CalculateComponentSize(rowpos.x, 1);
-                    // z is taken from the row's own local z minus 0.001, so the button stays just
-                    // in front whatever depth the row has.
+                    // z is 0.001 in front of the row surface in the row's local space, so the button
+                    // stays just in front whatever depth the row has.
                     _chartButton.item.gameObject.transform.localPosition = new Vector3(rowpos.x - _chartButton.item.size.x,
                                                                                        -rowpos.y / 2.0f + _chartButton.item.size.y / 2.0f,
-                                                                                       _baseItem.item.transform.localPosition.z - 0.001f);
+                                                                                       _zHeight);
                     _chartButton.item.mesh.scale = msUtility.CalculateScale(_chartButton.item.size, 0.75f);
                     _chartButton.item.mesh.Update();
 
@@ -225,7 +225,7 @@ public class syvelinGui3dEveRowChartProController : syvelinIGui3dEveRowChartProC
                     // sits at the row origin.
                     _chartButton.item.gameObject.transform.localPosition = new Vector3((rowpos.x - _chartButton.item.size.x) / 2.0f,
                                                                                        -(rowpos.y - _chartButton.item.size.y) / 2.0f,
-                                                                                       _baseItem.item.transform.localPosition.z - 0.001f);
+                                                                                       _zHeight);
                     _chartButton.item.mesh.scale = msUtility.CalculateScale(_chartButton.item.size, 0.75f);
                     _chartButton.item.mesh.Update();
                 }
@@ -253,7 +253,7 @@ public class syvelinGui3dEveRowChartProController : syvelinIGui3dEveRowChartProC
         // $disable action on gfx - text - mesh
         if (_isDisable == true)
         {
-			_chartButton.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+			_chartButton.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
 
             _baseItem.IsDisable = IsDisable;
 			_chartButton.item.isInteractive = false;
