@@ -243,7 +243,7 @@ public class syvelinGui3dEveRowInfoColorTextProController : syvelinIGui3dEveRowI
   {
     if(_isDisable==true)
     {
-      _editIcon.item.transparency=_infoColorText.item.transparency = (1.0f-transparency)* (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
+      _editIcon.item.transparency=_infoColorText.item.transparency = 1.0f-(1.0f-transparency)* (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
     }  
     else
     {
@@ -447,7 +447,7 @@ public class syvelinGui3dEveRowInfoColorTextProController : syvelinIGui3dEveRowI
       {
         // Same disabled formula as onTransparencyChanged, so a resize and a fade give the same
         // value.
-        this._infoColorText.item.transparency=(1-_baseItem.item.transparency)* (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
+        this._infoColorText.item.transparency=1-(1-_baseItem.item.transparency)* (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
         this._baseItem.IsDisable=_isDisable;
       }
       else
@@ -462,10 +462,6 @@ public class syvelinGui3dEveRowInfoColorTextProController : syvelinIGui3dEveRowI
       if(_isHide==true)
       {
         this._infoColorText.item.transparency=1;
-      }
-      else
-      {
-        this._infoColorText.item.transparency=0;
       }
 
       this._baseItem.Update();      
