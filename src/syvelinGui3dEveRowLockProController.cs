@@ -348,7 +348,7 @@ public class syvelinGui3dEveRowLockProController : syvelinIGui3dEveRowLockProCon
                     // Activation asks only when locking from the unlocked state, Deactivation only
                     // when unlocking.
                     if((_passwordMode == ELockRequestPasswordMode.Activation && isUnlock) || (_passwordMode == ELockRequestPasswordMode.Deactivation && !isUnlock )){
-                        this.isUnlock = !this.isUnlock;
+                        SetValue(!this.isUnlock);
                         if(_onValueChangeCallback != null){
                             _onValueChangeCallback(this);
                         }
@@ -419,7 +419,7 @@ public class syvelinGui3dEveRowLockProController : syvelinIGui3dEveRowLockProCon
     {
 
         if (_isDisable){
-            oText.item.transparency   = _lock.item.transparency  = (1 - transparency) * (1 - syvelinGui3d.System.skin.disableFactor);
+            oText.item.transparency   = _lock.item.transparency  = 1 - (1 - transparency) * (1 - syvelinGui3d.System.skin.disableFactor);
         }else{
             oText.item.transparency  = _lock.item.transparency = transparency;
         }
@@ -531,15 +531,15 @@ public class syvelinGui3dEveRowLockProController : syvelinIGui3dEveRowLockProCon
 
         if (_isDisable)
         {
-            // Disabled parts get (1 - row transparency) times (1 - disableFactor): with row
+            // Disabled parts get 1 - (1 - row transparency) times (1 - disableFactor): with row
             // transparency 0 and disableFactor 0.5 that is 0.5.
-            _lock.item.transparency = (1 - _baseItem.item.transparency) * (1 - syvelinGui3d.System.skin.disableFactor);
+            _lock.item.transparency = 1 - (1 - _baseItem.item.transparency) * (1 - syvelinGui3d.System.skin.disableFactor);
             // While DisableAllInteraction is in force, disable and enable leave interactivity
             // untouched so they cannot turn it back on.
             if(!_disableAllInteraction){
                 _lock.item.isInteractive = false;
             }
-            oText.item.transparency = (1 - _baseItem.item.transparency) * (1 - syvelinGui3d.System.skin.disableFactor);
+            oText.item.transparency = 1 - (1 - _baseItem.item.transparency) * (1 - syvelinGui3d.System.skin.disableFactor);
             if(!_disableAllInteraction){
                 oText.item.isInteractive = false;
             }
