@@ -569,12 +569,12 @@ public class syvelinGui3dEveRowProController : syvelinIGui3dEveRowProController
       _lines.isTrasparent = false;
     }
 
-    // This runs after the _isHide block, so the text transparency is always 0.5 or 0 in the end.
-    // Disabled rows also stop receiving input.
+    // This runs after the _isHide block, so a disabled row's text transparency is 0.5 in the end,
+    // unless the row is hidden. Disabled rows also stop receiving input.
     if (_isDisable)
     {
       _baseItem.isInteractive = false;
-      _textItem.transparency = 0.5f;
+      _textItem.transparency = _isHide ? 1f : 0.5f;
       _feedbackBar.transparency = 0.5f;
       _arrowSubMenu.transparency = 0.5f;
       _timerIcon.transparency = 0.5f;
@@ -583,7 +583,7 @@ public class syvelinGui3dEveRowProController : syvelinIGui3dEveRowProController
     else
     {
       _baseItem.isInteractive = true;
-      _textItem.transparency = 0f;
+      _textItem.transparency = _isHide ? 1f : 0f;
       _feedbackBar.transparency = 0f;
       _arrowSubMenu.transparency = 0f;
       _timerIcon.transparency = 0f;
