@@ -218,10 +218,10 @@ public class syvelinGui3dEveRowPulseProController : syvelinIGui3dEveRowPulseProC
 	
 	private void onTransparencyChanged(float transparency)
 	{		
-		// When disabled, the incoming transparency is inverted and scaled by the skin's disable
-		// factor, e.g. 0.2 with factor 0.5 gives 0.8 * 0.5 = 0.4.
+		// When disabled, the incoming transparency is inverted, scaled by the skin's disable
+		// factor and inverted back, e.g. 0.2 with factor 0.5 gives 1 - 0.8 * 0.5 = 0.6.
 		if (_isDisable)
-			_pulse.item.transparency = (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+			_pulse.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
 		else
 			_pulse.item.transparency = transparency;
 	}
@@ -282,7 +282,7 @@ public class syvelinGui3dEveRowPulseProController : syvelinIGui3dEveRowPulseProC
 			_pulse.item.mesh.isTrasparent = false;
 		if (_isDisable)
 		{
-			_pulse.item.transparency = (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+			_pulse.item.transparency = 1 - (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
 			// While DisableAllInteraction is on, the disabled state is not pushed to the base row
 			// and the button's interactivity is left as that call set it.
 			if (_disableAllInteraction == false)
