@@ -252,15 +252,15 @@ public class syvelinGui3dEveRowRGBProController : syvelinIGui3dEveRowRGBProContr
 
     void onTransparencyChanged(float transparency)
     {
-        // In the disabled state children get the inverted base transparency scaled by the skin's
-        // disable factor; for example, transparency 0.2 with factor 0.5 gives (1 - 0.2) * (1 -
-        // 0.5) = 0.4.
+        // In the disabled state children get the base opacity scaled by the skin's disable factor,
+        // as a transparency; for example, transparency 0.2 with factor 0.5 gives 1 - (1 - 0.2) *
+        // (1 - 0.5) = 0.6.
         if (_isDisable)
         {
             if (_numericPad != null)
-                _numericPad.item.transparency = (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+                _numericPad.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
 
-            oSlider.item.transparency = _intensityValue.transparency = _switch.item.transparency = _color.item.transparency = (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+            oSlider.item.transparency = _intensityValue.transparency = _switch.item.transparency = _color.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
         }
         else
         {
@@ -390,12 +390,12 @@ public class syvelinGui3dEveRowRGBProController : syvelinIGui3dEveRowRGBProContr
 
         if (_isDisable)
         {
-            _color.item.transparency = (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+            _color.item.transparency = 1 - (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
             if (!_disableAllInteraction)
                 _color.item.isInteractive = false;
 
 
-            _switch.item.transparency = (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+            _switch.item.transparency = 1 - (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
             if (!_disableAllInteraction)
                 _switch.item.isInteractive = false;
 
@@ -428,7 +428,7 @@ public class syvelinGui3dEveRowRGBProController : syvelinIGui3dEveRowRGBProContr
             // Enabling turns the slider back on even when DisableAllInteraction(true) is in force,
             // and likewise in the matching line below.
             oSlider.item.isInteractive = true;
-            oSlider.handler.item.isInteractive = true;
+            oSlider.handler.item.isInteractive = !_isTimerMode;
 
             if (!_disableAllInteraction)
                 oSlider.item.isInteractive = true;
