@@ -26,7 +26,7 @@ public class syvelinGui3dEveRowRadiusButtonProController : syvelinIGui3dEveRowRa
     }
 
     /// <summary>
-    /// The row's own offset, set in onAwake to the base depth minus 0.001, is added to the base
+    /// The row's own offset, set in onAwake to minus 0.001, is added to the base
     /// depth.
     /// </summary>
     public float zHeight
@@ -177,7 +177,7 @@ public class syvelinGui3dEveRowRadiusButtonProController : syvelinIGui3dEveRowRa
 
         Vector3 padding = Vector3.zero;
         // Puts the child widgets just in front of the row surface.
-        padding.z = _base.zHeight - 0.001f;
+        padding.z = -0.001f;
 
 
 
