@@ -177,6 +177,7 @@ public class syvelinGui3dEveRowRemoteScenarioProController : syvelinIGui3dEveRow
 				{
 					_scenarioState = ESceneRecorderState.StopAndSave;
 					if (onValueChangeCallback != null) onValueChangeCallback.Invoke(this, _scenarioState);
+					co_Manager();
 				}
 			}
 		};
@@ -220,11 +221,11 @@ public class syvelinGui3dEveRowRemoteScenarioProController : syvelinIGui3dEveRow
 	{
 		if (_isDisable)
 		{
-			// When disabled, the button fades by the inverse of the row transparency, scaled by
-			// the skin disable factor. For example, 0.2 with a factor of 0.5 gives 0.8 × 0.5 =
-			// 0.4.
-			if (_timingScheduler != null) _timingScheduler.item.transparency = (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
-			_remoteScenario.item.transparency = (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+			// When disabled, the button keeps the row's opacity (the inverse of its transparency),
+			// scaled by the skin disable factor. For example, 0.2 with a factor of 0.5 gives 1 - 0.8 × 0.5 =
+			// 0.6.
+			if (_timingScheduler != null) _timingScheduler.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+			_remoteScenario.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
 		}
 		else
 		{
@@ -337,7 +338,7 @@ public class syvelinGui3dEveRowRemoteScenarioProController : syvelinIGui3dEveRow
 
 		if (_isDisable)
 		{
-			_remoteScenario.item.transparency = (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+			_remoteScenario.item.transparency = 1 - (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
 			// While DisableAllInteraction is in force, the enable state is left as it is so that
 			// the global lock is not undone.
 			if (!_disableAllInteraction)
