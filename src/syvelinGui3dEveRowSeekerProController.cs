@@ -214,6 +214,9 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
             {
                 if(this._baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.SummaryStyle)
                 {                    
+                    // editMode is cleared before the resize, whose layout would otherwise run this
+                    // collapse a second time from the SummaryStyle branch.
+                    this._editMode = false;
                     this._baseItem.item.layer = syvelin.Unity.Gui.System.mainLayerID;
                     syvelin.Unity.Gui.System.ShowOverlayCamera(false, false, null);
                     
@@ -236,9 +239,6 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
                     
                     this._baseItem.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.IconStyle;
 
-                    // editMode must be cleared before update_presentation, otherwise the
-                    // SummaryStyle branch would run its own collapse a second time.
-                    this._editMode = false;
                     this.update_presentation();
                 }
             }
@@ -411,7 +411,7 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
     void onTransparencyChanged (float transparency) {
         if(_isDisable) {
             _buttonNext.item.transparency = _buttonPrev.item.transparency 
-				= (1f - transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+				= 1f - (1f - transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
         }
         else {
             _buttonNext.item.transparency = _buttonPrev.item.transparency = transparency;
@@ -518,12 +518,8 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
                 //ITEM
                 if(this._editMode)
                 {
-                    this.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.IconStyle;
-                    this.item.layer = syvelin.Unity.Gui.System.mainLayerID;
-                    syvelin.Unity.Gui.System.ShowOverlayCamera(false, false, null);
-                    this.update_presentation();
-            
                     this._editMode = false;
+                    this._onCloseSeekerMode();
                 }
                  
             break;
@@ -600,8 +596,8 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
             if(this._isDisable)
             {
                 // Disabled transparency example: item transparency 0.2 and disableFactor 0.5 give
-                // (1 - 0.2) * 0.5 = 0.4.
-                this._buttonPrev.item.transparency = (1f - this._baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+                // 1 - (1 - 0.2) * 0.5 = 0.6.
+                this._buttonPrev.item.transparency = 1f - (1f - this._baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
 
                 // The isInteractive guards keep DisableAllInteraction from being overridden here.
                 if(!this._disableAllInteraction) 
@@ -609,7 +605,7 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
                     this._buttonPrev.item.isInteractive = false;
                 }
 
-                this._buttonNext.item.transparency = (1f - this._baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+                this._buttonNext.item.transparency = 1f - (1f - this._baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
                 if(!this._disableAllInteraction) 
                 {
                     this._buttonNext.item.isInteractive = false;
