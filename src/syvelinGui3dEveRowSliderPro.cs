@@ -370,6 +370,8 @@ public class syvelinGui3dEveRowSliderProController: syvelinIGui3dEveRowSliderPro
 			// in its wide summary form, so the size /3 here always follows an earlier *3.
 			if( _isTimerMode == false 
 				&& _baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.SummaryStyle ) {
+				// edit mode done before the resize, whose layout would otherwise run this again
+				_editMode						= false;
 				// cleanup background row
 				_baseItem.item.layer 		    = syvelin.Unity.Gui.System.mainLayerID;
 				syvelin.Unity.Gui.System.ShowOverlayCamera( false, false, null );
@@ -399,9 +401,6 @@ public class syvelinGui3dEveRowSliderProController: syvelinIGui3dEveRowSliderPro
 				                                            _baseItem.item.transform.position.z + 0.1f);	
 				// set visual style
 				_baseItem.item.eVisualStyle		= syvelinGui3dItem.EVisualStyle.IconStyle;
-				
-				// edit mode done
-				_editMode						= false;
 				
 				this.update_presentation();
 			}
@@ -615,16 +614,16 @@ public class syvelinGui3dEveRowSliderProController: syvelinIGui3dEveRowSliderPro
 	// forward function
 	private void onTransparencyChanged( float transparency ) 
 	{
-		// When disabled, the incoming transparency is inverted and scaled by the skin's
-		// disableFactor. For example, transparency 0.2 with factor 0.5 gives 0.8*0.5=0.4.
+		// When disabled, the incoming opacity is scaled by the skin's disableFactor. For
+		// example, transparency 0.2 with factor 0.5 gives 1-0.8*0.5=0.6.
 		if( _isDisable ) {
 
 			if( _numericPad != null ) {
-				_numericPad.item.transparency = (1.0f-transparency)*(1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
+				_numericPad.item.transparency = 1.0f-(1.0f-transparency)*(1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
 			}
 
 
-			_sliderValue.item.transparency    =	oSlider.item.transparency = ( 1.0f-transparency)*(1.0f-syvelin.Unity.Gui.System.skin.disableFactor); 
+			_sliderValue.item.transparency    =	oSlider.item.transparency = 1.0f-( 1.0f-transparency)*(1.0f-syvelin.Unity.Gui.System.skin.disableFactor); 
 		} else {
 
 			if( _numericPad != null ) {
@@ -770,11 +769,7 @@ public class syvelinGui3dEveRowSliderProController: syvelinIGui3dEveRowSliderPro
 				
 				// in case of changed slider value, let edit this row to the right place
 				if( _editMode ) {
-					item.eVisualStyle = syvelinGui3dItem.EVisualStyle.IconStyle;
-					update_presentation();
-					_editMode = false;
-					item.layer 		    = syvelin.Unity.Gui.System.mainLayerID;
-					syvelin.Unity.Gui.System.ShowOverlayCamera( false, false, null );
+					_onCloseSliderMode();
 				}
 				// update number pad
 				if( _numericPad != null ) {
@@ -806,7 +801,7 @@ public class syvelinGui3dEveRowSliderProController: syvelinIGui3dEveRowSliderPro
 				oSlider.item.isInteractive	    = 	false;
 			}
 			// transparency
-			_sliderValue.item.transparency  = 	(1.0f-_baseItem.item.transparency) * (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
+			_sliderValue.item.transparency  = 	1.0f-(1.0f-_baseItem.item.transparency) * (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
 			
 			_baseItem.IsDisable				= 	this._isDisable;
 		} else {
