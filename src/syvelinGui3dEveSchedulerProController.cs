@@ -110,10 +110,10 @@ public class syvelinGui3dEveSchedulerProController : syvelinIGui3dEveSchedulerPr
         text.Update();
 
         Vector3 zdepth = Vector3.zero;
-        // Computes 0 - 0.001 using the base depth at this moment, giving a -0.001 offset. For
-        // example, if _base.zHeight is 0.01, zdepth.z becomes 0.009. It is stored in _zHeight only
+        // Computes a -0.001 offset from the base depth, which zHeight adds. For example, if
+        // _base.zHeight is 0.01, zHeight becomes 0.009. It is stored in _zHeight only
         // at the end of onAwake.
-        zdepth.z = _base.zHeight + (+0.001f) * -1;
+        zdepth.z = (+0.001f) * -1;
         _fromDateButton = syvelin.Unity.Gui.System.CreateButton();
         _fromDateButton.item.name = "_fromDateButton";
         _fromDateButton.item.transform.parent = _base.item.transform;
@@ -553,9 +553,8 @@ public class syvelinGui3dEveSchedulerProController : syvelinIGui3dEveSchedulerPr
 
         _sundayButton.item.size = new Vector3(bodyHeight / 7, bodyHeight / 7);
         y -= _sundayButton.item.size.y;
-        // Sunday's button uses -0.001, the same depth as its row container, unlike the other days,
-        // which use -0.005.
-        _sundayButton.item.transform.localPosition = new Vector3(0, y, -0.001f);
+        // Sunday's button uses -0.005, in front of its row container, like the other days.
+        _sundayButton.item.transform.localPosition = new Vector3(0, y, -0.005f);
         _sundayButton.text.fontSize = msUtility.CalculateFontSize(_sundayButton.item.size, msUtility.EFontSize.large);
         _sundayButton.text.Update();
         _sundayButton.item.mesh.scale = new Vector3(0.75f, 0.75f);
