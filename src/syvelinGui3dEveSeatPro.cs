@@ -200,6 +200,7 @@ public class syvelinGui3dEveSeatProController : syvelinIGui3dEveSeatProControlle
     private bool _isDisable = false;
     private bool _useTimerUI = false;
     private bool _isTimerMode = false;
+    private bool _isReadOnly = false;
 
     public syvelinGui3dEveRowProEvent onClickedCallback
     {
@@ -237,6 +238,7 @@ public class syvelinGui3dEveSeatProController : syvelinIGui3dEveSeatProControlle
         }
         set
         {
+            _isReadOnly = value;
             _dropDown.item.isInteractive = !value;
             // The arrow is shown only while the drop-down accepts input. Layout in RowStyle turns
             // it back on regardless of this value.
@@ -479,13 +481,13 @@ public class syvelinGui3dEveSeatProController : syvelinIGui3dEveSeatProControlle
 
     /// <summary>
     /// When disabled, transparency is rescaled by the skin disable factor. Example: with
-    /// transparency 0.2 and a factor of 0.5, the result is (1 - 0.2) * (1 - 0.5) = 0.4.
+    /// transparency 0.2 and a factor of 0.5, the result is 1 - (1 - 0.2) * (1 - 0.5) = 0.6.
     /// </summary>
     private void onTransparencyChanged(float transparency)
     {
         if (_isDisable)
         {
-            _dropDown.item.transparency = ((1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor));
+            _dropDown.item.transparency = (1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor));
         }
         else
         {
@@ -635,7 +637,7 @@ public class syvelinGui3dEveSeatProController : syvelinIGui3dEveSeatProControlle
         {
             // Same disable scaling as onTransparencyChanged, this time taken from the row's
             // current transparency.
-            _dropDown.item.transparency = ((1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor));
+            _dropDown.item.transparency = (1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor));
 
             _baseItem.IsDisable = _isDisable;
 
@@ -647,7 +649,7 @@ public class syvelinGui3dEveSeatProController : syvelinIGui3dEveSeatProControlle
 
             _baseItem.IsDisable = _isDisable;
 
-            _dropDown.item.isInteractive = true;
+            _dropDown.item.isInteractive = !_isTimerMode && !_isReadOnly;
         }
 
         // The drop-down is updated before the base row, which then redraws with the overflowScale
