@@ -56,7 +56,7 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 	public float 										zHeight 
 	{ 
 		// Children sit in front of the base button, so the reported depth adds this control's own
-		// offset (set to the base depth minus 0.001 at the end of onAwake).
+		// offset (set to minus 0.001 at the end of onAwake).
 		get { return ( _base.zHeight + _zHeight); }
 	}
 
@@ -114,7 +114,7 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 
 		Vector3		sizeOfMainButton = Vector3.zero;
 		// Children are placed slightly in front of the base (negative z) so they draw over it.
-		sizeOfMainButton.z = _base.zHeight + (-0.001f);
+		sizeOfMainButton.z = -0.001f;
 
 		// init sub-gui3d... _timeLineContainer
 		{
@@ -141,16 +141,18 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 				// Handle x over the free travel (base width minus handle width) maps to 0..24
 				// hours; e.g. x at half the travel gives 12.0, shown as "12:00".
 				float hour0 = Mathf.Lerp ( 0, 24, _minResizer.item.transform.localPosition.x / (_base.item.size.x - _minResizer.item.size.x));
+				hour0 = Mathf.Round ( hour0 * 60.0f) / 60.0f;
 				string retString = ((int)hour0).ToString () + ":";
-				// The fractional hour is scaled to 0..59 and truncated, so 12.5 hours shows as
-				// "12:29", not "12:30".
-				float closestMinute = Mathf.Lerp ( 0, 59, hour0 - (int)hour0);
-				retString += ((int)closestMinute).ToString ("D2");
+				// The fractional hour is scaled to 0..60 and rounded to the nearest minute, so 12.5
+				// hours shows as "12:30".
+				float closestMinute = Mathf.Lerp ( 0, 60, hour0 - (int)hour0);
+				retString += Mathf.RoundToInt (closestMinute).ToString ("D2");
 
 				float hour1 = Mathf.Lerp ( 0, 24, _maxResizer.item.transform.localPosition.x / (_base.item.size.x - _maxResizer.item.size.x));
+				hour1 = Mathf.Round ( hour1 * 60.0f) / 60.0f;
 				string retString1 = ((int)hour1).ToString () + ":";
-				float closestMinute1 = Mathf.Lerp ( 0, 59, hour1 - (int)hour1);
-				retString1 += ((int)closestMinute1).ToString ("D2");
+				float closestMinute1 = Mathf.Lerp ( 0, 60, hour1 - (int)hour1);
+				retString1 += Mathf.RoundToInt (closestMinute1).ToString ("D2");
 
 				_timeLineContainer.text.text = "from: " + retString + " to: " + retString1;
 				_timeLineContainer.text.Update ();
@@ -322,9 +324,6 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 		// the base.
 		_timeLineContainer.item.transform.localPosition = new Vector3 (0.0f, -(_base.item.size.y - _timeLineContainer.item.size.y), -0.001f);
 
-		// Runs before the handles are reset, so the bar is sized from the previous handle
-		// positions.
-		updateTimeLine ();
 
 		// Handles are a quarter row wide and full height, reset to the two ends of the line;
 		// -0.005 puts them in front of the bar.
@@ -334,6 +333,10 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 
 		_maxResizer.item.size = tempSize;
 		_maxResizer.item.transform.localPosition = new Vector3 (_base.item.size.x - _maxResizer.item.size.x, 0.0f, -0.005f);
+
+		// Runs after the handles are reset, so the bar is sized from the current handle
+		// positions.
+		updateTimeLine ();
 	}
 	private void updateTimeLine ()
 	{
@@ -359,14 +362,16 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 		}
 
 		float hour0 = Mathf.Lerp ( 0, 24, _minResizer.item.transform.localPosition.x / (_base.item.size.x - _minResizer.item.size.x));
+		hour0 = Mathf.Round ( hour0 * 60.0f) / 60.0f;
 		string retString = ((int)hour0).ToString () + ":";
-		float closestMinute = Mathf.Lerp ( 0, 59, hour0 - (int)hour0);
-		retString += ((int)closestMinute).ToString ("D2");
+		float closestMinute = Mathf.Lerp ( 0, 60, hour0 - (int)hour0);
+		retString += Mathf.RoundToInt (closestMinute).ToString ("D2");
 
 		float hour1 = Mathf.Lerp ( 0, 24, _maxResizer.item.transform.localPosition.x / (_base.item.size.x - _maxResizer.item.size.x));
+		hour1 = Mathf.Round ( hour1 * 60.0f) / 60.0f;
 		string retString1 = ((int)hour1).ToString () + ":";
-		float closestMinute1 = Mathf.Lerp ( 0, 59, hour1 - (int)hour1);
-		retString1 += ((int)closestMinute1).ToString ("D2");
+		float closestMinute1 = Mathf.Lerp ( 0, 60, hour1 - (int)hour1);
+		retString1 += Mathf.RoundToInt (closestMinute1).ToString ("D2");
 
 		_timeLineContainer.text.text = "from: " + retString + " to: " + retString1;
 		_timeLineContainer.text.Update ();
