@@ -75,7 +75,7 @@ public class syvelinGui3dEveTreeNavigatorProController : syvelinIGui3dEveTreeNav
 
     // Negative z moves the list slightly in front of the background so the two surfaces don't
     // z-fight.
-    lPos.z = _base.zHeight + (-0.001f);
+    lPos.z = -0.001f;
 
     _list = syvelin.Unity.Gui.System.CreateList();
     _list.item.transform.parent = _base.item.transform;
@@ -169,6 +169,11 @@ public class syvelinGui3dEveTreeNavigatorProController : syvelinIGui3dEveTreeNav
 
       syvelinIGui3dEveRowUserProController l_Item = msFactory.CreateRowUser("test");
 
+      l_Item.data = new CheckInUser();
+      // The row keeps its position among the children as a string, and the click handlers parse
+      // it back to find the child, so rows must be added in child order.
+      l_Item.data.ID = count.ToString();
+
       if (eNode is syvelin.Eden.SceneGraph.Base) {
 
         syvelin.Eden.SceneGraph.Base baseNode = eNode as syvelin.Eden.SceneGraph.Base;
@@ -202,11 +207,6 @@ public class syvelinGui3dEveTreeNavigatorProController : syvelinIGui3dEveTreeNav
         }
 
         l_Item.text.Update();
-
-        l_Item.data = new CheckInUser();
-        // The row keeps its position among the children as a string, and the click handlers parse
-        // it back to find the child, so rows must be added in child order.
-        l_Item.data.ID = count.ToString();
 
         msUtility.EInterfaceType iType = msUtility.EInterfaceType.List;
 
