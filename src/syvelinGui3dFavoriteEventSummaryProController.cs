@@ -100,7 +100,7 @@ public class syvelinGui3dFavoriteEventSummaryProController : syvelinIGui3dFavori
         var oPosition = Vector3.zero;
         // The offset is one thousandth in front of the base height, and zHeight reports base
         // height plus this offset to anything stacked on top.
-        oPosition.z = _base.zHeight + -0.001f;
+        oPosition.z = -0.001f;
 
         _zHeight = oPosition.z;
     }
