@@ -552,7 +552,7 @@ public class syvelinGui3dItem : syvelinIGui3dItem {
     /// is larger than the view, the right and bottom rules run last and win.
     /// </summary>
     public void MoveInsideScreen() {
-        Bounds oBounds = _c_collider.bounds;
+        Bounds oBounds = this.bounds;
         Vector3 pos = _transform.position;
         Vector3 worldMax = oBounds.max;
         Vector3 worldMin = oBounds.min;
