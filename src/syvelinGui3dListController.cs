@@ -196,6 +196,9 @@ public class syvelinGui3dListController : syvelinIGui3dListController, syvelinIG
 		// Indices shift after removal, so any selection is dropped rather than left pointing at
 		// another item.
 		_selectedIndex = -1;
+		_lastIndex = -1;
+		_cursor.gameObject.transform.parent = _driver.transform;
+		update_cursor ();
 		// The detached item keeps its handlers and is not destroyed.
 		oItem.item.transform.parent = null;
 
@@ -210,6 +213,7 @@ public class syvelinGui3dListController : syvelinIGui3dListController, syvelinIG
 		_driverOffset = Vector3.zero;
 		_driverSize = Vector3.zero;
 		_driverSize.z = -0.001f;
+		_cursor.gameObject.transform.parent = _driver.transform;
 		for(int i = 0; i < _list.Count; i++) {
 			syvelinIGui3dBaseController child = _list[i];
 			if(bDestroy) {
@@ -221,6 +225,8 @@ public class syvelinGui3dListController : syvelinIGui3dListController, syvelinIG
 		_list.Clear();
 		_listSelection.Clear();
 		_selectedIndex = -1;
+		_lastIndex = -1;
+		update_cursor ();
 
 		driver_position_updated (1);
 	}
@@ -271,6 +277,12 @@ public class syvelinGui3dListController : syvelinIGui3dListController, syvelinIG
 		} else {
 			_list.Insert (0, oItem);
 			_listSelection.Insert (0, oItem.item.gameObject);
+			if (_selectedIndex != -1) {
+				_selectedIndex++;
+			}
+			if (_lastIndex != -1) {
+				_lastIndex++;
+			}
 		}
 		syvelinSelectionCallbacks sel_callbacks = oItem.item.selectionCallbacks;
 		sel_callbacks.onClickedCallback += onItemClicked;
@@ -774,6 +786,7 @@ public class syvelinGui3dListController : syvelinIGui3dListController, syvelinIG
 	/// </summary>
 	private void forceUpdate() {
 		onDown ();
+		computeOverflow ();
 		onUp ();
 		computeOverflow ();
 		computeOverflowSize ();
