@@ -478,6 +478,9 @@ public class syvelinGui3dListProController : syvelinIGui3dListProController, syv
         {
             if (_scrollBar.item.isActive)
                 update_scroll_bar(normalizedPosition);
+
+            if (_onContentUpdateCallback != null)
+                _onContentUpdateCallback(this, normalizedPosition);
         };
         _list.onContentUpdateStopCallback += delegate(syvelinIGui3dListController sender, Vector3 normalizedPosition)
         {
