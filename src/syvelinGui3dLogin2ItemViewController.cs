@@ -372,7 +372,7 @@ public class syvelinGui3dLogin2ItemViewController : syvelinIGui3dLogin2ItemViewC
 	}
 	/// <summary>
 	/// Every child widget must follow the panel onto its layer, or a camera that renders that layer
-	/// would not show it; _imageSnap is left out here.
+	/// would not show it.
 	/// </summary>
 	private void onLayerChanged(GameObject oObj, int previousLayer)
 	{
@@ -392,6 +392,7 @@ public class syvelinGui3dLogin2ItemViewController : syvelinIGui3dLogin2ItemViewC
 		_bgColorText.item.layer				= go.layer;
 		_bgImage.item.layer					= go.layer;
 		_colorPiker.item.layer				= go.layer;
+		_imageSnap.item.layer				= go.layer;
 	}
 	private void onSizeChanged(syvelinIGui3dItem oObj, Vector3 newSize, Vector3 previousSize)
 	{
