@@ -78,9 +78,8 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
         {
             return _loginIndex;
         }
-        // The value is clamped to 0..Count-1. A value past the end, including any value when the
-        // list is empty, leaves the index on the last profile (or 0) but blanks the fields instead
-        // of showing that profile.
+        // A negative value is clamped to 0. A value past the end, including any value when the
+        // list is empty, moves the index to the new-profile slot (Count) and blanks the fields.
         set
         {
             _loginIndex = value;
@@ -97,7 +96,7 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
 
             if(_loginIndex > _logins.Count - 1)
             {
-                _loginIndex = _logins.Count - 1;
+                _loginIndex = _logins.Count;
                 if(_loginIndex < 0)
                 {
                     _loginIndex = 0;
@@ -253,7 +252,7 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
         _txtNameValue.keyboadType        = TouchScreenKeyboardType.Default;
         _txtNameValue.item.transform.parent = oObj.transform;
         _txtNameValue.item.transform.localPosition = pos;
-        // Only the name field marks the profile as edited.
+        // Each value field marks the profile as edited.
         _txtNameValue.onEditChangeCallback += (syvelinIGui3dTextController oText) =>
         {
             _currentLoginChanged = true;
@@ -271,6 +270,10 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
         _txtHostValue.keyboadType        = TouchScreenKeyboardType.URL;
         _txtHostValue.item.transform.parent = oObj.transform;
         _txtHostValue.item.transform.localPosition = pos;
+        _txtHostValue.onEditChangeCallback += (syvelinIGui3dTextController oText) =>
+        {
+            _currentLoginChanged = true;
+        };
 
         _txtUserValue = syvelinGui3dSystem.Create3dText().syvelinController;
         _txtUserValue.item.gameObject.name    = "_txtUserValue";
@@ -284,6 +287,10 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
         _txtUserValue.keyboadType        = TouchScreenKeyboardType.Default;
         _txtUserValue.item.transform.parent = oObj.transform;
         _txtUserValue.item.transform.localPosition = pos;
+        _txtUserValue.onEditChangeCallback += (syvelinIGui3dTextController oText) =>
+        {
+            _currentLoginChanged = true;
+        };
 
         _txtPasswordValue = syvelinGui3dSystem.Create3dText().syvelinController;
         _txtPasswordValue.item.gameObject.name    = "_txtPasswordValue";
@@ -300,6 +307,10 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
         _txtPasswordValue.keyboadType        = TouchScreenKeyboardType.Default;
         _txtPasswordValue.item.transform.parent = oObj.transform;
         _txtPasswordValue.item.transform.localPosition = pos;
+        _txtPasswordValue.onEditChangeCallback += (syvelinIGui3dTextController oText) =>
+        {
+            _currentLoginChanged = true;
+        };
 
         _btnOk = syvelinGui3dSystem.Create3dButton().syvelinController;
         _btnOk.item.gameObject.name             = "_btnOk";
@@ -398,8 +409,7 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
     private void onBtnCancel(syvelinIGui3dButtonController oBtn)
     {
         Login login = get_current_login();
-        // This flag is set only by the Name field's edit callback. Changes to host, user or
-        // password alone do not trigger this write-back.
+        // This flag is set by the edit callbacks of the four value fields.
         if(_currentLoginChanged)
         {
             // strOldName holds the name before the edit, so the host can find its copy of the
