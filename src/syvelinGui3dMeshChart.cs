@@ -181,10 +181,22 @@ public class syvelinGui3dMeshChart : syvelinIGui3dMeshChart {
 			_barsSpacesBetweenBars[ idBar ] = space;
 			_barsWidth[ idBar ] = width;
 			_barsSteps[ idBar ] = steps;
-			// Resizing only trims or extends the tail, so changing the steps of a bar that is not
-			// last shifts which heights and colors later bars read.
-			Array.Resize( ref _barsStepsHeight, _barsStepsCount );
-			Array.Resize( ref _barsStepsColors, _barsStepsCount );
+			// Only this bar's slots grow or shrink; the heights and colors of later bars move with
+			// them.
+			int start = 0;
+			for( int i = 0; i < idBar; i++ ) {
+				start += _barsSteps[ i ];
+			}
+			float[] heights = new float[ _barsStepsCount ];
+			Color[] colors = new Color[ _barsStepsCount ];
+			int head = start + Math.Min( steps, barSteps );
+			int tail = _barsStepsCount - start - steps;
+			Array.Copy( _barsStepsHeight, 0, heights, 0, head );
+			Array.Copy( _barsStepsColors, 0, colors, 0, head );
+			Array.Copy( _barsStepsHeight, start + barSteps, heights, start + steps, tail );
+			Array.Copy( _barsStepsColors, start + barSteps, colors, start + steps, tail );
+			_barsStepsHeight = heights;
+			_barsStepsColors = colors;
 		}
 	}
 	public void SetBarStepProperties( int idBar, int idStep, float height, Color color ) {
