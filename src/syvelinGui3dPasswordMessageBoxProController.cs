@@ -119,7 +119,7 @@ public class syvelinGui3dPasswordMessageBoxProController : syvelinIGui3dPassword
         _border.radius = 0f;
 
         Vector3 direction = Vector3.zero;
-        direction.z = _base.zHeight + (-msLayer.m_distanceBetweenTwoLayers);
+        direction.z = -msLayer.m_distanceBetweenTwoLayers;
 
         // Only one layer step of depth is added, unlike the notification panels.
         _zHeight = direction.z;
