@@ -124,20 +124,20 @@ public class syvelinGui3dPerspectiveCameraProController : syvelinIGui3dPerspecti
     }
     private void onScreenChanged(float w, float h)
     {
-        // Corners are sampled at the far clip distance, the same depth the background is placed
-        // at, so worldViewDelta matches the panel size.
+        // Corners are sampled at the far clip distance, one unit behind the background panel, so
+        // worldViewDelta closely matches the panel size.
         _worldViewMin = _camera.ViewportToWorldPoint(new Vector3(0, 0, _camera.farClipPlane));
         _worldViewMax = _camera.ViewportToWorldPoint(new Vector3(1, 1, _camera.farClipPlane));
         _worldViewDelta = _worldViewMax - _worldViewMin;
 
-        float cameraDistance = _camera.farClipPlane;
-		// Visible frustum height at the far plane is 2*tan(fov/2)*distance; e.g. fov 60 and far
-		// 1000 give about 1154.7 units, and with aspect 1.5 the width is about 1732.1.
+        float cameraDistance = _camera.farClipPlane - 1;
+		// Visible frustum height at distance d is 2*tan(fov/2)*d; e.g. fov 60 and d 1000 give
+		// about 1154.7 units, and with aspect 1.5 the width is about 1732.1.
 		float height = 2.0f * Mathf.Tan(_camera.fieldOfView * Mathf.Deg2Rad * 0.5f) * cameraDistance;
 		Vector3 vSize = new Vector3(height * _camera.aspect, height, 0);
 		Vector3 vPos = _camera.transform.position + _camera.transform.forward * cameraDistance;
 		// The panel is placed by its top-left corner, so the position moves half a width left and
-		// half a height up from the far-plane center.
+		// half a height up from the panel center.
 		vPos -= _camera.transform.right * (vSize.x * 0.5f);
 		vPos += _camera.transform.up * (vSize.y * 0.5f);
 		_background.item.size = vSize;
