@@ -97,8 +97,8 @@ public class syvelinGui3dRowEventListProController : syvelinIGui3dRowEventListPr
 
     private float _zHeight = 0.0f;
     /// <summary>
-    /// The value is the base row's z plus this row's own offset. _zHeight already includes the base
-    /// z from onAwake, so the base z is counted twice.
+    /// The value is the base row's z plus this row's own offset, which onAwake stores in
+    /// _zHeight.
     /// </summary>
     public float zHeight { get { return _baseItem.zHeight + _zHeight; } }
 
@@ -124,7 +124,7 @@ public class syvelinGui3dRowEventListProController : syvelinIGui3dRowEventListPr
 
         Vector3 childPos = Vector3.zero;
         // The children are placed 0.001 in front of the base row's own z.
-        childPos.z = _baseItem.zHeight + -0.001f;
+        childPos.z = -0.001f;
 
         _icon = syvelin.Unity.Gui.System.CreateImage();
         _icon.item.transform.parent = _baseItem.item.transform;
