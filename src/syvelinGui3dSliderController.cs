@@ -203,8 +203,9 @@ public class syvelinGui3dSliderController : syvelinIGui3dSliderController, syvel
 	}
 	
 	private void onSizeChanged(syvelinIGui3dItem oObj, Vector3 newSize, Vector3 previousSize) {
-		// The fill's width is set from the stored extension x multiplied by the box width.
-		_slider.item.size		= new Vector3(_sliderLocalExtension.x * _baseItem.size.x, _baseItem.size.y, _baseItem.size.z);
+		// The fill's width is recomputed from the value for the new box width.
+		_sliderLocalExtension.x	= fillWidth();
+		_slider.item.size		= new Vector3(_sliderLocalExtension.x, _baseItem.size.y, _baseItem.size.z);
 		_textItem.containerSize	= _baseItem.size;
 		_textItem.Update();
 	}
@@ -239,6 +240,7 @@ public class syvelinGui3dSliderController : syvelinIGui3dSliderController, syvel
 
 		//---
 		_value		= value;
+		snapTransform();
 		if (_value < _min) {
 			_value	= _min;
 			_sliderLocalExtension.x = 0;
@@ -250,13 +252,12 @@ public class syvelinGui3dSliderController : syvelinIGui3dSliderController, syvel
 
 		// Snapping happens before the fill width is computed, so the bar always shows the snapped
 		// value.
-		snapTransform();
 		
 		_sliderLocalExtension.y	= _slider.item.size.y;
 
 		// Fraction of the range mapped onto the box width. Example: min 0, max 10, value 2.5,
-		// width 2 gives a fill 0.5 wide. Equal min and max divide by zero here.
-		_sliderLocalExtension.x = Mathf.Lerp(0, _baseItem.size.x, (_value -_min) / (_max - _min));
+		// width 2 gives a fill 0.5 wide. Equal min and max give an empty fill.
+		_sliderLocalExtension.x = fillWidth();
 		_slider.item.size = _sliderLocalExtension;
 
 		if (_onFormatInfoCallback != null) {
@@ -310,7 +311,8 @@ public class syvelinGui3dSliderController : syvelinIGui3dSliderController, syvel
 		// After snapping, the fill width is recomputed so the bar matches the stepped value, not
 		// the raw pointer.
 		if (snapTransform()) {
-			_sliderLocalExtension.x = Mathf.Lerp(0, _baseItem.size.x, (_value -_min) / (_max - _min));
+			_value = Mathf.Clamp(_value, _min, _max);
+			_sliderLocalExtension.x = fillWidth();
 		}
 
 		_slider.item.size		= _sliderLocalExtension;
@@ -338,6 +340,12 @@ public class syvelinGui3dSliderController : syvelinIGui3dSliderController, syvel
 		}
 	}
 	
+	//------
+	private float	fillWidth() {
+		float span = _max - _min;
+		return span != 0 ? Mathf.Lerp(0, _baseItem.size.x, (_value - _min) / span) : 0;
+	}
+
 	//------
 	private bool	snapTransform() {
 		if (_step != 0) {
