@@ -83,7 +83,7 @@ public class syvelinGui3dTextController : syvelinIGui3dTextController {
 
     public void Update() {
         update_presentation();
-        update_cursor();
+        if(_currentCursorTextObject == this) update_cursor();
     }
 
     public void onAwake(GameObject oObj) {
