@@ -297,7 +297,7 @@ public class syvelinGui3dTimingSchedulerProController : syvelinIGui3dTimingSched
 		}
 
 		// Saved so zHeight reports the children's depth, not only the base's.
-		_zHeight = origin.z;
+		_zHeight = origin.z - _base.zHeight;
 	}
 
 	public void onDestroy()
@@ -545,9 +545,9 @@ public class syvelinGui3dTimingSchedulerProController : syvelinIGui3dTimingSched
 		o.item.mesh.textureOffset = icon.IconTextureOffset;	
 		o.item.mesh.color = icon.IconTextureColor;
 		o.item.mesh.Update();
-		// Added with +=, so each call adds one more handler and one click then fires the command
-		// callback once per call.
-		o.onClickedCallback += (syvelinIGui3dButtonProController sender)=>
+		// Assigned with =, so calling this again replaces the click handler instead of stacking a
+		// second one.
+		o.onClickedCallback = (syvelinIGui3dButtonProController sender)=>
 		{
 			if(_onCommandsButtonClickedCallback != null)
 			{
