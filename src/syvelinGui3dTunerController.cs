@@ -32,7 +32,7 @@ public class syvelinGui3dTunerController : syvelinIGui3dTunerController {
         get { return _tuner.step; }
         set {
             _tuner.step = value;
-            _strFormatStep = _tuner.step.ToString();
+            _strFormatStep = _tuner.step.ToString(System.Globalization.CultureInfo.InvariantCulture);
             int nIndexOf = _strFormatStep.LastIndexOf('.');
             if(nIndexOf < 0) _strFormatStep = "F0";
             else _strFormatStep = "F" + _strFormatStep.Substring(nIndexOf+1).Length.ToString();
