@@ -102,6 +102,11 @@ public class syvelinGui3dVideoStreamController:syvelinIGui3dVideoStreamControlle
 				
 			if (_format == "jpeg") {
 			
+				if (_mjpeg != null) {
+					_mjpeg.onErrorCallback -= mjpeg_onError;
+					_mjpeg = null;
+				}
+			
 				// An in-flight still-image request is kept; Start only creates one when none
 				// exists.
 				if (_www == null) {
