@@ -56,7 +56,8 @@ public class syvelinGui3dVideoStreamProController : syvelinIGui3dVideoStreamProC
 			return;
 
 		if (_format == "jpeg") {
-			// Stream objects are created once and reused across restarts; only the source changes.
+			// Stream objects are created once and reused across restarts with the same format; only the source changes.
+			_mjpegStream = null;
 			if (_imageStream == null) {
 				_imageStream = new ImageStream();
 				_imageStream.onErrorCallback = new ImageStream.PtrOnErrorCallback(onImageError);
@@ -65,6 +66,7 @@ public class syvelinGui3dVideoStreamProController : syvelinIGui3dVideoStreamProC
 			_imageStream.Start(AddressFamily.InterNetwork);
 		}
 		else if (_format == "mjpeg") {
+			_imageStream = null;
 			if (_mjpegStream == null) {
 				_mjpegStream = new MjpegStream();
 				_mjpegStream.onErrorCallback = new MjpegStream.PtrOnErrorCallback(onMjpegError);
