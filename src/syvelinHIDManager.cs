@@ -213,6 +213,7 @@ public class syvelinHIDManager : MonoBehaviour {
                 _deltaTime = cTouch.deltaTime;
                 _position = cTouch.position;
                 _deltaPosition = cTouch.deltaPosition;
+                _noInputFromLastUpdate = false;
                 // A zero touch deltaTime would divide to infinity, so speed falls back to zero.
                 _speed = _deltaTime != 0.0f ? _deltaPosition / _deltaTime : Vector2.zero;
             }
@@ -220,11 +221,12 @@ public class syvelinHIDManager : MonoBehaviour {
             {
                 // The ids of the touches just released stay in lastTouchIDs until the next
                 // release.
-                for (int i = 0; i < _touchCountMax; i++)
+                for (int i = 0; i < _touchCountMax && !_noInputFromLastUpdate; i++)
                 {
                     _lastFingersID[i] = _fingersID[i];
                     _fingersID[i] = 0;
                 }
+                _noInputFromLastUpdate = true;
             }
         }
         else
@@ -233,12 +235,12 @@ public class syvelinHIDManager : MonoBehaviour {
             // always be zero.
             _lastPosition = _position;
             _deltaZoom = Input.GetAxis("Mouse ScrollWheel") * syvelinSystem.width;
-            // Once the accumulated click time reaches the threshold, the tap count restarts at
-            // one.
+            // Once the accumulated click time reaches the threshold, the tap count restarts, so
+            // the next click counts as one.
             if( _multipleClicksTime >= _multipleClicksThresholdTime )
             {
                 _multipleClicksTime = 0.0f;
-                _tapCount = 1;
+                _tapCount = 0;
             }
             
             if(Input.GetMouseButtonDown(0))
