@@ -101,6 +101,7 @@ public class syvelinImageManipulatorCallbacks
 				on_update_end_transform_by_mouse();
 			else
 				on_update_end_transform_by_mouse();
+			m_bFirstUpdate = true;
 		}
     	
     	m_oCamera = oData.camera;
@@ -270,6 +271,8 @@ public class syvelinImageManipulatorCallbacks
     	// stays under them while zooming.
     	Vector3 vPos = m_position - m_vAverage;
 		Vector3 vNewPos = vAverage + vPos * fScale;
+		m_lastScale = vScale;
+		m_lastPosition = vNewPos;
     	
     	if(_onTransformCallback != null)
     		_onTransformCallback.Invoke(this, vScale, m_lastRotation, vNewPos);
