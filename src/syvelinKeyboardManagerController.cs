@@ -180,9 +180,9 @@ public class syvelinKeyboardManagerController : syvelinIKeyboardManagerControlle
 				}
 				else
 				{
-					// GetKey is true on every frame the key is held, so Cancel and Done fire
-					// repeatedly while pressed.
-					if( Input.GetKey( KeyCode.Escape ) == true )
+					// GetKeyDown is true only on the frame the key goes down, so Cancel and
+					// Done fire once per press.
+					if( Input.GetKeyDown( KeyCode.Escape ) == true )
 					{
 						_textController.textValue = _beginText;
 						_textController.Update( );
@@ -193,7 +193,7 @@ public class syvelinKeyboardManagerController : syvelinIKeyboardManagerControlle
 						if( _onKeyboardCallback != null )
 							_onKeyboardCallback( this, EKeybordAction.Cancel, _textController );
 					}
-					else if( ( Input.GetKey( KeyCode.Return ) == true ) || ( Input.GetKey( KeyCode.KeypadEnter ) == true ) )
+					else if( ( Input.GetKeyDown( KeyCode.Return ) == true ) || ( Input.GetKeyDown( KeyCode.KeypadEnter ) == true ) )
 					{
 						if( _onKeyboardCallback != null )
 							_onKeyboardCallback( this, EKeybordAction.Done, _textController );
