@@ -258,13 +258,11 @@ public class syvelinPerspectiveCameraManipulatorCallbacks
                                 panX *= (_verticalPanSpeed * _norDistance);
                                 panY *= (_horizontalPanSpeed * _norDistance);
                                 
-                                // Translate uses camera-local axes, but _interest is shifted in
-                                // world x and y, so the two only agree when the camera is
-                                // unrotated.
+                                // Translate uses camera-local axes, so _interest is shifted by
+                                // the same offset converted to world space.
                                 _camera.transform.Translate(panX, panY, 0f);
                                 
-                                _interest.x += panX;
-                                _interest.y += panY;                            
+                                _interest += _camera.transform.TransformDirection(new Vector3(panX, panY, 0f));
                                 
                                 onPan();
                             }
