@@ -155,6 +155,11 @@ public class syvelinSelectionCallbacks
             if( ( _status & ( cStatusDrag | cStatusDragStarted ) ) == ( cStatusDrag | cStatusDragStarted ) )
             {
                 _status &= ~( cStatusDrag | cStatusDragStarted );
+                // With lostClickIfDragged, a dragged press must reach Clicked so the lost click is reported.
+                if( _lostClickIfDragged )
+                {
+                    _status &= ~cStatusLongDown;
+                }
                 
                 if( _onDragEndCallback != null )
                 {
@@ -174,8 +179,8 @@ public class syvelinSelectionCallbacks
             // lost click straight away.
             if( _focused == oData.objectOver )
             {
-                // Exactly Down|Up is needed. A press that dragged or held long still carries Drag
-                // or LongDown bits and gets no Clicked bit.
+                // Exactly Down|Up is needed. A press that held long, or dragged without
+                // lostClickIfDragged, still carries the LongDown bit and gets no Clicked bit.
                 if( _status == ( cStatusDown | cStatusUp ) )
                 {
                     _status |= cStatusClicked;
@@ -288,7 +293,8 @@ public class syvelinSelectionCallbacks
         {
             // Fires at most once per press: after downThresholdTime seconds held (0.5 by default),
             // only when enabled and if no drag has set LongDown.
-            if( _downTime >= _downThresholdTime && _enableLongDown && ( _status & cStatusLongDown ) != cStatusLongDown )
+            if( _downTime >= _downThresholdTime && _enableLongDown && ( _status & cStatusLongDown ) != cStatusLongDown
+                && ( _status & cStatusLastDown ) == cStatusLastDown )
             {
                 _status |= cStatusLongDown;
 
