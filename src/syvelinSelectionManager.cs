@@ -356,10 +356,11 @@ public class syvelinSelectionManager : MonoBehaviour
                 {
                     if( _previousObject != null )
                     {
-                        _previousObject.GetComponent<syvelinSelectable>().syvelinOnSelctionManager( new SelectionData( this, this.GetComponent<Camera>(), EState.LostFocus , _overObject ) );
+                        SelectionData oLostFocusData = new SelectionData( this, this.GetComponent<Camera>(), EState.LostFocus , _overObject );
+                        _previousObject.GetComponent<syvelinSelectable>().syvelinOnSelctionManager( oLostFocusData );
                         if( onSelectionManageCallBack != null ) 
                         {
-                            onSelectionManageCallBack( oNewData );
+                            onSelectionManageCallBack( oLostFocusData );
                         }
                     }
                     _previousObject = _currObject;
