@@ -92,13 +92,18 @@ public class tabBarMVController : IBaseMVController
 
     public void Destroy()
     {
-        // Both subscriptions are removed here; without this the static edit-mode event would keep
+        // All subscriptions are removed here; without this the static edit-mode event would keep
         // calling a destroyed controller.
         msUtility.onChangeEditMode -= onChangeEditMode;
 
         if (_tabBarNode != null)
         {
             _tabBarNode.onGuiBehaviourChangeCallback -= onGuiBehaviourChangeCallback;
+        }
+
+        if (_tabBarGfx != null)
+        {
+            _tabBarGfx.onClickComponentCallback -= onBuildOptions;
         }
 
         _eve = null;
