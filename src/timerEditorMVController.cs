@@ -80,6 +80,13 @@ public class timerEditorMVController :IBaseMVController
 
 			if(_timerEditorNode.componentToEdit != null)
 				_timerEditorNode.componentToEdit.onTimerChangeCallback -= onTimerChange;
+
+			if (_timerGfx != null)
+			{
+				_timerEditorNode.scene.logicDataTunnel.onValueChangeCallback -= this.onCalendarDaysLogicDataMessage;
+				UnityEngine.Object.Destroy(_timerGfx.item.gameObject);
+				_timerGfx = null;
+			}
         }
 		_eve = null;
 		_timerEditorNode = null;
