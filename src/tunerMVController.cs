@@ -89,6 +89,7 @@ public class tunerMVController : IBaseMVController
 		}
 		if(_timerGfx != null)
 		{
+			_tunerNode.scene.logicDataTunnel.onValueChangeCallback -= onCalendarDaysLogicDataMessage;
 			UnityEngine.Object.Destroy (_timerGfx.item.gameObject);
 			_timerGfx = null;
 		}
@@ -348,7 +349,7 @@ public class tunerMVController : IBaseMVController
 				_timerGfx.onBackCallback = (sender) => {
 
 					// Unsubscribe here because the calendar-days handler is added each time this
-					// editor opens; Destroy does not remove it.
+					// editor opens; Destroy removes it only while the editor is still open.
 					_tunerNode.scene.logicDataTunnel.onValueChangeCallback -= onCalendarDaysLogicDataMessage;
 
 					UnityEngine.Object.Destroy (_timerGfx.item.gameObject);
@@ -425,8 +426,11 @@ public class tunerMVController : IBaseMVController
 			};
 				break;
 		case EEditMode.Favorites:
-				// Uses _msSceneController without a null check, unlike the EditUI branch.
-				_msSceneController.AddFavoriteToCurrentNode (_tunerNode);
+				// Checks _msSceneController for null, like the EditUI branch.
+				if (_msSceneController != null)
+				{
+					_msSceneController.AddFavoriteToCurrentNode (_tunerNode);
+				}
 				_tunerGfx.baseItemRow.isConfirmActionBarVisible = true; 
 			break;
 		case EEditMode.ForceTimer:
