@@ -223,6 +223,7 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) => button == 0 && !Input.button && prevButton;
         public static bool GetKey(KeyCode key) => keys.Contains(Name(key));
         public static bool GetKeyDown(string name) => keys.Contains(name) && !prevKeys.Contains(name);
+        public static bool GetKeyDown(KeyCode key) => GetKeyDown(Name(key));
         public static bool GetKeyUp(KeyCode key) => !keys.Contains(Name(key)) && prevKeys.Contains(Name(key));
         public static string inputString { get; private set; } = "";
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;

@@ -192,6 +192,7 @@ namespace UnityEngine
             Vector3 v = _lr.inverse * ((_parent == null ? p : _parent.InverseTransformPoint(p)) - _lp);
             return new Vector3(Div(v.x, _ls.x), Div(v.y, _ls.y), Div(v.z, _ls.z));
         }
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 right => rotation * Vector3.right;
         public Vector3 up => rotation * Vector3.up;
