@@ -98,9 +98,9 @@ public class CheckInGate
         {
             // The closing quote of name is placed together with the object's closing brace.
             json += "{" +
-                    "\"id\":\"" + gate.ID + "\"," +
-                    "\"eve_id\":\"" + gate.eve_id + "\"," +
-                    "\"name\":\"" + gate.name +
+                    "\"id\":\"" + CheckInUser.EscapeJson(gate.ID) + "\"," +
+                    "\"eve_id\":\"" + CheckInUser.EscapeJson(gate.eve_id) + "\"," +
+                    "\"name\":\"" + CheckInUser.EscapeJson(gate.name) +
                     "\"},";
         }
 
@@ -124,9 +124,9 @@ public class CheckInGate
     {
         string json = "{";
 
-        json += "\"id\":\"" + gate.ID + "\"," +
-                "\"eve_id\":\"" + gate.eve_id + "\"," +
-                "\"name\":\"" + gate.name + "\"";
+        json += "\"id\":\"" + CheckInUser.EscapeJson(gate.ID) + "\"," +
+                "\"eve_id\":\"" + CheckInUser.EscapeJson(gate.eve_id) + "\"," +
+                "\"name\":\"" + CheckInUser.EscapeJson(gate.name) + "\"";
         
         json += "}";
         return json;
@@ -149,14 +149,13 @@ public class CheckInGate
 
                 if (j != null)
                 {
-                    // Shared across iterations, so a gate missing eve_id or name inherits the
-                    // earlier gate's value.
-                    string id = "";
-                    string eve_id = "";
-                    string name = "";
-
                     foreach (Dictionary<string, object> o in j)
                     {
+                        // Reset for each gate, so a gate missing eve_id or name keeps the default.
+                        string id = "";
+                        string eve_id = "";
+                        string name = "";
+
                         if (o.ContainsKey("id"))
                         {
                             id = o["id"].ToString();
