@@ -147,12 +147,10 @@ public class CheckInManager
 
         foreach (var managRevolse in managers)
         {
-            // String values are inserted without escaping, so a quote or backslash in id, eve_id
-            // or name yields JSON that the readers here cannot parse.
             json += "{" +
-                    "\"id\":\"" + managRevolse.ID + "\"," +
-                    "\"eve_id\":\"" + managRevolse.eve_id + "\"," +
-                    "\"name\":\"" + managRevolse.name + "\"," +
+                    "\"id\":\"" + CheckInUser.EscapeJson(managRevolse.ID) + "\"," +
+                    "\"eve_id\":\"" + CheckInUser.EscapeJson(managRevolse.eve_id) + "\"," +
+                    "\"name\":\"" + CheckInUser.EscapeJson(managRevolse.name) + "\"," +
                     "\"zones\":" + CheckInZone.ToJSON(managRevolse.zones) + "," +
                     "\"users\":" + CheckInUser.ToJSON(managRevolse.users) + "," +
                     "\"permissions\":" + CheckInPermission.ToJSON(managRevolse.permissions) +
@@ -179,9 +177,9 @@ public class CheckInManager
     {
         string json = "{";
 
-        json += "\"id\":\"" + manager.ID + "\"," +
-                "\"eve_id\":\"" + manager.eve_id + "\"," +
-                "\"name\":\"" + manager.name + "\"," +
+        json += "\"id\":\"" + CheckInUser.EscapeJson(manager.ID) + "\"," +
+                "\"eve_id\":\"" + CheckInUser.EscapeJson(manager.eve_id) + "\"," +
+                "\"name\":\"" + CheckInUser.EscapeJson(manager.name) + "\"," +
                 "\"zones\":" + CheckInZone.ToJSON(manager.zones) + "," +
                 "\"users\":" + CheckInUser.ToJSON(manager.users) + "," +
                 "\"permissions\":" + CheckInPermission.ToJSON(manager.permissions);
@@ -209,17 +207,16 @@ public class CheckInManager
 
                 if (j != null)
                 {
-                    // These locals are declared outside the loop, so a key missing from one object
-                    // keeps the previous object's value instead of resetting to empty or null.
-                    string id = "";
-                    string eve_id = "";
-                    string name = "";
-                    List<CheckInZone> zones = null;
-                    List<CheckInUser> users = null;
-                    List<CheckInPermission> permissions = null;
-
                     foreach (Dictionary<string, object> o in j)
                     {
+                        // Reset for each object, so a key missing from one object gives empty or null.
+                        string id = "";
+                        string eve_id = "";
+                        string name = "";
+                        List<CheckInZone> zones = null;
+                        List<CheckInUser> users = null;
+                        List<CheckInPermission> permissions = null;
+
                         if (o.ContainsKey("id"))
                         {
                             id = o["id"].ToString();
