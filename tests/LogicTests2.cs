@@ -58,6 +58,13 @@ public class LogicTests2
         // Users from the server; the user's permission with its gate named from the scene's zones.
         Tap("Check-in", "Users");
         Shows("_textItem: \"Ada Lovelace\"", server);
+        // A new user left empty is dropped by Back; Back from an existing user then still sends its
+        // update, which the stand-in answers with the users.
+        int updates = 0;
+        msUtility.logicDataTunnelManager().onMessage += m => { if (m.plugin == ELogicDataTunnelPluginType.CheckIn && m.parameters.ContainsKey("get_users")) updates++; };
+        Tap("_optionButton", "popUp/bar/backArrow", "Users", "user_row_Ada_Lovelace", "popUp/bar/backArrow");
+        Assert.True(StandIns.StepUntil(() => updates == 1), server.Log);
+        Tap("Users");
         Tap("user_row_Ada_Lovelace", "_userPermissions");
         Shows("_textItem: \"Sun Jan 5 8:00", server);                        // the permission's start
         Tap("_scheduler_row/_optionButton");
