@@ -205,6 +205,19 @@ public class LogicTests1
 
             Assert.True(App.Tap("Recorded scene/syvelin.Unity.Button"));
             Assert.True(StandIns.StepUntil(() => Value("162") == "1", 5));
+
+            // Recorded again with no step: saved empty, so the list shows no step.
+            Assert.True(StandIns.StepUntil(() => Value("131") == "0", 5));
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            App.Steps(10);
+            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnRight"));
+            App.Steps(10);
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            App.Steps(10);
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            App.Steps(30);
+            Assert.NotNull(GameObject.Find("_timingScheduler/list/_driver"));
+            Assert.Null(GameObject.Find("_timingScheduler/list/_driver/event_summary_Good night"));
         }
     }
 
