@@ -192,8 +192,8 @@ public class LogicTests2
     }
 
     // monitor_main logs in to the favourite and lists every frame with its id, scope, type and value;
-    // pausing closes the connection (nothing is listed), resuming connects again. Rows past the list's
-    // end are out of view, so the rows are read from the list itself.
+    // pausing closes the connection (nothing is listed), resuming connects again, back shows the login.
+    // Rows past the list's end are out of view, so the rows are read from the list itself.
     [Fact]
     public void MonitorListsFramesAndPausesAndResumes()
     {
@@ -222,6 +222,12 @@ public class LogicTests2
             if (frames++ % 60 == 0) server.Control("set 114 1");
             return Listed("\t114\t\tResponse\tUChar\t1");
         }, 10), server.Log);
+        // Back closes the monitor and leaves the login form up: the favourite is not logged in again.
+        logins = Count("monitor admin uid");
+        Tap("_monitorPopUp/bar/backArrow");
+        App.Steps(120);
+        Assert.Equal(logins, Count("monitor admin uid"));
+        Assert.True(GameObject.Find("login") != null && GameObject.Find("_monitorPopUp") == null, App.Screen);
     }
 
     // tecno_main's uGUI controls come from its Unity scene: here they are made and handed to it
