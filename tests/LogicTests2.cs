@@ -112,14 +112,19 @@ public class LogicTests2
         Tap(p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + p.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
         Sent(server, "[Write][UChar][120][1]");                               // the week view
 
-        server.Control("set 122 {\"data\":[{\"type\":\"line\",\"name\":\"Power\",\"charttype\":\"line\",\"min\":\"0\",\"max\":\"4000\"," +
+        string chart = "{\"data\":[{\"type\":\"line\",\"name\":\"Power\",\"charttype\":\"line\",\"min\":\"0\",\"max\":\"4000\"," +
             "\"text_rgba\":\"ffffffff\",\"grid_rgba\":\"ffffff40\",\"axis_rgba\":\"ffffffff\",\"bg_rgba\":\"00000000\",\"rgba\":\"40c0ffff\"," +
-            "\"points\":[{\"x\":\"0\",\"y\":\"0.25\"},{\"x\":\"0.5\",\"y\":\"0.75\"},{\"x\":\"1\",\"y\":\"0.5\"}]}]}");
+            "\"points\":[{\"x\":\"0\",\"y\":\"0.25\"},{\"x\":\"0.5\",\"y\":\"0.75\"},{\"x\":\"1\",\"y\":\"0.5\"}]}]}";
+        server.Control("set 122 " + chart);
         Shows("_textMesh_4000: \"4000\"", server);
         Vector2 marker = Host.PointOf("_timeLineButton").Value - new Vector2(50, 0);   // the knob beside the line
         Drag(marker, 40);
         Shows("_row0: \"Power\"\n              _row1: \"0.25\"", server);             // the first point's value
         Release(marker);
+
+        Tap("_powerChart");                                                    // the power meter's chart pop-up follows the server too
+        server.Control("set 122 " + chart.Replace("4000", "5000"));
+        Assert.True(StandIns.StepUntil(() => GameObject.Find("popUp/List/_driver/chart/_axis/_textMesh_5000") != null, 10), App.Screen);
     }
 
     // The camera's URLs come from its value XML (pushed here with the server's set line, pointing at the
