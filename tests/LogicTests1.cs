@@ -249,12 +249,15 @@ public class LogicTests1
             Assert.Equal(EEditMode.Favorites, msUtility.editMode);
             Assert.True(App.Tap("_zoomableContainer/Good night"));
             Assert.True(App.Tap("Irrigation zone 1/_switch"));
+            Assert.True(App.Tap("_zoomableContainer/Irrigation"));            // a favourite the page cannot show
             Assert.True(App.Tap("Favourites/_favoritesButton"));
             App.Steps(10);
             Assert.Equal(EEditMode.Normal, msUtility.editMode);
 
             ScenesMap(server);
             Assert.Equal(new[] { "event_summary_Lamp", "event_summary_Good night", "event_summary_Irrigation zone 1" }, Favourites());
+            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnLeft"));
+            Assert.Contains("{\"id\":\"161\"}", Value("132"));                 // kept by the page's save
         }
     }
 
