@@ -5,6 +5,7 @@ public partial class remoteControlMVController : IBaseMVController
         // Unsubscribes the same method instance that was added, so a later edit-mode change can no
         // longer reach this torn-down controller.
         msUtility.onChangeEditMode -= onChangeEditMode;
+        global::msSceneController.onReloadScene -= _onReloadScene;
         //Remove callbacks from the remote control
         if (_remoteNode != null && _remoteNode.multimediaDevice != null)
         {
@@ -23,6 +24,7 @@ public partial class remoteControlMVController : IBaseMVController
                         if (md.navigator.Down != null) md.navigator.Down.onValueChangeCallback = null;
                         if (md.navigator.Left != null) md.navigator.Left.onValueChangeCallback = null;
                         if (md.navigator.Right != null) md.navigator.Right.onValueChangeCallback = null;
+                        if (md.navigator.Ok != null) md.navigator.Ok.onValueChangeCallback = null;
                         if (md.navigator.F1 != null) md.navigator.F1.onValueChangeCallback = null;
                         if (md.navigator.F2 != null) md.navigator.F2.onValueChangeCallback = null;
                         if (md.navigator.F3 != null) md.navigator.F3.onValueChangeCallback = null;
