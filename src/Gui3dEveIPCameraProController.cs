@@ -210,9 +210,9 @@ public class syvelinGui3dEveIPCameraProController : syvelinIGui3dEveIPCameraProC
   {
     if (_isDisable)
     {
-      // Disabled state inverts the incoming value and scales by the skin factor, e.g. transparency
+      // Disabled state scales the incoming opacity by the skin factor, e.g. transparency
       // 0 with disableFactor 0.5 gives 0.5.
-      oLoader.item.transparency =  _image.item.transparency = _base.item.transparency = (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+      oLoader.item.transparency =  _image.item.transparency = _base.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
     }
     else
     {
@@ -285,7 +285,7 @@ public class syvelinGui3dEveIPCameraProController : syvelinIGui3dEveIPCameraProC
 
     if (_isDisable)
     {
-      _image.item.transparency = oLoader.item.transparency = (1.0f- _base.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+      _image.item.transparency = oLoader.item.transparency = 1.0f - (1.0f- _base.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
 
       _base.item.isInteractive = false;
     }
