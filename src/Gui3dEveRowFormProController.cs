@@ -155,7 +155,7 @@ public class syvelinGui3dEveRowFormProController : syvelinIGui3dEveRowFormProCon
   {
     if (this._isDisable)
     {
-      this._formButton.item.transparency = (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+      this._formButton.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
     }
     else
     {
@@ -210,7 +210,7 @@ public class syvelinGui3dEveRowFormProController : syvelinIGui3dEveRowFormProCon
 
     if (this._isDisable)
     {
-      this._formButton.item.transparency = (1 - this._baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+      this._formButton.item.transparency = 1 - (1 - this._baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
       this._baseItem.IsDisable = this._isDisable;
       this._formButton.item.isInteractive = false;
     }
