@@ -272,7 +272,7 @@ public class syvelinGui3dEveRowInfoProController : syvelinIGui3dEveRowInfoProCon
     {
         if (_isDisable == true)
         {
-            _editIcon.item.transparency = _info.item.transparency = (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _editIcon.item.transparency = _info.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
         }
         else
         {
@@ -449,7 +449,7 @@ public class syvelinGui3dEveRowInfoProController : syvelinIGui3dEveRowInfoProCon
         // Color
         if (_isDisable == true)
         {
-            _info.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _info.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
         }
         else
@@ -721,7 +721,7 @@ public class syvelinGui3dEveIrrigationRowProController : syvelinIGui3dEveIrrigat
 
         if (_isDisable == true)
         {
-            _irrigationButton.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _irrigationButton.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
             _irrigationButton.item.isInteractive = false;
         }
         else
@@ -764,7 +764,7 @@ public class syvelinGui3dEveIrrigationRowProController : syvelinIGui3dEveIrrigat
     {
         if (_isDisable == true)
         {
-            _irrigationButton.item.transparency = (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _irrigationButton.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
         }
         else
         {
@@ -866,7 +866,7 @@ public class syvelinGui3dEveIrrigationRowProController : syvelinIGui3dEveIrrigat
 
         if (_isDisable == true)
         {
-            _irrigationButton.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _irrigationButton.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
             _irrigationButton.item.isInteractive = false;
         }
