@@ -182,14 +182,14 @@ public class syvelinGui3dEveEventListViewProController : syvelinIGui3dEveEventLi
     }
 
     /// <summary>
-    /// When disabled, the transparency is inverted and damped by the skin factor, e.g. 0.2 with
-    /// factor 0.5 gives 0.8 * 0.5 = 0.4.
+    /// When disabled, the opacity is damped by the skin factor, e.g. 0.2 with factor 0.5 gives
+    /// 1 - 0.8 * 0.5 = 0.6.
     /// </summary>
     void onTransparencyChanged(float transparency)
     {
         if (_isDisable)
         {
-            _listViewButton.item.transparency = (1.0f - transparency) * (1.0f - skin.disableFactor);
+            _listViewButton.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - skin.disableFactor);
         }
         else
         {
@@ -258,7 +258,7 @@ public class syvelinGui3dEveEventListViewProController : syvelinIGui3dEveEventLi
         {
             // Same disabled-transparency formula as onTransparencyChanged, so both paths give
             // matching results.
-            _listViewButton.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - skin.disableFactor);
+            _listViewButton.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
             // A disabled row also stops the button from taking clicks.
             _listViewButton.item.isInteractive = false;
