@@ -197,9 +197,9 @@ public class syvelinGui3dEveFavoritesRowProController : syvelinIGui3dEveFavorite
 		else
 			_favoritesButton.item.mesh.isTrasparent = false;
 		if (isDisable) {
-			// Disabled transparency is the inverse of the row's transparency scaled by the skin's
-			// disableFactor; e.g. row 0.2 and factor 0.5 give (1 - 0.2) * 0.5 = 0.4.
-			_favoritesButton.item.transparency = (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+			// Disabled opacity is the row's opacity scaled by the skin's disableFactor; e.g. row 0.2
+			// and factor 0.5 give 1 - (1 - 0.2) * 0.5 = 0.6.
+			_favoritesButton.item.transparency = 1 - (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
 			_favoritesButton.item.isInteractive = false;
 		} else {
 			_favoritesButton.item.transparency = _baseItem.item.transparency;
@@ -235,7 +235,7 @@ public class syvelinGui3dEveFavoritesRowProController : syvelinIGui3dEveFavorite
 		if (isDisable) {
 			// Uses the same disabled formula as update_presentation, but with the new transparency
 			// value passed in by the event.
-			_favoritesButton.item.transparency = (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+			_favoritesButton.item.transparency = 1 - (1 - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
 		} else 
 			_favoritesButton.item.transparency = transparency;
 	}
@@ -311,7 +311,7 @@ public class syvelinGui3dEveFavoritesRowProController : syvelinIGui3dEveFavorite
 		else
 			_favoritesButton.item.mesh.isTrasparent = false;
 		if (isDisable) {
-			_favoritesButton.item.transparency = (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+			_favoritesButton.item.transparency = 1 - (1 - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
 			_baseItem.IsDisable = isDisable;
 			_favoritesButton.item.isInteractive = false;
 		} else {
