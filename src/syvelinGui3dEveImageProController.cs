@@ -244,11 +244,11 @@ public class syvelinGui3dEveImageProController : syvelinIGui3dEveImageProControl
 	{
 		if (_isDisable)
 		{
-			// When disabled, transparency is inverted and scaled by the skin's disable factor,
+			// When disabled, the opacity is scaled by the skin's disable factor,
 			// e.g. 0 with factor 0.5 gives 0.5.
 			_image.item.transparency = 
 				_textItem.transparency = 
-				(1f-transparency) * (1f-syvelin.Unity.Gui.System.skin.disableFactor);
+				1f - (1f-transparency) * (1f-syvelin.Unity.Gui.System.skin.disableFactor);
 		}
 		else
 		{
@@ -296,7 +296,7 @@ public class syvelinGui3dEveImageProController : syvelinIGui3dEveImageProControl
 		if (_isDisable)
 		{
 			_image.item.transparency = 
-				(1f-_baseItem.transparency) * (1f-syvelin.Unity.Gui.System.skin.disableFactor);
+				1f - (1f-_baseItem.transparency) * (1f-syvelin.Unity.Gui.System.skin.disableFactor);
 		}
 		else
 		{
