@@ -87,9 +87,9 @@ public class syvelinGui3dEveRowRemoteControlProController : syvelinIGui3dEveRowR
 		
 		if( this._isDisable )
 		{
-			// A disabled row uses (1 - transparency) times (1 - disableFactor) and blocks input,
+			// A disabled row uses 1 - (1 - transparency) times (1 - disableFactor) and blocks input,
 			// e.g. transparency 0 and factor 0.5 give 0.5.
-			_remoteButton.item.transparency = ( 1f - _baseItem.item.transparency ) * ( 1f - syvelin.Unity.Gui.System.skin.disableFactor );
+			_remoteButton.item.transparency = 1f - ( 1f - _baseItem.item.transparency ) * ( 1f - syvelin.Unity.Gui.System.skin.disableFactor );
 			_remoteButton.item.isInteractive = false;
 		}
 		else
@@ -120,7 +120,7 @@ public class syvelinGui3dEveRowRemoteControlProController : syvelinIGui3dEveRowR
 
 	private void	onTransparencyChanged( float transparency )
 	{
-		if( this._isDisable ) { _remoteButton.item.transparency = ( 1f - transparency ) * ( 1f - syvelin.Unity.Gui.System.skin.disableFactor ); }
+		if( this._isDisable ) { _remoteButton.item.transparency = 1f - ( 1f - transparency ) * ( 1f - syvelin.Unity.Gui.System.skin.disableFactor ); }
 		else { _remoteButton.item.transparency = transparency; }
 	}
 	
@@ -183,7 +183,7 @@ public class syvelinGui3dEveRowRemoteControlProController : syvelinIGui3dEveRowR
 		
 		if( this._isDisable )
 		{
-			this._remoteButton.item.transparency = ( 1f - _baseItem.item.transparency ) * ( 1f - syvelin.Unity.Gui.System.skin.disableFactor );
+			this._remoteButton.item.transparency = 1f - ( 1f - _baseItem.item.transparency ) * ( 1f - syvelin.Unity.Gui.System.skin.disableFactor );
             _baseItem.IsDisable = _isDisable;			
 			this._remoteButton.item.isInteractive = false;
 		}
