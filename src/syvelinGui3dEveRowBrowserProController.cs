@@ -209,14 +209,14 @@ public class syvelinGui3dEveRowBrowserProController : syvelinIGui3dEveRowBrowser
 	}
 
 	/// <summary>
-	/// When disabled the value is inverted and dimmed: with transparency 0.2 and disableFactor 0.5
-	/// the button gets 0.8 * 0.5 = 0.4.
+	/// When disabled the opacity is dimmed: with transparency 0.2 and disableFactor 0.5 the button
+	/// gets 1 - 0.8 * 0.5 = 0.6.
 	/// </summary>
 	private void onTransparencyChanged(float transparency)
 	{
 		if (_isDisable == true)
 		{
-			_browser.item.transparency = (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+			_browser.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
 		}
 		else
 		{
@@ -297,7 +297,7 @@ public class syvelinGui3dEveRowBrowserProController : syvelinIGui3dEveRowBrowser
         {
 			// Same dimming as onTransparencyChanged, recomputed from the row's current
 			// transparency so both paths agree.
-			_browser.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+			_browser.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
 
             _baseItem.IsDisable = _isDisable;
 			_browser.item.isInteractive = false;
