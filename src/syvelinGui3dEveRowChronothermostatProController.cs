@@ -268,9 +268,9 @@ public class syvelinGui3dEveRowChronothermostatProController : syvelinIGui3dEveR
     {
         if (_isDisable)
         {
-            // When disabled, the children get the inverted base transparency scaled by the skin's
+            // When disabled, the children get the base opacity scaled by the skin's
             // disable factor. For example, transparency 0 and disableFactor 0.5 give 0.5.
-            _chronothermostatButton.item.transparency = _switch.item.transparency = (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _chronothermostatButton.item.transparency = _switch.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
         }
         else
         {
@@ -382,7 +382,7 @@ public class syvelinGui3dEveRowChronothermostatProController : syvelinIGui3dEveR
 
         if (_isDisable)
         {
-            _chronothermostatButton.item.transparency = _switch.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _chronothermostatButton.item.transparency = _switch.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
             // After DisableAllInteraction(true), the disable state still changes transparency but
             // no longer touches interactivity, so that lock is not undone here.
             if (!_disableAllInteraction)
