@@ -146,14 +146,14 @@ public class syvelinGui3dEveRowClimaProController : syvelinIGui3dEveRowClimaProC
     }
 
     /// <summary>
-    /// When disabled, the transparency is inverted and scaled. For example, a row transparency of
-    /// 0.2 and a disableFactor of 0.5 give (1 - 0.2) * (1 - 0.5) = 0.4.
+    /// When disabled, the opacity is scaled. For example, a row transparency of 0.2 and a
+    /// disableFactor of 0.5 give 1 - (1 - 0.2) * (1 - 0.5) = 0.6.
     /// </summary>
     private void onTransparencyChanged(float transparency)
     {
         if (_isDisable)
         {
-            _climaButton.item.transparency = (1.0f - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+            _climaButton.item.transparency = 1.0f - (1.0f - transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
         }
         else
         {
@@ -232,7 +232,7 @@ public class syvelinGui3dEveRowClimaProController : syvelinIGui3dEveRowClimaProC
         // onTransparencyChanged. When enabled, it takes the row's transparency unchanged.
         if (_isDisable)
         {
-            _climaButton.item.transparency = (1.0f - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
+            _climaButton.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1 - syvelin.Unity.Gui.System.skin.disableFactor);
             _baseItem.IsDisable = IsDisable;
             _climaButton.item.isInteractive = false;
         }
