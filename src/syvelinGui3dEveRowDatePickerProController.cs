@@ -320,7 +320,7 @@ public class syvelinGui3dEveRowDatePickerProController : syvelinIGui3dEveRowDate
         // $disable action on gfx - text - mesh
         if (_isDisable == true)
         {
-			_textValue.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+			_textValue.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
 
             _baseItem.IsDisable = IsDisable;
 			_textValue.item.isInteractive = false;
