@@ -642,12 +642,12 @@ public class syvelinGui3dEveRowHUEProController :
             if ( _numericPad != null )
             {
                 // Disabled children are dimmed by the skin's disableFactor; for example factor 0.5
-                // with transparency 0.2 gives 0.4. The incoming value is inverted here, while the
+                // with transparency 0.2 gives 0.6. The incoming opacity is scaled here, while the
                 // enabled branch passes it through unchanged.
-                _numericPad.item.transparency = ( 1.0f - transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
+                _numericPad.item.transparency = 1.0f - ( 1.0f - transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
             }
 
-            _intensityValue.transparency = _color.item.transparency = _switch.item.transparency = oSlider.item.transparency = ( 1.0f - transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
+            _intensityValue.transparency = _color.item.transparency = _switch.item.transparency = oSlider.item.transparency = 1.0f - ( 1.0f - transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
         }
         else
         {
@@ -829,21 +829,21 @@ public class syvelinGui3dEveRowHUEProController :
         {
             // Same dimming formula as onTransparencyChanged, this time based on the base item's
             // transparency.
-            _color.item.transparency = ( 1.0f - _baseItem.item.transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
+            _color.item.transparency = 1.0f - ( 1.0f - _baseItem.item.transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
 
             if ( _disableAllInteraction == false )
             {
                 _color.item.isInteractive = false;
             }
 
-            _switch.item.transparency = ( 1.0f - _baseItem.item.transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
+            _switch.item.transparency = 1.0f - ( 1.0f - _baseItem.item.transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
 
             if ( _disableAllInteraction == false )
             {
                 _switch.item.isInteractive = false;
             }
 
-            oSlider.item.transparency = ( 1.0f - _baseItem.item.transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
+            oSlider.item.transparency = 1.0f - ( 1.0f - _baseItem.item.transparency ) * ( 1.0f - syvelin.Unity.Gui.System.skin.disableFactor );
 
             if ( _disableAllInteraction == false )
             {
