@@ -189,9 +189,9 @@ public class syvelinGui3dEveRowInfoColorProController : syvelinIGui3dEveRowInfoC
   {
     if(_isDisable==true)
     {
-      // While disabled, the value is inverted and scaled by the skin's disable factor. For
-      // example, row transparency 0 with disableFactor 0.6 gives (1-0)*(1-0.6) = 0.4.
-      _infoColor.item.transparency= (1.0f-transparency)* (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
+      // While disabled, the opacity is scaled by the skin's disable factor. For example, row
+      // transparency 0 with disableFactor 0.6 gives 1-(1-0)*(1-0.6) = 0.6.
+      _infoColor.item.transparency= 1.0f - (1.0f-transparency)* (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
     }  
     else
     {
@@ -252,7 +252,7 @@ public class syvelinGui3dEveRowInfoColorProController : syvelinIGui3dEveRowInfoC
       if(_isDisable==true)
       {
         //
-        this._infoColor.item.transparency=(1-_baseItem.item.transparency)* (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
+        this._infoColor.item.transparency=1 - (1-_baseItem.item.transparency)* (1.0f-syvelin.Unity.Gui.System.skin.disableFactor);
         this._baseItem.IsDisable=_isDisable;    
         //
       }
