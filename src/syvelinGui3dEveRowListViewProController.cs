@@ -199,10 +199,9 @@ public class syvelinGui3dEveRowListViewProController : syvelinIGui3dEveRowListVi
     {
         if(_isDisable)
         {
-            // When disabled, the incoming transparency is inverted and scaled by the skin's
-            // disable factor. Example: with a transparency of 0.2 and a factor of 0.5, the result
-            // is 0.4.
-            _listViewButton.item.transparency = (1-transparency) * (1-syvelin.Unity.Gui.System.skin.disableFactor);
+            // When disabled, the incoming opacity is scaled by the skin's disable factor. Example:
+            // with a transparency of 0.2 and a factor of 0.5, the result is 0.6.
+            _listViewButton.item.transparency = 1 - (1-transparency) * (1-syvelin.Unity.Gui.System.skin.disableFactor);
         }
         else
         _listViewButton.item.transparency = transparency;
@@ -282,7 +281,7 @@ public class syvelinGui3dEveRowListViewProController : syvelinIGui3dEveRowListVi
         
         if(_isDisable)
         {   
-            _listViewButton.item.transparency = (1-_baseItem.item.transparency) * (1-syvelin.Unity.Gui.System.skin.disableFactor);
+            _listViewButton.item.transparency = 1 - (1-_baseItem.item.transparency) * (1-syvelin.Unity.Gui.System.skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
             _listViewButton.item.isInteractive = false;
         }
