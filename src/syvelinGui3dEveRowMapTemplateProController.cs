@@ -167,7 +167,7 @@ public class syvelinGui3dEveRowMapTemplateProController : syvelinIGui3dEveRowMap
     private void onTransparencyChanged(float transparency)
     {
         if(_isDisable)
-            _mapTemplateButton.item.transparency = (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _mapTemplateButton.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
         else
             _mapTemplateButton.item.transparency = transparency;
     }
@@ -236,7 +236,7 @@ public class syvelinGui3dEveRowMapTemplateProController : syvelinIGui3dEveRowMap
         
         if(_isDisable)
         {
-            _mapTemplateButton.item.transparency =  (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _mapTemplateButton.item.transparency =  1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
             _mapTemplateButton.item.isInteractive = false;
         }
