@@ -183,12 +183,12 @@ public class syvelinGui3dEveRowPinPadProController : syvelinIGui3dEveRowPinPadPr
 
     /// <summary>
     /// When disabled, the button transparency is scaled by the skin's disable factor; e.g.
-    /// transparency 0.2 and factor 0.5 give (1-0.2)*(1-0.5)=0.4.
+    /// transparency 0.2 and factor 0.5 give 1-(1-0.2)*(1-0.5)=0.6.
     /// </summary>
     private void onTransparencyChanged(float transparency)
     {
         if (_isDisable)
-            _pinPadButton.item.transparency = (1f - transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _pinPadButton.item.transparency = 1f - (1f - transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
         else
             _pinPadButton.item.transparency = transparency;
     }
@@ -262,7 +262,7 @@ public class syvelinGui3dEveRowPinPadProController : syvelinIGui3dEveRowPinPadPr
         // timer callbacks.
         if (_isDisable)
         {
-            _pinPadButton.item.transparency = (1f - _baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+            _pinPadButton.item.transparency = 1f - (1f - _baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
             _pinPadButton.item.isInteractive = false;
         }
