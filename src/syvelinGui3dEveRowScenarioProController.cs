@@ -261,8 +261,8 @@ public class syvelinGui3dEveRowScenarioProController : syvelinIGui3dEveRowScenar
             {
                 // A disabled row scales the opposite of the row transparency by (1 -
                 // disableFactor). For example, row transparency 0.2 with disableFactor 0.5 gives
-                // 0.8 * 0.5 = 0.4.
-                _scenario.item.transparency = ( 1.0f - transparency ) * ( 1.0f - Gui.System.skin.disableFactor );
+                // 1 - 0.8 * 0.5 = 0.6.
+                _scenario.item.transparency = 1.0f - ( 1.0f - transparency ) * ( 1.0f - Gui.System.skin.disableFactor );
             }
             else
             {
@@ -352,7 +352,7 @@ public class syvelinGui3dEveRowScenarioProController : syvelinIGui3dEveRowScenar
 
             if( _isDisable == true )
             {
-                _scenario.item.transparency         = ( 1.0f - _baseItem.item.transparency ) * ( 1.0f - Gui.System.skin.disableFactor );
+                _scenario.item.transparency         = 1.0f - ( 1.0f - _baseItem.item.transparency ) * ( 1.0f - Gui.System.skin.disableFactor );
                 // While DisableAllInteraction is set, interactivity and the base disable flag are
                 // left alone here, so that override is not undone by a redraw.
                 if( _disableAllInteraction == false )
