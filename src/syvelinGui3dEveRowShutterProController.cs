@@ -429,8 +429,8 @@ public class syvelinGui3dEveRowShutterProController : syvelinIGui3dEveRowShutter
         if (_isDisable)
         {
             // This uses the same disabled formula as update_presentation, so a transparency change
-            // keeps the disabled look. Example: transparency 0.2, disableFactor 0.5 gives 0.4.
-            _hand.item.transparency = _arrowRight.item.transparency = _arrowLeft.item.transparency = (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+            // keeps the disabled look. Example: transparency 0.2, disableFactor 0.5 gives 0.6.
+            _hand.item.transparency = _arrowRight.item.transparency = _arrowLeft.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
             return;
         }
         _hand.item.transparency = _arrowRight.item.transparency = _arrowLeft.item.transparency = transparency;
@@ -620,21 +620,21 @@ public class syvelinGui3dEveRowShutterProController : syvelinIGui3dEveRowShutter
 
             if (_isDisable)
             {
-                // The disabled alpha is (1 - base transparency) * (1 - disableFactor). Example:
-                // base 0.2 with disableFactor 0.5 gives 0.4.
-                _arrowLeft.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+                // The disabled alpha is (1 - base transparency) * (1 - disableFactor), its transparency
+                // 1 minus that. Example: base 0.2 with disableFactor 0.5 gives 0.6.
+                _arrowLeft.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
                 // When DisableAllInteraction is active, refreshes do not override the
                 // interactivity it set.
                 if (!_disableAllInteraction)
                 {
                     _arrowLeft.item.isInteractive = false;
                 }
-                _hand.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+                _hand.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
                 if (!_disableAllInteraction)
                 {
                     _hand.item.isInteractive = false;
                 }
-                _arrowRight.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+                _arrowRight.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
                 if (!_disableAllInteraction)
                 {
                     _arrowRight.item.isInteractive = false;
