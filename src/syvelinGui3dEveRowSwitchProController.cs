@@ -278,9 +278,9 @@ public class syvelinGui3dEveRowSwitchProController : syvelinIGui3dEveRowSwitchPr
 	{
 		if(_isDisable)
 		{
-			// Disabled: inverted transparency scaled by the skin disable factor, e.g. 0.2 with
-			// factor 0.5 gives 0.8*0.5 = 0.4.
-			_switch.item.transparency = (1f-transparency)*(1f-syvelin.Unity.Gui.System.skin.disableFactor);
+			// Disabled: opacity scaled by the skin disable factor, e.g. 0.2 with factor 0.5 gives
+			// 1 - 0.8*0.5 = 0.6.
+			_switch.item.transparency = 1f - (1f-transparency)*(1f-syvelin.Unity.Gui.System.skin.disableFactor);
 		}
 		else
 		{
@@ -363,7 +363,7 @@ public class syvelinGui3dEveRowSwitchProController : syvelinIGui3dEveRowSwitchPr
 		if (_isDisable)
 		{
 			// Update _switch transparency
-			_switch.item.transparency = (1f-_baseItem.item.transparency)*(1f-syvelin.Unity.Gui.System.skin.disableFactor);
+			_switch.item.transparency = 1f - (1f-_baseItem.item.transparency)*(1f-syvelin.Unity.Gui.System.skin.disableFactor);
 
 			// While all interaction is disabled, neither the row nor the switch interactivity is
 			// changed here, so DisableAllInteraction keeps control.
