@@ -253,8 +253,8 @@ public class syvelinGui3dEveRowTimeIntervalProController : syvelinIGui3dEveRowTi
         if (_isDisable)
         {
             // Disabled fades by the skin's disable factor; e.g. row transparency 0.2 and factor
-            // 0.5 gives (1-0.2)*(1-0.5) = 0.4.
-            _textValue.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - Gui.System.skin.disableFactor);
+            // 0.5 gives 1-(1-0.2)*(1-0.5) = 0.6.
+            _textValue.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - Gui.System.skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
             _textValue.item.isInteractive = false;
         }
