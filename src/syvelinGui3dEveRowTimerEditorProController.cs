@@ -199,8 +199,8 @@ public class syvelinGui3dEveRowTimerEditorProController : syvelinIGui3dEveRowTim
     /// <param name="transparency"></param>
     private void onTransparencyChanged(float transparency)
     {
-        // Disabled buttons take an inverted, skin-dimmed transparency, e.g. 0.2 with disableFactor
-        // 0.5 gives (1 - 0.2) * (1 - 0.5) = 0.4.
+        // Disabled buttons take a skin-dimmed opacity, e.g. 0.2 with disableFactor 0.5 gives
+        // 1 - (1 - 0.2) * (1 - 0.5) = 0.6.
         if (_isDisable == false)
         {
             _timerEditorButton.item.transparency = transparency;
@@ -208,7 +208,7 @@ public class syvelinGui3dEveRowTimerEditorProController : syvelinIGui3dEveRowTim
         else
         {
             _timerEditorButton.item.transparency =
-                (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+                1.0f - (1.0f - transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
         }
     }
 
@@ -285,7 +285,7 @@ public class syvelinGui3dEveRowTimerEditorProController : syvelinIGui3dEveRowTim
         else
         {
             _timerEditorButton.item.transparency =
-                (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
+                1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - syvelin.Unity.Gui.System.skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
             _timerEditorButton.item.isInteractive = false;
         }
