@@ -638,7 +638,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
         if (_isDisable)
         {
             this._textValue.item.transparency =
-                (1f - this._baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+                1f - (1f - this._baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
             this._buttonLeft.item.transparency = this._buttonRight.item.transparency = transparency;
         }
         else
@@ -1004,7 +1004,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
         if (this._isDisable)
         {
             _buttonLeft.item.transparency = _buttonRight.item.transparency = _textValue.item.transparency =
-                (1f - this._baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
+                1f - (1f - this._baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor);
             // When DisableAllInteraction is on, interactivity is left as it set it, so a layout
             // pass cannot re-enable input.
             if (!this._disableAllInteraction)
