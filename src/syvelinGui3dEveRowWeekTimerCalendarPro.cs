@@ -190,7 +190,7 @@ public class syvelinGui3dEveRowWeekTimerCalendarProController : syvelinIGui3dEve
         // dimming.
         if (_isDisable)
         {
-            _weekButton.item.transparency = (1.0f - transparency) * (1.0f - Gui.System.skin.disableFactor);
+            _weekButton.item.transparency = 1.0f - (1.0f - transparency) * (1.0f - Gui.System.skin.disableFactor);
         }
         else
         {
@@ -263,7 +263,7 @@ public class syvelinGui3dEveRowWeekTimerCalendarProController : syvelinIGui3dEve
         }
         if (_isDisable)
         {
-            _weekButton.item.transparency = (1.0f - _baseItem.item.transparency) * (1.0f - Gui.System.skin.disableFactor);
+            _weekButton.item.transparency = 1.0f - (1.0f - _baseItem.item.transparency) * (1.0f - Gui.System.skin.disableFactor);
             _baseItem.IsDisable = _isDisable;
             _weekButton.item.isInteractive = false;
         }
