@@ -185,6 +185,7 @@ public class scenarioMVController : IBaseMVController
         }
         if (_timerGfx != null)
         {
+            _scenarioNode.scene.logicDataTunnel.onValueChangeCallback -= onCalendarDaysLogicDataMessage;
             GameObject.Destroy(_timerGfx.item.gameObject);
             _timerGfx = null;
         }
