@@ -18,6 +18,7 @@ public class checkInMVController : IBaseMVController
     private syvelinIGui3dEveCheckInProController _checkInPopUp;
     private msSceneController _msSceneController;
     private SceneGraph.Icon _tmpIcon;
+    private mSceneControllerEvent _onReloadScene;
 
     public IEveClientController Eve
     {
@@ -85,9 +86,8 @@ public class checkInMVController : IBaseMVController
         //Handlers for editors controllers
         msUtility.onChangeEditMode += onChangeEditMode;
         // The pop-up object is destroyed when the scene reloads so it does not survive into the
-        // next scene. This lambda is anonymous and is never removed in Destroy, so it stays
-        // subscribed for the lifetime of the static event.
-        global::msSceneController.onReloadScene += () => {
+        // next scene. The lambda is kept so that Destroy can remove it again.
+        global::msSceneController.onReloadScene += _onReloadScene = () => {
             if (_popUpGfx != null)
             {
                 GameObject.Destroy(_popUpGfx.item.gameObject);
@@ -342,6 +342,7 @@ public class checkInMVController : IBaseMVController
     {
         //Handlers for editors controllers
         msUtility.onChangeEditMode -= onChangeEditMode;
+        global::msSceneController.onReloadScene -= _onReloadScene;
 
         // Clears onClosePopUp before closing the pop-up, so the close handler does not hide the
         // layer a second time; the layer is then hidden here directly when needed.
