@@ -94,11 +94,8 @@ public class weekTimerCalendarMVController : IBaseMVController
 
   onChangeEditMode(msUtility.editMode);
   msUtility.onChangeEditMode += onChangeEditMode;
-  // Subscribes to a static scene-reload event so Destroy runs on reload; this lambda is never
-  // unsubscribed, so Destroy can run more than once.
-  global::msSceneController.onReloadScene+=()=>{
-   Destroy();
-  };
+  // Subscribes to a static scene-reload event so Destroy runs on reload; Destroy unsubscribes it.
+  global::msSceneController.onReloadScene+=Destroy;
   if(this._weekNode != null && this._weekTimerCalGfx != null ){
 
    this._weekTimerCalGfx.baseItemRow.boldText = this._weekNode.boldText;
@@ -193,6 +190,7 @@ public class weekTimerCalendarMVController : IBaseMVController
  public void Destroy()
  {
   msUtility.onChangeEditMode -= onChangeEditMode;
+  global::msSceneController.onReloadScene-=Destroy;
 
   if(this._weekNode != null){
 
