@@ -91,6 +91,21 @@ public class LogicTests1
             Assert.True(App.Tap("_zoomableContainer/Lamp"));
             StandIns.StepUntil(() => ForceTimerRows().Length > 0, 5);
             Assert.Equal(new[] { "1", "0" }, ForceTimerRows());
+
+            Assert.True(App.Tap(popup + "/_titleBar/_btnLeft"));           // the recorded scene's rows, read back, hold its row
+            App.Steps(10);
+            Assert.True(App.Tap("Technical"));
+            App.Steps(60);
+            Assert.True(App.Tap("Scenes"));
+            App.Steps(60);
+            Assert.True(App.Tap("_zoomableContainer/Recorded scene"));
+            App.Steps(10);
+            Assert.True(App.Tap(popup + "/_titleBar/_btnRight"));
+            App.Steps(5);
+            Assert.True(App.Tap(popup + "/_titleBar/_btnLeft"));
+            App.Steps(10);
+            Assert.True(App.Tap("_zoomableContainer/Recorded scene"));
+            Assert.True(StandIns.StepUntil(() => GameObject.Find("_rowForceTimer/_component/Recorded scene") != null, 5));
         }
     }
 
