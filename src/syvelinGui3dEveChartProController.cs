@@ -704,8 +704,8 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
          var parsed = (((Dictionary<string, object>)fastJSON.JSON.Parse(jsonData))["data"] as List<object>)[0] as Dictionary<string, object>;
          string attribute = parsed["name"].ToString();
          string type = parsed["charttype"].ToString();
-         float min = float.Parse(parsed["min"].ToString());
-         float max = float.Parse(parsed["max"].ToString());
+         float min = float.Parse(parsed["min"].ToString(), CultureInfo.InvariantCulture);
+         float max = float.Parse(parsed["max"].ToString(), CultureInfo.InvariantCulture);
          string textColor = parsed["text_rgba"].ToString();
          string gridColor = parsed["grid_rgba"].ToString();
          string axisColor = parsed["axis_rgba"].ToString();
