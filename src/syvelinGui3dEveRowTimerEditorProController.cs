@@ -227,7 +227,7 @@ public class syvelinGui3dEveRowTimerEditorProController : syvelinIGui3dEveRowTim
                     _timerEditorButton.item.gameObject.transform.localPosition = new Vector3(
                         size.x - _timerEditorButton.item.size.x,
                         -size.y / 2 + _timerEditorButton.item.size.y / 2,
-                        _baseItem.item.transform.localPosition.z - 0.001f);
+                        _zHeight);
 
                     _timerEditorButton.item.mesh.scale = msUtility.CalculateScale(_timerEditorButton.item.size, 0.75f);
                     _timerEditorButton.item.mesh.Update();
@@ -255,7 +255,7 @@ public class syvelinGui3dEveRowTimerEditorProController : syvelinIGui3dEveRowTim
                     _timerEditorButton.item.gameObject.transform.localPosition = new Vector3(
                         (size.x - _timerEditorButton.item.size.x) / 2,
                         -(size.y - _timerEditorButton.item.size.y) / 2,
-                        _baseItem.item.transform.localPosition.z - 0.001f);
+                        _zHeight);
 
                     _timerEditorButton.item.mesh.scale = msUtility.CalculateScale(_timerEditorButton.item.size, 0.75f);
                     _timerEditorButton.item.mesh.Update();
