@@ -152,7 +152,7 @@ public class syvelinGui3dText : MonoBehaviour {
    private void syvelin_onBeginEdit(syvelinIGui3dTextController oCtrl) { 
       // Stopping first keeps a second begin-edit from leaving two pulse coroutines running.
       StopCoroutine("co_update_cursor");
-      StartCoroutine("co_update_cursor", 3);
+      StartCoroutine("co_update_cursor", 3f);
    }
    /// <summary>
    /// Both cancel and end stop the pulse, so the cursor stops animating however editing finishes.
