@@ -273,5 +273,11 @@ public class LogicTests2
         Assert.Equal("05-00-08-02-00-48-69", Received());                      // KeyboardString "Hi"
         pad.m_text.text = "H";
         Assert.Equal("03-00-09-08-00", Received());                            // KeyboardVirtualKey Back
+        // Two fingers, the first a double tap, lift one after the other: one right click, then mouse-up.
+        Engine.SetTouches(new Touch { position = p, tapCount = 2, phase = TouchPhase.Began }, new Touch { fingerId = 1, position = p, phase = TouchPhase.Began }); Engine.Step();
+        Engine.SetTouches(new Touch { position = p, tapCount = 2, phase = TouchPhase.Stationary }, new Touch { fingerId = 1, position = p, phase = TouchPhase.Ended }); Engine.Step();
+        Engine.SetTouches(new Touch { position = p, tapCount = 2, phase = TouchPhase.Ended }); Engine.Step();
+        Engine.SetTouches(); Engine.Step();
+        Assert.Equal(new[] { "01-00-02", "01-00-01", "01-00-03" }, new[] { Received(), Received(), Received() });   // LeftDown, RightClick, LeftUp
     }
 }
