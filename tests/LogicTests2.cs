@@ -235,6 +235,18 @@ public class LogicTests2
         Assert.True(GameObject.Find("login") != null && GameObject.Find("_monitorPopUp") == null, App.Screen);
     }
 
+    // Past 100 rows the monitor drops its ten oldest: the rows left are still one unbroken run.
+    [Fact]
+    public void MonitorPast100RowsDropsItsTenOldest()
+    {
+        using var server = new StandIns.Server();
+        App.StartLoggedIn(server, "admin", "monitor_main");
+        int[] Rows() => Engine.Objects.Where(o => o.name.StartsWith("logRow_")).Select(o => int.Parse(o.name.Substring(7))).OrderBy(n => n).ToArray();
+        for (int v = 0; (Rows().Length < 100 || Rows()[0] == 0) && v < 200; v++) { server.Control("set 112 " + v); App.Steps(5); }
+        int[] rows = Rows();
+        Assert.Equal(Enumerable.Range(rows[0], 100), rows);
+    }
+
     // tecno_main's uGUI controls come from its Unity scene: here they are made and handed to it
     // before it wakes, as the scene would. The gateway, port and sensitivity are PlayerPrefs; a tap
     // and a move on the touch-pad and typed text arrive as TcpClientDeviceInput frames on loopback UDP.
