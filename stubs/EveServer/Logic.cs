@@ -182,12 +182,16 @@ namespace EveServer
             string list = k[1] == "permissions" ? "permissions" : k[1] == "zones" ? "zones" : "users";
             var items = JsonNode.Parse(ldtStore.TryGetValue("CheckIn|" + list, out var s) ? s : "[]").AsArray();
             if (k[0] == "get") { answer[key] = items.ToJsonString(Project.J); return; }
-            var item = JsonNode.Parse(val).AsObject();
-            string id = item["id"]?.ToString();
-            if (string.IsNullOrEmpty(id)) item["id"] = id = (items.Count + 1).ToString();
-            var old = items.FirstOrDefault(x => x?["id"]?.ToString() == id);
-            if (old != null) items.Remove(old);
-            if (k[0] != "delete") items.Add(item);
+            var sent = JsonNode.Parse(val);                   // one object, or a list of them (permissions)
+            foreach (var one in sent is JsonArray a ? a.Select(x => x.ToJsonString()).ToList() : new List<string> { val })
+            {
+                var item = JsonNode.Parse(one).AsObject();
+                string id = item["id"]?.ToString();
+                if (string.IsNullOrEmpty(id)) item["id"] = id = (items.Count + 1).ToString();
+                var old = items.FirstOrDefault(x => x?["id"]?.ToString() == id);
+                if (old != null) items.Remove(old);
+                if (k[0] != "delete") items.Add(item);
+            }
             ldtStore["CheckIn|" + list] = items.ToJsonString(Project.J);
             answer["get_" + list] = items.ToJsonString(Project.J);
         }
