@@ -155,7 +155,7 @@ public class syvelinGui3dEveIPCameraProController : syvelinIGui3dEveIPCameraProC
 
     Vector3 vPosition = Vector3.zero;
     // Z offset relative to the button, kept in _zHeight so zHeight adds it to the base height.
-    vPosition.z = _base.zHeight + -0.001f;
+    vPosition.z = -0.001f;
 
     oLoader = syvelin.Unity.Gui.System.CreateLoader();
     oLoader.item.transform.parent = _base.item.transform;
