@@ -49,7 +49,7 @@ public class MyItemController : IMyItemController, syvelinIGui3dBaseController {
         _dropdown.item.mesh.color = syvelin.Unity.Gui.System.skin.backgroundColor;
         _dropdown.item.transform.parent = item.transform;
         _dropdown.item.transform.localPosition = oOffset;
-        // After this, oOffset.z is the total added depth that becomes _zHeight.
+        // After this, oOffset.z less the base zHeight is the added depth that becomes _zHeight.
         oOffset.z += _dropdown.item.zHeight;
         _dropdown.AddItem("...", Color.gray);
         // Icons come from two skin atlases, each paired with its own texture; entries get random
@@ -79,7 +79,7 @@ public class MyItemController : IMyItemController, syvelinIGui3dBaseController {
         item.selectable.onChildrenNotify += (syvelinSelectionManager.SelectionData oData) => {
             _base.item.selectionCallbacks.Parse(oData, _base.item.gameObject);
         };
-        _zHeight = oOffset.z;
+        _zHeight = oOffset.z - _base.zHeight;
     }
     public void onDestroy() {
         _feedbackBar.Term();
