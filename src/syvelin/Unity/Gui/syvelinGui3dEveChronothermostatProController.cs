@@ -167,7 +167,7 @@ namespace syvelin.Unity.Gui {
       _base.item.name = "eveChronothermostat";
       Vector3 pos = Vector3.zero;
 
-      pos.z = _base.zHeight + -0.001f; pos.z-=0.001f;
+      pos.z = -0.001f; pos.z-=0.001f;
       // Days
       _days = msFactory.CreateDay();
       _days.item.transform.parent = _base.item.transform;
