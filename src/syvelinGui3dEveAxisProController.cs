@@ -180,7 +180,7 @@ public class syvelinGui3dEveAxisProController : syvelinIGui3dEveAxisProControlle
             _linesPointsAxis[i] = Vector3.zero;
         }
 
-        _zHeight = localPos.z;
+        _zHeight = localPos.z - _baseItem.zHeight;
     }
 
     public void onDestroy() {
