@@ -115,7 +115,7 @@ public void onAwake(UnityEngine.MonoBehaviour behaviour)
 	
 	// The children sit 0.001 in front of the base along z, which keeps them drawn over the
 	// background.
-	oA.z = _base.zHeight + -0.001f;
+	oA.z = -0.001f;
 
 	_hh = syvelin.Unity.Gui.System.CreateButton();
 	_hh.item.name = "_hh";
