@@ -83,7 +83,7 @@ public class syvelinGui3dEveEditModeProController : syvelinIGui3dEveEditModeProC
         //---------------------
         Vector3 position = Vector3.zero;
         //--------------
-        position.z = _base.zHeight + -0.001f;
+        position.z = -0.001f;
         position.z += -0.001f;
         setBlur();
         _zHeight = position.z;
