@@ -179,7 +179,7 @@ public class syvelinGui3dEveForceTimerProController : syvelinIGui3dEveForceTimer
 			}
 		};
 
-		_zHeight = oPosition.z;
+		_zHeight = oPosition.z - _base.zHeight;
 	}
 
 	public void onDestroy() {
