@@ -83,7 +83,7 @@ syvelinIGui3dEveFormProController, syvelinIGui3dBaseController
         Vector3 vPos = Vector3.zero;
         // The panel's extra depth is slightly negative relative to the base height; it is stored
         // in _zHeight at the end of onAwake and added in zHeight.
-        vPos.z = this._base.zHeight +-0.001f;
+        vPos.z = -0.001f;
 
         // Child selection events are passed to the base item's callbacks directly, instead of
         // through the inherited handler.
