@@ -109,7 +109,7 @@ public class syvelinGui3dEveListViewProController : syvelinIGui3dEveListViewProC
         Vector3 vPos = Vector3.zero;
 
         // Places the list a little in front of the container.
-        vPos.z = _base.zHeight + -0.001f;
+        vPos.z = -0.001f;
 
         _list = syvelin.Unity.Gui.System.CreateList();
         _list.horizontal = false;
