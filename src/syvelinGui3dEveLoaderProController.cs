@@ -66,7 +66,7 @@ public class syvelinGui3dEveLoaderProController : syvelinIGui3dEveLoaderProContr
         Vector3 size = Vector3.zero;
 
         //Z
-        size.z = _base.zHeight - 0.001f * 1f;
+        size.z = -0.001f * 1f;
 
         // Selection events raised by child objects are forwarded to this item's own selection
         // callbacks.
