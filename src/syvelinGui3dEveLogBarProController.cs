@@ -80,7 +80,7 @@ public class syvelinGui3dEveLogBarProController : syvelinIGui3dEveLogBarProContr
         Vector3 size = Vector3.zero;
 
         //Z
-        size.z = _base.zHeight - 0.001f * 1f;
+        size.z = -0.001f * 1f;
 
         #endregion Mesh
 
