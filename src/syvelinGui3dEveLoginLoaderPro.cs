@@ -85,7 +85,7 @@ public class syvelinGui3dEveLoginLoaderProController : syvelinIGui3dEveLoginLoad
 		
 		Vector3 oPos = Vector3.zero;
         // Places the slider 0.001 in front of the base surface so the two don't z-fight.
-        oPos.z = _base.zHeight + -0.001f;
+        oPos.z = -0.001f;
         
         _slider = syvelin.Unity.Gui.System.CreateSlider();
         _slider.item.transform.parent = _base.item.transform;
