@@ -287,7 +287,7 @@ public class syvelinGui3dEveMapTemplateProController : syvelinIGui3dEveMapTempla
         // The child depth is offset 0.001 toward the camera from the base, and zHeight reports
         // this offset.
         pos.z = _base.zHeight + -0.001f;
-        _zHeight = pos.z;
+        _zHeight = pos.z - _base.zHeight;
         
         _canvas = syvelin.Unity.Gui.System.CreateButton();
         _canvas.item.name = "_canvas";					
