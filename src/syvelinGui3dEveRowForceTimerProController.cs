@@ -286,7 +286,7 @@ public class syvelinGui3dEveRowForceTimerProController : syvelinIGui3dEveRowForc
         };
 
         // Stored at the end so zHeight reports the child offset relative to the base height.
-        _zHeight = localPosition.z;
+        _zHeight = localPosition.z - _base.zHeight;
     }
 
 
