@@ -209,7 +209,7 @@ public class syvelinGui3dEveRowSchedulerProController : syvelinIGui3dEveRowSched
         _textDays.item.mesh.color = Color.clear;
         _textDays.item.mesh.Update();
         // Stored after the child setup so zHeight reports the offset used for the lines.
-        _zHeight = _position.z;
+        _zHeight = _position.z - _base.zHeight;
     }
     public void onDestroy()
     {
