@@ -93,7 +93,7 @@ public class syvelinGui3dEveSafeButtonProController : syvelinIGui3dEveSafeButton
 
         Vector3 localPositionContextMenu = Vector3.zero;
         // Sits 0.001 in front of the base button, so zHeight is _base.zHeight plus this offset.
-        localPositionContextMenu.z = _base.zHeight + -0.001f;
+        localPositionContextMenu.z = -0.001f;
 
 
         _loader = syvelin.Unity.Gui.System.CreateLoader();
