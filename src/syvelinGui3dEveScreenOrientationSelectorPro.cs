@@ -68,8 +68,7 @@ public class syvelinGui3dEveScreenOrientationSelectorProController : syvelinIGui
     private float _zHeight;
 
     /// <summary>
-    /// Hides the base zHeight and adds the offset stored in onAwake. That offset already includes
-    /// _base.zHeight, so the base height counts twice in the sum.
+    /// Hides the base zHeight and adds the offset stored in onAwake to _base.zHeight.
     /// </summary>
     new public float zHeight
     {
@@ -334,7 +333,7 @@ public class syvelinGui3dEveScreenOrientationSelectorProController : syvelinIGui
 
         // The children sit 0.001 in front of the base along z, as negative z is nearer in this
         // layout.
-        localPosition.z = _base.zHeight + (-0.001f);
+        localPosition.z = -0.001f;
 
         _zHeight = localPosition.z;
 
