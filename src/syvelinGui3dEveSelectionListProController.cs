@@ -81,10 +81,10 @@ public class syvelinGui3dEveSelectionListProController : syvelinIGui3dEveSelecti
         text.text = "";
         text.Update();
         
-        // Stores the base depth minus 0.001. The zHeight property then adds the base depth again.
-        // For example, a base of 0.01 gives _zHeight 0.009 and zHeight 0.019.
+        // Stores minus 0.001. The zHeight property then adds the base depth.
+        // For example, a base of 0.01 gives _zHeight -0.001 and zHeight 0.009.
         var v3 = Vector3.zero;
-        v3.z = _base.zHeight - 0.001f;
+        v3.z = -0.001f;
         _zHeight = v3.z;
     }
     
