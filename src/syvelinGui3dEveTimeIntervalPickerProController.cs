@@ -244,10 +244,10 @@ public class syvelinGui3dEveTimeIntervalPickerProController : syvelinIGui3dEveTi
 		text.anchor = TextAnchor.MiddleLeft;
 		text.Update();
 
-		// Only z is used. It is the base z nudged slightly forward, and it is stored in _zHeight
+		// Only z is used. It is the forward nudge from the base z, and it is stored in _zHeight
 		// at the end of onAwake.
 		Vector3 _scale = Vector3.zero;
-		_scale.z = _base.zHeight + -0.001f;
+		_scale.z = -0.001f;
 
 		_okButton                      = syvelin.Unity.Gui.System.CreateButton();
 		_okButton.item.name            = "_okButton";
