@@ -63,7 +63,7 @@ public class syvelinGui3dFloatMenuProController : syvelinIGui3dFloatMenuProContr
         _test.item.transform.parent = _base.item.transform;
 
         Vector3 oPosition = Vector3.zero;
-        oPosition.z = _base.zHeight + -0.001f;
+        oPosition.z = -0.001f;
         _zHeight = oPosition.z;
 
         
