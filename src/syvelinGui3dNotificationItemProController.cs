@@ -241,7 +241,7 @@ public class syvelinGui3dNotificationItemProController : syvelinIGui3dNotificati
         Vector3 direction = Vector3.zero;
         // The card's own depth sits two layer steps in front of the base, so zHeight reports base
         // plus that offset.
-        direction.z = _base.zHeight + (-msLayer.m_distanceBetweenTwoLayers);
+        direction.z = (-msLayer.m_distanceBetweenTwoLayers);
 
         direction.z += (-msLayer.m_distanceBetweenTwoLayers);
         _zHeight = direction.z;
