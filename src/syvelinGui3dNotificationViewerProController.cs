@@ -76,7 +76,7 @@ public class syvelinGui3dNotificationViewerProController : syvelinIGui3dNotifica
         _base.item.mesh.Update();
 
         Vector3 direction = Vector3.zero;
-        direction.z = _base.zHeight + (-msLayer.m_distanceBetweenTwoLayers);
+        direction.z = (-msLayer.m_distanceBetweenTwoLayers);
 
         _list = syvelinUnityGui.CreateList();
         _list.item.name = "_name";
