@@ -15,7 +15,7 @@ public class syvelinGui3dRemoteScenarioEventSummaryProController : syvelinIGui3d
 	public syvelinIGui3dMeshText text { get { return _base.text; } }
 
 	/// <summary>
-	/// This adds the base height to _zHeight, which already includes the base height, as worked out
+	/// This adds the base height to _zHeight, the offset worked out
 	/// in onAwake.
 	/// </summary>
 	public float zHeight { get { return _base.zHeight + _zHeight; } }
@@ -172,8 +172,8 @@ public class syvelinGui3dRemoteScenarioEventSummaryProController : syvelinIGui3d
 		Vector3 vPosition = Vector3.zero;
 
 		// Places this row's own layer 0.001 in front of the base row. The public zHeight adds the
-		// base height again, so a base of 0.01 gives 0.01 + 0.009 = 0.019.
-		vPosition.z = _base.zHeight + -0.001f;
+		// base height, so a base of 0.01 gives 0.01 - 0.001 = 0.009.
+		vPosition.z = -0.001f;
 		_zHeight = vPosition.z;
 	}
 
