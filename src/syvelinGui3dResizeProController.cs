@@ -66,7 +66,7 @@ public class syvelinGui3dResizeProController : syvelinIGui3dResizeProController,
         Vector3 vPos = Vector3.zero;
         // The handle sits 0.001 in front of the button base so it draws over the element it
         // resizes.
-        vPos.z = _base.zHeight + (-0.001f);
+        vPos.z = -0.001f;
         _zHeight = vPos.z;
     }
     public void onDestroy()
