@@ -287,7 +287,7 @@ public class syvelinGui3dRowGardenProController : syvelinIGui3dRowGardenProContr
         // Child controls sit just in front of the base row, 0.001 closer to the camera; zHeight
         // adds this to the base height.
         Vector3 v3Pos = Vector3.zero;
-        v3Pos.z = _baseItem.zHeight + -0.001f;
+        v3Pos.z = -0.001f;
         _zHeight = v3Pos.z;
     }
 
