@@ -319,7 +319,7 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
         // Child parts sit 0.001 in front of the base surface. The offset is stored in _zHeight and
         // added to the reported zHeight.
         Vector3 pos = Vector3.zero;
-        pos.z = _base.zHeight + -0.001f;
+        pos.z = -0.001f;
 
         _verticalList = syvelin.Unity.Gui.System.CreateList();
         {
