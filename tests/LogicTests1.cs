@@ -91,6 +91,21 @@ public class LogicTests1
             Assert.True(App.Tap("_zoomableContainer/Lamp"));
             StandIns.StepUntil(() => ForceTimerRows().Length > 0, 5);
             Assert.Equal(new[] { "1", "0" }, ForceTimerRows());
+
+            Assert.True(App.Tap(popup + "/_titleBar/_btnLeft"));           // the recorded scene's rows, read back, hold its row
+            App.Steps(10);
+            Assert.True(App.Tap("Technical"));
+            App.Steps(60);
+            Assert.True(App.Tap("Scenes"));
+            App.Steps(60);
+            Assert.True(App.Tap("_zoomableContainer/Recorded scene"));
+            App.Steps(10);
+            Assert.True(App.Tap(popup + "/_titleBar/_btnRight"));
+            App.Steps(5);
+            Assert.True(App.Tap(popup + "/_titleBar/_btnLeft"));
+            App.Steps(10);
+            Assert.True(App.Tap("_zoomableContainer/Recorded scene"));
+            Assert.True(StandIns.StepUntil(() => GameObject.Find("_rowForceTimer/_component/Recorded scene") != null, 5));
         }
     }
 
@@ -205,6 +220,19 @@ public class LogicTests1
 
             Assert.True(App.Tap("Recorded scene/syvelin.Unity.Button"));
             Assert.True(StandIns.StepUntil(() => Value("162") == "1", 5));
+
+            // Recorded again with no step: saved empty, so the list shows no step.
+            Assert.True(StandIns.StepUntil(() => Value("131") == "0", 5));
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            App.Steps(10);
+            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnRight"));
+            App.Steps(10);
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            App.Steps(10);
+            Assert.True(App.LongPress("Recorded scene/syvelin.Unity.Button"));
+            App.Steps(30);
+            Assert.NotNull(GameObject.Find("_timingScheduler/list/_driver"));
+            Assert.Null(GameObject.Find("_timingScheduler/list/_driver/event_summary_Good night"));
         }
     }
 
@@ -236,12 +264,15 @@ public class LogicTests1
             Assert.Equal(EEditMode.Favorites, msUtility.editMode);
             Assert.True(App.Tap("_zoomableContainer/Good night"));
             Assert.True(App.Tap("Irrigation zone 1/_switch"));
+            Assert.True(App.Tap("_zoomableContainer/Irrigation"));            // a favourite the page cannot show
             Assert.True(App.Tap("Favourites/_favoritesButton"));
             App.Steps(10);
             Assert.Equal(EEditMode.Normal, msUtility.editMode);
 
             ScenesMap(server);
             Assert.Equal(new[] { "event_summary_Lamp", "event_summary_Good night", "event_summary_Irrigation zone 1" }, Favourites());
+            Assert.True(App.Tap("_timingScheduler/_titleBar/_btnLeft"));
+            Assert.Contains("{\"id\":\"161\"}", Value("132"));                 // kept by the page's save
         }
     }
 

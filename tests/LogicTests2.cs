@@ -58,6 +58,13 @@ public class LogicTests2
         // Users from the server; the user's permission with its gate named from the scene's zones.
         Tap("Check-in", "Users");
         Shows("_textItem: \"Ada Lovelace\"", server);
+        // A new user left empty is dropped by Back; Back from an existing user then still sends its
+        // update, which the stand-in answers with the users.
+        int updates = 0;
+        msUtility.logicDataTunnelManager().onMessage += m => { if (m.plugin == ELogicDataTunnelPluginType.CheckIn && m.parameters.ContainsKey("get_users")) updates++; };
+        Tap("_optionButton", "popUp/bar/backArrow", "Users", "user_row_Ada_Lovelace", "popUp/bar/backArrow");
+        Assert.True(StandIns.StepUntil(() => updates == 1), server.Log);
+        Tap("Users");
         Tap("user_row_Ada_Lovelace", "_userPermissions");
         Shows("_textItem: \"Sun Jan 5 8:00", server);                        // the permission's start
         Tap("_scheduler_row/_optionButton");
@@ -105,14 +112,19 @@ public class LogicTests2
         Tap(p.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + p.y.ToString(System.Globalization.CultureInfo.InvariantCulture));
         Sent(server, "[Write][UChar][120][1]");                               // the week view
 
-        server.Control("set 122 {\"data\":[{\"type\":\"line\",\"name\":\"Power\",\"charttype\":\"line\",\"min\":\"0\",\"max\":\"4000\"," +
+        string chart = "{\"data\":[{\"type\":\"line\",\"name\":\"Power\",\"charttype\":\"line\",\"min\":\"0\",\"max\":\"4000\"," +
             "\"text_rgba\":\"ffffffff\",\"grid_rgba\":\"ffffff40\",\"axis_rgba\":\"ffffffff\",\"bg_rgba\":\"00000000\",\"rgba\":\"40c0ffff\"," +
-            "\"points\":[{\"x\":\"0\",\"y\":\"0.25\"},{\"x\":\"0.5\",\"y\":\"0.75\"},{\"x\":\"1\",\"y\":\"0.5\"}]}]}");
+            "\"points\":[{\"x\":\"0\",\"y\":\"0.25\"},{\"x\":\"0.5\",\"y\":\"0.75\"},{\"x\":\"1\",\"y\":\"0.5\"}]}]}";
+        server.Control("set 122 " + chart);
         Shows("_textMesh_4000: \"4000\"", server);
         Vector2 marker = Host.PointOf("_timeLineButton").Value - new Vector2(50, 0);   // the knob beside the line
         Drag(marker, 40);
         Shows("_row0: \"Power\"\n              _row1: \"0.25\"", server);             // the first point's value
         Release(marker);
+
+        Tap("_powerChart");                                                    // the power meter's chart pop-up follows the server too
+        server.Control("set 122 " + chart.Replace("4000", "5000"));
+        Assert.True(StandIns.StepUntil(() => GameObject.Find("popUp/List/_driver/chart/_axis/_textMesh_5000") != null, 10), App.Screen);
     }
 
     // The camera's URLs come from its value XML (pushed here with the server's set line, pointing at the
@@ -185,8 +197,8 @@ public class LogicTests2
     }
 
     // monitor_main logs in to the favourite and lists every frame with its id, scope, type and value;
-    // pausing closes the connection (nothing is listed), resuming connects again. Rows past the list's
-    // end are out of view, so the rows are read from the list itself.
+    // pausing closes the connection (nothing is listed), resuming connects again, back shows the login.
+    // Rows past the list's end are out of view, so the rows are read from the list itself.
     [Fact]
     public void MonitorListsFramesAndPausesAndResumes()
     {
@@ -215,6 +227,24 @@ public class LogicTests2
             if (frames++ % 60 == 0) server.Control("set 114 1");
             return Listed("\t114\t\tResponse\tUChar\t1");
         }, 10), server.Log);
+        // Back closes the monitor and leaves the login form up: the favourite is not logged in again.
+        logins = Count("monitor admin uid");
+        Tap("_monitorPopUp/bar/backArrow");
+        App.Steps(120);
+        Assert.Equal(logins, Count("monitor admin uid"));
+        Assert.True(GameObject.Find("login") != null && GameObject.Find("_monitorPopUp") == null, App.Screen);
+    }
+
+    // Past 100 rows the monitor drops its ten oldest: the rows left are still one unbroken run.
+    [Fact]
+    public void MonitorPast100RowsDropsItsTenOldest()
+    {
+        using var server = new StandIns.Server();
+        App.StartLoggedIn(server, "admin", "monitor_main");
+        int[] Rows() => Engine.Objects.Where(o => o.name.StartsWith("logRow_")).Select(o => int.Parse(o.name.Substring(7))).OrderBy(n => n).ToArray();
+        for (int v = 0; (Rows().Length < 100 || Rows()[0] == 0) && v < 200; v++) { server.Control("set 112 " + v); App.Steps(5); }
+        int[] rows = Rows();
+        Assert.Equal(Enumerable.Range(rows[0], 100), rows);
     }
 
     // tecno_main's uGUI controls come from its Unity scene: here they are made and handed to it
@@ -255,5 +285,11 @@ public class LogicTests2
         Assert.Equal("05-00-08-02-00-48-69", Received());                      // KeyboardString "Hi"
         pad.m_text.text = "H";
         Assert.Equal("03-00-09-08-00", Received());                            // KeyboardVirtualKey Back
+        // Two fingers, the first a double tap, lift one after the other: one right click, then mouse-up.
+        Engine.SetTouches(new Touch { position = p, tapCount = 2, phase = TouchPhase.Began }, new Touch { fingerId = 1, position = p, phase = TouchPhase.Began }); Engine.Step();
+        Engine.SetTouches(new Touch { position = p, tapCount = 2, phase = TouchPhase.Stationary }, new Touch { fingerId = 1, position = p, phase = TouchPhase.Ended }); Engine.Step();
+        Engine.SetTouches(new Touch { position = p, tapCount = 2, phase = TouchPhase.Ended }); Engine.Step();
+        Engine.SetTouches(); Engine.Step();
+        Assert.Equal(new[] { "01-00-02", "01-00-01", "01-00-03" }, new[] { Received(), Received(), Received() });   // LeftDown, RightClick, LeftUp
     }
 }
