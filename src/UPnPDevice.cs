@@ -51,19 +51,13 @@ public class UPnPDevice
 		set{ _udn = value; }
 	}
 
-	private static string JsonEscape(string s)
-	{
-		if (s == null) return "";
-		return s.Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\n", "\\n").Replace("\r", "\\r").Replace("\t", "\\t");
-	}
-
 	public override string ToString()
 	{
 		string js = "";
 		// Icon height and width are written as quoted strings, so a 48-pixel icon appears as "48".
-		js += "{\"name\":\"" + JsonEscape(_name) + "\", \"ip\":\"" + JsonEscape(ip) + "\",\"udn\":\"" + JsonEscape(udn) + "\",\"icons\":[";
+		js += "{\"name\":\"" + CheckInUser.EscapeJson(_name) + "\", \"ip\":\"" + CheckInUser.EscapeJson(ip) + "\",\"udn\":\"" + CheckInUser.EscapeJson(udn) + "\",\"icons\":[";
         foreach(UPnPIconModel device in _icons){
-			js += "{\"name\":\"" + JsonEscape(device.name) + "\",\"url\":\"" + JsonEscape(device.url) + "\",\"height\":\"" + device.height + "\",\"width\":\"" + device.width + "\"},";
+			js += "{\"name\":\"" + CheckInUser.EscapeJson(device.name) + "\",\"url\":\"" + CheckInUser.EscapeJson(device.url) + "\",\"height\":\"" + device.height + "\",\"width\":\"" + device.width + "\"},";
 		}
 		// This drops the trailing comma left by the loop. With no icons nothing was appended, so
 		// "[" stays and the result is "[]".
@@ -74,7 +68,7 @@ public class UPnPDevice
 
 		// The model is built as its own JSON object and then Base64-encoded, so it travels as a
 		// single quoted string value.
-		js += ",\"model\":\"" + LogicDataTunnelProtocol.EncodeBase64("{\"name\":\"" + JsonEscape(_model.name) + "\",\"number\":\"" + JsonEscape(_model.number) + "\",\"webURL\":\"" + JsonEscape(_model.webURL) + "\"}") + "\"";
+		js += ",\"model\":\"" + LogicDataTunnelProtocol.EncodeBase64("{\"name\":\"" + CheckInUser.EscapeJson(_model.name) + "\",\"number\":\"" + CheckInUser.EscapeJson(_model.number) + "\",\"webURL\":\"" + CheckInUser.EscapeJson(_model.webURL) + "\"}") + "\"";
 
 		// Enum names are lowercased, so Unknown is written as "unknown".
 		js += ",\"device_type\":\"" + _device_type.ToString().ToLower() + "\"";
