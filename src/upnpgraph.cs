@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using syvelin;
 using System.Linq;
+using System.Globalization;
 
 public class UPnPGraph
 {
@@ -303,7 +304,7 @@ public class UPnPGraph
             if (parentDevice != null && parameters.ContainsKey("value"))
             {
                 float value = -1;
-                if (float.TryParse(parameters["value"], out value))
+                if (float.TryParse(parameters["value"], NumberStyles.Float, CultureInfo.InvariantCulture, out value))
                 {
                     return msUPnPMessage.GetParameters(EmsUPnPCommand.Volume, msUPnPMessage.CreateVolumeParameters(parentDevice.udn, value));
                 }
