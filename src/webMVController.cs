@@ -221,10 +221,12 @@ public class webMVController : IBaseMVController
 
    case EEditMode.Favorites :{
 
-    // Requires a scene controller. In Favorites mode a click adds this node to the current
+    // With a scene controller, a click in Favorites mode adds this node to the current
     // favourite node and shows the confirm bar.
-    _msSceneController.AddFavoriteToCurrentNode(this._webNode);
-    this._webGfx.baseItemRow.isConfirmActionBarVisible = true;
+    if(this._msSceneController != null){
+     _msSceneController.AddFavoriteToCurrentNode(this._webNode);
+     this._webGfx.baseItemRow.isConfirmActionBarVisible = true;
+    }
 
    } break;
 
