@@ -65,9 +65,9 @@ internal class widgetDimmerMVController : IBaseMVController
    this._baseGfx.suffix = this._node.intensity.suffix;
    this._baseGfx.digits = this._node.intensity.digits;
    
-   // The node intensity looks normalised; the slider shows it scaled by max. For example, 0.5 with
-   // max 100 shows 50.
-   this._baseGfx.SetSliderValue( this._node.GetIntensityValue() * this._baseGfx.max );
+   // The node intensity is a 0..1 fraction of min..max, as the slider row reads it. For example, 0.5
+   // with 0..100 shows 50.
+   this._baseGfx.SetSliderValue( Mathf.Lerp(this._baseGfx.min, this._baseGfx.max, this._node.GetIntensityValue()) );
    
    if(this._node.intensity.scene.isGuiMapStyle){
     // Moves the numeric pad to z = -2 when the intensity scene uses map style.
@@ -196,7 +196,7 @@ internal class widgetDimmerMVController : IBaseMVController
       _baseGfx.isFeedbackBarVisible = this._node.isWaitingResponse;
       
       if(this._node.intensity != null){
-       if(isSliderValid()){this._baseGfx.SetSliderValue(this._node.GetIntensityValue() * this._baseGfx.max);}
+       if(isSliderValid()){this._baseGfx.SetSliderValue(Mathf.Lerp(this._baseGfx.min, this._baseGfx.max, this._node.GetIntensityValue()));}
       }
       
       if(this._node.power != null){
