@@ -786,10 +786,13 @@ public class switchMVController : IBaseMVController
                 break;
             }
             case EEditMode.Favorites:
-                // This uses _msSceneController without a null check, so the favourites mode needs
-                // a scene controller.
-                _msSceneController.AddFavoriteToCurrentNode(_switchNode);
-                _switchGfx.baseItemRow.isConfirmActionBarVisible = true;
+                // Adds the favourite and shows the confirm bar only when a scene controller was
+                // given; with none the click does nothing.
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_switchNode);
+                    _switchGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
