@@ -564,8 +564,11 @@ public class lockMVController : IBaseMVController
             //--------------------------------------------------
             case EEditMode.Favorites:
 
-                this._msSceneController.AddFavoriteToCurrentNode(_lockNode);
-                this._lockGfx.baseItemRow.isConfirmActionBarVisible = true;
+                if (_msSceneController != null)
+                {
+                    this._msSceneController.AddFavoriteToCurrentNode(_lockNode);
+                    this._lockGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
 
                 break;
 
