@@ -568,10 +568,12 @@ public class shutterMVController : IBaseMVController {
 				}
 				break;
             case EEditMode.Favorites: {
-				// Uses _msSceneController without a null check, so Favorites mode needs a
-				// controller passed to the constructor.
-				_msSceneController.AddFavoriteToCurrentNode(_shutterNode);
-                _shutterGfx.baseItemRow.isConfirmActionBarVisible = true;
+				// Uses _msSceneController only when one was passed to the constructor, as the
+				// EditUI branch does; without one the click does nothing.
+				if(_msSceneController != null){
+					_msSceneController.AddFavoriteToCurrentNode(_shutterNode);
+					_shutterGfx.baseItemRow.isConfirmActionBarVisible = true;
+				}
 			}
 			break;
             case EEditMode.ForceTimer: {
