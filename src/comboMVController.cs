@@ -146,8 +146,11 @@ public class comboMVController : IBaseMVController
                 };
                 break;
             case EEditMode.Favorites:
-                _msSceneController.AddFavoriteToCurrentNode(_comboNode);
-                _comboGfx.baseItemRow.isConfirmActionBarVisible = true;
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_comboNode);
+                    _comboGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
