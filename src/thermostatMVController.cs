@@ -130,8 +130,11 @@ public class thermostatMVController : IBaseMVController
                 };
                 break;
             case EEditMode.Favorites:
-                _msSceneController.AddFavoriteToCurrentNode(_thermostatNode);
-                _thermostatGfx.baseItemRow.isConfirmActionBarVisible = true;
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_thermostatNode);
+                    _thermostatGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
