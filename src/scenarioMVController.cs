@@ -679,8 +679,11 @@ public class scenarioMVController : IBaseMVController
                 case EEditMode.Favorites:
                     // Favorites mode adds the scenario to the current favorite node on click and
                     // shows the confirm bar as a mark.
-                    _msSceneController.AddFavoriteToCurrentNode(_scenarioNode);
-                    _scenarioGfx.baseItemRow.isConfirmActionBarVisible = true;
+                    if (_msSceneController != null)
+                    {
+                        _msSceneController.AddFavoriteToCurrentNode(_scenarioNode);
+                        _scenarioGfx.baseItemRow.isConfirmActionBarVisible = true;
+                    }
                     break;
                 case EEditMode.ForceTimer:
                     // Force timer periods have a start and an end date. They are read with a "get"
@@ -1079,8 +1082,11 @@ public class scenarioMVController : IBaseMVController
                     editUIMVController editUI = new editUIMVController(_scenarioNode, _scenarioGfxIcon, true);
                     break;
                 case EEditMode.Favorites:
-                    _msSceneController.AddFavoriteToCurrentNode(_scenarioNode);
-                    _scenarioGfxIcon.isConfirmActionBarVisible = true;
+                    if (_msSceneController != null)
+                    {
+                        _msSceneController.AddFavoriteToCurrentNode(_scenarioNode);
+                        _scenarioGfxIcon.isConfirmActionBarVisible = true;
+                    }
                     break;
                 case EEditMode.ForceTimer:
                     _forceTimerGfx = msFactory.CreateForceTimer("_forceTimer");
