@@ -788,10 +788,12 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 				break;
 			
 			case EEditMode.Favorites:
-				// Uses the scene controller without a null check, unlike the other paths; this
-				// mode needs a scene controller to be passed in.
-				_msSceneController.AddFavoriteToCurrentNode(_rgbLightNode);
-				_rgbLightGfx.baseItemRow.isConfirmActionBarVisible = true;
+				// As in the EditUI branch, the scene controller is used only if one was given.
+				if (_msSceneController != null)
+				{
+					_msSceneController.AddFavoriteToCurrentNode(_rgbLightNode);
+					_rgbLightGfx.baseItemRow.isConfirmActionBarVisible = true;
+				}
 				break;
 			
 			case EEditMode.ForceTimer:
