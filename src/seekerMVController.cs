@@ -755,11 +755,14 @@ public class seekerMVController : IBaseMVController
                 break;
             }
             case EEditMode.Favorites:
-                // _msSceneController is used without a null check. This mode requires the
-                // controller given in user mode.
-                _msSceneController.AddFavoriteToCurrentNode(_seekerNode);
-                // The confirm bar marks the node as just added to the favorites.
-                _seekerGfx.baseItemRow.isConfirmActionBarVisible = true;
+                // As in the EditUI branch, _msSceneController is used only if one was given
+                // (user mode); without it the click does nothing.
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_seekerNode);
+                    // The confirm bar marks the node as just added to the favorites.
+                    _seekerGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
