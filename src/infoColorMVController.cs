@@ -112,8 +112,11 @@ public class infoColorMVController : IBaseMVController
                 };
                 break;
             case EEditMode.Favorites:
-                _msSceneController.AddFavoriteToCurrentNode(_infoColorNode);
-                _infoColorGfx.baseItemRow.isConfirmActionBarVisible = true;
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_infoColorNode);
+                    _infoColorGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
