@@ -112,8 +112,11 @@ public class infoTextMVController : IBaseMVController
                 };
                 break;
             case EEditMode.Favorites:
-                _msSceneController.AddFavoriteToCurrentNode(_infoTextNode);
-                _infoTextGfx.baseItemRow.isConfirmActionBarVisible = true;
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_infoTextNode);
+                    _infoTextGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
