@@ -112,8 +112,11 @@ public class infoMVController : IBaseMVController
                 };
                 break;
             case EEditMode.Favorites:
-                _msSceneController.AddFavoriteToCurrentNode(_infoNode);
-                _infoGfx.baseItemRow.isConfirmActionBarVisible = true;
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_infoNode);
+                    _infoGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
