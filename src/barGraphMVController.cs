@@ -126,8 +126,11 @@ public class barGraphMVController : IBaseMVController
                 };
                 break;
             case EEditMode.Favorites:
-                _msSceneController.AddFavoriteToCurrentNode(_barGraphNode);
-                _barGraphGfx.baseItemRow.isConfirmActionBarVisible = true;
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_barGraphNode);
+                    _barGraphGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
