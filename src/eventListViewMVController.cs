@@ -184,8 +184,11 @@ public class eventListViewMVController : IBaseMVController
                 };
                 break;
             case EEditMode.Favorites:
-                _msSceneController.AddFavoriteToCurrentNode(_eventListNode);
-                _eventListGfx.baseItemRow.isConfirmActionBarVisible = true;
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_eventListNode);
+                    _eventListGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
