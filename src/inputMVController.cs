@@ -128,8 +128,11 @@ public class inputMVController : IBaseMVController
                 };
                 break;
             case EEditMode.Favorites:
-                _msSceneController.AddFavoriteToCurrentNode(_inputNode);
-                _inputGfx.baseItemRow.isConfirmActionBarVisible = true;
+                if (_msSceneController != null)
+                {
+                    _msSceneController.AddFavoriteToCurrentNode(_inputNode);
+                    _inputGfx.baseItemRow.isConfirmActionBarVisible = true;
+                }
                 break;
         }
     }
