@@ -1,11 +1,11 @@
-// Jobs of the logic and edit mode (issue 11, part A), from the program's start against the stand-in server:
+// Jobs of the logic and edit mode, from the program's start against the stand-in server:
 // week timers, force timer, timer calendars, the timer editor, remote scenarios, favourites, EditUI.
 using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class LogicTests1
+public class EditModeTests
 {
     // The edit-mode menu (long press on home) and one of its buttons: 0 Timer, 1 ForceTimer, 2 TimerCalendar, 3 EditUI, 4 Info.
     static void EditMode(int button)

@@ -8,7 +8,7 @@ using static syvelin.Eden.SceneGraph;
 
 // Forms and check-in, media, power meter and charts, cameras, web pages and lists, monitor_main and
 // the touch-pad: each from the program's start against the stand-in server, tapped through the host.
-public class LogicTests2
+public class PluginCameraAndMonitorTests
 {
     static Scene Scene => msUtility.eve_model.GetComponent<syvelin.Unity.EveClient>().syvelinController.scene;
 
@@ -137,7 +137,7 @@ public class LogicTests2
     {
         using var camera = new CameraStandIn(32, 24, 40, 30);
         string scene = Path.GetTempFileName();            // the snapshot component 129 from the camera's snapshots
-        File.WriteAllText(scene, File.ReadAllText(typeof(LogicTests2).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
+        File.WriteAllText(scene, File.ReadAllText(typeof(PluginCameraAndMonitorTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
             .First(a => a.Key == "SampleScene").Value).Replace("\"gui/imagepath\": \"http://camera.example/snapshot.jpg\"", "\"gui/imagepath\": \"" + camera.Url("/image.jpg") + "\""));
         using var server = new StandIns.Server("--scene", scene);
         File.Delete(scene);

@@ -4,7 +4,7 @@ using Xunit;
 
 // The device controls of the sample scene's map (user admin), tapped and dragged from the program's start:
 // each sends the Write frame its node builds (the stand-in's --verbose log) and shows what the server pushes.
-public class ControlTests1
+public class DeviceControlTests
 {
     static StandIns.Server Start()
     {

@@ -4,7 +4,7 @@ using static syvelin.Eden.SceneGraph;
 
 // Controls of the scene tapped through the host's input from the program's start: each sends the Write
 // frame its node builds (the stand-in's --verbose log) and shows the value the server pushes back.
-public class ControlTests2
+public class EntryAndDisplayControlTests
 {
     static void Sent(StandIns.Server server, string frame) =>
         Assert.True(StandIns.StepUntil(() => server.Log.Contains(frame), 10), "no " + frame + " in\n" + server.Log);
