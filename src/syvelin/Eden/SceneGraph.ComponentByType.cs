@@ -2617,7 +2617,7 @@ namespace syvelin.Eden
                             {
                                 // The wrapper object owns the value callbacks, and only the
                                 // BarGraph inside it is returned.
-                                SceneGraph.ub underbar = new SceneGraph.ub();
+                                SceneGraph.UnderBar underbar = new SceneGraph.UnderBar();
                                 underbar.item = new BarGraph(m_scene);
                                 underbar.item.Init();
 

@@ -8,7 +8,7 @@ namespace syvelin.Eden
         /// Holder of a parsed bar graph and of the handlers that move its bar when the Info
         /// component it shows changes.
         /// </summary>
-        public class ub
+        public class UnderBar
         {
             public BarGraph item;
 
