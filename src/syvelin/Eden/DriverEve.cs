@@ -485,7 +485,7 @@ namespace syvelin.Eden
             {
                 switch (iFrame.parameterID)
                 {
-                    case 1010009:
+                    case (uint)EEveCommand.CmdQueryClientLevel:
                         {
                             if (iFrame.scope == EProtocolDataFrameScope.Response)
                             {
@@ -494,7 +494,7 @@ namespace syvelin.Eden
                         }
                         break;
 
-                    case 1010028:
+                    case (uint)EEveCommand.CmdQueryServerVersion:
                         {
                             if (iFrame.scope == EProtocolDataFrameScope.Response)
                             {
@@ -503,7 +503,7 @@ namespace syvelin.Eden
                         }
                         break;
 
-                    case 1010021:
+                    case (uint)EEveCommand.CmdQueryServerTimeStamp:
                         {
                             if (iFrame.scope == EProtocolDataFrameScope.Response)
                             {
@@ -512,7 +512,7 @@ namespace syvelin.Eden
                         }
                         break;
 
-                    case 1010017:
+                    case (uint)EEveCommand.CmdQueryServerSerial:
                         {
                             if (iFrame.scope == EProtocolDataFrameScope.Response)
                             {
@@ -520,7 +520,7 @@ namespace syvelin.Eden
                             }
                         }
                         break;
-                    case 1010007:
+                    case (uint)EEveCommand.CmdQueryDbMd5:
                         {
                             if (iFrame.scope == EProtocolDataFrameScope.Response)
                             {
@@ -575,14 +575,14 @@ namespace syvelin.Eden
                             }
                         }
                         break;
-                    case 1010003:
+                    case (uint)EEveCommand.CmdSystemReload:
                         {
                             // This notice makes the driver ask again for the checksum, which may
                             // lead to a new download.
                             m_eve.QueryDbMd5();
                         }
                         break;
-                    case 1010018:
+                    case (uint)EEveCommand.CmdQueryParameterReady:
                         {
                             try
                             {
