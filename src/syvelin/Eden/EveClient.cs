@@ -282,28 +282,28 @@ public class EveClient : IEveClientController
       {
       // Session values are only accepted from Response frames. Other scopes with these IDs are
       // ignored.
-      case 1010009:
+      case (uint)EEveCommand.CmdQueryClientLevel:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response) {
             m_clientPriority = (EPriorityLevel)iFrame.GetAsUChar();
           }
           break;
         }
-      case 1010028:
+      case (uint)EEveCommand.CmdQueryServerVersion:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response) {
             m_serverVersion = iFrame.GetAsString();
           }
           break;
         }
-      case 1010021:
+      case (uint)EEveCommand.CmdQueryServerTimeStamp:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response) {
             m_serverTimeStamp = iFrame.GetAsString();
           }
           break;
         }
-      case 1010017:
+      case (uint)EEveCommand.CmdQueryServerSerial:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response)
           {
@@ -322,7 +322,7 @@ public class EveClient : IEveClientController
           }
           break;
         }
-      case 1010036:
+      case (uint)EEveCommand.CmdQueryServerName:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response) {
             m_serverName = iFrame.GetAsString();
@@ -336,7 +336,7 @@ public class EveClient : IEveClientController
           }
           break;
         }
-      case 1010007:
+      case (uint)EEveCommand.CmdQueryDbMd5:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response)
           {
@@ -357,17 +357,17 @@ public class EveClient : IEveClientController
         }
       // This frame asks for the checksum again, so a server-side configuration change flows back
       // through the checksum branch above.
-      case 1010003:
+      case (uint)EEveCommand.CmdSystemReload:
         {
           m_eve.QueryDbMd5();
           break;
         }
-      case 1010018:
+      case (uint)EEveCommand.CmdQueryParameterReady:
         {
           _onParameterReady(iFrame.GetAsString());
           break;
         }
-      case 1010033:
+      case (uint)EEveCommand.CmdQuantumFrame:
         {
           _onQuantumFrame(iFrame);
           break;
