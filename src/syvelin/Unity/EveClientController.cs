@@ -1138,21 +1138,21 @@ namespace syvelin.Unity
             {
                 switch (iFrame.parameterID)
                 {
-                    case 1010009:
+                    case (uint)EEveCommand.CmdQueryClientLevel:
                         {
                             if (EProtocolDataFrameScope.Response == iFrame.scope)
                                 m_clientPriority = (EPriorityLevel)iFrame.GetAsUChar();
                         }
                         break;
-                    case 1010028: // PARAM_REMOTE_VERSION
+                    case (uint)EEveCommand.CmdQueryServerVersion: // PARAM_REMOTE_VERSION
                         if (EProtocolDataFrameScope.Response == iFrame.scope)
                             m_serverVersion = iFrame.GetAsString();
                         break;
-                    case 1010021:
+                    case (uint)EEveCommand.CmdQueryServerTimeStamp:
                         if (EProtocolDataFrameScope.Response == iFrame.scope)
                             m_serverTimeStamp = iFrame.GetAsString();
                         break;
-                    case 1010017: // PARAM_SERIALNUMBER
+                    case (uint)EEveCommand.CmdQueryServerSerial: // PARAM_SERIALNUMBER
                         if (EProtocolDataFrameScope.Response == iFrame.scope)
                         {
                             string newSerial = iFrame.GetAsString();
@@ -1166,7 +1166,7 @@ namespace syvelin.Unity
                             }
                         }
                         break;
-                    case 1010036:
+                    case (uint)EEveCommand.CmdQueryServerName:
                         if (EProtocolDataFrameScope.Response == iFrame.scope)
                             m_serverName = iFrame.GetAsString();
                         break;
@@ -1176,7 +1176,7 @@ namespace syvelin.Unity
                             m_licenseID = iFrame.GetAsString();
                         }
                         break;
-                    case 1010007: // PARAM_DB_MD5
+                    case (uint)EEveCommand.CmdQueryDbMd5: // PARAM_DB_MD5
                         if (EProtocolDataFrameScope.Response == iFrame.scope)
                         {
                             string newServerMd5 = iFrame.GetAsString();
@@ -1194,10 +1194,10 @@ namespace syvelin.Unity
                         break;
                     // A time frame is used to poll the server database MD5 again. This is how
                     // database changes made while connected are noticed.
-                    case 1010003: //PARAM_TIME
+                    case (uint)EEveCommand.CmdSystemReload: //PARAM_TIME
                         m_eve.QueryDbMd5();
                         break;
-                    case 1010018: // param ready	
+                    case (uint)EEveCommand.CmdQueryParameterReady: // param ready	
                         onParameterReady(iFrame.GetAsString());
                         break;
                     default:
