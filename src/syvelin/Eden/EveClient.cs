@@ -717,7 +717,7 @@ public class EveClient : IEveClientController
           UInt32 id = 0;
           // Parameter 1010022 is left out of the bulk query. Keys that are not numeric are
           // skipped.
-          if(UInt32.TryParse(entry.Key, out id) && id != 1010022)
+          if(UInt32.TryParse(entry.Key, out id) && id != (uint)EEveCommand.CmdEdenMessage)
             m_eve.QueryParameterValue(id);
         }
 

@@ -161,7 +161,7 @@ namespace syvelin.Unity
                             // Parameter 1010022 is excluded from the bulk refresh; only the listed
                             // ids are queried. Component keys that are not numeric are skipped,
                             // because they are not raw parameter ids.
-                            if (parameterID != 1010022)
+                            if (parameterID != (uint)EEveCommand.CmdEdenMessage)
                                 m_eve.QueryParameterValue(parameterID);
                         }
                     }
