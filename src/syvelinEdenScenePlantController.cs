@@ -191,7 +191,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
             uint frameID = iFrame.parameterID;
             // The alert channel carries an XML payload. The first node holds a "level" attribute
             // and its first child holds the message text.
-            if (frameID == 1010022)
+            if (frameID == (uint)EEveCommand.CmdEdenMessage)
             {
                 if (iFrame.typeValue == EValue.CharString)
                 {
@@ -241,7 +241,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
 				    oXml = null;
                 }
             }
-            else if (frameID == 1010031)
+            else if (frameID == (uint)EEveCommand.CmdRuntimeChange)
             {
                 on_runtime_change(iFrame);
             }
