@@ -655,7 +655,7 @@ public partial class msSceneController
                                     {
                                         // Top-level scenario icon. A uiLevel of 2 or more in this
                                         // branch produces nothing, and _result stays null.
-                                        if (node.uiLevel == 0) // Level I icons
+                                        if (node.uiLevel == UILevel.MainBar) // Level I icons
                                         {
                                             Scenario _TheScenario = node as Scenario;
                                             syvelin.Eden.SceneGraph.Icon _iconGfx = _TheScenario.icons[0];
@@ -706,7 +706,7 @@ public partial class msSceneController
                                                 mvcListMainBar.Add(_scenarioMVC);
                                             }
                                         }
-                                        else if (node.uiLevel == 1) // Level II icons
+                                        else if (node.uiLevel == UILevel.TabBar) // Level II icons
                                         {
                                             Scenario _TheScenario = node as Scenario;
                                             syvelin.Eden.SceneGraph.Icon _iconGfx = _TheScenario.icons[0];
@@ -1388,11 +1388,11 @@ public partial class msSceneController
                                         // Browser rows at level 1 take the tab bar's size, 1.9 row
                                         // heights tall, with no background. At level 0 the
                                         // factory's size is kept.
-                                        if (node.uiLevel > 1)
+                                        if (node.uiLevel > UILevel.TabBar)
                                         {
                                             _browserRow.item.size = new UnityEngine.Vector3(rowList.item.size.x, _browserRow.item.size.y, _browserRow.item.size.z);
                                         }
-                                        else if (node.uiLevel == 1)
+                                        else if (node.uiLevel == UILevel.TabBar)
                                         {
                                             _browserRow.item.size = new UnityEngine.Vector3(tabList.item.size.x, msUtility.CalculateHeightRow(0) * 1.9f, tabList.item.size.z);
                                             _browserRow.baseItemRow.withoutBackground = true;
@@ -1480,11 +1480,11 @@ public partial class msSceneController
                                     }
                                     if (rowList != null)
                                     {
-                                        if (node.uiLevel > 1)
+                                        if (node.uiLevel > UILevel.TabBar)
                                         {
                                             _webRow.item.size = new UnityEngine.Vector3(rowList.item.size.x, _webRow.item.size.y, _webRow.item.size.z);
                                         }
-                                        else if (node.uiLevel == 1)
+                                        else if (node.uiLevel == UILevel.TabBar)
                                         {
                                             _webRow.item.size = new UnityEngine.Vector3(tabList.item.size.x, msUtility.CalculateHeightRow(0) * 1.9f, tabList.item.size.z);
                                             _webRow.baseItemRow.withoutBackground = true;

@@ -364,7 +364,7 @@ public partial class msSceneController
                 // The uiLevel of the first child of _glnode picks which list is rebuilt: 0
                 // rebuilds the main bar, 1 the tabs, anything else the rows. An empty _glnode
                 // falls through to the rows branch.
-                if( _glnode.children.Count > 0 && (_glnode.children[ 0 ] as syvelin.Eden.SceneGraph.Base).uiLevel == 0 )
+                if( _glnode.children.Count > 0 && (_glnode.children[ 0 ] as syvelin.Eden.SceneGraph.Base).uiLevel == UILevel.MainBar )
                 {
                     foreach(syvelinIGui3dBaseController obj in mainList.list.children)
                     {
@@ -379,7 +379,7 @@ public partial class msSceneController
                     buildMainList( CurrentNode.scene, resourceManager );
                     DestroySafeButton();
                 }
-                else if( _glnode.children.Count > 0 && (_glnode.children[ 0 ] as syvelin.Eden.SceneGraph.Base).uiLevel == 1 )
+                else if( _glnode.children.Count > 0 && (_glnode.children[ 0 ] as syvelin.Eden.SceneGraph.Base).uiLevel == UILevel.TabBar )
                 {
                     foreach(syvelinIGui3dBaseController obj in tabList.list.children)
                     {
