@@ -1591,7 +1591,7 @@ public class eve_model : MonoBehaviour
                 // own navigator carries the home button.
                 if (!node_node.scene.isGuiMapStyle)
                 {
-                    if (node_node.uiLevel == 0)
+                    if (node_node.uiLevel == UILevel.MainBar)
                     {
                         hideHome();
                     }
@@ -1654,7 +1654,7 @@ public class eve_model : MonoBehaviour
         {
             // Leaving a top-level row list also returns to the main list, and the parent is then
             // still repopulated.
-            if (_sceneController.CurrentNode.uiLevel == 0)
+            if (_sceneController.CurrentNode.uiLevel == UILevel.MainBar)
             {
                 Back();
             }
