@@ -362,7 +362,7 @@ namespace syvelin.Eden
 
                             // Root entries are reset to level 0 with the icon style, and their
                             // user levels start empty, whatever the component parser set.
-                            mainItem.uiLevel = 0;
+                            mainItem.uiLevel = UILevel.MainBar;
                             mainItem.userlevel = new List<string>();
                             mainItem.eGfxStyle = EGfxStyle.Icon;
 
@@ -419,7 +419,7 @@ namespace syvelin.Eden
                             if (string.Equals(syvelinJson.GetValueAsString(jsonMenuItem["UILevel"]), "level-12"))
                             {
                                 eGfxStyle = EGfxStyle.Icon;
-                                uiLevel = 1;
+                                uiLevel = UILevel.TabBar;
                             }
                             else
                             {
