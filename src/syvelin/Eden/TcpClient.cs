@@ -465,7 +465,7 @@ namespace syvelin.Eden {
                 SocketException se = e as SocketException;
                 if (se != null) {
                     // 10047 == WSAEAFNOSUPPORT,Address family not supported by protocol family
-                    if ((int)se.SocketErrorCode == 10047 && tcpClient.m_soFamily == AddressFamily.InterNetwork) {
+                    if ((int)se.SocketErrorCode == (int)SocketError.AddressFamilyNotSupported && tcpClient.m_soFamily == AddressFamily.InterNetwork) {
                         if(tcpClient.m_onIPv6Callbask != null)
                             tcpClient.m_onIPv6Callbask(tcpClient);
                     }
