@@ -70,7 +70,7 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dTunerWeekController 
     }
 
     public void SelectToday() {
-        SelectDay((byte)(((int)DateTime.Now.DayOfWeek + 6) % 7));
+        SelectDay((byte)(((int)DateTime.Now.DayOfWeek + 6) % DAYS));
     }
 
     public void SetParameters(float min, float max, float snap, string suffix, syvelinSliderFormatInfoCallback onFormatCallBack = null) {
@@ -119,7 +119,7 @@ public class syvelinGui3dTunerWeekController : syvelinIGui3dTunerWeekController 
         string[] names = CultureInfo.CurrentCulture.DateTimeFormat.AbbreviatedDayNames;
         for (int d = 0; d < DAYS; d++) {
             _dayButtons[d] = _days.CreateButton();
-            _dayButtons[d].text.text = names[(d + 1) % 7];
+            _dayButtons[d].text.text = names[(d + 1) % DAYS];
         }
         _days.onSelectCallback += (oBtn, id) => {
             oBtn.item.mesh.alphaColor = syvelinGui3dSystem.skin.selectionColor;
