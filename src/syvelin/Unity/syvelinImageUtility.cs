@@ -250,7 +250,7 @@ namespace syvelin.Unity
 			Vector3 max = oCamera.WorldToViewportPoint(bounds.max);
 
 			//InCameraFieldOfView
-			int flags = 24576;
+			int flags = bMask;
 			// Bit names are swapped on purpose: y tests set the Hor bits and x tests set the Ver
 			// bits. 12 below is bMinVer | bMaxVer.
 			if (max.y >= 0 && max.y <= 1f)
