@@ -1406,22 +1406,22 @@ namespace syvelin.Eden
                                                     // Each entry is cast to a dictionary by the foreach,
                                                     // so a non-object entry throws and ends the template
                                                     // parse.
-                                                    foreach (Dictionary<string, object> component2 in templateComponents)
+                                                    foreach (Dictionary<string, object> templateComponent in templateComponents)
                                                     {
                                                         // Entries with no type, an empty type or type "none"
                                                         // are skipped.
-                                                        if (component2.ContainsKey("type") && !string.IsNullOrEmpty(component2["type"].ToString()) && component2["type"].ToString() != "none")
+                                                        if (templateComponent.ContainsKey("type") && !string.IsNullOrEmpty(templateComponent["type"].ToString()) && templateComponent["type"].ToString() != "none")
                                                         {
                                                             // Container, image and label are drawn by the
                                                             // template itself. Every other type refers to a real
                                                             // component by its component_id.
-                                                            if (component2["type"].ToString() != "container" && component2["type"].ToString() != "image" && component2["type"].ToString() != "label")
+                                                            if (templateComponent["type"].ToString() != "container" && templateComponent["type"].ToString() != "image" && templateComponent["type"].ToString() != "label")
                                                             {
-                                                                var component2Id = syvelinJson.GetValueAsString(component2["component_id"]);
+                                                                var templateComponentId = syvelinJson.GetValueAsString(templateComponent["component_id"]);
                                                                 // The literal text "null" counts as no id.
-                                                                if (!string.IsNullOrEmpty(component2Id) && component2Id != "null")
+                                                                if (!string.IsNullOrEmpty(templateComponentId) && templateComponentId != "null")
                                                                 {
-                                                                    var comp = parse_global_component(component2Id);
+                                                                    var comp = parse_global_component(templateComponentId);
                                                                     if (comp != null)
                                                                     {
                                                                         this.scene_update_component_reference(comp.reference, comp);
@@ -1432,10 +1432,10 @@ namespace syvelin.Eden
                                                                     if (comp != null && comp.eType == SceneGraph.EType.Info)
                                                                     {
 
-                                                                        if (component2.ContainsKey("custom"))
+                                                                        if (templateComponent.ContainsKey("custom"))
                                                                         {
 
-                                                                            var custom = component2["custom"] as Dictionary<string, object>;
+                                                                            var custom = templateComponent["custom"] as Dictionary<string, object>;
                                                                             if (custom.ContainsKey("font_size"))
                                                                             {
                                                                                 float fontSize = 0.0f;
@@ -1509,10 +1509,10 @@ namespace syvelin.Eden
                                                                     }
                                                                     else if (comp != null && comp.eType == SceneGraph.EType.InfoText)
                                                                     {
-                                                                        if (component2.ContainsKey("custom"))
+                                                                        if (templateComponent.ContainsKey("custom"))
                                                                         {
 
-                                                                            var custom = component2["custom"] as Dictionary<string, object>;
+                                                                            var custom = templateComponent["custom"] as Dictionary<string, object>;
                                                                             if (custom.ContainsKey("font_size"))
                                                                             {
                                                                                 float fontSize = 0.0f;
@@ -1528,16 +1528,16 @@ namespace syvelin.Eden
                                                                     // when all four geometry keys exist. Without them it
                                                                     // is parsed and registered but left out of the
                                                                     // template.
-                                                                    if (comp != null && component2.ContainsKey("x") && component2.ContainsKey("y") && component2.ContainsKey("height") && component2.ContainsKey("width"))
+                                                                    if (comp != null && templateComponent.ContainsKey("x") && templateComponent.ContainsKey("y") && templateComponent.ContainsKey("height") && templateComponent.ContainsKey("width"))
                                                                     {
                                                                         // Coordinates may arrive as decimals. They are
                                                                         // parsed with the current culture and truncated to
                                                                         // whole pixels.
-                                                                        comp.position = new PositionPx() { x = (int)float.Parse(component2["x"].ToString()), y = (int)float.Parse(component2["y"].ToString()) };
+                                                                        comp.position = new PositionPx() { x = (int)float.Parse(templateComponent["x"].ToString()), y = (int)float.Parse(templateComponent["y"].ToString()) };
 
-                                                                        if (comp.eType == SceneGraph.EType.Info && component2.ContainsKey("custom"))
+                                                                        if (comp.eType == SceneGraph.EType.Info && templateComponent.ContainsKey("custom"))
                                                                         {
-                                                                            var custom = component2["custom"] as Dictionary<string, object>;
+                                                                            var custom = templateComponent["custom"] as Dictionary<string, object>;
                                                                             float fontSize = 0.0f;
                                                                             // For Info the position is shifted only when
                                                                             // font_size is present and parses.
@@ -1546,7 +1546,7 @@ namespace syvelin.Eden
                                                                                 // Info text is shifted left and up by offsets
                                                                                 // derived from the font size, so the drawn text
                                                                                 // lines up with the editor's box.
-                                                                                comp.position = new PositionPx() { x = (int)float.Parse(component2["x"].ToString()) - calculateCharOffsetW((float)fontSize, comp.eType), y = (int)float.Parse(component2["y"].ToString()) - calculateCharOffsetH((float)fontSize, comp.eType) };
+                                                                                comp.position = new PositionPx() { x = (int)float.Parse(templateComponent["x"].ToString()) - calculateCharOffsetW((float)fontSize, comp.eType), y = (int)float.Parse(templateComponent["y"].ToString()) - calculateCharOffsetH((float)fontSize, comp.eType) };
                                                                             }
                                                                         }
 
@@ -1557,13 +1557,13 @@ namespace syvelin.Eden
                                                                         }
                                                                         // The template's box size becomes the size of the
                                                                         // first icon.
-                                                                        comp.icons[0].size = new SizePx() { h = (int)float.Parse(component2["height"].ToString()), w = (int)float.Parse(component2["width"].ToString()) };
+                                                                        comp.icons[0].size = new SizePx() { h = (int)float.Parse(templateComponent["height"].ToString()), w = (int)float.Parse(templateComponent["width"].ToString()) };
 
                                                                         try
                                                                         {
-                                                                            if (component2.ContainsKey("custom"))
+                                                                            if (templateComponent.ContainsKey("custom"))
                                                                             {
-                                                                                var custom = component2["custom"] as Dictionary<string, object>;
+                                                                                var custom = templateComponent["custom"] as Dictionary<string, object>;
                                                                                 if (custom != null)
                                                                                 {
                                                                                     if (custom.ContainsKey("viewmode"))
@@ -1605,18 +1605,18 @@ namespace syvelin.Eden
                                                                     }
                                                                 }
                                                             }
-                                                            else if (component2["type"].ToString() == "label" && component2.ContainsKey("name"))
+                                                            else if (templateComponent["type"].ToString() == "label" && templateComponent.ContainsKey("name"))
                                                             {
 
                                                                 // Template labels are built locally and get no
                                                                 // reference, so they never receive value updates.
                                                                 var label = new SceneGraph.Label(m_scene);
                                                                 label.Init();
-                                                                label.name = component2["name"].ToString();
+                                                                label.name = templateComponent["name"].ToString();
                                                                 // A label without full geometry is dropped.
-                                                                if (label != null && component2.ContainsKey("x") && component2.ContainsKey("y") && component2.ContainsKey("height") && component2.ContainsKey("width"))
+                                                                if (label != null && templateComponent.ContainsKey("x") && templateComponent.ContainsKey("y") && templateComponent.ContainsKey("height") && templateComponent.ContainsKey("width"))
                                                                 {
-                                                                    label.position = new PositionPx() { x = (int)float.Parse(component2["x"].ToString()), y = (int)float.Parse(component2["y"].ToString()) };
+                                                                    label.position = new PositionPx() { x = (int)float.Parse(templateComponent["x"].ToString()), y = (int)float.Parse(templateComponent["y"].ToString()) };
 
                                                                     if (label.icons == null || label.icons.Count == 0)
                                                                     {
@@ -1624,11 +1624,11 @@ namespace syvelin.Eden
                                                                         label.icons.Add(new Icon());
                                                                     }
 
-                                                                    label.icons[0].size = new SizePx() { h = (int)float.Parse(component2["height"].ToString()), w = (int)float.Parse(component2["width"].ToString()) };
+                                                                    label.icons[0].size = new SizePx() { h = (int)float.Parse(templateComponent["height"].ToString()), w = (int)float.Parse(templateComponent["width"].ToString()) };
 
-                                                                    if (component2.ContainsKey("custom"))
+                                                                    if (templateComponent.ContainsKey("custom"))
                                                                     {
-                                                                        var custom = component2["custom"] as Dictionary<string, object>;
+                                                                        var custom = templateComponent["custom"] as Dictionary<string, object>;
                                                                         if (custom != null)
                                                                         {
                                                                             if (custom.ContainsKey("font_size"))
@@ -1699,11 +1699,11 @@ namespace syvelin.Eden
                                                                     newComponents.Add(label);
                                                                 }
                                                             }
-                                                            else if (component2["type"].ToString() == "image")
+                                                            else if (templateComponent["type"].ToString() == "image")
                                                             {
                                                                 // Images embed their pixels as text in the template
                                                                 // instead of pointing at a resource.
-                                                                var json_image = syvelinJson.GetNode(component2["image"]);
+                                                                var json_image = syvelinJson.GetNode(templateComponent["image"]);
 
                                                                 if (json_image != null)
                                                                 {
@@ -1727,7 +1727,7 @@ namespace syvelin.Eden
                                                                     // The box geometry is checked separately below.
                                                                     if (!string.IsNullOrEmpty(image64) && !string.IsNullOrEmpty(height) && !string.IsNullOrEmpty(width))
                                                                     {
-                                                                        if (component2.ContainsKey("x") && component2.ContainsKey("y") && component2.ContainsKey("height") && component2.ContainsKey("width"))
+                                                                        if (templateComponent.ContainsKey("x") && templateComponent.ContainsKey("y") && templateComponent.ContainsKey("height") && templateComponent.ContainsKey("width"))
                                                                         {
                                                                             SceneGraph.Image image = new SceneGraph.Image(m_scene);
                                                                             image.Init();
@@ -1737,14 +1737,14 @@ namespace syvelin.Eden
                                                                                 image.imageBase64 = image64;
                                                                             }
 
-                                                                            image.position = new PositionPx() { x = (int)float.Parse(component2["x"].ToString()), y = (int)float.Parse(component2["y"].ToString()) };
+                                                                            image.position = new PositionPx() { x = (int)float.Parse(templateComponent["x"].ToString()), y = (int)float.Parse(templateComponent["y"].ToString()) };
                                                                             if (image.icons == null || image.icons.Count == 0)
                                                                             {
                                                                                 image.icons = new List<Icon>();
                                                                                 image.icons.Add(new Icon());
                                                                             }
 
-                                                                            image.icons[0].size = new SizePx() { h = (int)float.Parse(component2["height"].ToString()), w = (int)float.Parse(component2["width"].ToString()) };
+                                                                            image.icons[0].size = new SizePx() { h = (int)float.Parse(templateComponent["height"].ToString()), w = (int)float.Parse(templateComponent["width"].ToString()) };
 
                                                                             // Template images are added with no reference, like
                                                                             // template labels.
@@ -1753,25 +1753,25 @@ namespace syvelin.Eden
                                                                     }
                                                                 }
                                                             }
-                                                            else if (component2["type"].ToString() == "container")
+                                                            else if (templateComponent["type"].ToString() == "container")
                                                             {
                                                                 // The container sets the frame of the whole template
                                                                 // instead of adding a child component.
-                                                                if (component2 != null)
+                                                                if (templateComponent != null)
                                                                 {
-                                                                    if (component2.ContainsKey("x") && component2.ContainsKey("y") && component2.ContainsKey("height") && component2.ContainsKey("width"))
+                                                                    if (templateComponent.ContainsKey("x") && templateComponent.ContainsKey("y") && templateComponent.ContainsKey("height") && templateComponent.ContainsKey("width"))
                                                                     {
 
                                                                         // Size and position are truncated to whole pixels.
-                                                                        customwidget.ContainerSize = new SizePx() { h = (int)float.Parse(component2["height"].ToString()), w = (int)float.Parse(component2["width"].ToString()) };
-                                                                        customwidget.ContainerPosition = new PositionPx() { x = (int)float.Parse(component2["x"].ToString()), y = (int)float.Parse(component2["y"].ToString()) };
+                                                                        customwidget.ContainerSize = new SizePx() { h = (int)float.Parse(templateComponent["height"].ToString()), w = (int)float.Parse(templateComponent["width"].ToString()) };
+                                                                        customwidget.ContainerPosition = new PositionPx() { x = (int)float.Parse(templateComponent["x"].ToString()), y = (int)float.Parse(templateComponent["y"].ToString()) };
 
-                                                                        if (component2.ContainsKey("custom"))
+                                                                        if (templateComponent.ContainsKey("custom"))
                                                                         {
                                                                             try
                                                                             {
 
-                                                                                var custom = syvelinJson.GetNode(component2["custom"]);
+                                                                                var custom = syvelinJson.GetNode(templateComponent["custom"]);
 
 
                                                                                 if (custom != null)
@@ -1822,11 +1822,11 @@ namespace syvelin.Eden
                                                                     // The border colour is read even when container
                                                                     // geometry is missing. A missing dash_color key
                                                                     // throws inside this try and is ignored.
-                                                                    if (component2.ContainsKey("custom"))
+                                                                    if (templateComponent.ContainsKey("custom"))
                                                                     {
                                                                         try
                                                                         {
-                                                                            var custom = component2["custom"] as Dictionary<string, object>;
+                                                                            var custom = templateComponent["custom"] as Dictionary<string, object>;
                                                                             if (custom != null)
                                                                             {
 
