@@ -1443,7 +1443,7 @@ namespace syvelin.Eden
                                                                                 {
                                                                                     // The font size from the template editor is
                                                                                     // converted into the scale factor the renderer uses.
-                                                                                    comp.scaleFactor = calculateCharSize((float)fontSize, comp.eType);
+                                                                                    comp.scaleFactor = calculateCharSize(fontSize, comp.eType);
                                                                                 }
                                                                             }
                                                                             if (custom.ContainsKey("font_color"))
@@ -1518,7 +1518,7 @@ namespace syvelin.Eden
                                                                                 float fontSize = 0.0f;
                                                                                 if (float.TryParse(custom["font_size"].ToString(), out fontSize))
                                                                                 {
-                                                                                    comp.scaleFactor = calculateCharSize((float)fontSize, comp.eType);
+                                                                                    comp.scaleFactor = calculateCharSize(fontSize, comp.eType);
                                                                                 }
                                                                             }
                                                                         }
@@ -1546,7 +1546,7 @@ namespace syvelin.Eden
                                                                                 // Info text is shifted left and up by offsets
                                                                                 // derived from the font size, so the drawn text
                                                                                 // lines up with the editor's box.
-                                                                                comp.position = new PositionPx() { x = (int)float.Parse(templateComponent["x"].ToString()) - calculateCharOffsetW((float)fontSize, comp.eType), y = (int)float.Parse(templateComponent["y"].ToString()) - calculateCharOffsetH((float)fontSize, comp.eType) };
+                                                                                comp.position = new PositionPx() { x = (int)float.Parse(templateComponent["x"].ToString()) - calculateCharOffsetW(fontSize, comp.eType), y = (int)float.Parse(templateComponent["y"].ToString()) - calculateCharOffsetH(fontSize, comp.eType) };
                                                                             }
                                                                         }
 
@@ -1636,10 +1636,10 @@ namespace syvelin.Eden
                                                                                 float fontSize = 0.0f;
                                                                                 if (float.TryParse(custom["font_size"].ToString(), out fontSize))
                                                                                 {
-                                                                                    label.scaleFactor = calculateCharSize((float)fontSize, label.eType);
+                                                                                    label.scaleFactor = calculateCharSize(fontSize, label.eType);
                                                                                     // Labels are shifted only vertically by the font
                                                                                     // offset. Their horizontal position is kept.
-                                                                                    label.position = new PositionPx() { x = label.position.x, y = label.position.y - calculateCharOffsetH((float)fontSize, label.eType) };
+                                                                                    label.position = new PositionPx() { x = label.position.x, y = label.position.y - calculateCharOffsetH(fontSize, label.eType) };
                                                                                 }
                                                                             }
                                                                             // Label colours accept the same rgba and hex forms
