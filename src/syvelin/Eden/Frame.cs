@@ -196,7 +196,7 @@ namespace syvelin.Eden
 
         public short GetAsShort()
         {
-            return (short)BitConverter.ToInt16(m_pBuffer, (int)dataPtrIndex);
+            return BitConverter.ToInt16(m_pBuffer, (int)dataPtrIndex);
         }
 
         public ushort GetAsUShort()
