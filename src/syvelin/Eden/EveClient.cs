@@ -1133,9 +1133,8 @@ public class EveClient : IEveClientController
         {
           SceneGraph.Switch o = node as SceneGraph.Switch;
           uint uid = 0;
-          // The value is cast to a byte, so only its low 8 bits are sent.
           if(UInt32.TryParse(o.reference, out uid))
-            eve.SendParameterValueAsByte(uid, (byte)o.value);
+            eve.SendParameterValueAsByte(uid, o.value);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.Pulse:
@@ -1143,7 +1142,7 @@ public class EveClient : IEveClientController
           SceneGraph.Pulse o = node as SceneGraph.Pulse;
           uint uid = 0;
           if(UInt32.TryParse(o.reference, out uid))
-            eve.SendParameterValueAsByte(uid, (byte)o.value);
+            eve.SendParameterValueAsByte(uid, o.value);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.Lock:
@@ -1151,7 +1150,7 @@ public class EveClient : IEveClientController
           SceneGraph.Lock o = node as SceneGraph.Lock;
           uint uid = 0;
           if(UInt32.TryParse(o.reference, out uid))
-            eve.SendParameterValueAsByte(uid, (byte)o.value);
+            eve.SendParameterValueAsByte(uid, o.value);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.Shutter:
