@@ -1345,8 +1345,7 @@ public class EveClient : IEveClientController
           uid = 0;
           if(UInt32.TryParse(o.intensity.reference, out uid) && o.lastChanger is SceneGraph.Slider)
           {
-            Single val = o.GetIntensityValue();
-            eve.SendParameterValueAsFloat(uid, val);
+            eve.SendParameterValueAsFloat(uid, o.GetIntensityValue());
           }
           break;
         }
