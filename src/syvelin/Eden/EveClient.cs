@@ -1239,19 +1239,19 @@ public class EveClient : IEveClientController
           SceneGraph.Seeker o = node as SceneGraph.Seeker;
           uint uid = 0;
           string sRef = "";
-          byte val = 0;
+          byte playValue = 0;
 
           // The seeker sends play (1) or stop (0) to its previous or next target. Any other value
           // leaves sRef empty, the parse fails, and nothing is sent.
           switch(o.value)
           {
-          case SceneGraph.ESeekerValue.PrevPlay: sRef = o.prev.reference; val = 1; break;
-          case SceneGraph.ESeekerValue.PrevStop: sRef = o.prev.reference; val = 0; break;
-          case SceneGraph.ESeekerValue.NextPlay: sRef = o.next.reference; val = 1; break;
-          case SceneGraph.ESeekerValue.NextStop: sRef = o.next.reference; val = 0; break;
+          case SceneGraph.ESeekerValue.PrevPlay: sRef = o.prev.reference; playValue = 1; break;
+          case SceneGraph.ESeekerValue.PrevStop: sRef = o.prev.reference; playValue = 0; break;
+          case SceneGraph.ESeekerValue.NextPlay: sRef = o.next.reference; playValue = 1; break;
+          case SceneGraph.ESeekerValue.NextStop: sRef = o.next.reference; playValue = 0; break;
           }
           if(UInt32.TryParse(sRef, out uid))
-            eve.SendParameterValueAsByte(uid, val);
+            eve.SendParameterValueAsByte(uid, playValue);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.DatePicker:
