@@ -68,7 +68,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[Dimmer] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Dimmer] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override void SetValue(IFrame frame)
@@ -196,7 +196,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[PowerMeter] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[PowerMeter] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override void SetValue(IFrame frame)
@@ -233,7 +233,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[Favorites] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Favorites] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             /// <summary>
@@ -372,7 +372,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[Irrigation] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Irrigation] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override bool HasValueEqualTo(string strCompare)
@@ -468,7 +468,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[HUELight] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[HUELight] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override void SetValue(IFrame frame)
@@ -530,7 +530,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[HUEGroup] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[HUEGroup] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override void SetValue(IFrame frame)
@@ -779,7 +779,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[MapTemplate] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[MapTemplate] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
         	public override void SetValue(IFrame frame)
             {
@@ -859,7 +859,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[PinPad] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[PinPad] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override bool HasValueEqualTo(string strCompare)
@@ -932,7 +932,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[Log] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Log] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override bool HasValueEqualTo(string strCompare)
@@ -1003,7 +1003,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[EventList] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[EventList] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override bool HasValueEqualTo(string strCompare)
@@ -1075,7 +1075,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[Audio] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Audio] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
         }
 
