@@ -28,8 +28,8 @@ namespace syvelin.Eden
             public Dimmer(SceneGraph.Scene scene)
                 : base(scene)
             {
-                this.power = (SceneGraph.Switch)null;
-                this.intensity = (SceneGraph.Slider)null;
+                this.power = null;
+                this.intensity = null;
             }
 
             public override void Init()
@@ -62,8 +62,8 @@ namespace syvelin.Eden
             {
                 SceneGraph.Dimmer dimmer = new SceneGraph.Dimmer(this.scene);
                 dimmer.Init();
-                dimmer.CopyFrom((SceneGraph.Base)this);
-                return (SceneGraph.Base)dimmer;
+                dimmer.CopyFrom(this);
+                return dimmer;
             }
 
             public override string ToString()
@@ -87,13 +87,13 @@ namespace syvelin.Eden
                     // from Eve.
                     this.m_power_value = frame.GetAsUChar();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 else if (this.intensity != null && this.intensity.reference == frame.parameterID.ToString())
                 {
                     this.m_intensity_value = frame.GetAsFloat();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -107,10 +107,10 @@ namespace syvelin.Eden
                 this.m_power_value = value;
                 // lastChanger names the child switch so listeners can tell which part of the
                 // dimmer moved.
-                this.lastChanger = (SceneGraph.Base)this.power;
+                this.lastChanger = this.power;
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback != null)
-                    this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                    this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
                 // Recording happens only after listeners have been notified, and only while a
                 // recorder exists and is recording. The value is stored as its decimal text, for
                 // example 200 becomes "200".
@@ -129,11 +129,11 @@ namespace syvelin.Eden
                 // The slider must be non-null here because it is pushed the new value before any
                 // null check.
                 this.intensity.SetValue(value);
-                this.lastChanger = (SceneGraph.Base)this.intensity;
+                this.lastChanger = this.intensity;
                 this.intensity.SetValue(this.m_intensity_value);
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback != null)
-                    this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                    this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
                 if (this.scene.sceneRecorder == null || !this.scene.sceneRecorder.isRecording)
                     return;
                 // float.ToString uses the current culture, so the recorded text can contain a
@@ -183,10 +183,10 @@ namespace syvelin.Eden
             public PowerMeter(SceneGraph.Scene scene)
                 : base(scene)
             {
-                this.activePower = (SceneGraph.Base)null;
-                this.activeEnergy = (SceneGraph.Base)null;
-                this.powerChart = (SceneGraph.Chart)null;
-                this.energyChart = (SceneGraph.Chart)null;
+                this.activePower = null;
+                this.activeEnergy = null;
+                this.powerChart = null;
+                this.energyChart = null;
             }
 
             public override void Init()
@@ -264,7 +264,7 @@ namespace syvelin.Eden
                     // previous favoriteList.
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
 
                     this.UpdateFavoritesList();
                 }
@@ -280,7 +280,7 @@ namespace syvelin.Eden
                 this.m_value = value;
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback != null)
-                    this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                    this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
@@ -397,7 +397,7 @@ namespace syvelin.Eden
                     this.m_value = frame.GetAsString();
                     Console.WriteLine("IRRIGATION VALUE: " + m_value);
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -409,7 +409,7 @@ namespace syvelin.Eden
                 this.m_value = value;
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback != null)
-                    this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                    this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
@@ -439,9 +439,9 @@ namespace syvelin.Eden
             public override void Init()
             {
                 base.Init();
-                this.virtualPower = (SceneGraph.Switch)null;
-                this.intensity = (SceneGraph.Slider)null;
-                this.color = (SceneGraph.RGBLight)null;
+                this.virtualPower = null;
+                this.intensity = null;
+                this.color = null;
                 this.lightType = HUELightType.Unknown;
             }
             public override void CopyFrom(SceneGraph.Base node)
@@ -462,8 +462,8 @@ namespace syvelin.Eden
             {
                 SceneGraph.HUELight hueLight = new SceneGraph.HUELight(this.scene);
                 hueLight.Init();
-                hueLight.CopyFrom((SceneGraph.Base)this);
-                return (SceneGraph.Base)hueLight;
+                hueLight.CopyFrom(this);
+                return hueLight;
             }
 
             public override string ToString()
@@ -504,9 +504,9 @@ namespace syvelin.Eden
             public override void Init()
             {
                 base.Init();
-                this.virtualPower = (SceneGraph.Switch)null;
-                this.intensity = (SceneGraph.Slider)null;
-                this.color = (SceneGraph.RGBLight)null;
+                this.virtualPower = null;
+                this.intensity = null;
+                this.color = null;
             }
             public override void CopyFrom(SceneGraph.Base node)
             {
@@ -524,8 +524,8 @@ namespace syvelin.Eden
             {
                 SceneGraph.HUEGroup hueGroup = new SceneGraph.HUEGroup(this.scene);
                 hueGroup.Init();
-                hueGroup.CopyFrom((SceneGraph.Base)this);
-                return (SceneGraph.Base)hueGroup;
+                hueGroup.CopyFrom(this);
+                return hueGroup;
             }
 
             public override string ToString()
@@ -624,7 +624,7 @@ namespace syvelin.Eden
                 {
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -774,7 +774,7 @@ namespace syvelin.Eden
                 SceneGraph.MapTemplate item = new SceneGraph.MapTemplate(scene);
                 item.Init();
                 item.CopyFrom(this);
-                return (SceneGraph.Base)item;
+                return item;
             }
 
             public override string ToString()
@@ -883,7 +883,7 @@ namespace syvelin.Eden
                 {
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -898,7 +898,7 @@ namespace syvelin.Eden
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback == null)
                     return;
-                this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
@@ -956,7 +956,7 @@ namespace syvelin.Eden
                 {
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -969,7 +969,7 @@ namespace syvelin.Eden
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback == null)
                     return;
-                this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
@@ -1027,7 +1027,7 @@ namespace syvelin.Eden
                 {
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -1042,7 +1042,7 @@ namespace syvelin.Eden
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback == null)
                     return;
-                this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
