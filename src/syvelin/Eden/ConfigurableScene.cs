@@ -102,7 +102,7 @@ namespace syvelin.Eden
             {
                 // Setting the value it already holds does nothing: no callback, no recording, and
                 // the pending flag is left as it was.
-                if ((int)this.m_power_value == (int)value)
+                if (this.m_power_value == value)
                     return;
                 this.m_power_value = value;
                 // lastChanger names the child switch so listeners can tell which part of the
@@ -123,7 +123,7 @@ namespace syvelin.Eden
             {
                 // Exact float comparison, so 0.5 and 0.50000001 count as different and both are
                 // recorded.
-                if ((double)this.m_intensity_value == (double)value)
+                if (this.m_intensity_value == value)
                     return;
                 this.m_intensity_value = value;
                 // The slider must be non-null here because it is pushed the new value before any
@@ -146,7 +146,7 @@ namespace syvelin.Eden
                 // 255 is the "not yet known" sentinel set at construction, so the first read falls
                 // back to the power switch's stored value. A real power value of 255 is therefore
                 // indistinguishable from unset and will be re-read from the switch on every call.
-                if ((int)this.m_power_value == (int)byte.MaxValue && this.power != null)
+                if (this.m_power_value == byte.MaxValue && this.power != null)
                     this.m_power_value = this.power.value;
                 return this.m_power_value;
             }
@@ -155,7 +155,7 @@ namespace syvelin.Eden
             {
                 // float.MinValue is the "not yet known" sentinel set at construction, so the first
                 // read falls back to the intensity slider's stored value.
-                if ((double)this.m_intensity_value == (double)float.MinValue && this.intensity != null)
+                if (this.m_intensity_value == float.MinValue && this.intensity != null)
                     this.m_intensity_value = this.intensity.value;
                 return this.m_intensity_value;
             }
