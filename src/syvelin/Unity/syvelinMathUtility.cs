@@ -234,9 +234,9 @@ public class syvelinMathUtility
         {
             int next = i + 1;
 
-            if( delta >= (float) ranges[i] && delta <= (float) ranges[next] ) 
+            if( delta >= ranges[i] && delta <= ranges[next] ) 
             {
-                return UnityEngine.Color.Lerp( colors[i], colors[next], (float)NormalizedValueInRange( delta, ranges[i], ranges[next]) ); 
+                return UnityEngine.Color.Lerp( colors[i], colors[next], NormalizedValueInRange( delta, ranges[i], ranges[next]) ); 
             }
         }
 
