@@ -125,8 +125,8 @@ public class syvelinMathUtility
         UnityEngine.Color committed;
         // Expects exactly 8 hex digits in RRGGBBAA. Shorter input is read from the low end, so
         // "FF" becomes alpha only.
-        Int32 val = Int32.Parse(strColor, System.Globalization.NumberStyles.HexNumber);
-        committed = new UnityEngine.Color32((byte)((val >> 24) & 0xFF), (byte)((val >> 16) & 0xFF), (byte)((val >> 8) & 0xFF), (byte)((val >> 0) & 0xFF));
+        Int32 rgba = Int32.Parse(strColor, System.Globalization.NumberStyles.HexNumber);
+        committed = new UnityEngine.Color32((byte)((rgba >> 24) & 0xFF), (byte)((rgba >> 16) & 0xFF), (byte)((rgba >> 8) & 0xFF), (byte)((rgba >> 0) & 0xFF));
         return committed;
     }
 
