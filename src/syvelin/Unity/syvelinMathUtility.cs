@@ -22,8 +22,8 @@ public class syvelinMathUtility
     SimpleLogic
     (
         EOperands eOperand,
-        object val0,
-		object val1
+        object left,
+		object right
     )
     {
         bool committed = false;
@@ -34,7 +34,7 @@ public class syvelinMathUtility
             switch( eOperand )
             {
                 // Only Equal works, and it compares string forms, so 1 and "1" match.
-                case EOperands.Equal: committed = val0.ToString() == val1.ToString(); break;
+                case EOperands.Equal: committed = left.ToString() == right.ToString(); break;
                 // The other operands throw, and the catch below turns that into false.
                 default: { throw new syvelinException(EError.NotImplemented, "Operand " + eOperand + " not implemented"); }
             }
