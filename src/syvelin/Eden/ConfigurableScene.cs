@@ -1268,7 +1268,7 @@ namespace syvelin.Eden
         /// and 1 are not. Any other operand, or a null argument, is logged and returns false rather
         /// than throwing.
         /// </summary>
-        public static bool SimpleLogic(SceneMath.EOperands eOperand, object val0, object val1)
+        public static bool SimpleLogic(SceneMath.EOperands eOperand, object left, object right)
         {
             bool result = false;
             try
@@ -1276,7 +1276,7 @@ namespace syvelin.Eden
                 switch (eOperand)
                 {
                     case SceneMath.EOperands.Equal:
-                        result = (val0.ToString() == val1.ToString());
+                        result = (left.ToString() == right.ToString());
                         break;
                     default:
                         throw new syvelinException(EError.NotImplemented, "Operand " + eOperand + " not implemented");
