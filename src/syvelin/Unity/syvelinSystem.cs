@@ -299,7 +299,7 @@ namespace syvelin.Unity
             } else {
                 // Background rate is a quarter of the target, floored at 15: 60 gives 15, 30 gives
                 // 15, 120 gives 30.
-                int rate = (int)(_frameRate / 4);
+                int rate = _frameRate / 4;
                 if (rate < 15) {
                     rate = 15;
                 }
