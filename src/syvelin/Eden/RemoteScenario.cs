@@ -258,7 +258,7 @@ namespace syvelin.Eden
                                             byte vByte = 0;
                                             if (Byte.TryParse(value, out vByte))
                                             {
-                                                (component as Switch).SetValue((byte)(vByte));
+                                                (component as Switch).SetValue(vByte);
                                             }
 
                                             break;
@@ -268,7 +268,7 @@ namespace syvelin.Eden
                                             byte vByte = 0;
                                             if (Byte.TryParse(value, out vByte))
                                             {
-                                                (component as Pulse).SetValue((byte)(vByte));
+                                                (component as Pulse).SetValue(vByte);
                                             }
 
                                             break;
@@ -278,7 +278,7 @@ namespace syvelin.Eden
                                             byte vByte = 0;
                                             if (Byte.TryParse(value, out vByte))
                                             {
-                                                (component as Lock).SetValue((byte)(vByte));
+                                                (component as Lock).SetValue(vByte);
                                             }
 
                                             break;
@@ -298,7 +298,7 @@ namespace syvelin.Eden
                                             byte vByte = 0;
                                             if (Byte.TryParse(value, out vByte))
                                             {
-                                                (component as Combo).SetValue((byte)(vByte));
+                                                (component as Combo).SetValue(vByte);
                                             }
 
                                             break;
@@ -308,7 +308,7 @@ namespace syvelin.Eden
                                             float vFloat = 0.0f;
                                             if (float.TryParse(value, out vFloat))
                                             {
-                                                (component as Slider).SetValue((float)(vFloat));
+                                                (component as Slider).SetValue(vFloat);
                                             }
 
                                             break;
@@ -318,7 +318,7 @@ namespace syvelin.Eden
                                             float vFloat = 0.0f;
                                             if (float.TryParse(value, out vFloat))
                                             {
-                                                (component as Tuner).SetValue((float)(vFloat));
+                                                (component as Tuner).SetValue(vFloat);
                                             }
 
                                             break;
@@ -328,7 +328,7 @@ namespace syvelin.Eden
                                             float vFloat = 0.0f;
                                             if (float.TryParse(value, out vFloat))
                                             {
-                                                (component as Thermostat).SetValue((float)(vFloat));
+                                                (component as Thermostat).SetValue(vFloat);
                                             }
 
                                             break;
@@ -338,7 +338,7 @@ namespace syvelin.Eden
                                             byte vByte = 0;
                                             if (Byte.TryParse(value, out vByte))
                                             {
-                                                (component as TimedThermostat).SetValue((byte)(vByte));
+                                                (component as TimedThermostat).SetValue(vByte);
                                             }
 
                                             break;
@@ -348,7 +348,7 @@ namespace syvelin.Eden
                                             byte vByte = 0;
                                             if (Byte.TryParse(value, out vByte))
                                             {
-                                                (component as Scenario).SetValue((byte)(vByte));
+                                                (component as Scenario).SetValue(vByte);
                                             }
 
                                             break;
@@ -358,7 +358,7 @@ namespace syvelin.Eden
                                             uint vUInt = 0;
                                             if (UInt32.TryParse(value, out vUInt))
                                             {
-                                                (component as RGBLight).SetValue((uint)(vUInt));
+                                                (component as RGBLight).SetValue(vUInt);
                                             }
 
                                             break;
@@ -368,7 +368,7 @@ namespace syvelin.Eden
                                             uint vUInt = 0;
                                             if (UInt32.TryParse(value, out vUInt))
                                             {
-                                                (component as ColorPreset).SetValue((uint)(vUInt));
+                                                (component as ColorPreset).SetValue(vUInt);
                                             }
 
                                             break;
