@@ -287,8 +287,8 @@ namespace syvelin.Eden
 
                 // This converts the normalized corner back to pixels in bottom-up order. The
                 // example gives (64, 64).
-                icon.textureTransform.pixelPosition.x = (int)((float)x * icon.canvasSize.w);
-                icon.textureTransform.pixelPosition.y = (int)((float)y2 * icon.canvasSize.h);
+                icon.textureTransform.pixelPosition.x = (int)(x * icon.canvasSize.w);
+                icon.textureTransform.pixelPosition.y = (int)(y2 * icon.canvasSize.h);
                 icon.textureTransform.pixelSize.x = icon.size.w;
                 icon.textureTransform.pixelSize.y = icon.size.h;
 
