@@ -62,11 +62,10 @@ namespace syvelin.Eden
             {
                 // The chained assignment zeroes alpha too, so a fresh color is fully transparent
                 // black.
-                byte num =
+                a =
                     r =
                         g =
                             b = 0;
-                a = num;
             }
             public ColorByte Clone()
             {
