@@ -423,14 +423,14 @@ namespace syvelin.Eden
 			}
 
 			public ColorByte GetColor() {
-				ColorByte dummy = new ColorByte { r = 255, g = 255, b = 255, a = 255};
+				ColorByte color = new ColorByte { r = 255, g = 255, b = 255, a = 255};
 				// White is used unless the first icon enables its own colour.
 				if (icons.Count > 0 && icons[0].enableColors)
 				{
-					dummy = icons[0].color;
+					color = icons[0].color;
 				}
 
-				return dummy;
+				return color;
 			}
 
 			public List<TextFormat> TextFormat {
