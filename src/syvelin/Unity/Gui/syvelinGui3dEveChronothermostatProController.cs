@@ -345,20 +345,20 @@ namespace syvelin.Unity.Gui {
       _list.item.transform.localPosition = new Vector3(pos.x,pos.y,-0.001f);
       _list.item.selectable.parentNotify = false;
       
-      string temp = "";
+      string hourLabel = "";
       // Sliders
       for(int i=0; i<24; i++) {
         syvelinIGui3dEveChronothermostatSliderProController slider = msFactory.CreateChronothermostatSlider();
         // Pads the label to two digits, so hour 7 reads "07" and hour 13 reads "13".
         if(i < 10) {
-          temp = "0";
-          temp += TimeSpan.FromHours(i).Hours.ToString();
+          hourLabel = "0";
+          hourLabel += TimeSpan.FromHours(i).Hours.ToString();
         }
         else {
-          temp = TimeSpan.FromHours(i).Hours.ToString();
+          hourLabel = TimeSpan.FromHours(i).Hours.ToString();
         }
         // Time structure
-        slider.text.text = temp;
+        slider.text.text = hourLabel;
         // Slider limit values
         slider.Slider.min = _valueMin;
         slider.Slider.max = _valueMax;
