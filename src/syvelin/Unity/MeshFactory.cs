@@ -459,16 +459,16 @@ namespace syvelin.Unity
                     break;
             }
             int index = 0;
-            float tmpW = w;
-            float tmpH = h;
+            float ringW = w;
+            float ringH = h;
             // For an inner border the first ring uses radius + thickness, so its corners stay
             // concentric with the inner ring built later at radius.
-            var tmpRadius = bInner? radius + thickness : radius;
+            var ringRadius = bInner? radius + thickness : radius;
             
             var halfPI = (Mathf.PI * 0.5f);
             float deltaAngle = halfPI / (steps - 1);
             var startAngle = -halfPI;
-            Vector2 center = new Vector2(tmpRadius,-tmpRadius);
+            Vector2 center = new Vector2(ringRadius,-ringRadius);
             
             
             if ((corners & 1) == 1)
@@ -476,8 +476,8 @@ namespace syvelin.Unity
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
@@ -487,147 +487,147 @@ namespace syvelin.Unity
                 index++;
             }
 
-            center.x = tmpW - tmpRadius;
+            center.x = ringW - ringRadius;
             startAngle += halfPI;
             if ((corners & 2) == 2)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpW, 0);
+                vertices[index] = new Vector3(ringW, 0);
                 index++;
             }
 
-            center.y = -(tmpH - tmpRadius);
+            center.y = -(ringH - ringRadius);
             startAngle += halfPI;
             if ((corners & 4) == 4)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpW, -tmpH);
+                vertices[index] = new Vector3(ringW, -ringH);
                 index++;
             }
 
-            center.x = tmpRadius;
+            center.x = ringRadius;
             startAngle += halfPI;
             if ((corners & 8) == 8)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(0, -tmpH);
+                vertices[index] = new Vector3(0, -ringH);
                 index++;
 
             }
 
-            var tmpOffset = 0f;
+            var ringOffset = 0f;
             // The second ring is offset by thickness: inward and smaller for bInner, outward and
-            // larger otherwise. tmpOffset moves its corner centres by the same amount.
+            // larger otherwise. ringOffset moves its corner centres by the same amount.
             if(bInner)
             {
-                tmpRadius = radius;
-                tmpW = w - thickness * 2;
-                tmpH = h - thickness * 2;
-                tmpOffset = thickness;
+                ringRadius = radius;
+                ringW = w - thickness * 2;
+                ringH = h - thickness * 2;
+                ringOffset = thickness;
             }
             else
             {
-                tmpRadius = radius + thickness;
-                tmpW = w + thickness * 2;
-                tmpH = h + thickness * 2;
-                tmpOffset = -thickness;
+                ringRadius = radius + thickness;
+                ringW = w + thickness * 2;
+                ringH = h + thickness * 2;
+                ringOffset = -thickness;
             }
             startAngle = -halfPI;
-            center.x = tmpRadius + tmpOffset;
-            center.y = -(tmpRadius + tmpOffset);
+            center.x = ringRadius + ringOffset;
+            center.y = -(ringRadius + ringOffset);
             if ((corners & 1) == 1)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpOffset, -tmpOffset);
+                vertices[index] = new Vector3(ringOffset, -ringOffset);
                 index++;
             }
             
-            center.x = tmpW - tmpRadius + tmpOffset;
+            center.x = ringW - ringRadius + ringOffset;
             startAngle += halfPI;
             if ((corners & 2) == 2)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpW + tmpOffset,-tmpOffset);
+                vertices[index] = new Vector3(ringW + ringOffset,-ringOffset);
                 index++;
             }
-            center.y = -(tmpH - tmpRadius + tmpOffset);
+            center.y = -(ringH - ringRadius + ringOffset);
             startAngle += halfPI;
             if ((corners & 4) == 4)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpW + tmpOffset,-(tmpH + tmpOffset));
+                vertices[index] = new Vector3(ringW + ringOffset,-(ringH + ringOffset));
                 index++;
             }
 
-            center.x = tmpRadius + tmpOffset;
+            center.x = ringRadius + ringOffset;
             startAngle += halfPI;
             if ((corners & 8) == 8)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpOffset,-(tmpH + tmpOffset));
+                vertices[index] = new Vector3(ringOffset,-(ringH + ringOffset));
                 index ++;
             }
             
