@@ -632,7 +632,7 @@ namespace syvelin.Unity
             }
             
             int refIndex = lineVertCount;
-            int refIndex2 = 0;
+            int triangleIndex = 0;
             // The two branches wind their quads in opposite vertex order. Each stays front-facing
             // for the -forward normal, since the rings trade inner and outer places between the
             // cases.
@@ -640,64 +640,64 @@ namespace syvelin.Unity
             {
                 for (int i = 0; i < lineVertCount-1; ++i)
                 {
-                    triangles[refIndex2] = i;
-                    refIndex2++;
-                    triangles[refIndex2] = i + 1;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex;
-                    refIndex2++;
-                    triangles[refIndex2] = i + 1;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex +1;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex;
-                    refIndex2++;
+                    triangles[triangleIndex] = i;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i + 1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i + 1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex +1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex;
+                    triangleIndex++;
                     refIndex++;
                 }
                 // The closing quad joins the last outline point back to point 0 on both rings.
-                triangles[refIndex2] = lineVertCount - 1;
-                refIndex2++;
-                triangles[refIndex2] = 0;
-                refIndex2++;
-                triangles[refIndex2] = refIndex;
-                refIndex2++;
+                triangles[triangleIndex] = lineVertCount - 1;
+                triangleIndex++;
+                triangles[triangleIndex] = 0;
+                triangleIndex++;
+                triangles[triangleIndex] = refIndex;
+                triangleIndex++;
 
-                triangles[refIndex2] = 0;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount;
-                refIndex2++;
-                triangles[refIndex2] = refIndex;
+                triangles[triangleIndex] = 0;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount;
+                triangleIndex++;
+                triangles[triangleIndex] = refIndex;
             }
             else
             {
                 for (int i = 0; i < lineVertCount-1; ++i)
                 {
-                    triangles[refIndex2] = refIndex;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex + 1;
-                    refIndex2++;
-                    triangles[refIndex2] = i;
-                    refIndex2++;
-                    triangles[refIndex2] = i + 1;
-                    refIndex2++;
-                    triangles[refIndex2] = i;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex +1;
-                    refIndex2++;
+                    triangles[triangleIndex] = refIndex;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex + 1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i + 1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex +1;
+                    triangleIndex++;
                     refIndex++;
                 }
-                triangles[refIndex2] = refIndex;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount-1;
-                refIndex2++;
+                triangles[triangleIndex] = refIndex;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount-1;
+                triangleIndex++;
 
-                triangles[refIndex2] = 0;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount - 1;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount;
+                triangles[triangleIndex] = 0;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount - 1;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount;
             }
 
             // UV goes 0/1 across the outline in pairs and v is 0 on the first ring and 1 on the
