@@ -1522,17 +1522,17 @@ namespace syvelin.Unity
                     uv[i - 1].x = 1f;
                 prevX = v.x;
 
-                Vector2 tmpUV;
+                Vector2 vertexUV;
                 // Atan2(x, z) divided by -2*pi maps longitude to -0.5..0.5, and negative values
                 // are wrapped into 0..1. For example, a point on -x gives Atan2(-1, 0) = -pi/2, so
                 // u = 0.25.
-                tmpUV.x = (Mathf.Atan2(v.x, v.z) / (-2f * Mathf.PI));
-                if (tmpUV.x < 0f)
-                    tmpUV.x += 1f;
+                vertexUV.x = (Mathf.Atan2(v.x, v.z) / (-2f * Mathf.PI));
+                if (vertexUV.x < 0f)
+                    vertexUV.x += 1f;
                 // Latitude maps to v in 0..1: the south pole gives Asin(-1)/pi + 0.5 = 0, and the
                 // equator gives 0.5.
-                tmpUV.y = ((Mathf.Asin(v.y) / Mathf.PI) + 0.5f);
-                uv[i] = tmpUV;
+                vertexUV.y = ((Mathf.Asin(v.y) / Mathf.PI) + 0.5f);
+                uv[i] = vertexUV;
             }
 
             // Pole u is undefined from Atan2, so each of the four pole copies gets the centre of
