@@ -201,7 +201,7 @@ namespace syvelin.Unity
                     normals[index] = -Vector3.forward;
                     // Vertices lie in x 0..w and y 0..-h, and uv maps them to 0..1 with top-left
                     // at (0,1).
-                    uv[index] = new Vector2(vertices[index].x / (float)w, 1 -vertices[index].y/ -((float)h));
+                    uv[index] = new Vector2(vertices[index].x / w, 1 -vertices[index].y/ -h);
                     colors[index] = Color.white;
                     index += 1;
                 }
@@ -224,7 +224,7 @@ namespace syvelin.Unity
                     vertices[index] = new Vector3(Mathf.Sin(angle) * radius + (w - radius),
                         Mathf.Cos(angle) * radius - radius, 0);
                     normals[index] = -Vector3.forward;
-                    uv[index] = new Vector2(vertices[index].x / (float)w, 1 - vertices[index].y / -((float)h));
+                    uv[index] = new Vector2(vertices[index].x / w, 1 - vertices[index].y / -h);
                     colors[index] = Color.white;
                     index += 1;
                 }
@@ -246,9 +246,9 @@ namespace syvelin.Unity
                     var angle = startAngle + i * deltaAngle;
                     vertices[index] = new Vector3(Mathf.Sin(angle) * radius + (w - radius), Mathf.Cos(angle) * radius - (h - radius), 0);
                     normals[index] = -Vector3.forward;
-                    uv[index] = new Vector2(vertices[index].x / (float)w,
+                    uv[index] = new Vector2(vertices[index].x / w,
                         1 - 
-                        (-vertices[index].y / (float)h));
+                        (-vertices[index].y / h));
                     colors[index] = Color.white;
                     index += 1;
                 }
@@ -270,7 +270,7 @@ namespace syvelin.Unity
                     var angle = startAngle + i * deltaAngle;
                     vertices[index] = new Vector3(Mathf.Sin(angle) * radius + radius, Mathf.Cos(angle) * radius - (h - radius), 0);
                     normals[index] = -Vector3.forward;
-                    uv[index] = new Vector2(vertices[index].x / (float)w, 1 - (-vertices[index].y / (float)h));
+                    uv[index] = new Vector2(vertices[index].x / w, 1 - (-vertices[index].y / h));
                     colors[index] = Color.white;
                     index += 1;
                 }
@@ -757,14 +757,14 @@ namespace syvelin.Unity
                 currentX += lineWidth;
                 vertices[i + 1] = new Vector3(currentX, 0);
                 vertices[i + 3] = new Vector3(currentX, -h);
-                uv[i] = new Vector2(vertices[i].x / (float)w,
-                        vertices[i].y / (float)h);
-                uv[i + 1] = new Vector2(vertices[i + 1].x / (float)w,
-                    vertices[i + 1].y / (float)h);
-                uv[i + 2] = new Vector2(vertices[i + 2].x / (float)w,
-                    vertices[i + 2].y / (float)h);
-                uv[i + 3] = new Vector2(vertices[i + 3].x / (float)w,
-                    vertices[i + 3].y / (float)h);
+                uv[i] = new Vector2(vertices[i].x / w,
+                        vertices[i].y / h);
+                uv[i + 1] = new Vector2(vertices[i + 1].x / w,
+                    vertices[i + 1].y / h);
+                uv[i + 2] = new Vector2(vertices[i + 2].x / w,
+                    vertices[i + 2].y / h);
+                uv[i + 3] = new Vector2(vertices[i + 3].x / w,
+                    vertices[i + 3].y / h);
                 index++;
             }
             index = 0;
