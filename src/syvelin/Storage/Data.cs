@@ -390,33 +390,33 @@ namespace syvelin.Storage
                     // favourite, other rows keep their flags.
                     if (bOnlyOneFavorite)
                     {
-                        SqliteCommand cmd1 = connection.CreateCommand();
+                        SqliteCommand clearFavorites = connection.CreateCommand();
                         if (login.FAVORITE > 0)
                         {
-                            cmd1.CommandText = "UPDATE LOGIN SET FAVORITE=0";
-                            cmd1.ExecuteNonQuery();
-                            cmd1.Connection = null;
+                            clearFavorites.CommandText = "UPDATE LOGIN SET FAVORITE=0";
+                            clearFavorites.ExecuteNonQuery();
+                            clearFavorites.Connection = null;
                         }
                     }
-                    SqliteCommand cmd2 = connection.CreateCommand();
+                    SqliteCommand cmd = connection.CreateCommand();
                     // INSERT OR REPLACE on the primary key NAME overwrites a login with the same
                     // name, including its FAVORITE value.
-                    cmd2.CommandText = "INSERT OR REPLACE INTO LOGIN(NAME,HOST,USER,PASSWORD,FAVORITE,NOTIFICATION,IS_EDITABLE,AUTORESOLVEIP) VALUES(@NAME,@HOST,@USER,@PASSWORD,@FAVORITE,@NOTIFICATION,@IS_EDITABLE,@AUTORESOLVEIP)";
+                    cmd.CommandText = "INSERT OR REPLACE INTO LOGIN(NAME,HOST,USER,PASSWORD,FAVORITE,NOTIFICATION,IS_EDITABLE,AUTORESOLVEIP) VALUES(@NAME,@HOST,@USER,@PASSWORD,@FAVORITE,@NOTIFICATION,@IS_EDITABLE,@AUTORESOLVEIP)";
                     // Every lookup compares against Utility.CryptMD5String(name), so that call
                     // must give the same output for the same input, or saved rows can no longer be
                     // found or replaced. A null result is stored as the empty string, which
                     // satisfies NOT NULL.
-                    cmd2.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(login.NAME) ?? string.Empty);
-                    cmd2.Parameters.AddWithValue("@HOST", Utility.CryptMD5String(login.HOST) ?? string.Empty);
-                    cmd2.Parameters.AddWithValue("@USER", Utility.CryptMD5String(login.USER) ?? string.Empty);
-                    cmd2.Parameters.AddWithValue("@PASSWORD", Utility.CryptMD5String(login.PASSWORD) ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(login.NAME) ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@HOST", Utility.CryptMD5String(login.HOST) ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@USER", Utility.CryptMD5String(login.USER) ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@PASSWORD", Utility.CryptMD5String(login.PASSWORD) ?? string.Empty);
                     // FAVORITE is stored as the plain integer so ORDER BY FAVORITE can sort on it.
-                    cmd2.Parameters.AddWithValue("@FAVORITE", login.FAVORITE);
-                    cmd2.Parameters.AddWithValue("@NOTIFICATION", Utility.CryptMD5String(login.NOTIFICATION) ?? string.Empty);
-                    cmd2.Parameters.AddWithValue("@IS_EDITABLE", Utility.CryptMD5String(login.IS_EDITABLE) ?? string.Empty);
-                    cmd2.Parameters.AddWithValue("@AUTORESOLVEIP", Utility.CryptMD5String(login.AUTORESOLVEIP) ?? string.Empty);
-                    cmd2.ExecuteNonQuery();
-                    cmd2.Connection = null;
+                    cmd.Parameters.AddWithValue("@FAVORITE", login.FAVORITE);
+                    cmd.Parameters.AddWithValue("@NOTIFICATION", Utility.CryptMD5String(login.NOTIFICATION) ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@IS_EDITABLE", Utility.CryptMD5String(login.IS_EDITABLE) ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@AUTORESOLVEIP", Utility.CryptMD5String(login.AUTORESOLVEIP) ?? string.Empty);
+                    cmd.ExecuteNonQuery();
+                    cmd.Connection = null;
                     connection.Close();
                     connection = null;
                 }
@@ -434,27 +434,27 @@ namespace syvelin.Storage
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
 
-                    SqliteCommand cmd3 = connection.CreateCommand();
-                    cmd3.CommandText = "INSERT OR REPLACE INTO LOGINRESOURCES(NAME,COLOR,COLORNAME,TEXTURE) VALUES(@NAME,@COLOR,@COLORNAME,@TEXTURE)";
+                    SqliteCommand cmd = connection.CreateCommand();
+                    cmd.CommandText = "INSERT OR REPLACE INTO LOGINRESOURCES(NAME,COLOR,COLORNAME,TEXTURE) VALUES(@NAME,@COLOR,@COLORNAME,@TEXTURE)";
                     // Only NAME is transformed here; it has to match the transformed NAME used in
                     // LOGIN.
-                    cmd3.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(oResources.NAME) ?? string.Empty);
-                    cmd3.Parameters.AddWithValue("@COLOR", oResources.COLOR ?? string.Empty);
-                    cmd3.Parameters.AddWithValue("@COLORNAME", oResources.COLORNAME ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(oResources.NAME) ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@COLOR", oResources.COLOR ?? string.Empty);
+                    cmd.Parameters.AddWithValue("@COLORNAME", oResources.COLORNAME ?? string.Empty);
                     if (oResources.TEXTURE != null)
                     {
                         // The byte length is given as the parameter size, for example 2048 for a 2
                         // KB image.
-                        cmd3.Parameters.Add("@TEXTURE", System.Data.DbType.Binary, oResources.TEXTURE.Length).Value = oResources.TEXTURE;
+                        cmd.Parameters.Add("@TEXTURE", System.Data.DbType.Binary, oResources.TEXTURE.Length).Value = oResources.TEXTURE;
                     }
                     else
                     {
                         // A missing texture is stored as NULL; LoadAllLoginsResources maps it back
                         // to a null TEXTURE.
-                        cmd3.Parameters.Add("@TEXTURE", System.Data.DbType.Binary, 0).Value = null;
+                        cmd.Parameters.Add("@TEXTURE", System.Data.DbType.Binary, 0).Value = null;
                     }
-                    cmd3.ExecuteNonQuery();
-                    cmd3.Connection = null;
+                    cmd.ExecuteNonQuery();
+                    cmd.Connection = null;
 
                     connection.Close();
                     connection = null;
@@ -473,14 +473,14 @@ namespace syvelin.Storage
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
 
-                    SqliteCommand cmd3 = connection.CreateCommand();
-                    cmd3.CommandText = "INSERT OR REPLACE INTO LOGINRESOLVE(NAME,DATA) VALUES(@NAME,@DATA)";
-                    cmd3.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(oResolve.NAME) ?? string.Empty);
+                    SqliteCommand cmd = connection.CreateCommand();
+                    cmd.CommandText = "INSERT OR REPLACE INTO LOGINRESOLVE(NAME,DATA) VALUES(@NAME,@DATA)";
+                    cmd.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(oResolve.NAME) ?? string.Empty);
                     // DATA is transformed as well, and LoadLoginResolve reverses it with
                     // Utility.DecryptMD5String.
-                    cmd3.Parameters.AddWithValue("@DATA", Utility.CryptMD5String(oResolve.DATA) ?? string.Empty);
-                    cmd3.ExecuteNonQuery();
-                    cmd3.Connection = null;
+                    cmd.Parameters.AddWithValue("@DATA", Utility.CryptMD5String(oResolve.DATA) ?? string.Empty);
+                    cmd.ExecuteNonQuery();
+                    cmd.Connection = null;
 
                     connection.Close();
                     connection = null;
@@ -498,13 +498,13 @@ namespace syvelin.Storage
                 {
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
-                    SqliteCommand cmd1 = connection.CreateCommand();
-                    cmd1.CommandText = "DELETE FROM LOGIN WHERE NAME=@NAME";
+                    SqliteCommand cmd = connection.CreateCommand();
+                    cmd.CommandText = "DELETE FROM LOGIN WHERE NAME=@NAME";
                     // Deleting a name that does not exist changes nothing and raises no error.
                     // LOGINRESOURCES and LOGINRESOLVE rows for the same name are left alone.
-                    cmd1.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(name) ?? string.Empty);
-                    cmd1.ExecuteNonQuery();
-                    cmd1.Connection = null;
+                    cmd.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(name) ?? string.Empty);
+                    cmd.ExecuteNonQuery();
+                    cmd.Connection = null;
                     connection.Close();
                 }
                 catch (Exception ex)
@@ -520,11 +520,11 @@ namespace syvelin.Storage
                 {
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
-                    SqliteCommand cmd1 = connection.CreateCommand();
-                    cmd1.CommandText = "DELETE FROM LOGINRESOURCES WHERE NAME=@NAME";
-                    cmd1.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(name) ?? string.Empty);
-                    cmd1.ExecuteNonQuery();
-                    cmd1.Connection = null;
+                    SqliteCommand cmd = connection.CreateCommand();
+                    cmd.CommandText = "DELETE FROM LOGINRESOURCES WHERE NAME=@NAME";
+                    cmd.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(name) ?? string.Empty);
+                    cmd.ExecuteNonQuery();
+                    cmd.Connection = null;
                     connection.Close();
                 }
                 catch (Exception ex)
@@ -540,11 +540,11 @@ namespace syvelin.Storage
                 {
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
-                    SqliteCommand cmd1 = connection.CreateCommand();
-                    cmd1.CommandText = "DELETE FROM LOGINRESOLVE WHERE NAME=@NAME";
-                    cmd1.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(name) ?? string.Empty);
-                    cmd1.ExecuteNonQuery();
-                    cmd1.Connection = null;
+                    SqliteCommand cmd = connection.CreateCommand();
+                    cmd.CommandText = "DELETE FROM LOGINRESOLVE WHERE NAME=@NAME";
+                    cmd.Parameters.AddWithValue("@NAME", Utility.CryptMD5String(name) ?? string.Empty);
+                    cmd.ExecuteNonQuery();
+                    cmd.Connection = null;
                     connection.Close();
                 }
                 catch (Exception ex)
@@ -1022,11 +1022,11 @@ namespace syvelin.Storage
                 {
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
-                    SqliteCommand cmd1 = connection.CreateCommand();
-                    cmd1.CommandText = "DELETE FROM LOCALDBMD5 WHERE SERVER=@SERVER";
-                    cmd1.Parameters.AddWithValue("@SERVER", strSerialServer ?? string.Empty);
-                    cmd1.ExecuteNonQuery();
-                    cmd1.Connection = null;
+                    SqliteCommand cmd = connection.CreateCommand();
+                    cmd.CommandText = "DELETE FROM LOCALDBMD5 WHERE SERVER=@SERVER";
+                    cmd.Parameters.AddWithValue("@SERVER", strSerialServer ?? string.Empty);
+                    cmd.ExecuteNonQuery();
+                    cmd.Connection = null;
                     connection.Close();
                 }
                 catch (Exception ex)
@@ -1072,10 +1072,10 @@ namespace syvelin.Storage
                 {
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
-                    SqliteCommand cmd1 = connection.CreateCommand();
-                    cmd1.CommandText = UI.SQL_CREATE;
-                    cmd1.ExecuteNonQuery();
-                    cmd1.Connection = null;
+                    SqliteCommand cmd = connection.CreateCommand();
+                    cmd.CommandText = UI.SQL_CREATE;
+                    cmd.ExecuteNonQuery();
+                    cmd.Connection = null;
                     connection.Close();
                 }
                 catch (Exception ex)
