@@ -309,25 +309,25 @@ namespace syvelin.Storage
                     // losing rows.
                     var connection = new SqliteConnection("Data Source=" + _S_PATH_DB);
                     connection.Open();
-                    SqliteCommand cmd1 = connection.CreateCommand();
-                    cmd1.CommandText = LocalDbMb5.SQL_CREATE;
-                    cmd1.ExecuteNonQuery();
-                    cmd1.Connection = null;
+                    SqliteCommand createLocalDbMd5 = connection.CreateCommand();
+                    createLocalDbMd5.CommandText = LocalDbMb5.SQL_CREATE;
+                    createLocalDbMd5.ExecuteNonQuery();
+                    createLocalDbMd5.Connection = null;
 
-                    SqliteCommand cmd2 = connection.CreateCommand();
-                    cmd2.CommandText = Login.SQL_CREATE;
-                    cmd2.ExecuteNonQuery();
-                    cmd2.Connection = null;
+                    SqliteCommand createLogin = connection.CreateCommand();
+                    createLogin.CommandText = Login.SQL_CREATE;
+                    createLogin.ExecuteNonQuery();
+                    createLogin.Connection = null;
 
-                    SqliteCommand cmd3 = connection.CreateCommand();
-                    cmd3.CommandText = LoginResources.SQL_CREATE;
-                    cmd3.ExecuteNonQuery();
-                    cmd3.Connection = null;
+                    SqliteCommand createLoginResources = connection.CreateCommand();
+                    createLoginResources.CommandText = LoginResources.SQL_CREATE;
+                    createLoginResources.ExecuteNonQuery();
+                    createLoginResources.Connection = null;
 
-                    SqliteCommand cmd4 = connection.CreateCommand();
-                    cmd4.CommandText = LoginResolve.SQL_CREATE;
-                    cmd4.ExecuteNonQuery();
-                    cmd4.Connection = null;
+                    SqliteCommand createLoginResolve = connection.CreateCommand();
+                    createLoginResolve.CommandText = LoginResolve.SQL_CREATE;
+                    createLoginResolve.ExecuteNonQuery();
+                    createLoginResolve.Connection = null;
 
 
                     // FOR OLD VERSION UPDATE
@@ -336,10 +336,10 @@ namespace syvelin.Storage
                     {
                         // Each ALTER sits in its own try, so a duplicate-column failure on one
                         // does not skip the next. On a current schema all three fail quietly.
-                        SqliteCommand cmd5 = connection.CreateCommand();
-                        cmd5.CommandText = Login.SQL_ALTER_TABLE_NOTIFICATION;
-                        cmd5.ExecuteNonQuery();
-                        cmd5.Connection = null;
+                        SqliteCommand addNotification = connection.CreateCommand();
+                        addNotification.CommandText = Login.SQL_ALTER_TABLE_NOTIFICATION;
+                        addNotification.ExecuteNonQuery();
+                        addNotification.Connection = null;
                     }
                     catch { }
 
@@ -347,10 +347,10 @@ namespace syvelin.Storage
                     // Before add editable condition to server
                     try
                     {
-                        SqliteCommand cmd6 = connection.CreateCommand();
-                        cmd6.CommandText = Login.SQL_ALTER_TABLE_IS_EDITABLE;
-                        cmd6.ExecuteNonQuery();
-                        cmd6.Connection = null;
+                        SqliteCommand addIsEditable = connection.CreateCommand();
+                        addIsEditable.CommandText = Login.SQL_ALTER_TABLE_IS_EDITABLE;
+                        addIsEditable.ExecuteNonQuery();
+                        addIsEditable.Connection = null;
                     }
                     catch { }
 
@@ -358,10 +358,10 @@ namespace syvelin.Storage
                     // Before add auto resolve ip to server
                     try
                     {
-                        SqliteCommand cmd7 = connection.CreateCommand();
-                        cmd7.CommandText = Login.SQL_ALTER_TABLE_AUTORESOLVEIP;
-                        cmd7.ExecuteNonQuery();
-                        cmd7.Connection = null;
+                        SqliteCommand addAutoResolveIP = connection.CreateCommand();
+                        addAutoResolveIP.CommandText = Login.SQL_ALTER_TABLE_AUTORESOLVEIP;
+                        addAutoResolveIP.ExecuteNonQuery();
+                        addAutoResolveIP.Connection = null;
                     }
                     catch { }
 
