@@ -79,17 +79,17 @@ namespace syvelin.Unity
                 {
                     // Box of source pixels around the sample, clamped to the image. Example: pixel
                     // size 2 at x = 10 gives columns 9 to 10, with 11 excluded.
-                    int num_x = (int)Mathf.Max(Mathf.Floor(sourcePixel.x - pixelSize.x * 0.5f), 0);
-                    int num_x2 = (int)Mathf.Min(Mathf.Ceil(sourcePixel.x + pixelSize.x * 0.5f), sourceSize.x);
-                    int num_y = (int)Mathf.Max(Mathf.Floor(sourcePixel.y - pixelSize.y * 0.5f), 0);
-                    int num_y2 = (int)Mathf.Min(Mathf.Ceil(sourcePixel.y + pixelSize.y * 0.5f), sourceSize.y);
+                    int startX = (int)Mathf.Max(Mathf.Floor(sourcePixel.x - pixelSize.x * 0.5f), 0);
+                    int endX = (int)Mathf.Min(Mathf.Ceil(sourcePixel.x + pixelSize.x * 0.5f), sourceSize.x);
+                    int startY = (int)Mathf.Max(Mathf.Floor(sourcePixel.y - pixelSize.y * 0.5f), 0);
+                    int endY = (int)Mathf.Min(Mathf.Ceil(sourcePixel.y + pixelSize.y * 0.5f), sourceSize.y);
 
                     Color outputcolor = new Color();
                     float pixelCount = 0;
 
-                    for (int iterY = num_y; iterY < num_y2; iterY++)
+                    for (int iterY = startY; iterY < endY; iterY++)
                     {
-                        for (int iterX = num_x; iterX < num_x2; iterX++)
+                        for (int iterX = startX; iterX < endX; iterX++)
                         {
                             outputcolor += aSourceColor[(int)(iterY * sourceSize.x + iterX)];
                             pixelCount += 1;
@@ -169,17 +169,17 @@ namespace syvelin.Unity
                 }
                 else if (pFilterMode == ImageFilterMode.Average)
                 {
-                    int num_x = (int)Mathf.Max(Mathf.Floor(sourcePixel.x - pixelSize.x * 0.5f), 0);
-                    int num_x2 = (int)Mathf.Min(Mathf.Ceil(sourcePixel.x + pixelSize.x * 0.5f), sourceSize.x);
-                    int num_y = (int)Mathf.Max(Mathf.Floor(sourcePixel.y - pixelSize.y * 0.5f), 0);
-                    int num_y2 = (int)Mathf.Min(Mathf.Ceil(sourcePixel.y + pixelSize.y * 0.5f), sourceSize.y);
+                    int startX = (int)Mathf.Max(Mathf.Floor(sourcePixel.x - pixelSize.x * 0.5f), 0);
+                    int endX = (int)Mathf.Min(Mathf.Ceil(sourcePixel.x + pixelSize.x * 0.5f), sourceSize.x);
+                    int startY = (int)Mathf.Max(Mathf.Floor(sourcePixel.y - pixelSize.y * 0.5f), 0);
+                    int endY = (int)Mathf.Min(Mathf.Ceil(sourcePixel.y + pixelSize.y * 0.5f), sourceSize.y);
 
                     Color outputcolor = new Color();
                     float pixelCount = 0;
 
-                    for (int iterY = num_y; iterY < num_y2; iterY++)
+                    for (int iterY = startY; iterY < endY; iterY++)
                     {
-                        for (int iterX = num_x; iterX < num_x2; iterX++)
+                        for (int iterX = startX; iterX < endX; iterX++)
                         {
                             outputcolor += aSourceColor[(int)(iterY * sourceSize.x + iterX)];
                             pixelCount += 1;
