@@ -65,15 +65,15 @@ namespace syvelin.Unity
                 {
                     // Fractions used as weights between the four neighbouring pixels. Ceil equals
                     // Floor on whole coordinates, so all four samples then come from one pixel.
-                    float x_diff1 = sourcePixel.x - Mathf.Floor(sourcePixel.x);
-                    float y_diff1 = sourcePixel.y - Mathf.Floor(sourcePixel.y);
+                    float x_fraction = sourcePixel.x - Mathf.Floor(sourcePixel.x);
+                    float y_fraction = sourcePixel.y - Mathf.Floor(sourcePixel.y);
 
                     int index_BL = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Floor(sourcePixel.x));
                     int index_BR = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
                     int index_TL = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Floor(sourcePixel.x));
                     int index_TR = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
 
-                    aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_diff1), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_diff1), y_diff1);
+                    aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_fraction), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_fraction), y_fraction);
                 }
                 else if (pFilterMode == ImageFilterMode.Average)
                 {
@@ -157,15 +157,15 @@ namespace syvelin.Unity
                 }
                 else if (pFilterMode == ImageFilterMode.Biliner)
                 {
-                    float x_diff1 = sourcePixel.x - Mathf.Floor(sourcePixel.x);
-                    float y_diff1 = sourcePixel.y - Mathf.Floor(sourcePixel.y);
+                    float x_fraction = sourcePixel.x - Mathf.Floor(sourcePixel.x);
+                    float y_fraction = sourcePixel.y - Mathf.Floor(sourcePixel.y);
 
                     int index_BL = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Floor(sourcePixel.x));
                     int index_BR = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
                     int index_TL = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Floor(sourcePixel.x));
                     int index_TR = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
 
-                    aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_diff1), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_diff1), y_diff1);
+                    aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_fraction), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_fraction), y_fraction);
                 }
                 else if (pFilterMode == ImageFilterMode.Average)
                 {
