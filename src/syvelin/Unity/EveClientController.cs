@@ -921,14 +921,14 @@ namespace syvelin.Unity
             try
             {
                 GetJalrovexServerData(m_serverSerial);
-                Setting.LocalDbMb5 ldm5 = Setting.LoadLocalDbMd5(m_serverSerial);
-                if (null == ldm5)
+                Setting.LocalDbMb5 localDbMd5 = Setting.LoadLocalDbMd5(m_serverSerial);
+                if (null == localDbMd5)
                 {
                     if (m_syncDb)
                         query_download_db();
                 }
-                else if (!m_clientDbMd5.Equals(ldm5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
-                    m_clientDbMd5 = ldm5.MD5;
+                else if (!m_clientDbMd5.Equals(localDbMd5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
+                    m_clientDbMd5 = localDbMd5.MD5;
             }
             catch (Exception ex)
             {
@@ -952,8 +952,8 @@ namespace syvelin.Unity
         {
             try
             {
-                Setting.LocalDbMb5 ldm5 = Setting.LoadLocalDbMd5(m_serverSerial);
-                if (null == ldm5)
+                Setting.LocalDbMb5 localDbMd5 = Setting.LoadLocalDbMd5(m_serverSerial);
+                if (null == localDbMd5)
                 {
                     if (m_syncDb)
                         query_download_db();
@@ -961,10 +961,10 @@ namespace syvelin.Unity
                 }
                 // The client MD5 is taken from the stored record so the download request can send
                 // what the client already holds.
-                if (!m_clientDbMd5.Equals(ldm5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
-                    m_clientDbMd5 = ldm5.MD5;
+                if (!m_clientDbMd5.Equals(localDbMd5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
+                    m_clientDbMd5 = localDbMd5.MD5;
 
-                if (!m_serverDbMd5.Equals(ldm5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
+                if (!m_serverDbMd5.Equals(localDbMd5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
                 {
                     if (m_syncDb)
                         query_download_db();
