@@ -448,9 +448,9 @@ namespace syvelin
 
             // Show
             //-------------------------------------------------
-            var pos2 = m_show.transform.position;
-            pos2.x = pos2.x - m_options.transform.position.x;
-            m_show.transform.position = pos2;
+            var showPosition = m_show.transform.position;
+            showPosition.x = showPosition.x - m_options.transform.position.x;
+            m_show.transform.position = showPosition;
 
             m_options.onClick.AddListener(onShow);
 
