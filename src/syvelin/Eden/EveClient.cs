@@ -307,16 +307,16 @@ public class EveClient : IEveClientController
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response)
           {
-            String tmpSerial = iFrame.GetAsString();
+            String receivedSerial = iFrame.GetAsString();
             // The serial is checked before it is stored, so m_serverSerial never holds a value
             // that could leave the working directory when joined into a path.
-            if (!is_file_name(tmpSerial))
+            if (!is_file_name(receivedSerial))
               throw new syvelinException(EError.Failed, "Invalid server serial");
             // The change handler runs only when the serial differs. Repeated responses with the
             // same serial trigger no reload or download.
-            if (tmpSerial != m_serverSerial) 
+            if (receivedSerial != m_serverSerial) 
             {
-              m_serverSerial = tmpSerial;
+              m_serverSerial = receivedSerial;
               _onSerialServerChanged();
             }
           }
