@@ -340,13 +340,13 @@ public class EveClient : IEveClientController
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response)
           {
-            String tmpMd5Server = iFrame.GetAsString();
+            String receivedDbMd5 = iFrame.GetAsString();
             // A new checksum starts the database comparison in _onServerDbMd5Changed. An unchanged
             // checksum means the cached scene is still valid, so the reconnect callback is raised
             // instead of reloading.
-            if (tmpMd5Server != m_serverDbMd5)
+            if (receivedDbMd5 != m_serverDbMd5)
             {
-              m_serverDbMd5 = tmpMd5Server;
+              m_serverDbMd5 = receivedDbMd5;
               _onServerDbMd5Changed();
             }
             else{
