@@ -170,7 +170,7 @@ namespace syvelin.Eden
                 {
                     Console.WriteLine("Model send "+eState+" before was "+m_value);
                     // Read before m_value is overwritten: true when recording is now ending.
-                    bool tmpForCompatibility = m_value == ESceneRecorderState.Recording;
+                    bool wasRecording = m_value == ESceneRecorderState.Recording;
                     m_value = eState;
                     m_isWaitingResponse = true;
 
@@ -181,7 +181,7 @@ namespace syvelin.Eden
 
                     // Entering or leaving Recording gets no reply from the controller, so a
                     // controller-side change is reported here and the pending flag is cleared.
-                    if (m_value == ESceneRecorderState.Recording || tmpForCompatibility)
+                    if (m_value == ESceneRecorderState.Recording || wasRecording)
                     {
                         Console.WriteLine("Eve response Recording for forward compatibilities");
                         m_isWaitingResponse = false;
