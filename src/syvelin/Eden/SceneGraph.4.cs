@@ -578,8 +578,8 @@ namespace syvelin.Eden
                     UInt32[] ids = m_timers.GetAllTimersWeekIDs();
                     for (int i = 0; i < ids.Length; i++)
                     {
-                        bool dummyObj;
-                        if(m_watingTimerResponse.TryGetValue(ids[i],out dummyObj))
+                        bool isWaiting;
+                        if(m_watingTimerResponse.TryGetValue(ids[i],out isWaiting))
                         {
                             Console.WriteLine(ids[i] + " already added");                            
                         }
