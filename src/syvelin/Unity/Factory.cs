@@ -489,8 +489,7 @@ namespace syvelin.Unity
                 layer = layerID,
                 transform = { parent = parent }
             };
-            syvelinGui3dImage360Pro image = container.AddComponent<syvelinGui3dImage360Pro>();
-            return image;
+            return container.AddComponent<syvelinGui3dImage360Pro>();
         }
 
         public static syvelinGui3dCanvasPro CreateCanvas(Transform parent, int layerID)
