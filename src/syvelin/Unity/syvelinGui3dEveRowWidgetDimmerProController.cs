@@ -273,18 +273,18 @@ namespace syvelin.Unity
                         syvelin.Unity.Gui.System.ShowOverlayCamera(false, false, null);
 
 
-                        Vector3 _ciao = _baseItem.item.transform.position;
+                        Vector3 _corner = _baseItem.item.transform.position;
                         // Anchor on the bottom-right corner (x + w/2, y - h/2, world units) so the
                         // shrink below keeps that corner fixed; e.g. width 3 at x 0 gives corner
                         // 1.5, then width 1 puts the new centre at 1.0.
-                        _ciao = new Vector3(_ciao.x + (_baseItem.item.size.x / 2) * _baseItem.item.transform.lossyScale.x, _ciao.y - (_baseItem.item.size.y / 2) * _baseItem.item.transform.lossyScale.y);
+                        _corner = new Vector3(_corner.x + (_baseItem.item.size.x / 2) * _baseItem.item.transform.lossyScale.x, _corner.y - (_baseItem.item.size.y / 2) * _baseItem.item.transform.lossyScale.y);
                         // Divide by 3 to undo the long-press enlargement, which multiplies the
                         // width by 3; changing one factor without the other makes the icon drift
                         // in size.
                         _baseItem.item.size = new Vector3(_baseItem.item.size.x / 3, _baseItem.item.size.y);
                         // Pushes z back by 0.1, the reverse of the -0.1 applied when the control
                         // was enlarged.
-                        _baseItem.item.transform.position = new Vector3(_ciao.x - (_baseItem.item.size.x / 2) * _baseItem.item.transform.lossyScale.x, _ciao.y + (_baseItem.item.size.y / 2) * _baseItem.item.transform.lossyScale.y, _baseItem.item.transform.position.z+0.1f);
+                        _baseItem.item.transform.position = new Vector3(_corner.x - (_baseItem.item.size.x / 2) * _baseItem.item.transform.lossyScale.x, _corner.y + (_baseItem.item.size.y / 2) * _baseItem.item.transform.lossyScale.y, _baseItem.item.transform.position.z+0.1f);
                         _baseItem.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.IconStyle;
                         _editMode = false;
                         update_presentation();
@@ -325,12 +325,12 @@ namespace syvelin.Unity
                 {
                     if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.IconStyle)
                     {
-                        Vector3 _ciao = _baseItem.item.transform.position;
+                        Vector3 _corner = _baseItem.item.transform.position;
                         // Same bottom-right corner anchor as the close handler, so enlarging and
                         // shrinking are mirror images.
-                        _ciao = new Vector3(_ciao.x + (_baseItem.item.size.x / 2) * _baseItem.item.transform.lossyScale.x, _ciao.y - (_baseItem.item.size.y / 2) * _baseItem.item.transform.lossyScale.y);
+                        _corner = new Vector3(_corner.x + (_baseItem.item.size.x / 2) * _baseItem.item.transform.lossyScale.x, _corner.y - (_baseItem.item.size.y / 2) * _baseItem.item.transform.lossyScale.y);
                         _baseItem.item.size = new Vector3(_baseItem.item.size.x * 3, _baseItem.item.size.y);
-                        _baseItem.item.transform.position = new Vector3(_ciao.x - (_baseItem.item.size.x / 2) * _baseItem.item.transform.lossyScale.x, _ciao.y + (_baseItem.item.size.y / 2) * _baseItem.item.transform.lossyScale.y, _baseItem.item.transform.position.z-0.1f);
+                        _baseItem.item.transform.position = new Vector3(_corner.x - (_baseItem.item.size.x / 2) * _baseItem.item.transform.lossyScale.x, _corner.y + (_baseItem.item.size.y / 2) * _baseItem.item.transform.lossyScale.y, _baseItem.item.transform.position.z-0.1f);
                         if (_switch.item.isActive)
                         {
                             _switch.item.isActive = false;
