@@ -477,16 +477,16 @@ namespace syvelin.Unity
                 // 10. An unset rate (-1) falls back to 5, giving (5/60)*5, which truncates to 0.
                 this.m_maxFramesPerUpdate = (ushort)((tf / 60) * 5);
                 ushort framesProceeded = 0;
-                IEveEvent evEadv = m_eve.DequeueEvent();
-                while (evEadv != null)
+                IEveEvent eveEvent = m_eve.DequeueEvent();
+                while (eveEvent != null)
                 {
-                    switch (evEadv.eType)
+                    switch (eveEvent.eType)
                     {
-                        case EveEvent.EType.Frame: process_frame(evEadv.eventFrame.frame); break;
-                        case EveEvent.EType.Completed: process_connection_completed(evEadv.eventCompleted.eState, evEadv.eventCompleted.data); break;
-                        case EveEvent.EType.DownloadConfiguration: process_download_db(evEadv.eventDownloadConfiguration.downloadData); break;
+                        case EveEvent.EType.Frame: process_frame(eveEvent.eventFrame.frame); break;
+                        case EveEvent.EType.Completed: process_connection_completed(eveEvent.eventCompleted.eState, eveEvent.eventCompleted.data); break;
+                        case EveEvent.EType.DownloadConfiguration: process_download_db(eveEvent.eventDownloadConfiguration.downloadData); break;
                         case EveEvent.EType.Reconnect: process_reconnect(); break;
-                        case EveEvent.EType.Error: process_error(evEadv.eventError); break;
+                        case EveEvent.EType.Error: process_error(eveEvent.eventError); break;
                     }
                     // The counter is bumped before the cap is checked, so at least one event is
                     // handled per Update even when the cap is 0. Events left over stay queued for
@@ -494,7 +494,7 @@ namespace syvelin.Unity
                     framesProceeded++;
                     if (framesProceeded >= m_maxFramesPerUpdate)
                         break;
-                    evEadv = m_eve.DequeueEvent();
+                    eveEvent = m_eve.DequeueEvent();
                 }
 
                 ICloudEveInfo dqCloud = m_eveConnector.DequeueCloudEvent();
