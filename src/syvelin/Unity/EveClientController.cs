@@ -501,12 +501,12 @@ namespace syvelin.Unity
                 if (dqCloud != null)
                     onCloudEveInfo(dqCloud);
 
-                string dqEqunitEve = m_eveConnector.DequeueEveConnectionEvent();
-                if (dqEqunitEve != null)
+                string dqEveAddress = m_eveConnector.DequeueEveConnectionEvent();
+                if (dqEveAddress != null)
                 {
-                    if (dqEqunitEve != "0.0.0.0")
+                    if (dqEveAddress != "0.0.0.0")
                     {
-                        onBestEveAddressInfo(dqEqunitEve);
+                        onBestEveAddressInfo(dqEveAddress);
                         m_smReconnectionEvent.enable = false;
                         m_smReconnectionEvent.Reset();
                     }
