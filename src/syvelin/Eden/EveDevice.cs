@@ -239,7 +239,7 @@ namespace syvelin.Eden
         private static Thread th_receive = null;
         private static Thread th_sender = null;
         // Поток работает, пока true
-        private static bool stop = false;
+        private static bool running = false;
 
         // Where the search is sent (the broadcast address of the local network) and the local port
         // the answers come back to; a host or test may point them elsewhere.
@@ -255,7 +255,7 @@ namespace syvelin.Eden
             try
             {
                 Stop();
-                stop = true;
+                running = true;
 
                 m_queueEvents = new Queue<IEveEvent>();
 
@@ -282,7 +282,7 @@ namespace syvelin.Eden
             try
             {
                 // Thread.Abort does nothing on .NET: the threads end when they see the flag.
-                stop = false;
+                running = false;
                 // Убиваем поток
                 if (th_receive != null)
                 {
@@ -355,7 +355,7 @@ namespace syvelin.Eden
             // тут нужно присваивать 0 (!), иначе, получение пустой строки!
             System.Net.IPEndPoint broad = new System.Net.IPEndPoint(0, 0);
             // Пока поток работает
-            while (stop)
+            while (running)
             {
                 // Это важный блок.... здесь Будет Получение данных, Приём пакетов...
                 try
@@ -401,7 +401,7 @@ namespace syvelin.Eden
         private static void thread_sender()
         {
             // Пока поток работает
-            while (stop)
+            while (running)
             {
                 try
                 {
