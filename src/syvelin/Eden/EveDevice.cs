@@ -353,7 +353,7 @@ namespace syvelin.Eden
         private static void thread_receive()
         {
             // тут нужно присваивать 0 (!), иначе, получение пустой строки!
-            System.Net.IPEndPoint broad = new System.Net.IPEndPoint(0, 0);
+            System.Net.IPEndPoint sender = new System.Net.IPEndPoint(0, 0);
             // Пока поток работает
             while (running)
             {
@@ -362,7 +362,7 @@ namespace syvelin.Eden
                 {
                     if (udpClient != null)
                     {
-                        byte[] data = udpClient.Receive(ref broad);
+                        byte[] data = udpClient.Receive(ref sender);
                         if (data != null)
                         {
                             if (data.Length > 0)
@@ -379,7 +379,7 @@ namespace syvelin.Eden
                                             {
                                                 if (aStr[0] == "eve-kore-wa-desu")
                                                 {
-                                                    m_queueEvents.Enqueue(new EveEventFound(broad.Address.ToString(), aStr[1], aStr[2], aStr[3]));
+                                                    m_queueEvents.Enqueue(new EveEventFound(sender.Address.ToString(), aStr[1], aStr[2], aStr[3]));
                                                 }
                                             }
                                         }
