@@ -63,7 +63,7 @@ namespace syvelin
 	public class syvelinAnimatorPosition : syvelinIAnimatorPosition
 	{
 		syvelinAnimatorEase.EType m_eType;
-		Transform m_t = null;
+		Transform m_transform = null;
 		float m_duration = 1.0f;
 		float m_delta = 0.0f;
 		Vector3 _start = Vector3.zero, _end = Vector3.zero;
@@ -130,12 +130,12 @@ namespace syvelin
 		{
 			get
 			{
-				return m_t;
+				return m_transform;
 			}
 			
 			set
 			{
-				m_t = value;
+				m_transform = value;
 			}
 		}
 		
@@ -251,7 +251,7 @@ namespace syvelin
 					while(m_delta <= 1)
 					{
 						m_delta += Time.deltaTime / m_duration;
-						m_t.position = Vector3.Lerp( _start , _end , syvelinAnimatorEase.OutExpo(0, 1, m_delta) );
+						m_transform.position = Vector3.Lerp( _start , _end , syvelinAnimatorEase.OutExpo(0, 1, m_delta) );
 
 						if( _onUpdateCallback != null )
 							_onUpdateCallback(this);
