@@ -307,16 +307,16 @@ public class EveClient : IEveClientController
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response)
           {
-            String tmpSerial = iFrame.GetAsString();
+            String receivedSerial = iFrame.GetAsString();
             // The serial is checked before it is stored, so m_serverSerial never holds a value
             // that could leave the working directory when joined into a path.
-            if (!is_file_name(tmpSerial))
+            if (!is_file_name(receivedSerial))
               throw new syvelinException(EError.Failed, "Invalid server serial");
             // The change handler runs only when the serial differs. Repeated responses with the
             // same serial trigger no reload or download.
-            if (tmpSerial != m_serverSerial) 
+            if (receivedSerial != m_serverSerial) 
             {
-              m_serverSerial = tmpSerial;
+              m_serverSerial = receivedSerial;
               _onSerialServerChanged();
             }
           }
@@ -340,13 +340,13 @@ public class EveClient : IEveClientController
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response)
           {
-            String tmpMd5Server = iFrame.GetAsString();
+            String receivedDbMd5 = iFrame.GetAsString();
             // A new checksum starts the database comparison in _onServerDbMd5Changed. An unchanged
             // checksum means the cached scene is still valid, so the reconnect callback is raised
             // instead of reloading.
-            if (tmpMd5Server != m_serverDbMd5)
+            if (receivedDbMd5 != m_serverDbMd5)
             {
-              m_serverDbMd5 = tmpMd5Server;
+              m_serverDbMd5 = receivedDbMd5;
               _onServerDbMd5Changed();
             }
             else{
@@ -1133,9 +1133,8 @@ public class EveClient : IEveClientController
         {
           SceneGraph.Switch o = node as SceneGraph.Switch;
           uint uid = 0;
-          // The value is cast to a byte, so only its low 8 bits are sent.
           if(UInt32.TryParse(o.reference, out uid))
-            eve.SendParameterValueAsByte(uid, (byte)o.value);
+            eve.SendParameterValueAsByte(uid, o.value);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.Pulse:
@@ -1143,7 +1142,7 @@ public class EveClient : IEveClientController
           SceneGraph.Pulse o = node as SceneGraph.Pulse;
           uint uid = 0;
           if(UInt32.TryParse(o.reference, out uid))
-            eve.SendParameterValueAsByte(uid, (byte)o.value);
+            eve.SendParameterValueAsByte(uid, o.value);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.Lock:
@@ -1151,7 +1150,7 @@ public class EveClient : IEveClientController
           SceneGraph.Lock o = node as SceneGraph.Lock;
           uint uid = 0;
           if(UInt32.TryParse(o.reference, out uid))
-            eve.SendParameterValueAsByte(uid, (byte)o.value);
+            eve.SendParameterValueAsByte(uid, o.value);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.Shutter:
@@ -1240,19 +1239,19 @@ public class EveClient : IEveClientController
           SceneGraph.Seeker o = node as SceneGraph.Seeker;
           uint uid = 0;
           string sRef = "";
-          byte val = 0;
+          byte playValue = 0;
 
           // The seeker sends play (1) or stop (0) to its previous or next target. Any other value
           // leaves sRef empty, the parse fails, and nothing is sent.
           switch(o.value)
           {
-          case SceneGraph.ESeekerValue.PrevPlay: sRef = o.prev.reference; val = 1; break;
-          case SceneGraph.ESeekerValue.PrevStop: sRef = o.prev.reference; val = 0; break;
-          case SceneGraph.ESeekerValue.NextPlay: sRef = o.next.reference; val = 1; break;
-          case SceneGraph.ESeekerValue.NextStop: sRef = o.next.reference; val = 0; break;
+          case SceneGraph.ESeekerValue.PrevPlay: sRef = o.prev.reference; playValue = 1; break;
+          case SceneGraph.ESeekerValue.PrevStop: sRef = o.prev.reference; playValue = 0; break;
+          case SceneGraph.ESeekerValue.NextPlay: sRef = o.next.reference; playValue = 1; break;
+          case SceneGraph.ESeekerValue.NextStop: sRef = o.next.reference; playValue = 0; break;
           }
           if(UInt32.TryParse(sRef, out uid))
-            eve.SendParameterValueAsByte(uid, val);
+            eve.SendParameterValueAsByte(uid, playValue);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.DatePicker:
@@ -1346,8 +1345,7 @@ public class EveClient : IEveClientController
           uid = 0;
           if(UInt32.TryParse(o.intensity.reference, out uid) && o.lastChanger is SceneGraph.Slider)
           {
-            Single val = o.GetIntensityValue();
-            eve.SendParameterValueAsFloat(uid, val);
+            eve.SendParameterValueAsFloat(uid, o.GetIntensityValue());
           }
           break;
         }

@@ -477,16 +477,16 @@ namespace syvelin.Unity
                 // 10. An unset rate (-1) falls back to 5, giving (5/60)*5, which truncates to 0.
                 this.m_maxFramesPerUpdate = (ushort)((tf / 60) * 5);
                 ushort framesProceeded = 0;
-                IEveEvent evEadv = m_eve.DequeueEvent();
-                while (evEadv != null)
+                IEveEvent eveEvent = m_eve.DequeueEvent();
+                while (eveEvent != null)
                 {
-                    switch (evEadv.eType)
+                    switch (eveEvent.eType)
                     {
-                        case EveEvent.EType.Frame: process_frame(evEadv.eventFrame.frame); break;
-                        case EveEvent.EType.Completed: process_connection_completed(evEadv.eventCompleted.eState, evEadv.eventCompleted.data); break;
-                        case EveEvent.EType.DownloadConfiguration: process_download_db(evEadv.eventDownloadConfiguration.downloadData); break;
+                        case EveEvent.EType.Frame: process_frame(eveEvent.eventFrame.frame); break;
+                        case EveEvent.EType.Completed: process_connection_completed(eveEvent.eventCompleted.eState, eveEvent.eventCompleted.data); break;
+                        case EveEvent.EType.DownloadConfiguration: process_download_db(eveEvent.eventDownloadConfiguration.downloadData); break;
                         case EveEvent.EType.Reconnect: process_reconnect(); break;
-                        case EveEvent.EType.Error: process_error(evEadv.eventError); break;
+                        case EveEvent.EType.Error: process_error(eveEvent.eventError); break;
                     }
                     // The counter is bumped before the cap is checked, so at least one event is
                     // handled per Update even when the cap is 0. Events left over stay queued for
@@ -494,19 +494,19 @@ namespace syvelin.Unity
                     framesProceeded++;
                     if (framesProceeded >= m_maxFramesPerUpdate)
                         break;
-                    evEadv = m_eve.DequeueEvent();
+                    eveEvent = m_eve.DequeueEvent();
                 }
 
                 ICloudEveInfo dqCloud = m_eveConnector.DequeueCloudEvent();
                 if (dqCloud != null)
                     onCloudEveInfo(dqCloud);
 
-                string dqEqunitEve = m_eveConnector.DequeueEveConnectionEvent();
-                if (dqEqunitEve != null)
+                string dqEveAddress = m_eveConnector.DequeueEveConnectionEvent();
+                if (dqEveAddress != null)
                 {
-                    if (dqEqunitEve != "0.0.0.0")
+                    if (dqEveAddress != "0.0.0.0")
                     {
-                        onBestEveAddressInfo(dqEqunitEve);
+                        onBestEveAddressInfo(dqEveAddress);
                         m_smReconnectionEvent.enable = false;
                         m_smReconnectionEvent.Reset();
                     }
@@ -921,14 +921,14 @@ namespace syvelin.Unity
             try
             {
                 GetJalrovexServerData(m_serverSerial);
-                Setting.LocalDbMb5 ldm5 = Setting.LoadLocalDbMd5(m_serverSerial);
-                if (null == ldm5)
+                Setting.LocalDbMb5 localDbMd5 = Setting.LoadLocalDbMd5(m_serverSerial);
+                if (null == localDbMd5)
                 {
                     if (m_syncDb)
                         query_download_db();
                 }
-                else if (!m_clientDbMd5.Equals(ldm5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
-                    m_clientDbMd5 = ldm5.MD5;
+                else if (!m_clientDbMd5.Equals(localDbMd5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
+                    m_clientDbMd5 = localDbMd5.MD5;
             }
             catch (Exception ex)
             {
@@ -952,8 +952,8 @@ namespace syvelin.Unity
         {
             try
             {
-                Setting.LocalDbMb5 ldm5 = Setting.LoadLocalDbMd5(m_serverSerial);
-                if (null == ldm5)
+                Setting.LocalDbMb5 localDbMd5 = Setting.LoadLocalDbMd5(m_serverSerial);
+                if (null == localDbMd5)
                 {
                     if (m_syncDb)
                         query_download_db();
@@ -961,10 +961,10 @@ namespace syvelin.Unity
                 }
                 // The client MD5 is taken from the stored record so the download request can send
                 // what the client already holds.
-                if (!m_clientDbMd5.Equals(ldm5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
-                    m_clientDbMd5 = ldm5.MD5;
+                if (!m_clientDbMd5.Equals(localDbMd5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
+                    m_clientDbMd5 = localDbMd5.MD5;
 
-                if (!m_serverDbMd5.Equals(ldm5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
+                if (!m_serverDbMd5.Equals(localDbMd5.MD5, StringComparison.CurrentCultureIgnoreCase)) // not equal
                 {
                     if (m_syncDb)
                         query_download_db();

@@ -201,7 +201,7 @@ namespace syvelin.Unity
                     normals[index] = -Vector3.forward;
                     // Vertices lie in x 0..w and y 0..-h, and uv maps them to 0..1 with top-left
                     // at (0,1).
-                    uv[index] = new Vector2(vertices[index].x / (float)w, 1 -vertices[index].y/ -((float)h));
+                    uv[index] = new Vector2(vertices[index].x / w, 1 -vertices[index].y/ -h);
                     colors[index] = Color.white;
                     index += 1;
                 }
@@ -224,7 +224,7 @@ namespace syvelin.Unity
                     vertices[index] = new Vector3(Mathf.Sin(angle) * radius + (w - radius),
                         Mathf.Cos(angle) * radius - radius, 0);
                     normals[index] = -Vector3.forward;
-                    uv[index] = new Vector2(vertices[index].x / (float)w, 1 - vertices[index].y / -((float)h));
+                    uv[index] = new Vector2(vertices[index].x / w, 1 - vertices[index].y / -h);
                     colors[index] = Color.white;
                     index += 1;
                 }
@@ -246,9 +246,9 @@ namespace syvelin.Unity
                     var angle = startAngle + i * deltaAngle;
                     vertices[index] = new Vector3(Mathf.Sin(angle) * radius + (w - radius), Mathf.Cos(angle) * radius - (h - radius), 0);
                     normals[index] = -Vector3.forward;
-                    uv[index] = new Vector2(vertices[index].x / (float)w,
+                    uv[index] = new Vector2(vertices[index].x / w,
                         1 - 
-                        (-vertices[index].y / (float)h));
+                        (-vertices[index].y / h));
                     colors[index] = Color.white;
                     index += 1;
                 }
@@ -270,7 +270,7 @@ namespace syvelin.Unity
                     var angle = startAngle + i * deltaAngle;
                     vertices[index] = new Vector3(Mathf.Sin(angle) * radius + radius, Mathf.Cos(angle) * radius - (h - radius), 0);
                     normals[index] = -Vector3.forward;
-                    uv[index] = new Vector2(vertices[index].x / (float)w, 1 - (-vertices[index].y / (float)h));
+                    uv[index] = new Vector2(vertices[index].x / w, 1 - (-vertices[index].y / h));
                     colors[index] = Color.white;
                     index += 1;
                 }
@@ -459,16 +459,16 @@ namespace syvelin.Unity
                     break;
             }
             int index = 0;
-            float tmpW = w;
-            float tmpH = h;
+            float ringW = w;
+            float ringH = h;
             // For an inner border the first ring uses radius + thickness, so its corners stay
             // concentric with the inner ring built later at radius.
-            var tmpRadius = bInner? radius + thickness : radius;
+            var ringRadius = bInner? radius + thickness : radius;
             
             var halfPI = (Mathf.PI * 0.5f);
             float deltaAngle = halfPI / (steps - 1);
             var startAngle = -halfPI;
-            Vector2 center = new Vector2(tmpRadius,-tmpRadius);
+            Vector2 center = new Vector2(ringRadius,-ringRadius);
             
             
             if ((corners & 1) == 1)
@@ -476,8 +476,8 @@ namespace syvelin.Unity
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
@@ -487,152 +487,152 @@ namespace syvelin.Unity
                 index++;
             }
 
-            center.x = tmpW - tmpRadius;
+            center.x = ringW - ringRadius;
             startAngle += halfPI;
             if ((corners & 2) == 2)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpW, 0);
+                vertices[index] = new Vector3(ringW, 0);
                 index++;
             }
 
-            center.y = -(tmpH - tmpRadius);
+            center.y = -(ringH - ringRadius);
             startAngle += halfPI;
             if ((corners & 4) == 4)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpW, -tmpH);
+                vertices[index] = new Vector3(ringW, -ringH);
                 index++;
             }
 
-            center.x = tmpRadius;
+            center.x = ringRadius;
             startAngle += halfPI;
             if ((corners & 8) == 8)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(0, -tmpH);
+                vertices[index] = new Vector3(0, -ringH);
                 index++;
 
             }
 
-            var tmpOffset = 0f;
+            var ringOffset = 0f;
             // The second ring is offset by thickness: inward and smaller for bInner, outward and
-            // larger otherwise. tmpOffset moves its corner centres by the same amount.
+            // larger otherwise. ringOffset moves its corner centres by the same amount.
             if(bInner)
             {
-                tmpRadius = radius;
-                tmpW = w - thickness * 2;
-                tmpH = h - thickness * 2;
-                tmpOffset = thickness;
+                ringRadius = radius;
+                ringW = w - thickness * 2;
+                ringH = h - thickness * 2;
+                ringOffset = thickness;
             }
             else
             {
-                tmpRadius = radius + thickness;
-                tmpW = w + thickness * 2;
-                tmpH = h + thickness * 2;
-                tmpOffset = -thickness;
+                ringRadius = radius + thickness;
+                ringW = w + thickness * 2;
+                ringH = h + thickness * 2;
+                ringOffset = -thickness;
             }
             startAngle = -halfPI;
-            center.x = tmpRadius + tmpOffset;
-            center.y = -(tmpRadius + tmpOffset);
+            center.x = ringRadius + ringOffset;
+            center.y = -(ringRadius + ringOffset);
             if ((corners & 1) == 1)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpOffset, -tmpOffset);
+                vertices[index] = new Vector3(ringOffset, -ringOffset);
                 index++;
             }
             
-            center.x = tmpW - tmpRadius + tmpOffset;
+            center.x = ringW - ringRadius + ringOffset;
             startAngle += halfPI;
             if ((corners & 2) == 2)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpW + tmpOffset,-tmpOffset);
+                vertices[index] = new Vector3(ringW + ringOffset,-ringOffset);
                 index++;
             }
-            center.y = -(tmpH - tmpRadius + tmpOffset);
+            center.y = -(ringH - ringRadius + ringOffset);
             startAngle += halfPI;
             if ((corners & 4) == 4)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpW + tmpOffset,-(tmpH + tmpOffset));
+                vertices[index] = new Vector3(ringW + ringOffset,-(ringH + ringOffset));
                 index++;
             }
 
-            center.x = tmpRadius + tmpOffset;
+            center.x = ringRadius + ringOffset;
             startAngle += halfPI;
             if ((corners & 8) == 8)
             {
                 for (int i = 0; i < steps; ++i)
                 {
                     var angle = startAngle + deltaAngle * i;
-                    vertices[index] = new Vector3(Mathf.Sin(angle) * tmpRadius + center.x,
-                        Mathf.Cos(angle) * tmpRadius + center.y);
+                    vertices[index] = new Vector3(Mathf.Sin(angle) * ringRadius + center.x,
+                        Mathf.Cos(angle) * ringRadius + center.y);
                     index++;
                 }
             }
             else
             {
-                vertices[index] = new Vector3(tmpOffset,-(tmpH + tmpOffset));
+                vertices[index] = new Vector3(ringOffset,-(ringH + ringOffset));
                 index ++;
             }
             
             int refIndex = lineVertCount;
-            int refIndex2 = 0;
+            int triangleIndex = 0;
             // The two branches wind their quads in opposite vertex order. Each stays front-facing
             // for the -forward normal, since the rings trade inner and outer places between the
             // cases.
@@ -640,64 +640,64 @@ namespace syvelin.Unity
             {
                 for (int i = 0; i < lineVertCount-1; ++i)
                 {
-                    triangles[refIndex2] = i;
-                    refIndex2++;
-                    triangles[refIndex2] = i + 1;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex;
-                    refIndex2++;
-                    triangles[refIndex2] = i + 1;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex +1;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex;
-                    refIndex2++;
+                    triangles[triangleIndex] = i;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i + 1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i + 1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex +1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex;
+                    triangleIndex++;
                     refIndex++;
                 }
                 // The closing quad joins the last outline point back to point 0 on both rings.
-                triangles[refIndex2] = lineVertCount - 1;
-                refIndex2++;
-                triangles[refIndex2] = 0;
-                refIndex2++;
-                triangles[refIndex2] = refIndex;
-                refIndex2++;
+                triangles[triangleIndex] = lineVertCount - 1;
+                triangleIndex++;
+                triangles[triangleIndex] = 0;
+                triangleIndex++;
+                triangles[triangleIndex] = refIndex;
+                triangleIndex++;
 
-                triangles[refIndex2] = 0;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount;
-                refIndex2++;
-                triangles[refIndex2] = refIndex;
+                triangles[triangleIndex] = 0;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount;
+                triangleIndex++;
+                triangles[triangleIndex] = refIndex;
             }
             else
             {
                 for (int i = 0; i < lineVertCount-1; ++i)
                 {
-                    triangles[refIndex2] = refIndex;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex + 1;
-                    refIndex2++;
-                    triangles[refIndex2] = i;
-                    refIndex2++;
-                    triangles[refIndex2] = i + 1;
-                    refIndex2++;
-                    triangles[refIndex2] = i;
-                    refIndex2++;
-                    triangles[refIndex2] = refIndex +1;
-                    refIndex2++;
+                    triangles[triangleIndex] = refIndex;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex + 1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i + 1;
+                    triangleIndex++;
+                    triangles[triangleIndex] = i;
+                    triangleIndex++;
+                    triangles[triangleIndex] = refIndex +1;
+                    triangleIndex++;
                     refIndex++;
                 }
-                triangles[refIndex2] = refIndex;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount-1;
-                refIndex2++;
+                triangles[triangleIndex] = refIndex;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount-1;
+                triangleIndex++;
 
-                triangles[refIndex2] = 0;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount - 1;
-                refIndex2++;
-                triangles[refIndex2] = lineVertCount;
+                triangles[triangleIndex] = 0;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount - 1;
+                triangleIndex++;
+                triangles[triangleIndex] = lineVertCount;
             }
 
             // UV goes 0/1 across the outline in pairs and v is 0 on the first ring and 1 on the
@@ -757,14 +757,14 @@ namespace syvelin.Unity
                 currentX += lineWidth;
                 vertices[i + 1] = new Vector3(currentX, 0);
                 vertices[i + 3] = new Vector3(currentX, -h);
-                uv[i] = new Vector2(vertices[i].x / (float)w,
-                        vertices[i].y / (float)h);
-                uv[i + 1] = new Vector2(vertices[i + 1].x / (float)w,
-                    vertices[i + 1].y / (float)h);
-                uv[i + 2] = new Vector2(vertices[i + 2].x / (float)w,
-                    vertices[i + 2].y / (float)h);
-                uv[i + 3] = new Vector2(vertices[i + 3].x / (float)w,
-                    vertices[i + 3].y / (float)h);
+                uv[i] = new Vector2(vertices[i].x / w,
+                        vertices[i].y / h);
+                uv[i + 1] = new Vector2(vertices[i + 1].x / w,
+                    vertices[i + 1].y / h);
+                uv[i + 2] = new Vector2(vertices[i + 2].x / w,
+                    vertices[i + 2].y / h);
+                uv[i + 3] = new Vector2(vertices[i + 3].x / w,
+                    vertices[i + 3].y / h);
                 index++;
             }
             index = 0;
@@ -1522,17 +1522,17 @@ namespace syvelin.Unity
                     uv[i - 1].x = 1f;
                 prevX = v.x;
 
-                Vector2 tmpUV;
+                Vector2 vertexUV;
                 // Atan2(x, z) divided by -2*pi maps longitude to -0.5..0.5, and negative values
                 // are wrapped into 0..1. For example, a point on -x gives Atan2(-1, 0) = -pi/2, so
                 // u = 0.25.
-                tmpUV.x = (Mathf.Atan2(v.x, v.z) / (-2f * Mathf.PI));
-                if (tmpUV.x < 0f)
-                    tmpUV.x += 1f;
+                vertexUV.x = (Mathf.Atan2(v.x, v.z) / (-2f * Mathf.PI));
+                if (vertexUV.x < 0f)
+                    vertexUV.x += 1f;
                 // Latitude maps to v in 0..1: the south pole gives Asin(-1)/pi + 0.5 = 0, and the
                 // equator gives 0.5.
-                tmpUV.y = ((Mathf.Asin(v.y) / Mathf.PI) + 0.5f);
-                uv[i] = tmpUV;
+                vertexUV.y = ((Mathf.Asin(v.y) / Mathf.PI) + 0.5f);
+                uv[i] = vertexUV;
             }
 
             // Pole u is undefined from Atan2, so each of the four pole copies gets the centre of

@@ -22,8 +22,8 @@ public class syvelinMathUtility
     SimpleLogic
     (
         EOperands eOperand,
-        object val0,
-		object val1
+        object left,
+		object right
     )
     {
         bool committed = false;
@@ -34,7 +34,7 @@ public class syvelinMathUtility
             switch( eOperand )
             {
                 // Only Equal works, and it compares string forms, so 1 and "1" match.
-                case EOperands.Equal: committed = val0.ToString() == val1.ToString(); break;
+                case EOperands.Equal: committed = left.ToString() == right.ToString(); break;
                 // The other operands throw, and the catch below turns that into false.
                 default: { throw new syvelinException(EError.NotImplemented, "Operand " + eOperand + " not implemented"); }
             }
@@ -125,8 +125,8 @@ public class syvelinMathUtility
         UnityEngine.Color committed;
         // Expects exactly 8 hex digits in RRGGBBAA. Shorter input is read from the low end, so
         // "FF" becomes alpha only.
-        Int32 val = Int32.Parse(strColor, System.Globalization.NumberStyles.HexNumber);
-        committed = new UnityEngine.Color32((byte)((val >> 24) & 0xFF), (byte)((val >> 16) & 0xFF), (byte)((val >> 8) & 0xFF), (byte)((val >> 0) & 0xFF));
+        Int32 rgba = Int32.Parse(strColor, System.Globalization.NumberStyles.HexNumber);
+        committed = new UnityEngine.Color32((byte)((rgba >> 24) & 0xFF), (byte)((rgba >> 16) & 0xFF), (byte)((rgba >> 8) & 0xFF), (byte)((rgba >> 0) & 0xFF));
         return committed;
     }
 
@@ -234,9 +234,9 @@ public class syvelinMathUtility
         {
             int next = i + 1;
 
-            if( delta >= (float) ranges[i] && delta <= (float) ranges[next] ) 
+            if( delta >= ranges[i] && delta <= ranges[next] ) 
             {
-                return UnityEngine.Color.Lerp( colors[i], colors[next], (float)NormalizedValueInRange( delta, ranges[i], ranges[next]) ); 
+                return UnityEngine.Color.Lerp( colors[i], colors[next], NormalizedValueInRange( delta, ranges[i], ranges[next]) ); 
             }
         }
 
