@@ -33,9 +33,8 @@ internal class pinPadMVController : IBaseMVController
     {
         get
         {
-            bool flag = this._node != null;
             string result;
-            if (flag)
+            if (this._node != null)
             {
                 result = this._node.reference;
             }
@@ -70,8 +69,7 @@ internal class pinPadMVController : IBaseMVController
         // The handler is added to a static event and is removed again in Destroy.
         global::msSceneController.onReloadScene = (mSceneControllerEvent)Delegate.Combine(global::msSceneController.onReloadScene, this._onReloadScene = new mSceneControllerEvent(delegate ()
         {
-            bool flag = this._popUpGfx != null;
-            if (flag)
+            if (this._popUpGfx != null)
             {
                 // Any open popup is torn down on reload because its owner scene is being rebuilt
                 // under it.
@@ -79,21 +77,17 @@ internal class pinPadMVController : IBaseMVController
                 this._popUpGfx = null;
             }
         }));
-        bool flag2 = this._baseGfx != null && this._node != null;
-        if (flag2)
+        if (this._baseGfx != null && this._node != null)
         {
             node = this._node;
             node.onGuiBehaviourChangeCallback = (syvelin.Eden.SceneGraph.Base.PtrOnGuiBehaviourChangeCallback)Delegate.Combine(node.onGuiBehaviourChangeCallback, new syvelin.Eden.SceneGraph.Base.PtrOnGuiBehaviourChangeCallback(this.onGuiBehaviourChangeCallback));
-            syvelin.Eden.SceneGraph.PinPad node2 = this._node;
-            node2.onValueChangeCallback = (syvelin.Eden.SceneGraph.Base.PtrOnValueChangeCallback)Delegate.Combine(node2.onValueChangeCallback, new syvelin.Eden.SceneGraph.Base.PtrOnValueChangeCallback(this.onComponentValueChangeCallback));
+            this._node.onValueChangeCallback = (syvelin.Eden.SceneGraph.Base.PtrOnValueChangeCallback)Delegate.Combine(this._node.onValueChangeCallback, new syvelin.Eden.SceneGraph.Base.PtrOnValueChangeCallback(this.onComponentValueChangeCallback));
             this._baseGfx.baseItemRow.boldText = this._node.boldText;
-            syvelinIGui3dEveRowPinPadProController baseGfx2 = this._baseGfx;
-            baseGfx2.onPopUpClick = (syvelinGui3dEveRowPinPadProEvent)Delegate.Combine(baseGfx2.onPopUpClick, new syvelinGui3dEveRowPinPadProEvent(delegate (syvelinIGui3dEveRowPinPadProController sender)
+            this._baseGfx.onPopUpClick = (syvelinGui3dEveRowPinPadProEvent)Delegate.Combine(this._baseGfx.onPopUpClick, new syvelinGui3dEveRowPinPadProEvent(delegate (syvelinIGui3dEveRowPinPadProController sender)
             {
                 // An empty linked value counts as no link, so the keypad opens instead of copying
                 // an empty string into the PIN.
-                bool flag3 = this._node.ValueFrom == null || (this._node.ValueFrom != null && string.IsNullOrEmpty(this._node.ValueFrom.value));
-                if (flag3)
+                if (this._node.ValueFrom == null || (this._node.ValueFrom != null && string.IsNullOrEmpty(this._node.ValueFrom.value)))
                 {
                     this._popUpGfx = msFactory.CreatePopUp();
                     this._popUpGfx.iconTexture = this._resourcesManager.GetTexture2D(this._tmpIcon.srcId);
@@ -102,8 +96,7 @@ internal class pinPadMVController : IBaseMVController
                     this._popUpGfx.item.size = new Vector3(msScreen.AppWidth, msScreen.AppHeight);
                     this._popUpGfx.item.AlignToScreen(msScreen.AlignmentMode);
                     this._popUpGfx.item.transform.localPosition = new Vector3(this._popUpGfx.item.transform.localPosition.x, this._popUpGfx.item.transform.localPosition.y, -0.05f);
-                    bool enableColors = this._tmpIcon.enableColors;
-                    if (enableColors)
+                    if (this._tmpIcon.enableColors)
                     {
                         // The icon colour is used only when the icon enables colours; otherwise
                         // white leaves the texture untinted.
@@ -155,8 +148,7 @@ internal class pinPadMVController : IBaseMVController
                     this._node.SetValue(this._node.ValueFrom.value);
                 }
             }));
-            syvelinIGui3dEveRowPinPadProController baseGfx3 = this._baseGfx;
-            baseGfx3.onClickComponentCallback = (syvelinGui3dEveRowChildComponentProEvent)Delegate.Combine(baseGfx3.onClickComponentCallback, new syvelinGui3dEveRowChildComponentProEvent(this.onBuildOptions));
+            this._baseGfx.onClickComponentCallback = (syvelinGui3dEveRowChildComponentProEvent)Delegate.Combine(this._baseGfx.onClickComponentCallback, new syvelinGui3dEveRowChildComponentProEvent(this.onBuildOptions));
             // Applies the initial hide and disable state through the callback wired above.
             this._node.ComputeGuiBehaviour();
         }
@@ -171,8 +163,7 @@ internal class pinPadMVController : IBaseMVController
     {
         global::msSceneController.onReloadScene = (mSceneControllerEvent)Delegate.Remove(global::msSceneController.onReloadScene, this._onReloadScene);
         this._onReloadScene();
-        bool flag = this._node != null;
-        if (flag)
+        if (this._node != null)
         {
             syvelin.Eden.SceneGraph.PinPad node = this._node;
             node.onGuiBehaviourChangeCallback = (syvelin.Eden.SceneGraph.Base.PtrOnGuiBehaviourChangeCallback)Delegate.Remove(node.onGuiBehaviourChangeCallback, new syvelin.Eden.SceneGraph.Base.PtrOnGuiBehaviourChangeCallback(this.onGuiBehaviourChangeCallback));
@@ -185,8 +176,7 @@ internal class pinPadMVController : IBaseMVController
 
     public void UpdatePresentation()
     {
-        bool flag = this._baseGfx != null;
-        if (flag)
+        if (this._baseGfx != null)
         {
             this._baseGfx.Update();
         }
@@ -219,8 +209,7 @@ internal class pinPadMVController : IBaseMVController
                 // Removing the node assumes it has a parent. The scene refresh is skipped when no
                 // scene controller was given.
                 this._node.parent.RemoveChild(this._node);
-                bool flag = this._msSceneController != null;
-                if (flag)
+                if (this._msSceneController != null)
                 {
                     this._msSceneController.RefreshCurrentNode();
                 }
@@ -234,8 +223,7 @@ internal class pinPadMVController : IBaseMVController
     /// </summary>
     private void Clean()
     {
-        bool flag = this.mvcList != null;
-        if (flag)
+        if (this.mvcList != null)
         {
             foreach (IBaseMVController iBaseMVController in this.mvcList)
             {
@@ -248,8 +236,7 @@ internal class pinPadMVController : IBaseMVController
     private void onComponentValueChangeCallback(syvelin.Eden.SceneGraph.Base sender, syvelin.Eden.SceneGraph.EChanger eChanger)
     {
         // Ignores changes after Destroy, once the references have been cleared.
-        bool flag = !this.isValid();
-        if (!flag)
+        if (this.isValid())
         {
             // The default changer hides the feedback bar. Only Model changes are dispatched to eve
             // and show the bar; any other changer does nothing.
