@@ -119,11 +119,11 @@ internal class pinPadMVController : IBaseMVController
                     // count.
                     this._pinPadPopUp.PinDigit = this._node.Digits;
                     syvelinIGui3dEvePinPadProController pinPadPopUp = this._pinPadPopUp;
-                    pinPadPopUp.onSavePressed = (syvelinGui3dEvePinPadProEvent)Delegate.Combine(pinPadPopUp.onSavePressed, new syvelinGui3dEvePinPadProEvent(delegate (syvelinIGui3dEvePinPadProController sender1)
+                    pinPadPopUp.onSavePressed = (syvelinGui3dEvePinPadProEvent)Delegate.Combine(pinPadPopUp.onSavePressed, new syvelinGui3dEvePinPadProEvent(delegate (syvelinIGui3dEvePinPadProController keypad)
                     {
                         // SetValue is expected to raise onValueChangeCallback, which dispatches
                         // the value and shows the feedback bar.
-                        this._node.SetValue(sender1.getPin());
+                        this._node.SetValue(keypad.getPin());
                         this._popUpGfx.ClosePopUp(false);
                     }));
                     this._popUpGfx.list.AddItem(this._pinPadPopUp, null, false);
