@@ -1291,7 +1291,7 @@ public class multiEVE : MonoBehaviour {
 		// infoState stops a second info popup from opening until onClosePopUp resets it.
 		if(!infoState)
 		{
-			bool flag										= true;
+			bool isOdd										= true;
 
 			syvelinIGui3dEveSystemInfoProController infoList	= msFactory.CreateSystemInfo();
 
@@ -1362,8 +1362,8 @@ public class multiEVE : MonoBehaviour {
 				syvelinIGui3dEveRowInfoColorTextProController itemInfo	 = msFactory.CreateInfoColorText(info.ToString());
 				itemInfo.item.size									 = new Vector3(infoList.item.size.x, msUtility.CalculateHeightRow(0f));
 				itemInfo.SetColor									 (syvelin.Unity.Gui.System.skin.eveSelectionColor);
-				// flag toggles on each row so rows alternate between background colours A and B.
-				if(flag)
+				// isOdd toggles on each row so rows alternate between background colours A and B.
+				if(isOdd)
 				{
 					itemInfo.item.mesh.color						 = Gui.System.skin.eveBackgroundColorA;
 					itemInfo.item.mesh.Update();
@@ -1380,7 +1380,7 @@ public class multiEVE : MonoBehaviour {
 				itemInfo.SetText									(infoArray[1], -1f);
 				itemInfo.text.Update();
 				infoList.AddInfoItem								(itemInfo);
-				flag												= !flag;
+				isOdd												= !isOdd;
 			}
 
 			infoPopUp.list.AddItem									(infoList, null, false);
