@@ -122,7 +122,7 @@ public class multiEVE : MonoBehaviour {
 		{
 			JalrovexSettingData appData = JsonUtility.FromJson<JalrovexSettingData>(jsonString);
 
-			skin		= (syvelinEGui3dSkinPro)appData.appsSkin[appData.selectedApp];
+			skin		= appData.appsSkin[appData.selectedApp];
 			forceInput	= appData.useForceInput[appData.selectedApp];
 
 			if(Application.isMobilePlatform)
@@ -414,7 +414,7 @@ public class multiEVE : MonoBehaviour {
 		}
 
 		//Init Eve Controller
-		m_eve				  = gameObject.AddComponent<syvelin.Unity.EveClient>().syvelinController as IEveClientController;
+		m_eve				  = gameObject.AddComponent<syvelin.Unity.EveClient>().syvelinController;
 		m_eve.autoResolveIp	  = resolveIP;
 		m_eve.onJalrovexComCallback = delegate(IEveClientController sender, Storage.Data.Setting.LoginResolve resolve)
 		{
@@ -588,29 +588,29 @@ public class multiEVE : MonoBehaviour {
 				if (((Dictionary<string, object>)jsonObject).ContainsKey("settings"))
 				{
 					Dictionary<string, object> settingsDictionary = ((Dictionary<string, object>)jsonObject)["settings"] as Dictionary<string, object>;
-					if (((Dictionary<string, object>)settingsDictionary).ContainsKey("forcescreenalwayson"))		
-						forceScreenAlwayson		= ((Dictionary<string, object>)settingsDictionary)["forcescreenalwayson"].ToString();
+					if (settingsDictionary.ContainsKey("forcescreenalwayson"))		
+						forceScreenAlwayson		= settingsDictionary["forcescreenalwayson"].ToString();
 
-					if (((Dictionary<string, object>)settingsDictionary).ContainsKey("logoutwheninbackground"))	
-						logoutWhenInBackground	= ((Dictionary<string, object>)settingsDictionary)["logoutwheninbackground"].ToString();
+					if (settingsDictionary.ContainsKey("logoutwheninbackground"))	
+						logoutWhenInBackground	= settingsDictionary["logoutwheninbackground"].ToString();
 
-					if (((Dictionary<string, object>)settingsDictionary).ContainsKey("useeffect"))				
-						useEffect				= ((Dictionary<string, object>)settingsDictionary)["useeffect"].ToString();
+					if (settingsDictionary.ContainsKey("useeffect"))				
+						useEffect				= settingsDictionary["useeffect"].ToString();
 
-					if (((Dictionary<string, object>)settingsDictionary).ContainsKey("powerconsumption"))		
-						powerConsumption		= ((Dictionary<string, object>)settingsDictionary)["powerconsumption"].ToString();
+					if (settingsDictionary.ContainsKey("powerconsumption"))		
+						powerConsumption		= settingsDictionary["powerconsumption"].ToString();
 
-					if (((Dictionary<string, object>)settingsDictionary).ContainsKey("displaysize"))			
-						displaySize				= ((Dictionary<string, object>)settingsDictionary)["displaysize"].ToString();
+					if (settingsDictionary.ContainsKey("displaysize"))			
+						displaySize				= settingsDictionary["displaysize"].ToString();
 
-					if (((Dictionary<string, object>)settingsDictionary).ContainsKey("arabic"))					
-						arabic					= ((Dictionary<string, object>)settingsDictionary)["arabic"].ToString();
+					if (settingsDictionary.ContainsKey("arabic"))					
+						arabic					= settingsDictionary["arabic"].ToString();
 
-					if (((Dictionary<string, object>)settingsDictionary).ContainsKey("autoresolveip"))			
-						useAutoResolveIP		= ((Dictionary<string, object>)settingsDictionary)["autoresolveip"].ToString();
+					if (settingsDictionary.ContainsKey("autoresolveip"))			
+						useAutoResolveIP		= settingsDictionary["autoresolveip"].ToString();
 
-					if (((Dictionary<string, object>)settingsDictionary).ContainsKey("displayOrientation"))	
-						displayOrientation		= ((Dictionary<string, object>)settingsDictionary)["displayOrientation"].ToString();
+					if (settingsDictionary.ContainsKey("displayOrientation"))	
+						displayOrientation		= settingsDictionary["displayOrientation"].ToString();
 				}
 
 				if (((Dictionary<string, object>)jsonObject).ContainsKey("autologin"))
@@ -618,18 +618,18 @@ public class multiEVE : MonoBehaviour {
 					Dictionary<string, object> autoLoginDictionary = ((Dictionary<string, object>)jsonObject)["autologin"] as Dictionary<string, object>;
 					// The autologin block is taken only when all five keys are present; otherwise
 					// every login field stays empty.
-					if (		((Dictionary<string, object>)autoLoginDictionary).ContainsKey("name")
-							&&	((Dictionary<string, object>)autoLoginDictionary).ContainsKey("ip")
-							&&	((Dictionary<string, object>)autoLoginDictionary).ContainsKey("port")
-							&&	((Dictionary<string, object>)autoLoginDictionary).ContainsKey("user")
-							&&	((Dictionary<string, object>)autoLoginDictionary).ContainsKey("password")
+					if (		autoLoginDictionary.ContainsKey("name")
+							&&	autoLoginDictionary.ContainsKey("ip")
+							&&	autoLoginDictionary.ContainsKey("port")
+							&&	autoLoginDictionary.ContainsKey("user")
+							&&	autoLoginDictionary.ContainsKey("password")
 						)
 					{
-						name		= ((Dictionary<string, object>)autoLoginDictionary)["name"].ToString();
-						ip			= ((Dictionary<string, object>)autoLoginDictionary)["ip"].ToString();
-						port		= ((Dictionary<string, object>)autoLoginDictionary)["port"].ToString();
-						user		= ((Dictionary<string, object>)autoLoginDictionary)["user"].ToString();
-						password	= ((Dictionary<string, object>)autoLoginDictionary)["password"].ToString();
+						name		= autoLoginDictionary["name"].ToString();
+						ip			= autoLoginDictionary["ip"].ToString();
+						port		= autoLoginDictionary["port"].ToString();
+						user		= autoLoginDictionary["user"].ToString();
+						password	= autoLoginDictionary["password"].ToString();
 					}
 				}
 				appSettings.name						= name;
