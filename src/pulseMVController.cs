@@ -451,23 +451,23 @@ public class pulseMVController : IBaseMVController
                     _timerGfx.onCalendarDaysChangeCallback += delegate (syvelinIGui3dEveTimerProController sender)
                     {
                         DateTime[] days = sender.selectedDateInCalendar;
-                        string temp = "[";
+                        string daysJson = "[";
                         foreach (DateTime day in days)
                         {
                             // Dates use the invariant culture so the calendar reply handler can
                             // parse them back with TryParse under the same culture.
-                            temp += "\"" + day.ToString(CultureInfo.InvariantCulture) + "\",";
+                            daysJson += "\"" + day.ToString(CultureInfo.InvariantCulture) + "\",";
                         }
                         if (days != null && days.Length > 0)
                         {
                             // Drops the trailing comma, but only when at least one day was added.
                             // With no days the message is just "[]".
-                            temp = temp.Substring(0, temp.Length - 1);
+                            daysJson = daysJson.Substring(0, daysJson.Length - 1);
                         }
-                        temp += "]";
+                        daysJson += "]";
 
                         Dictionary<string, string> misc = new Dictionary<string, string>();
-                        misc.Add("days_set", temp);
+                        misc.Add("days_set", daysJson);
                         LogicDataTunnelProtocol message = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
                                                                                             ELogicDataTunnelCommandType.Request, msUtility.InstanceID(),
                                                                                             LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, misc);
