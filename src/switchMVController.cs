@@ -515,23 +515,23 @@ public class switchMVController : IBaseMVController
                     // This builds a JSON array of invariant-culture date strings. For two dates it
                     // gives ["d1","d2"], and for none it gives []. The trailing comma is trimmed
                     // only when at least one date was written.
-                    string temp = "[";
+                    string daysJson = "[";
                         
                     // If selectedDateInCalendar is null, this foreach throws before the null check
                     // below is reached.
                     foreach(DateTime d in date)
                     {
-                        temp += "\"" + d.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\",";
+                        daysJson += "\"" + d.ToString(System.Globalization.CultureInfo.InvariantCulture) + "\",";
                     }
 
                     if (date != null && date.Length > 0)
                     {
-                        temp = temp.Substring(0, temp.Length - 1);
+                        daysJson = daysJson.Substring(0, daysJson.Length - 1);
                     }
-                    temp += "]";
+                    daysJson += "]";
 
                     Dictionary<string, string> param = new Dictionary<string, string>();
-                    param.Add("days_set", temp);
+                    param.Add("days_set", daysJson);
 
                     LogicDataTunnelProtocol protocol = new LogicDataTunnelProtocol(
                         ELogicDataTunnelPluginType.Timer,
@@ -675,14 +675,14 @@ public class switchMVController : IBaseMVController
 
                 _forceTimerGfx.onAddCallback = (syvelinIGui3dEveForceTimerProController sender) =>
                 {
-                    syvelinIGui3dEveRowForceTimerProController temp = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
+                    syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
 
                     syvelinIGui3dEveRowSwitchProController comp = CloneComponent();
                     // New rows default to the node's current state. Any value other than 1 shows
                     // as off.
                     comp.SetValue(_switchNode.value == 1 ? true : false);
-                    temp.AddComponent(comp);
-                    temp.Update();
+                    row.AddComponent(comp);
+                    row.Update();
                 };
 
                 // Both the force-timer and timer-calendar modes reuse _forceTimerGfx. Each one
@@ -761,12 +761,12 @@ public class switchMVController : IBaseMVController
                 {
                     // Calendar rows use the start-date-only style, while force-timer rows use
                     // start and end dates.
-                    syvelinIGui3dEveRowForceTimerProController temp = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartDate);
+                    syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartDate);
 
                     syvelinIGui3dEveRowSwitchProController comp = CloneComponent();
                     comp.SetValue(_switchNode.value == 1 ? true : false);
-                    temp.AddComponent(comp);
-                    temp.Update();
+                    row.AddComponent(comp);
+                    row.Update();
                 };
 
                 _switchNode.scene.logicDataTunnel.onValueChangeCallback += new Base.PtrOnValueChangeCallback(onTimerCalendarLogicDataMessage);
