@@ -59,21 +59,21 @@ public class seatMVController : IBaseMVController
 
             _seatGfx.onSelectionChangedCallback += (syvelinIGui3dEveSeatProController sender) =>
             {
-                int val = sender.selectedItem;
+                int selectedIndex = sender.selectedItem;
                 // The picker index maps straight into stringList, so both must come from the same
                 // parseJson pass; an index outside the list is ignored and the model keeps its old
                 // seat.
-                if (stringList != null && stringList.Count > val)
+                if (stringList != null && stringList.Count > selectedIndex)
                 {
                     // Either sub-node may be absent; each one is written only when present, so a
                     // seat with only an id still records the choice.
                     if (_seatNode.seatID != null)
                     {
-                        _seatNode.seatID.SetValue(stringList[val].id);
+                        _seatNode.seatID.SetValue(stringList[selectedIndex].id);
                     }
                     if (_seatNode.seatName != null)
                     {
-                        _seatNode.seatName.SetValue(stringList[val].name);
+                        _seatNode.seatName.SetValue(stringList[selectedIndex].name);
                     }
                 }
             };
