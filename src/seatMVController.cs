@@ -18,7 +18,7 @@ public class seatMVController : IBaseMVController
     public Seat SeatNode { get { return _seatNode; } }
     public IEveClientController Eve { get { return _eve; } }
     public syvelinIGui3dEveSeatProController SeatGfx { get { return _seatGfx; } }
-    public syvelinIGui3dBaseController baseGfx { get { return (syvelinIGui3dBaseController)_seatGfx; } }
+    public syvelinIGui3dBaseController baseGfx { get { return _seatGfx; } }
     public string referenceID
     {
         get
@@ -330,7 +330,7 @@ public class seatMVController : IBaseMVController
                             // icons must hold at least one entry.
                             if (this._m_resources != null && this._seatNode != null)
                             {
-                                _seatGfx.AddItem(tempData.name, new Color32((byte)this._seatNode.icons[0].color.r, (byte)this._seatNode.icons[0].color.g, (byte)this._seatNode.icons[0].color.b, (byte)this._seatNode.icons[0].color.a), this._m_resources.GetTexture2D(this._seatNode.icons[0].srcId), msUtility.textureTransform(this._seatNode.icons[0].textureTransform.size, this._seatNode.icons[0].textureTransform.offset));
+                                _seatGfx.AddItem(tempData.name, new Color32(this._seatNode.icons[0].color.r, this._seatNode.icons[0].color.g, this._seatNode.icons[0].color.b, this._seatNode.icons[0].color.a), this._m_resources.GetTexture2D(this._seatNode.icons[0].srcId), msUtility.textureTransform(this._seatNode.icons[0].textureTransform.size, this._seatNode.icons[0].textureTransform.offset));
                             }
                         }
 
@@ -354,7 +354,7 @@ public class seatMVController : IBaseMVController
         Vector4 tempTransform = msUtility.textureTransform(this._seatNode.icons[0].textureTransform.size, this._seatNode.icons[0].textureTransform.offset);
         iconTemp.IconTextureSize = new Vector3(tempTransform.x, tempTransform.y);
         iconTemp.IconTextureOffset = new Vector3(tempTransform.z, tempTransform.w);
-        iconTemp.IconTextureColor = new Color32((byte)this._seatNode.icons[0].color.r, (byte)this._seatNode.icons[0].color.g, (byte)this._seatNode.icons[0].color.b, (byte)this._seatNode.icons[0].color.a);
+        iconTemp.IconTextureColor = new Color32(this._seatNode.icons[0].color.r, this._seatNode.icons[0].color.g, this._seatNode.icons[0].color.b, this._seatNode.icons[0].color.a);
         _seatGfx.SetIcon(iconTemp);
     }
 }
