@@ -254,15 +254,15 @@ public class JalrovexScreenshot : MonoBehaviour
             yield return new WaitForSeconds(1f);
             // The render size comes from the entry, not from the window, so the PNG is always
             // exactly Width x Height.
-            RenderTexture rt = new RenderTexture((int)width, (int)height, 24, RenderTextureFormat.ARGB32);
+            RenderTexture rt = new RenderTexture(width, height, 24, RenderTextureFormat.ARGB32);
             oCam.targetTexture = rt;
             // RGB24 has no alpha channel, so the saved PNGs are opaque.
-            Texture2D screenShot = new Texture2D((int)width, (int)height, TextureFormat.RGB24, false);
+            Texture2D screenShot = new Texture2D(width, height, TextureFormat.RGB24, false);
             oCam.Render();
             // ReadPixels reads from whatever RenderTexture is active, so this assignment must come
             // after Render and before the read.
             RenderTexture.active = rt;
-            screenShot.ReadPixels(new Rect(0, 0, (int)width, (int)height), 0, 0);
+            screenShot.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 
             // Clearing the target lets the camera render to the screen again between captures.
             oCam.targetTexture = null;
