@@ -150,7 +150,7 @@ public class chronothermostatMVController : IBaseMVController
                 _popupGfx = msFactory.CreatePopUp();
                 _popupGfx.iconTexture = _m_resources.GetTexture2D(tmpIcon.srcId);
                 if (tmpIcon.enableColors) {
-                    _popupGfx.iconColor = (UnityEngine.Color32) new UnityEngine.Color32(tmpIcon.color.r, tmpIcon.color.g, tmpIcon.color.b, tmpIcon.color.a);
+                    _popupGfx.iconColor = new UnityEngine.Color32(tmpIcon.color.r, tmpIcon.color.g, tmpIcon.color.b, tmpIcon.color.a);
                 } else
                 {
                     _popupGfx.iconColor = (UnityEngine.Color32) UnityEngine.Color.white;
