@@ -96,13 +96,13 @@ internal class powerMeterMVController : IBaseMVController
             {
                 // Only the GameObjects are destroyed here. The popup fields keep their references,
                 // and the popup's onClosePopUp handler does not run.
-                UnityEngine.GameObject.Destroy((UnityEngine.Object)this._powerPopupGfx.item.gameObject);
+                UnityEngine.GameObject.Destroy(this._powerPopupGfx.item.gameObject);
             }
 
             //Destroy
             if (this._energyPopupGfx != null)
             {
-                UnityEngine.GameObject.Destroy((UnityEngine.Object)this._energyPopupGfx.item.gameObject);
+                UnityEngine.GameObject.Destroy(this._energyPopupGfx.item.gameObject);
             }
 
             //GUI POPUP
