@@ -250,7 +250,7 @@ public class chartMVController : IBaseMVController {
 				
 				// The chart is placed inside the popup list before the popup is shown and before
 				// data is set.
-				_popupGfx.list.AddItem( (syvelinIGui3dBaseController) _chartPopUp,null,false);
+				_popupGfx.list.AddItem( _chartPopUp,null,false);
 				
 				_popupGfx.onClosePopUp = new syvelinGui3dEvePopUpProEvent(delegate(syvelinIGui3dEvePopUpProController s) {
 					if(_chartNode != null && _chartNode.enableDataReceive	!= null){
