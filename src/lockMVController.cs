@@ -29,7 +29,7 @@ public class lockMVController : IBaseMVController
     public Lock LockNode { get { return _lockNode; } }
     public IEveClientController Eve { get { return _eve; } }
     public syvelinIGui3dEveRowLockProController LockGfx { get { return _lockGfx; } }
-    public syvelinIGui3dBaseController baseGfx { get { return (syvelinIGui3dBaseController)_lockGfx; } }
+    public syvelinIGui3dBaseController baseGfx { get { return _lockGfx; } }
     public string referenceID
     {
         get
