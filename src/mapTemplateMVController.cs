@@ -46,7 +46,7 @@ internal class mapTemplateMVController : IBaseMVController
     /// <summary>
     /// Yields "-1" once Destroy() has cleared _node, so callers always get a non-null reference.
     /// </summary>
-    public string referenceID { get { return _node != null ? ((MapTemplate)_node).reference : "-1"; } }
+    public string referenceID { get { return _node != null ? _node.reference : "-1"; } }
 
     public syvelin.Eden.SceneGraph.Base nodeBase { get { return _node; } }
 
@@ -212,8 +212,8 @@ internal class mapTemplateMVController : IBaseMVController
         _onReloadScene();
         if (_node != null)
         {
-            ((MapTemplate)_node).onGuiBehaviourChangeCallback -= onGuiBehaviourChangeCallback;
-            ((MapTemplate)_node).onOpenSelected -= OpenMapTemplateFromDelegate;
+            _node.onGuiBehaviourChangeCallback -= onGuiBehaviourChangeCallback;
+            _node.onOpenSelected -= OpenMapTemplateFromDelegate;
         }
 
         Clean();
