@@ -308,8 +308,8 @@ public class monitor_main : MonoBehaviour
 				{
 					// Each ID triggers two requests: its configuration, which fills m_names, and
 					// its current value.
-					sender.eve.QueryParameterConfiguration((uint)parametersID[i]);
-					sender.eve.QueryParameterValue((uint)parametersID[i]);
+					sender.eve.QueryParameterConfiguration(parametersID[i]);
+					sender.eve.QueryParameterValue(parametersID[i]);
 				}
 				break;
 
