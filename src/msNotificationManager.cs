@@ -453,7 +453,7 @@ public class msNotificationManager
                                 enth.IconTextureOffset = new Vector3(component.icons[0].textureTransform.offset[0], component.icons[0].textureTransform.offset[1]);
 
                                 if (component.icons[0].enableColors)
-                                    enth.IconTextureColor = new Color32((byte)component.icons[0].color.r, (byte)component.icons[0].color.g, (byte)component.icons[0].color.b, 255);
+                                    enth.IconTextureColor = new Color32(component.icons[0].color.r, component.icons[0].color.g, component.icons[0].color.b, 255);
                                 else
                                     enth.IconTextureColor = (Color32)Color.white;
 
