@@ -410,8 +410,8 @@ public class msNotificationManager
                             foreach (string key in receivedNotification.userData.Keys)
                                 syvelin.Console.WriteLine("Key : " + key);
 
-                            foreach (string val in receivedNotification.userData.Values)
-                                syvelin.Console.WriteLine("Values : " + val);
+                            foreach (string value in receivedNotification.userData.Values)
+                                syvelin.Console.WriteLine("Values : " + value);
 
 
                             receivedNotification.userData.TryGetValue("reference_component", out uuidReference);
