@@ -90,10 +90,10 @@ class NanoXMLBase
             }
 
             i++;
-            string val = GetValue(str, ref i, quote, '\0', false);
+            string attribValue = GetValue(str, ref i, quote, '\0', false);
             i++;
 
-            attributes.Add(new NanoXMLAttribute(attribName, val));
+            attributes.Add(new NanoXMLAttribute(attribName, attribValue));
 
             NanoXMLBase.SkipSpaces(str, ref i);
         }
