@@ -113,8 +113,8 @@ public class remoteScenarioMVController: IBaseMVController
 							syvelin.Eden.SceneGraph.Base b = (it != null) ? it.component.Clone() : null;
 							if(it != null && b != null) 
 							{
-								string val = item.GetValue();
-								Debug.Log("VALUE OF ITEM " + item.id + " is " + val);
+								string valueText = item.GetValue();
+								Debug.Log("VALUE OF ITEM " + item.id + " is " + valueText);
 								TimeSpan oOffset = item.getOffset();
 								switch( b.eType ) 
 								{
@@ -123,29 +123,29 @@ public class remoteScenarioMVController: IBaseMVController
 											// value it was cloned with, and the step is still
 											// saved.
 											byte value = 0;
-											if(byte.TryParse(val, out value)) (b as Switch).SetValue( value );
+											if(byte.TryParse(valueText, out value)) (b as Switch).SetValue( value );
 										} break;
 									case syvelin.Eden.SceneGraph.EType.Pulse: {
 											byte value = 0;
-											if(byte.TryParse(val, out value)) (b as Pulse).SetValue( value );
+											if(byte.TryParse(valueText, out value)) (b as Pulse).SetValue( value );
 										} break;
 									case syvelin.Eden.SceneGraph.EType.Lock: {
 											byte value = 0;
-											if(byte.TryParse(val, out value)) (b as syvelin.Eden.SceneGraph.Lock).SetValue( value );
+											if(byte.TryParse(valueText, out value)) (b as syvelin.Eden.SceneGraph.Lock).SetValue( value );
 										} break;
 									case syvelin.Eden.SceneGraph.EType.Shutter: {
 											byte value = 0;
-											if(byte.TryParse(val, out value)) (b as Shutter).SetValue( (EShutterValue) value );
+											if(byte.TryParse(valueText, out value)) (b as Shutter).SetValue( (EShutterValue) value );
 										} break;
 										
 									case syvelin.Eden.SceneGraph.EType.Combo: {
 											byte value = 0;
-											if(byte.TryParse(val, out value)) (b as Combo).SetValue( value );
+											if(byte.TryParse(valueText, out value)) (b as Combo).SetValue( value );
 										} break;
 										
 									case syvelin.Eden.SceneGraph.EType.Slider: {
 											float value = 0;
-											if(float.TryParse(val, out value)) 
+											if(float.TryParse(valueText, out value)) 
 											{
 												(b as Slider).SetValue( value );
 												Debug.Log(string.Format("set value remote scenario slider to {0}", value));
@@ -153,30 +153,30 @@ public class remoteScenarioMVController: IBaseMVController
 										} break;                                
 									case syvelin.Eden.SceneGraph.EType.Tuner: {
 											float value = 0;
-											if(float.TryParse(val, out value)) (b as Tuner).SetValue( value );
+											if(float.TryParse(valueText, out value)) (b as Tuner).SetValue( value );
 										} break;                                
 									case syvelin.Eden.SceneGraph.EType.Thermostat: {
 											float value = 0;
-											if(float.TryParse(val, out value)) (b as Thermostat).SetValue( value );
+											if(float.TryParse(valueText, out value)) (b as Thermostat).SetValue( value );
 										} break;                                
 									case syvelin.Eden.SceneGraph.EType.TimedThermostat: {
 											byte value = 0;
-											if(byte.TryParse(val, out value)) (b as TimedThermostat).SetValue( value );
+											if(byte.TryParse(valueText, out value)) (b as TimedThermostat).SetValue( value );
 										} break;
 										
 									case syvelin.Eden.SceneGraph.EType.Scenario: {
 											byte value = 0;
-											if(byte.TryParse(val, out value)) (b as Scenario).SetValue( value );
+											if(byte.TryParse(valueText, out value)) (b as Scenario).SetValue( value );
 										} break;
 										
 									case syvelin.Eden.SceneGraph.EType.RGBLight: {
 											uint value = 0;
-											if(uint.TryParse(val, out value)) (b as RGBLight).SetValue( value );
+											if(uint.TryParse(valueText, out value)) (b as RGBLight).SetValue( value );
 										} break;
 										
 									case syvelin.Eden.SceneGraph.EType.Seeker: {
 											byte value = 0;
-											if(byte.TryParse(val, out value)) (b as Seeker).SetValue( (ESeekerValue) value );
+											if(byte.TryParse(valueText, out value)) (b as Seeker).SetValue( (ESeekerValue) value );
 										} break;
 								}                        
 								list.Add( new RemoteScenarioSummary() {
