@@ -36,7 +36,7 @@ public class remoteScenarioMVController: IBaseMVController
         }
     }
     
-    public syvelin.Eden.SceneGraph.Base nodeBase { get { return (syvelin.Eden.SceneGraph.Base)_remoteScenarioNode; } }
+    public syvelin.Eden.SceneGraph.Base nodeBase { get { return _remoteScenarioNode; } }
     
     public remoteScenarioMVController(		RemoteScenario remoteScenarioNode, 
     									syvelin.Eden.IEveClientController eve,
@@ -412,7 +412,7 @@ public class remoteScenarioMVController: IBaseMVController
 								// "disabled" state, so it is true only when 0x80 is clear. For
 								// example, 0x85 is Monday and Wednesday active, and 0x05 is the
 								// same days disabled.
-								syvelinIGui3dEveEventSummaryProController summaryEvent = sender.AddEvent(e.daysMask, e.hour, e.minutes, e.mode, ((e.daysMask & 0x80) == (int)0x80) ? false : true);
+								syvelinIGui3dEveEventSummaryProController summaryEvent = sender.AddEvent(e.daysMask, e.hour, e.minutes, e.mode, ((e.daysMask & 0x80) == 0x80) ? false : true);
 								sender.SetEventUserData( summaryEvent, e );
 								// Each event row shows a stopped copy of this scenario row as the
 								// action it will run.
