@@ -127,7 +127,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					Dictionary<string, string> param = new Dictionary<string, string>();
 					// With no virtual power node, on/off goes to the controller as a tunnel
 					// request; otherwise the power switch node is set to 0 or 1.
-					param.Add("switchValue", (sender as syvelinIGui3dEveRowRGBProController).SwitchValue.ToString());
+					param.Add("switchValue", sender.SwitchValue.ToString());
 					
 					LogicDataTunnelProtocol oLData = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.RGBLight,
 						ELogicDataTunnelCommandType.Request,
@@ -158,7 +158,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					_popupGfx.iconTexture = m_resources.GetTexture2D(_iconPopUp.srcId);
 					if (_iconPopUp.enableColors)
 					{
-						_popupGfx.iconColor = new Color32((byte)_iconPopUp.color.r, (byte)_iconPopUp.color.g, (byte)_iconPopUp.color.b, (byte)_iconPopUp.color.a);
+						_popupGfx.iconColor = new Color32(_iconPopUp.color.r, _iconPopUp.color.g, _iconPopUp.color.b, _iconPopUp.color.a);
 					}
 					else
 					{
@@ -506,7 +506,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							{
 								var e= events[index];
 								// Add New Event in Timer View
-								syvelinIGui3dEveEventSummaryProController am = sender.AddEvent((int)e.daysMask, (byte)e.hour, (byte)e.minutes, e.mode, ((e.daysMask & (1 << 7)) == (1 << 7)) ? false : true);
+								syvelinIGui3dEveEventSummaryProController am = sender.AddEvent((int)e.daysMask, e.hour, e.minutes, e.mode, ((e.daysMask & (1 << 7)) == (1 << 7)) ? false : true);
 								
 								// Save Event in UserData
 								sender.SetEventUserData(am, e);
@@ -548,11 +548,11 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							// A new event starts with the value "0", so it shows the colour for 0
 							// until its value is edited.
 							SceneWeekTimer.Event e = timer.AddEvent(
-								(byte)summary.hours,
-								(byte)summary.minutes,
+								summary.hours,
+								summary.minutes,
 								0,
 								maskDays,
-								(byte)summary.mode,
+								summary.mode,
 								"0"
 							);
 
@@ -603,7 +603,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 								// replacement, not by editing it in place.
 								string value = m.value;
 								timer.RemoveEvent(m);
-								SceneWeekTimer.Event e = timer.AddEvent((byte)(edit.hours), (byte)(edit.minutes), (byte)(0), (byte)maskDays, summary.mode, value);
+								SceneWeekTimer.Event e = timer.AddEvent(edit.hours, edit.minutes, (byte)(0), (byte)maskDays, summary.mode, value);
 								// The summary's user data must point at the replacement event, or
 								// the next edit or removal would look up an event that has already
 								// been removed from the timer.
@@ -632,7 +632,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 								timer.RemoveEvent(m);
 								string value = summary.GetValue();
 								Debug.Log("Save: "+value);
-								SceneWeekTimer.Event e = timer.AddEvent(timeHours, timeMinutes, 0, daysMask, (byte)summary.mode, value);
+								SceneWeekTimer.Event e = timer.AddEvent(timeHours, timeMinutes, 0, daysMask, summary.mode, value);
 								sender.SetEventUserData(summary, e);
 								if (_rgbLightNode != null)
 								_rgbLightNode.SetTimer(timer);
@@ -659,7 +659,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							{
 								string value = e.value;
 								timer.RemoveEvent(e);
-								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, (byte)summary.mode, value);
+								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, summary.mode, value);
 								sender.SetEventUserData(summary, n);
 								_rgbLightNode.SetTimer(timer);
 							}
@@ -685,7 +685,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							{
 								string value = e.value;
 								timer.RemoveEvent(e);
-								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, (byte)summary.mode, value);
+								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, summary.mode, value);
 								sender.SetEventUserData(summary, n);
 								_rgbLightNode.SetTimer(timer);
 							}
