@@ -189,7 +189,7 @@ public class shutterMVController : IBaseMVController {
 
         // Assumes this callback is only attached to Shutter nodes. For any other node type the
         // 'as' yields null, and the Core branch would throw on senders.
-        syvelin.Eden.SceneGraph.Shutter senders = (syvelin.Eden.SceneGraph.Shutter)(sender as syvelin.Eden.SceneGraph.Shutter);
+        syvelin.Eden.SceneGraph.Shutter senders = sender as syvelin.Eden.SceneGraph.Shutter;
 
         switch (eChanger) {
             case syvelin.Eden.SceneGraph.EChanger.Core:
@@ -391,7 +391,7 @@ public class shutterMVController : IBaseMVController {
 
                                     timerWeek.RemoveEvent(evt);
 
-                                    evt = timerWeek.AddEvent(hour, minute, 0, (byte)daysMask, summary.mode, summary.GetValue());
+                                    evt = timerWeek.AddEvent(hour, minute, 0, daysMask, summary.mode, summary.GetValue());
                                     sender.SetEventUserData(summary, evt);
 
 
