@@ -92,7 +92,7 @@ public class sliderMVController : IBaseMVController {
             Texture2D icon_texture = _m_resources.GetTexture2D(_sliderNode.icons[0].srcId);
             Vector3 icon_offset = new Vector3(_sliderNode.icons[0].textureTransform.offset[0], _sliderNode.icons[0].textureTransform.offset[1]);
             Vector3 icon_scale = new Vector3(_sliderNode.icons[0].textureTransform.size[0], _sliderNode.icons[0].textureTransform.size[1]);
-            Color32 icon_color = new Color32((byte)_sliderNode.icons[0].color.r, (byte)_sliderNode.icons[0].color.g, (byte)_sliderNode.icons[0].color.b, (byte)_sliderNode.icons[0].color.a);
+            Color32 icon_color = new Color32(_sliderNode.icons[0].color.r, _sliderNode.icons[0].color.g, _sliderNode.icons[0].color.b, _sliderNode.icons[0].color.a);
 			iconModel.Init(icon_texture, icon_scale, icon_offset, icon_color, null, Vector2.one, Vector2.zero, Color.clear, EEditMode.Normal);
             _sliderGfx.SetIcon(iconModel);
             
@@ -253,7 +253,7 @@ public class sliderMVController : IBaseMVController {
                         mask = (byte)(mask | (summary.disable==true? 0 : 128));
                         SceneWeekTimer t = timers.GetTimerWeekByIndex(sender.currentTimer);
                         if (t != null) {
-                            SceneWeekTimer.Event oEvent = t.AddEvent((byte)summary.hours, (byte)summary.minutes, 0, mask, summary.mode, "0");
+                            SceneWeekTimer.Event oEvent = t.AddEvent(summary.hours, summary.minutes, 0, mask, summary.mode, "0");
                             sender.SetEventUserData(summary, oEvent);
                             _sliderNode.SetTimer(t);
                         }
@@ -295,7 +295,7 @@ public class sliderMVController : IBaseMVController {
                                 // summary's user data is pointed at the new event so later edits
                                 // and removals find it.
                                 t.RemoveEvent(oEvent);
-                                SceneWeekTimer.Event oLEvent = t.AddEvent((byte)edit.hours, (byte)edit.minutes, 0, (byte)m, summary.mode, value);
+                                SceneWeekTimer.Event oLEvent = t.AddEvent(edit.hours, edit.minutes, 0, (byte)m, summary.mode, value);
                                 sender.SetEventUserData(summary, oLEvent);
                                 _sliderNode.SetTimer(t);
                             }
@@ -342,7 +342,7 @@ public class sliderMVController : IBaseMVController {
                             if (oEvent != null) {
                                 string value = oEvent.value;
                                 t.RemoveEvent(oEvent);
-                                SceneWeekTimer.Event oLEvent = t.AddEvent((byte)summary.hours, (byte)summary.minutes, 0, (byte)mask, summary.mode, value);
+                                SceneWeekTimer.Event oLEvent = t.AddEvent(summary.hours, summary.minutes, 0, (byte)mask, summary.mode, value);
                                 sender.SetEventUserData(summary, oLEvent);
                                 _sliderNode.SetTimer(t);
                             }
@@ -364,7 +364,7 @@ public class sliderMVController : IBaseMVController {
                             if (oEvent != null) {
                                 string value = oEvent.value;
                                 t.RemoveEvent(oEvent);
-                                SceneWeekTimer.Event oLEvent = t.AddEvent((byte)summary.hours, (byte)summary.minutes, 0, (byte)mask, summary.mode, value);
+                                SceneWeekTimer.Event oLEvent = t.AddEvent(summary.hours, summary.minutes, 0, (byte)mask, summary.mode, value);
                                 sender.SetEventUserData(summary, oLEvent);
                                 _sliderNode.SetTimer(t);
                             }
