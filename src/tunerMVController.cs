@@ -219,7 +219,7 @@ public class tunerMVController : IBaseMVController
 						{
 							// A new event always starts with the value "0" until the user edits it
 							// in onEventEditValueCallback.
-							SceneWeekTimer.Event eNew = t.AddEvent((byte)summary.hours, (byte)summary.minutes, 0, maskDays, summary.mode, "0");
+							SceneWeekTimer.Event eNew = t.AddEvent(summary.hours, summary.minutes, 0, maskDays, summary.mode, "0");
 							// Attach the new event to the summary so later edit, state and remove
 							// callbacks can find it again.
 							sender.SetEventUserData (summary, eNew);
@@ -266,7 +266,7 @@ public class tunerMVController : IBaseMVController
 								// event. Without that last step, later edits would look up an
 								// event that was already removed.
 								t.RemoveEvent (eCurrent);
-								SceneWeekTimer.Event eNew = t.AddEvent((byte)edit.hours, (byte)edit.minutes, 0, (byte)maskDays, summary.mode, val);
+								SceneWeekTimer.Event eNew = t.AddEvent(edit.hours, edit.minutes, 0, (byte)maskDays, summary.mode, val);
 								sender.SetEventUserData(summary, eNew);
 								_tunerNode.SetTimer (t);
 							}
