@@ -195,9 +195,9 @@ public class tunerMVController : IBaseMVController
 								// double.Parse throws on a value that is not a number in the
 								// current culture, which would stop the rest of this day from
 								// being listed.
-								double val = double.Parse (ev.value);
+								double eventValue = double.Parse (ev.value);
 								syvelinIGui3dEveRowTunerProController comp = CloneComponent ();
-								comp.SetValue (val);
+								comp.SetValue (eventValue);
 								item.AddComponent (comp);
 								item.Update ();
 							}
@@ -259,14 +259,14 @@ public class tunerMVController : IBaseMVController
 							SceneWeekTimer.Event eCurrent = (SceneWeekTimer.Event)sender.GetEventUserData(summary);
 							if (eCurrent != null)
 							{
-								string val = eCurrent.value;
+								string eventValue = eCurrent.value;
 
 								// Events are replaced, never changed in place: remove the old one,
 								// add a new one, then point the summary's user data at the new
 								// event. Without that last step, later edits would look up an
 								// event that was already removed.
 								t.RemoveEvent (eCurrent);
-								SceneWeekTimer.Event eNew = t.AddEvent(edit.hours, edit.minutes, 0, (byte)maskDays, summary.mode, val);
+								SceneWeekTimer.Event eNew = t.AddEvent(edit.hours, edit.minutes, 0, (byte)maskDays, summary.mode, eventValue);
 								sender.SetEventUserData(summary, eNew);
 								_tunerNode.SetTimer (t);
 							}
@@ -311,10 +311,10 @@ public class tunerMVController : IBaseMVController
 							SceneWeekTimer.Event eCurrent = (SceneWeekTimer.Event)sender.GetEventUserData(summary);
 							if (eCurrent != null)
 							{
-								string val = eCurrent.value;
+								string eventValue = eCurrent.value;
 
 								t.RemoveEvent (eCurrent);
-								SceneWeekTimer.Event eNew = t.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, summary.mode, val);
+								SceneWeekTimer.Event eNew = t.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, summary.mode, eventValue);
 								sender.SetEventUserData(summary, eNew);
 								_tunerNode.SetTimer (t);
 							}
@@ -336,10 +336,10 @@ public class tunerMVController : IBaseMVController
 							SceneWeekTimer.Event eCurrent = (SceneWeekTimer.Event)sender.GetEventUserData(summary);
 							if (eCurrent != null)
 							{
-								string val = eCurrent.value;
+								string eventValue = eCurrent.value;
 								
 								t.RemoveEvent (eCurrent);
-								SceneWeekTimer.Event eNew = t.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, summary.mode, val);
+								SceneWeekTimer.Event eNew = t.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, summary.mode, eventValue);
 								sender.SetEventUserData(summary, eNew);
 								_tunerNode.SetTimer (t);
 							}
@@ -638,10 +638,10 @@ public class tunerMVController : IBaseMVController
 			{
 				if (obj.parameters.ContainsKey ("days_get")) {
 					DateTime[] values = new DateTime[0];
-					string val = LogicDataTunnelProtocol.DecodeBase64 (obj.parameters ["days_get"]);
+					string daysJson = LogicDataTunnelProtocol.DecodeBase64 (obj.parameters ["days_get"]);
 					// When the decoded payload is empty, the calendar selection is left unchanged.
-					if (!string.IsNullOrEmpty (val)) {
-						List<object> ldates = syvelinJson.ParseAsArray(val);
+					if (!string.IsNullOrEmpty (daysJson)) {
+						List<object> ldates = syvelinJson.ParseAsArray(daysJson);
 						if (ldates != null) {
 							foreach (var item in ldates) {
 								Array.Resize<DateTime> (ref values, values.Length + 1);
@@ -681,12 +681,12 @@ public class tunerMVController : IBaseMVController
 						foreach (ForceTimerModel model in datas) {
 							syvelinIGui3dEveRowForceTimerProController item = _forceTimerGfx.addEvent (EForceTimerRowStyle.StartEndDate);
 							syvelinIGui3dEveRowTunerProController comp = CloneComponent ();
-							float val = float.MinValue;
+							float modelValue = float.MinValue;
 							// When the value does not parse, the clone keeps the value copied from
 							// the row graphic.
-							if (float.TryParse(model.Value, out val))
+							if (float.TryParse(model.Value, out modelValue))
 							{
-								comp.SetValue (val);
+								comp.SetValue (modelValue);
 							}
 
 							item.startDateTime = model.StartDate;
@@ -721,10 +721,10 @@ public class tunerMVController : IBaseMVController
 						foreach (ForceTimerModel model in datas) {
 							syvelinIGui3dEveRowForceTimerProController item = _forceTimerGfx.addEvent (EForceTimerRowStyle.StartEndDate);
 							syvelinIGui3dEveRowTunerProController comp = CloneComponent ();
-							float val = float.MinValue;
-							if (float.TryParse(model.Value, out val))
+							float modelValue = float.MinValue;
+							if (float.TryParse(model.Value, out modelValue))
 							{
-								comp.SetValue (val);
+								comp.SetValue (modelValue);
 							}
 
 							item.startDateTime = model.StartDate;
