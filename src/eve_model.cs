@@ -3193,10 +3193,10 @@ public class eve_model : MonoBehaviour
                                                                 UnityEngine.Debug.Log("Change text at row " + index + " value is: " + value);
                                                             };
 
-                                                            foreach (ZwaveConfigurationValue val in conf.values)
+                                                            foreach (ZwaveConfigurationValue configValue in conf.values)
                                                             {
                                                                 ESelectionRowItemType itemType = ESelectionRowItemType.RadiusOnly;
-                                                                if (val.from == val.to)
+                                                                if (configValue.from == configValue.to)
                                                                 {
                                                                     itemType = ESelectionRowItemType.RadiusOnly;
                                                                 }
@@ -3209,7 +3209,7 @@ public class eve_model : MonoBehaviour
                                                                     itemType = ESelectionRowItemType.RadiusAndInput;
                                                                 }
 
-                                                                list.addItem(val.GetConfigurationValueStringByCulture("en"), itemType, "");
+                                                                list.addItem(configValue.GetConfigurationValueStringByCulture("en"), itemType, "");
                                                             }
 
                                                             list.item.size = list.baseItemSizeFromItemSize(msUtility.CalculateHeightRow(0));
