@@ -335,9 +335,9 @@ public class msUtility : MonoBehaviour
         // alpha is always 255. For example, 0xFF0080FF gives r = 255, g = 128, b = 0.
         var hexStr = IntToHexString((int)value, 8);
         byte a = 255;
-        byte b = (byte)Convert.ToByte(hexStr.Substring(2, 2), 16);
-        byte g = (byte)Convert.ToByte(hexStr.Substring(4, 2), 16);
-        byte r = (byte)Convert.ToByte(hexStr.Substring(6, 2), 16);
+        byte b = Convert.ToByte(hexStr.Substring(2, 2), 16);
+        byte g = Convert.ToByte(hexStr.Substring(4, 2), 16);
+        byte r = Convert.ToByte(hexStr.Substring(6, 2), 16);
 
         return new Color32(r, g, b, a);
     }
@@ -1227,8 +1227,8 @@ public class msUtility : MonoBehaviour
             if (m_eve.scene.images.TryGetValue(id, out src))
                 if (src.isIcons)
                 {
-                    int howManyPerColomn = (int)(src.imageSize.h / src.iconsSize.h);
-                    int howManyPerRow = (int)(src.imageSize.w / src.iconsSize.w);
+                    int howManyPerColomn = src.imageSize.h / src.iconsSize.h;
+                    int howManyPerRow = src.imageSize.w / src.iconsSize.w;
 
                     for (int i = 0; i < howManyPerColomn; i++)
                     {
