@@ -673,7 +673,7 @@ public partial class msSceneController
 
                                             _result = msFactory.CreateIcon(node.name,
                                                                         _texture2DNormal,
-                                                                        new UnityEngine.Vector2((float)_iconGfx.textureTransform.size[0], (float)_iconGfx.textureTransform.size[1]),
+                                                                        new UnityEngine.Vector2(_iconGfx.textureTransform.size[0], _iconGfx.textureTransform.size[1]),
                                                                         new UnityEngine.Vector2(_iconGfx.textureTransform.offset[0], _iconGfx.textureTransform.offset[1]),
                                                                         _color,
                                                                         _texture2DSelected,
@@ -724,7 +724,7 @@ public partial class msSceneController
                                             // them out of the main-list numbering.
                                             syvelinIGui3dEveIconProController _scenarioMapIcon = msFactory.CreateIcon(node.name,
                                                                         _texture2DNormal,
-                                                                        new UnityEngine.Vector2((float)_iconGfx.textureTransform.size[0], (float)_iconGfx.textureTransform.size[1]),
+                                                                        new UnityEngine.Vector2(_iconGfx.textureTransform.size[0], _iconGfx.textureTransform.size[1]),
                                                                         new UnityEngine.Vector2(_iconGfx.textureTransform.offset[0], _iconGfx.textureTransform.offset[1]),
                                                                         _color,
                                                                         _texture2DSelected,
@@ -2452,7 +2452,7 @@ public partial class msSceneController
                             // icons do, so the two share one numbering.
                             iconIDMainList++;
 
-                            ((syvelinIGui3dEveIconProController)_result).text.text = ((Base)node).name; ((syvelinIGui3dEveIconProController)_result).text.color = _color;
+                            ((syvelinIGui3dEveIconProController)_result).text.text = node.name; ((syvelinIGui3dEveIconProController)_result).text.color = _color;
                             ((syvelinIGui3dEveIconProController)_result).text.Update();
                             // node.scene is checked here, although the access test at the top of
                             // the method already dereferenced it.
@@ -2590,7 +2590,7 @@ public partial class msSceneController
 
                                     _icon = msFactory.CreateIcon(node.name,
                                                                  _texture2DNormal,
-                                                                 new UnityEngine.Vector2((float)_iconGfx.textureTransform.size[0], (float)_iconGfx.textureTransform.size[1]),
+                                                                 new UnityEngine.Vector2(_iconGfx.textureTransform.size[0], _iconGfx.textureTransform.size[1]),
                                                                  new UnityEngine.Vector2(_iconGfx.textureTransform.offset[0], _iconGfx.textureTransform.offset[1]),
                                                                  _color,
                                                                  _texture2DSelected,
