@@ -230,8 +230,8 @@ public class hueGroupMVController : IBaseMVController
 				// A preset stores the hue and saturation picked together with the button's shade
 				// alpha as brightness; for example shade 0.5 keeps the hue at half brightness.
 				hSBColor.b = senderss.GetPresetButton(id).shadeAlpha;
-				Color color2 = hSBColor.ToColor();
-				presets[id].SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(color2)));
+				Color presetColor = hSBColor.ToColor();
+				presets[id].SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(presetColor)));
 			});
 			syvelinIGui3dEveRGBProController mouseUpRgb = rgbPopUp;
 			mouseUpRgb.onMouseUpCallback = (syvelinGui3dEveColorUpEvent)Delegate.Combine(mouseUpRgb.onMouseUpCallback, (syvelinGui3dEveColorUpEvent)delegate(syvelinIGui3dEveRGBProController sendersss, Color color)
