@@ -219,11 +219,11 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					}
 					i++;
 				}
-				rgbPopUp.onColorPresetChangeCallback += delegate (syvelinIGui3dEveRGBProController senderss, int id, Color color)
+				rgbPopUp.onColorPresetChangeCallback += delegate (syvelinIGui3dEveRGBProController picker, int id, Color color)
 				{
 					if (_rgbLightNode.UseHSL)
 					{
-						presets[id].SetHSLValue(senderss.hslColor.H, senderss.hslColor.S, senderss.hslColor.L);
+						presets[id].SetHSLValue(picker.hslColor.H, picker.hslColor.S, picker.hslColor.L);
 					}
 					else
 					{
@@ -234,11 +234,11 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 						presets[id].SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(newColor)));
 					}
 				};
-				rgbPopUp.onMouseUpCallback += delegate(syvelinIGui3dEveRGBProController sendersss, Color color)
+				rgbPopUp.onMouseUpCallback += delegate(syvelinIGui3dEveRGBProController picker, Color color)
 				{
 					if (_rgbLightNode.UseHSL)
 					{
-						_rgbLightNode.SetHSLValue(sendersss.hslColor.H, sendersss.hslColor.S, sendersss.hslColor.L, true);
+						_rgbLightNode.SetHSLValue(picker.hslColor.H, picker.hslColor.S, picker.hslColor.L, true);
 					}
 					else
 					{
@@ -247,10 +247,10 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 						_rgbLightNode.SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(new Color(color.r, color.g, color.b, 0))));
 					}
 				};
-				rgbPopUp.onColorPresetClickCallback += delegate(syvelinIGui3dEveRGBProController senderss, int id, Color color)
+				rgbPopUp.onColorPresetClickCallback += delegate(syvelinIGui3dEveRGBProController picker, int id, Color color)
 				{
 					if (_rgbLightNode.UseHSL)
-						_rgbLightNode.SetHSLValue(senderss.hslColor.H, senderss.hslColor.S, senderss.hslColor.L, true);
+						_rgbLightNode.SetHSLValue(picker.hslColor.H, picker.hslColor.S, picker.hslColor.L, true);
 					else
 						_rgbLightNode.SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(new Color(color.r, color.g, color.b, 0))));
 				};
