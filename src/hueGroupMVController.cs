@@ -224,17 +224,17 @@ public class hueGroupMVController : IBaseMVController
 				presetIndex++;
 			}
 			syvelinIGui3dEveRGBProController presetChangeRgb = rgbPopUp;
-			presetChangeRgb.onColorPresetChangeCallback = (syvelinGui3dEveColorProPresetEvent)Delegate.Combine(presetChangeRgb.onColorPresetChangeCallback, (syvelinGui3dEveColorProPresetEvent)delegate(syvelinIGui3dEveRGBProController senderss, int id, Color color)
+			presetChangeRgb.onColorPresetChangeCallback = (syvelinGui3dEveColorProPresetEvent)Delegate.Combine(presetChangeRgb.onColorPresetChangeCallback, (syvelinGui3dEveColorProPresetEvent)delegate(syvelinIGui3dEveRGBProController picker, int id, Color color)
 			{
 				HSBColor hSBColor = new HSBColor(color);
 				// A preset stores the hue and saturation picked together with the button's shade
 				// alpha as brightness; for example shade 0.5 keeps the hue at half brightness.
-				hSBColor.b = senderss.GetPresetButton(id).shadeAlpha;
+				hSBColor.b = picker.GetPresetButton(id).shadeAlpha;
 				Color presetColor = hSBColor.ToColor();
 				presets[id].SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(presetColor)));
 			});
 			syvelinIGui3dEveRGBProController mouseUpRgb = rgbPopUp;
-			mouseUpRgb.onMouseUpCallback = (syvelinGui3dEveColorUpEvent)Delegate.Combine(mouseUpRgb.onMouseUpCallback, (syvelinGui3dEveColorUpEvent)delegate(syvelinIGui3dEveRGBProController sendersss, Color color)
+			mouseUpRgb.onMouseUpCallback = (syvelinGui3dEveColorUpEvent)Delegate.Combine(mouseUpRgb.onMouseUpCallback, (syvelinGui3dEveColorUpEvent)delegate(syvelinIGui3dEveRGBProController picker, Color color)
 			{
 				if (_hueGroupNode.color != null)
 				{
@@ -244,7 +244,7 @@ public class hueGroupMVController : IBaseMVController
 				}
 			});
 			syvelinIGui3dEveRGBProController presetClickRgb = rgbPopUp;
-			presetClickRgb.onColorPresetClickCallback = (syvelinGui3dEveColorProPresetEvent)Delegate.Combine(presetClickRgb.onColorPresetClickCallback, (syvelinGui3dEveColorProPresetEvent)delegate(syvelinIGui3dEveRGBProController senderss, int id, Color color)
+			presetClickRgb.onColorPresetClickCallback = (syvelinGui3dEveColorProPresetEvent)Delegate.Combine(presetClickRgb.onColorPresetClickCallback, (syvelinGui3dEveColorProPresetEvent)delegate(syvelinIGui3dEveRGBProController picker, int id, Color color)
 			{
 				if (_hueGroupNode.color != null)
 				{
