@@ -175,14 +175,14 @@ public class VideoStreaming {
 
                 // Only the newest frame is shown; the queue is emptied afterwards so old frames
                 // never pile up behind a slow frame rate.
-                byte[] _bin = _mjpeg.DequeueFrame();
-                if (_bin != null)
+                byte[] mjpegFrame = _mjpeg.DequeueFrame();
+                if (mjpegFrame != null)
                 {
                     if (texture == null)
                     {
                         texture = new UnityEngine.Texture2D(1, 1);
                     }
-                    texture.LoadImage(_bin);
+                    texture.LoadImage(mjpegFrame);
                     // Decoded images 16 px or smaller in either dimension are dropped and the
                     // texture is recreated on the next good frame.
                     if (texture.width > 16 && texture.height > 16)
@@ -191,7 +191,7 @@ public class VideoStreaming {
                     {
                        texture = null;
                     }
-                    _bin = null;
+                    mjpegFrame = null;
                     _mjpeg.DeleteAllFrames();
                 }
                 break;
@@ -204,22 +204,22 @@ public class VideoStreaming {
                     _imageStream.Start(_addressFamily);
                 }
 
-                byte[] _bin2 = _imageStream.DequeueFrame();
+                byte[] jpegFrame = _imageStream.DequeueFrame();
 
-                if (_bin2 != null && _bin2.Length>0)
+                if (jpegFrame != null && jpegFrame.Length>0)
                 {
                     if (texture == null)
                     {
                         texture = new UnityEngine.Texture2D(1, 1);
                     }
-                    texture.LoadImage(_bin2);
+                    texture.LoadImage(jpegFrame);
                     if (texture.width > 16 && texture.height > 16)
                         refreshTexures();
                     else
                     {
                         texture = null;
                     }
-                    _bin2 = null;
+                    jpegFrame = null;
                 }
                 // Unlike the MJPEG branch, the queue is emptied on every call, even when no frame
                 // was read.
