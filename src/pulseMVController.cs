@@ -611,11 +611,11 @@ public class pulseMVController : IBaseMVController
                     _forceTimerGfx.onAddCallback = delegate (syvelinIGui3dEveForceTimerProController sender)
                     {
                         syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
-                        syvelinIGui3dEveRowPulseProController row2 = CloneComponent();
+                        syvelinIGui3dEveRowPulseProController comp = CloneComponent();
                         // Rows the user adds start from the switch's current state: true only when
                         // the value is 1.
-                        row2.SetValue((_pulseNode.value==1)?true:false);
-                        row.AddComponent(row2);
+                        comp.SetValue((_pulseNode.value==1)?true:false);
+                        row.AddComponent(comp);
                         row.Update();
                     };
 
@@ -686,9 +686,9 @@ public class pulseMVController : IBaseMVController
                     _forceTimerGfx.onAddCallback = delegate (syvelinIGui3dEveForceTimerProController sender)
                     {
                         syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartDate);
-                        syvelinIGui3dEveRowPulseProController row2 = CloneComponent();
-                        row2.SetValue(false);
-                        row.AddComponent(row2);
+                        syvelinIGui3dEveRowPulseProController comp = CloneComponent();
+                        comp.SetValue(false);
+                        row.AddComponent(comp);
                         row.Update();
                     };
 
@@ -893,12 +893,12 @@ public class pulseMVController : IBaseMVController
                             foreach (ForceTimerModel model in timerForce)
                             {
                                 syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
-                                syvelinIGui3dEveRowPulseProController row2 = CloneComponent();
-                                row2.SetValue(false);
+                                syvelinIGui3dEveRowPulseProController comp = CloneComponent();
+                                comp.SetValue(false);
                                 row.startDateTime = model.StartDate;
                                 row.endDateTime = model.EndDate;
                                 row.uiStyle = EForceTimerRowStyle.StartEndDate;
-                                row.AddComponent(row2);
+                                row.AddComponent(comp);
                                 row.Update();
                             }
                         }
@@ -934,8 +934,8 @@ public class pulseMVController : IBaseMVController
                                 // Rows are created with the StartEndDate style and then switched
                                 // to StartDate. No switch clone is attached to them here.
                                 syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
-                                syvelinIGui3dEveRowPulseProController row2 = CloneComponent();
-                                row2.SetValue(false);
+                                syvelinIGui3dEveRowPulseProController comp = CloneComponent();
+                                comp.SetValue(false);
                                 row.startDateTime = model.StartDate;
                                 row.endDateTime = model.EndDate;
                                 row.uiStyle = EForceTimerRowStyle.StartDate;
