@@ -519,12 +519,12 @@ public class pulseMVController : IBaseMVController
                     // removed again in onBackCallback or in Destroy.
                     _pulseNode.scene.logicDataTunnel.onValueChangeCallback += onCalendarDaysLogicDataMessage;
 
-                    Dictionary<string, string> misc2 = new Dictionary<string, string>();
-                    misc2.Add("days_get", "");
-                    LogicDataTunnelProtocol message2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
+                    Dictionary<string, string> getParameters = new Dictionary<string, string>();
+                    getParameters.Add("days_get", "");
+                    LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
                                                                                         ELogicDataTunnelCommandType.Request, msUtility.InstanceID(),
-                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, misc2);
-                    msUtility.logicDataTunnelManager().SendMessage(message2);
+                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, getParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(getRequest);
                 }
                 break;
 
@@ -623,12 +623,12 @@ public class pulseMVController : IBaseMVController
                     // onForceTimerLogicDataMessage. Destroy also removes this subscription if the
                     // screen is still open.
                     _pulseNode.scene.logicDataTunnel.onValueChangeCallback += onForceTimerLogicDataMessage;
-                    Dictionary<string, string> misc2 = new Dictionary<string, string>();
-                    misc2.Add("get", "");
-                    LogicDataTunnelProtocol message2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer,
+                    Dictionary<string, string> getParameters = new Dictionary<string, string>();
+                    getParameters.Add("get", "");
+                    LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer,
                                                                                         ELogicDataTunnelCommandType.Request, msUtility.InstanceID(),
-                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, misc2);
-                    msUtility.logicDataTunnelManager().SendMessage(message2);
+                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, getParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(getRequest);
                 }
                 break;
             case EEditMode.TimerCalendar:
@@ -695,12 +695,12 @@ public class pulseMVController : IBaseMVController
                     // Same order as the force-timer branch: subscribe, then request the current
                     // calendar entries.
                     _pulseNode.scene.logicDataTunnel.onValueChangeCallback += onTimerCalendarLogicDataMessage;
-                    Dictionary<string, string> misc2 = new Dictionary<string, string>();
-                    misc2.Add("get", "");
-                    LogicDataTunnelProtocol message2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar,
+                    Dictionary<string, string> getParameters = new Dictionary<string, string>();
+                    getParameters.Add("get", "");
+                    LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar,
                                                                                         ELogicDataTunnelCommandType.Request, msUtility.InstanceID(),
-                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, misc2);
-                    msUtility.logicDataTunnelManager().SendMessage(message2);
+                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, getParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(getRequest);
                 }
                 break;
         }
