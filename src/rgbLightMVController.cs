@@ -762,16 +762,16 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 				// Subscribe before sending the request so the response cannot arrive before the
 				// handler is in place. The back handler removes this subscription.
 				_rgbLightNode.scene.logicDataTunnel.onValueChangeCallback += this.onCalendarDaysLogicDataMessage;
-				Dictionary<string, string> param2 = new Dictionary<string, string>();
-				param2.Add("days_get", "");
+				Dictionary<string, string> getParameters = new Dictionary<string, string>();
+				getParameters.Add("days_get", "");
 			
-				LogicDataTunnelProtocol oLData2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
+				LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
 					ELogicDataTunnelCommandType.Request,
 					msUtility.InstanceID(),
 					LogicDataTunnelProtocol.EVELogicID,
 					_rgbLightNode.reference,
-					param2);
-				msUtility.logicDataTunnelManager().SendMessage(oLData2);
+					getParameters);
+				msUtility.logicDataTunnelManager().SendMessage(getRequest);
 			break;
 			}
 			
@@ -860,15 +860,15 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					c.Update();
 				};
 				_rgbLightNode.scene.logicDataTunnel.onValueChangeCallback += this.onForceTimerLogicDataMessage;
-				Dictionary<string, string> param2 = new Dictionary<string, string>();
-				param2.Add("get", "");
-				LogicDataTunnelProtocol oLData2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer,
+				Dictionary<string, string> getParameters = new Dictionary<string, string>();
+				getParameters.Add("get", "");
+				LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer,
 					ELogicDataTunnelCommandType.Request,
 					msUtility.InstanceID(),
 					LogicDataTunnelProtocol.EVELogicID,
 					_rgbLightNode.reference,
-					param2);
-				msUtility.logicDataTunnelManager().SendMessage(oLData2);
+					getParameters);
+				msUtility.logicDataTunnelManager().SendMessage(getRequest);
 				break;
 			}
 			
@@ -933,15 +933,15 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					c.Update();
 				};
 				_rgbLightNode.scene.logicDataTunnel.onValueChangeCallback += onTimerCalendarLogicDataMessage;
-				Dictionary<string, string> param2 = new Dictionary<string, string>();
-				param2.Add("get", "");
-				LogicDataTunnelProtocol oLData2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar,
+				Dictionary<string, string> getParameters = new Dictionary<string, string>();
+				getParameters.Add("get", "");
+				LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar,
 					ELogicDataTunnelCommandType.Request,
 					msUtility.InstanceID(),
 					LogicDataTunnelProtocol.EVELogicID,
 					_rgbLightNode.reference,
-					param2);
-				msUtility.logicDataTunnelManager().SendMessage(oLData2);
+					getParameters);
+				msUtility.logicDataTunnelManager().SendMessage(getRequest);
 				break;
 			}
 		}
