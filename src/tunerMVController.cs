@@ -410,8 +410,8 @@ public class tunerMVController : IBaseMVController
 				_tunerNode.scene.logicDataTunnel.onValueChangeCallback += onCalendarDaysLogicDataMessage;
 				Dictionary<string, string> dico = new Dictionary<string, string> ();
 				dico.Add ("days_get", "");
-				LogicDataTunnelProtocol logic2 = new LogicDataTunnelProtocol (ELogicDataTunnelPluginType.Timer, ELogicDataTunnelCommandType.Request, msUtility.InstanceID (), LogicDataTunnelProtocol.EVELogicID, _tunerNode.reference, dico);
-				msUtility.logicDataTunnelManager ().SendMessage (logic2);
+				LogicDataTunnelProtocol logicDaysGet = new LogicDataTunnelProtocol (ELogicDataTunnelPluginType.Timer, ELogicDataTunnelCommandType.Request, msUtility.InstanceID (), LogicDataTunnelProtocol.EVELogicID, _tunerNode.reference, dico);
+				msUtility.logicDataTunnelManager ().SendMessage (logicDaysGet);
 
 				break;
 			}
@@ -507,9 +507,9 @@ public class tunerMVController : IBaseMVController
 			{
 				_tunerNode.scene.logicDataTunnel.onValueChangeCallback += onTimerCalendarLogicDataMessage;
 			}
-			Dictionary<string, string> dico2 = new Dictionary<string, string> ();
-			dico2.Add ("get", "");
-			LogicDataTunnelProtocol logicGet = new LogicDataTunnelProtocol (isForceTimer ? ELogicDataTunnelPluginType.ForceTimer : ELogicDataTunnelPluginType.TimerCalendar, ELogicDataTunnelCommandType.Request, msUtility.InstanceID (), LogicDataTunnelProtocol.EVELogicID, _tunerNode.reference, dico2);
+			Dictionary<string, string> getParameters = new Dictionary<string, string> ();
+			getParameters.Add ("get", "");
+			LogicDataTunnelProtocol logicGet = new LogicDataTunnelProtocol (isForceTimer ? ELogicDataTunnelPluginType.ForceTimer : ELogicDataTunnelPluginType.TimerCalendar, ELogicDataTunnelCommandType.Request, msUtility.InstanceID (), LogicDataTunnelProtocol.EVELogicID, _tunerNode.reference, getParameters);
 			msUtility.logicDataTunnelManager ().SendMessage (logicGet);
 
 			break;
