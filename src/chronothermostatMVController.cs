@@ -824,15 +824,15 @@ public class chronothermostatMVController : IBaseMVController
                     // The handler is subscribed before the request is sent, so a fast reply is not
                     // missed.
                     _chronothermostatNode.scene.logicDataTunnel.onValueChangeCallback += onCalendarDaysLogicDataMessage;
-                    var parameters2 = new System.Collections.Generic.Dictionary<string, string>();
-                    parameters2.Add("days_get", "");
-                    LogicDataTunnelProtocol oLogicDataTunnelProtocol2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer, 
+                    var daysGetParameters = new System.Collections.Generic.Dictionary<string, string>();
+                    daysGetParameters.Add("days_get", "");
+                    LogicDataTunnelProtocol daysGetRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer, 
                                                                                     ELogicDataTunnelCommandType.Request, 
                                                                                     msUtility.InstanceID(),
                                                                                     LogicDataTunnelProtocol.EVELogicID,
                                                                                     _chronothermostatNode.reference,
-                        parameters2);
-                    msUtility.logicDataTunnelManager().SendMessage(oLogicDataTunnelProtocol2);
+                        daysGetParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(daysGetRequest);
                     break;
                 }
                 
@@ -885,14 +885,14 @@ public class chronothermostatMVController : IBaseMVController
 
                         string jsonModels = ForceTimerModel.ToJSON(models);
 
-                        var object2 = new System.Collections.Generic.Dictionary<string, string>();
-                        object2.Add("set", jsonModels);
+                        var setParameters = new System.Collections.Generic.Dictionary<string, string>();
+                        setParameters.Add("set", jsonModels);
                         var oLogicDataTunnelProtocol = new LogicDataTunnelProtocol(   ELogicDataTunnelPluginType.ForceTimer,
                             ELogicDataTunnelCommandType.Request,
                             msUtility.InstanceID(),
                             LogicDataTunnelProtocol.EVELogicID,
                             _chronothermostatNode.reference,
-                            object2);
+                            setParameters);
                         msUtility.logicDataTunnelManager().SendMessage(oLogicDataTunnelProtocol);
 
                         UnityEngine.Object.Destroy(_forceTimerGfx.item.gameObject);
@@ -917,13 +917,13 @@ public class chronothermostatMVController : IBaseMVController
                     _chronothermostatNode.scene.logicDataTunnel.onValueChangeCallback += onForceTimerLogicDataMessage;
                     var parameters = new System.Collections.Generic.Dictionary<string, string>();
                     parameters.Add("get", "");
-                    LogicDataTunnelProtocol oLogicDataTunnelProtocol1 = new LogicDataTunnelProtocol(   ELogicDataTunnelPluginType.ForceTimer,
+                    LogicDataTunnelProtocol forceTimerGetRequest = new LogicDataTunnelProtocol(   ELogicDataTunnelPluginType.ForceTimer,
                         ELogicDataTunnelCommandType.Request,
                         msUtility.InstanceID(),
                         LogicDataTunnelProtocol.EVELogicID,
                         _chronothermostatNode.reference,
                         parameters);
-                    msUtility.logicDataTunnelManager().SendMessage(oLogicDataTunnelProtocol1);
+                    msUtility.logicDataTunnelManager().SendMessage(forceTimerGetRequest);
                     break;
 
                 case EEditMode.TimerCalendar:
@@ -960,14 +960,14 @@ public class chronothermostatMVController : IBaseMVController
 
                         string jsonModels = ForceTimerModel.ToJSON(models);
 
-                        var object2 = new System.Collections.Generic.Dictionary<string, string>();
-                        object2.Add("set", jsonModels);
+                        var setParameters = new System.Collections.Generic.Dictionary<string, string>();
+                        setParameters.Add("set", jsonModels);
                         var oLogicDataTunnelProtocol = new LogicDataTunnelProtocol(   ELogicDataTunnelPluginType.TimerCalendar,
                             ELogicDataTunnelCommandType.Request,
                             msUtility.InstanceID(),
                             LogicDataTunnelProtocol.EVELogicID,
                             _chronothermostatNode.reference,
-                            object2);
+                            setParameters);
                         msUtility.logicDataTunnelManager().SendMessage(oLogicDataTunnelProtocol);
 
                         UnityEngine.Object.Destroy(_forceTimerGfx.item.gameObject);
@@ -988,15 +988,15 @@ public class chronothermostatMVController : IBaseMVController
                 // The handler is subscribed before the request so that the calendar reply is not
                 // lost.
                 _chronothermostatNode.scene.logicDataTunnel.onValueChangeCallback += onTimerCalendarLogicDataMessage;
-                    var parameters1 = new System.Collections.Generic.Dictionary<string, string>();
-                parameters1.Add("get", "");
-                    LogicDataTunnelProtocol oLogicDataTunnelProtocol3 = new LogicDataTunnelProtocol(   ELogicDataTunnelPluginType.TimerCalendar,
+                    var calendarGetParameters = new System.Collections.Generic.Dictionary<string, string>();
+                calendarGetParameters.Add("get", "");
+                    LogicDataTunnelProtocol calendarGetRequest = new LogicDataTunnelProtocol(   ELogicDataTunnelPluginType.TimerCalendar,
                         ELogicDataTunnelCommandType.Request,
                         msUtility.InstanceID(),
                         LogicDataTunnelProtocol.EVELogicID,
                         _chronothermostatNode.reference,
-                        parameters1);
-                    msUtility.logicDataTunnelManager().SendMessage(oLogicDataTunnelProtocol3);
+                        calendarGetParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(calendarGetRequest);
                     break;
                 
                 case EEditMode.Favorites:
