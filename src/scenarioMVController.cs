@@ -743,10 +743,10 @@ public class scenarioMVController : IBaseMVController
                     // Subscribed before the "get" request so the reply fills the view just
                     // created.
                     _scenarioNode.scene.logicDataTunnel.onValueChangeCallback += onForceTimerLogicDataMessage;
-                    Dictionary<string, string> parameters1 = new Dictionary<string, string>();
-                    parameters1.Add("get", "");
-                    LogicDataTunnelProtocol protocol1 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer, ELogicDataTunnelCommandType.Request,msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _scenarioNode.reference,parameters1);
-                    msUtility.logicDataTunnelManager().SendMessage(protocol1);
+                    Dictionary<string, string> forceTimerGetParameters = new Dictionary<string, string>();
+                    forceTimerGetParameters.Add("get", "");
+                    LogicDataTunnelProtocol forceTimerGetRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer, ELogicDataTunnelCommandType.Request,msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _scenarioNode.reference,forceTimerGetParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(forceTimerGetRequest);
                     break;
                 case EEditMode.TimerCalendar:
                     // Calendar timer entries reuse the force timer view and model, but use only a
@@ -800,10 +800,10 @@ public class scenarioMVController : IBaseMVController
                     // Subscribed before the "get" request so the reply fills the view just
                     // created.
                     _scenarioNode.scene.logicDataTunnel.onValueChangeCallback += onTimerCalendarLogicDataMessage;
-                    Dictionary<string, string> parameters2 = new Dictionary<string, string>();
-                    parameters2.Add("get", "");
-                    LogicDataTunnelProtocol protocol2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _scenarioNode.reference, parameters2);
-                    msUtility.logicDataTunnelManager().SendMessage(protocol2);
+                    Dictionary<string, string> calendarGetParameters = new Dictionary<string, string>();
+                    calendarGetParameters.Add("get", "");
+                    LogicDataTunnelProtocol calendarGetRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _scenarioNode.reference, calendarGetParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(calendarGetRequest);
                     break;
             }
         }
@@ -1136,10 +1136,10 @@ public class scenarioMVController : IBaseMVController
                         row.Update();
                     };
                     _scenarioNode.scene.logicDataTunnel.onValueChangeCallback += onForceTimerLogicDataMessage;
-                    Dictionary<string, string> parameters3 = new Dictionary<string, string>();
-                    parameters3.Add("get", "");
-                    LogicDataTunnelProtocol protocol3 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer, ELogicDataTunnelCommandType.Request,msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _scenarioNode.reference,parameters3);
-                    msUtility.logicDataTunnelManager().SendMessage(protocol3);
+                    Dictionary<string, string> forceTimerGetParameters = new Dictionary<string, string>();
+                    forceTimerGetParameters.Add("get", "");
+                    LogicDataTunnelProtocol forceTimerGetRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer, ELogicDataTunnelCommandType.Request,msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _scenarioNode.reference,forceTimerGetParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(forceTimerGetRequest);
                     break;
                 case EEditMode.TimerCalendar:
                     _forceTimerGfx = msFactory.CreateForceTimer("_timerCalendar");
@@ -1189,10 +1189,10 @@ public class scenarioMVController : IBaseMVController
                         row.Update();
                     };
                     _scenarioNode.scene.logicDataTunnel.onValueChangeCallback += onTimerCalendarLogicDataMessage;
-                    Dictionary<string, string> parameters4 = new Dictionary<string, string>();
-                    parameters4.Add("get", "");
-                    LogicDataTunnelProtocol protocol4 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _scenarioNode.reference, parameters4);
-                    msUtility.logicDataTunnelManager().SendMessage(protocol4);
+                    Dictionary<string, string> calendarGetParameters = new Dictionary<string, string>();
+                    calendarGetParameters.Add("get", "");
+                    LogicDataTunnelProtocol calendarGetRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _scenarioNode.reference, calendarGetParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(calendarGetRequest);
                     break;
             }
 
