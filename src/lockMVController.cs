@@ -493,10 +493,10 @@ public class lockMVController : IBaseMVController
 
                     jsonString += "]";
 
-                    Dictionary<string, string> d1 = new Dictionary<string, string>();
-                    d1.Add("days_set", jsonString);
+                    Dictionary<string, string> daysSetParameters = new Dictionary<string, string>();
+                    daysSetParameters.Add("days_set", jsonString);
 
-                    LogicDataTunnelProtocol reqsp = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _lockNode.reference, d1);
+                    LogicDataTunnelProtocol reqsp = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _lockNode.reference, daysSetParameters);
                     msUtility.logicDataTunnelManager().SendMessage(reqsp);
                 };
 
@@ -645,10 +645,10 @@ public class lockMVController : IBaseMVController
                 //Initial loading data query.
                 _lockNode.scene.logicDataTunnel.onValueChangeCallback += onForceTimerLogicDataMessage;
 
-                var d2 = new Dictionary<string, string>();
-                d2.Add("get", "");
-                LogicDataTunnelProtocol reqsp1 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _lockNode.reference, d2);
-                msUtility.logicDataTunnelManager().SendMessage(reqsp1);
+                var forceTimerGetParameters = new Dictionary<string, string>();
+                forceTimerGetParameters.Add("get", "");
+                LogicDataTunnelProtocol forceTimerGetRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _lockNode.reference, forceTimerGetParameters);
+                msUtility.logicDataTunnelManager().SendMessage(forceTimerGetRequest);
 
                 break;
 
@@ -724,10 +724,10 @@ public class lockMVController : IBaseMVController
                 //Initial loading data query.
                 _lockNode.scene.logicDataTunnel.onValueChangeCallback += onTimerCalendarLogicDataMessage;
 
-                var d3 = new Dictionary<string, string>();
-                d3.Add("get", "");
-                LogicDataTunnelProtocol reqsp2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _lockNode.reference, d3);
-                msUtility.logicDataTunnelManager().SendMessage(reqsp2);
+                var calendarGetParameters = new Dictionary<string, string>();
+                calendarGetParameters.Add("get", "");
+                LogicDataTunnelProtocol calendarGetRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar, ELogicDataTunnelCommandType.Request, msUtility.InstanceID(), LogicDataTunnelProtocol.EVELogicID, _lockNode.reference, calendarGetParameters);
+                msUtility.logicDataTunnelManager().SendMessage(calendarGetRequest);
 
 
                 break;
