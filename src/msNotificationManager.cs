@@ -521,22 +521,22 @@ public class msNotificationManager
 
                             if (!string.IsNullOrEmpty(token))
                             {
-                                HttpClient client1 = new HttpClient();
-                                client1.Headers.Add("Authorization", "Bearer " + token);
+                                HttpClient endpointClient = new HttpClient();
+                                endpointClient.Headers.Add("Authorization", "Bearer " + token);
 
                         Debug.Log("{\"deviceToken\":\"" + deviceToken + "\",\"applicationType\":\"" + applicationType + "\"}");
                         StringContent content = new StringContent("{\"deviceToken\":\"" + deviceToken + "\",\"applicationType\":\"" + applicationType + "\"}", Encoding.UTF8, "application/json");
                         Debug.Log("CONTENT OF NOTIFICATION IS  --> " + content.ToString());
-                        client1.Post(new Uri("https://api.push-service.example/api/PushNotification"), content, HttpCompletionOption.AllResponseContent, (r1) =>
+                        endpointClient.Post(new Uri("https://api.push-service.example/api/PushNotification"), content, HttpCompletionOption.AllResponseContent, (endpointResponse) =>
                         {
                             try
                             {
-                                string data1 = r1.ReadAsString();
-                                Debug.Log("PUSH NOTIFICATION UPDATE ENDPOINT RESPONSE --> " + data1);
+                                string endpointData = endpointResponse.ReadAsString();
+                                Debug.Log("PUSH NOTIFICATION UPDATE ENDPOINT RESPONSE --> " + endpointData);
                             }
-                            catch (Exception exc1)
+                            catch (Exception exc)
                             {
-                                Debug.Log(exc1.Message);
+                                Debug.Log(exc.Message);
                             }
                         });
                             }
