@@ -142,32 +142,32 @@ using Gui = syvelin.Unity.Gui;
                                             bool isBkgA = true;
                                             foreach (var srcitem in componentsArray)
                                             {
-                                                syvelinIGui3dEveCustomRowProController rrr = msFactory.CreateCustomRow(srcitem.ToString());
-                                                rrr.rowType = srcitem;
+                                                syvelinIGui3dEveCustomRowProController customRow = msFactory.CreateCustomRow(srcitem.ToString());
+                                                customRow.rowType = srcitem;
                                                 // A row is as wide as the popup and one standard row
                                                 // high.
-                                                rrr.item.size = new Vector3(editUIPopUp.item.size.x, msUtility.CalculateHeightRow(0));
+                                                customRow.item.size = new Vector3(editUIPopUp.item.size.x, msUtility.CalculateHeightRow(0));
                                                 if (isBkgA) {
-                                                    rrr.item.mesh.color = Gui.System.skin.eveBackgroundColorA;
+                                                    customRow.item.mesh.color = Gui.System.skin.eveBackgroundColorA;
                                                 } else {
-                                                    rrr.item.mesh.color = Gui.System.skin.eveBackgroundColorB;
+                                                    customRow.item.mesh.color = Gui.System.skin.eveBackgroundColorB;
                                                 }
     
                                                 switch (srcitem)
                                                 {
                                                     case EEditLoginRow.AddComponent:
                                                         {
-                                                            rrr.text.text = msUtility.Translate("Add component");
+                                                            customRow.text.text = msUtility.Translate("Add component");
                                                             // A plain menu entry: no text editing, no password
                                                             // masking. The arrow marks that it opens a submenu.
-                                                            rrr.isTextEditable = false;
-                                                            rrr.isPassword = false;
-                                                            rrr.isArrowSubMenuVisible = true;
-                                                            rrr.isComponentClickable = false;
+                                                            customRow.isTextEditable = false;
+                                                            customRow.isPassword = false;
+                                                            customRow.isArrowSubMenuVisible = true;
+                                                            customRow.isComponentClickable = false;
                                                             // Opens a second popup holding a tree of the scene's
                                                             // components folder. Picking a node adds it to the
                                                             // main bar.
-                                                            rrr.onClickedRow += senders => {
+                                                            customRow.onClickedRow += senders => {
     
                                                                 // Add NAVIGATOR POPUP CLICK AND DISPLAY CONTENT INSIDE
                                                                 editUISubPopUp = msFactory.CreatePopUp();
@@ -296,19 +296,19 @@ using Gui = syvelin.Unity.Gui;
                                                             newc.IconTextureSize = Vector2.one;
                                                             newc.IconTextureOffset = Vector2.zero;
                                                             // Drawn at 0.75 scale in the row.
-                                                            rrr.setComponentIcon (newc, 0.75f);
+                                                            customRow.setComponentIcon (newc, 0.75f);
                                                             break;
                                                         }
                                                     // Adds a new empty main-bar entry with the default
                                                     // icon.
                                                     case EEditLoginRow.AddIcon :
                                                         {
-                                                            rrr.text.text = msUtility.Translate("Add icon");
-                                                            rrr.isTextEditable = false;
-                                                            rrr.isPassword = false;
-                                                            rrr.isArrowSubMenuVisible = true;
-                                                            rrr.isComponentClickable = false;
-                                                            rrr.onClickedRow += senders => {
+                                                            customRow.text.text = msUtility.Translate("Add icon");
+                                                            customRow.isTextEditable = false;
+                                                            customRow.isPassword = false;
+                                                            customRow.isArrowSubMenuVisible = true;
+                                                            customRow.isComponentClickable = false;
+                                                            customRow.onClickedRow += senders => {
                                                                 // ADD MAINBAR
                                                                 Eden.SceneGraph.MainBar newNode = new Eden.SceneGraph.MainBar(model.scene);
                                                                 newNode.name = "Untitled";
@@ -343,7 +343,7 @@ using Gui = syvelin.Unity.Gui;
                                                             newb.IconTextureColor = Color.clear;
                                                             newb.IconTextureSize = Vector2.one;
                                                             newb.IconTextureOffset = Vector2.zero;
-                                                            rrr.setComponentIcon (newb, 0.75f);
+                                                            customRow.setComponentIcon (newb, 0.75f);
                                                             break;
                                                         }
                                                 }
@@ -352,12 +352,12 @@ using Gui = syvelin.Unity.Gui;
                                                 isBkgA = !isBkgA;
                                                 // Updates the text before the row, so the row lays
                                                 // out with the final text.
-                                                rrr.text.Update ();
-                                                rrr.Update ();
+                                                customRow.text.Update ();
+                                                customRow.Update ();
                 
                                                 // Each finished row is appended to the edit popup in
                                                 // the order of componentsArray.
-                                                editUIPopUp.list.AddItem(rrr,null, false);
+                                                editUIPopUp.list.AddItem(customRow,null, false);
                                             }
                                             // The popup is shown before onClosePopUp is assigned.
                                             // Closing it hides the popup layer.
@@ -444,27 +444,27 @@ using Gui = syvelin.Unity.Gui;
                                             foreach (var srcitem in componentsArray)
                                             {
                                                 // The row is named after the enum value.
-                                                syvelinIGui3dEveCustomRowProController rrr = msFactory.CreateCustomRow(srcitem.ToString());
-                                                rrr.rowType = srcitem;
-                                                rrr.item.size = new Vector3(editUIPopUp.item.size.x, msUtility.CalculateHeightRow(0));
+                                                syvelinIGui3dEveCustomRowProController customRow = msFactory.CreateCustomRow(srcitem.ToString());
+                                                customRow.rowType = srcitem;
+                                                customRow.item.size = new Vector3(editUIPopUp.item.size.x, msUtility.CalculateHeightRow(0));
                                                 if (isBkgA) {
-                                                    rrr.item.mesh.color = Gui.System.skin.eveBackgroundColorA;
+                                                    customRow.item.mesh.color = Gui.System.skin.eveBackgroundColorA;
                                                 } else {
-                                                    rrr.item.mesh.color = Gui.System.skin.eveBackgroundColorB;
+                                                    customRow.item.mesh.color = Gui.System.skin.eveBackgroundColorB;
                                                 }
     
                                                 switch (srcitem)
                                                 {
                                                     case EEditLoginRow.AddComponent:
                                                         {
-                                                            rrr.text.text = msUtility.Translate("Add component");
-                                                            rrr.isTextEditable = false;
-                                                            rrr.isPassword = false;
-                                                            rrr.isArrowSubMenuVisible = true;
-                                                            rrr.isComponentClickable = false;
+                                                            customRow.text.text = msUtility.Translate("Add component");
+                                                            customRow.isTextEditable = false;
+                                                            customRow.isPassword = false;
+                                                            customRow.isArrowSubMenuVisible = true;
+                                                            customRow.isComponentClickable = false;
                                                             // Opens the component picker, filtered for the tab
                                                             // bar.
-                                                            rrr.onClickedRow += senders => {
+                                                            customRow.onClickedRow += senders => {
     
                                                                 // Add NAVIGATOR POPUP CLICK AND DISPLAY CONTENT INSIDE
                                                                 editUISubPopUp = msFactory.CreatePopUp();
@@ -563,20 +563,20 @@ using Gui = syvelin.Unity.Gui;
                                                             newa.IconTextureColor = Color.clear;
                                                             newa.IconTextureSize = Vector2.one;
                                                             newa.IconTextureOffset = Vector2.zero;
-                                                            rrr.setComponentIcon (newa, 0.75f);
+                                                            customRow.setComponentIcon (newa, 0.75f);
                                                             break;
                                                         }
                                                     case EEditLoginRow.AddIcon :
                                                         {
-                                                            rrr.text.text = msUtility.Translate("Add icon");
-                                                            rrr.isTextEditable = false;
-                                                            rrr.isPassword = false;
-                                                            rrr.isArrowSubMenuVisible = true;
-                                                            rrr.isComponentClickable = false;
+                                                            customRow.text.text = msUtility.Translate("Add icon");
+                                                            customRow.isTextEditable = false;
+                                                            customRow.isPassword = false;
+                                                            customRow.isArrowSubMenuVisible = true;
+                                                            customRow.isComponentClickable = false;
                                                             // Adds an empty TabBar entry under the current node.
                                                             // Unlike a new main-bar entry it gets no reference
                                                             // value.
-                                                            rrr.onClickedRow += senders => {
+                                                            customRow.onClickedRow += senders => {
                                                                 // ADD TABBAR
                                                                 Eden.SceneGraph.TabBar newNode = new Eden.SceneGraph.TabBar(model.scene);
                                                                 newNode.name = "Untitled";
@@ -602,16 +602,16 @@ using Gui = syvelin.Unity.Gui;
                                                             newoo.IconTextureColor = Color.clear;
                                                             newoo.IconTextureSize = Vector2.one;
                                                             newoo.IconTextureOffset = Vector2.zero;
-                                                            rrr.setComponentIcon (newoo, 0.75f);
+                                                            customRow.setComponentIcon (newoo, 0.75f);
                                                             break;
                                                         }
                                                 }
                                                 // Flips the background colour for the next row.
                                                 isBkgA = !isBkgA;
-                                                rrr.text.Update ();
-                                                rrr.Update ();
+                                                customRow.text.Update ();
+                                                customRow.Update ();
                 
-                                                editUIPopUp.list.AddItem(rrr,null, false);
+                                                editUIPopUp.list.AddItem(customRow,null, false);
                                             }
                                             Gui.System.ShowLayerPopUp(editUIPopUp);
                                             editUIPopUp.onClosePopUp = (s) => {
@@ -715,26 +715,26 @@ using Gui = syvelin.Unity.Gui;
                                             bool isBkgA = true;
                                             foreach (var srcitem in componentsArray)
                                             {
-                                                syvelinIGui3dEveCustomRowProController rrr = msFactory.CreateCustomRow(srcitem.ToString());
-                                                rrr.rowType = srcitem;
-                                                rrr.item.size = new Vector3(editUIPopUp.item.size.x, msUtility.CalculateHeightRow(0));
+                                                syvelinIGui3dEveCustomRowProController customRow = msFactory.CreateCustomRow(srcitem.ToString());
+                                                customRow.rowType = srcitem;
+                                                customRow.item.size = new Vector3(editUIPopUp.item.size.x, msUtility.CalculateHeightRow(0));
                                                 if (isBkgA) {
-                                                    rrr.item.mesh.color = Gui.System.skin.eveBackgroundColorA;
+                                                    customRow.item.mesh.color = Gui.System.skin.eveBackgroundColorA;
                                                 } else {
-                                                    rrr.item.mesh.color = Gui.System.skin.eveBackgroundColorB;
+                                                    customRow.item.mesh.color = Gui.System.skin.eveBackgroundColorB;
                                                 }
     
                                                 // The only case in this array, so the check always
                                                 // passes.
                                                 if (srcitem == EEditLoginRow.AddComponent) {
-                                                    rrr.text.text = msUtility.Translate("Add component");
-                                                    rrr.isTextEditable = false;
-                                                    rrr.isPassword = false;
-                                                    rrr.isArrowSubMenuVisible = true;
-                                                    rrr.isComponentClickable = false;
+                                                    customRow.text.text = msUtility.Translate("Add component");
+                                                    customRow.isTextEditable = false;
+                                                    customRow.isPassword = false;
+                                                    customRow.isArrowSubMenuVisible = true;
+                                                    customRow.isComponentClickable = false;
                                                     // Opens the component picker, filtered for the row
                                                     // list.
-                                                    rrr.onClickedRow += senders => {
+                                                    customRow.onClickedRow += senders => {
     
                                                         // Add NAVIGATOR POPUP CLICK AND DISPLAY CONTENT INSIDE
                                                         editUISubPopUp = msFactory.CreatePopUp();
@@ -820,13 +820,13 @@ using Gui = syvelin.Unity.Gui;
                                                     new5.IconTextureColor = Color.clear;
                                                     new5.IconTextureSize = Vector2.one;
                                                     new5.IconTextureOffset = Vector2.zero;
-                                                    rrr.setComponentIcon (new5, 0.75f);
+                                                    customRow.setComponentIcon (new5, 0.75f);
                                                 }
                                                 isBkgA = !isBkgA;
-                                                rrr.text.Update ();
-                                                rrr.Update ();
+                                                customRow.text.Update ();
+                                                customRow.Update ();
                 
-                                                editUIPopUp.list.AddItem(rrr, null, false);
+                                                editUIPopUp.list.AddItem(customRow, null, false);
                                             }
                                             Gui.System.ShowLayerPopUp(editUIPopUp);
                                             editUIPopUp.onClosePopUp = (s) => {
