@@ -290,13 +290,13 @@ using Gui = syvelin.Unity.Gui;
                                                             };
                                                             // A clear icon: the row reserves the icon slot at
                                                             // 0.75 scale but shows nothing in it.
-                                                            IconModel newc = new IconModel();
-                                                            newc.Icon = null;
-                                                            newc.IconTextureColor = Color.clear;
-                                                            newc.IconTextureSize = Vector2.one;
-                                                            newc.IconTextureOffset = Vector2.zero;
+                                                            IconModel emptyIcon = new IconModel();
+                                                            emptyIcon.Icon = null;
+                                                            emptyIcon.IconTextureColor = Color.clear;
+                                                            emptyIcon.IconTextureSize = Vector2.one;
+                                                            emptyIcon.IconTextureOffset = Vector2.zero;
                                                             // Drawn at 0.75 scale in the row.
-                                                            customRow.setComponentIcon (newc, 0.75f);
+                                                            customRow.setComponentIcon (emptyIcon, 0.75f);
                                                             break;
                                                         }
                                                     // Adds a new empty main-bar entry with the default
@@ -338,12 +338,12 @@ using Gui = syvelin.Unity.Gui;
                                                                 editUIPopUp = null;
                                                                 DestroySafeButton();
                                                             };
-                                                            IconModel newb = new IconModel();
-                                                            newb.Icon = null;
-                                                            newb.IconTextureColor = Color.clear;
-                                                            newb.IconTextureSize = Vector2.one;
-                                                            newb.IconTextureOffset = Vector2.zero;
-                                                            customRow.setComponentIcon (newb, 0.75f);
+                                                            IconModel emptyIcon = new IconModel();
+                                                            emptyIcon.Icon = null;
+                                                            emptyIcon.IconTextureColor = Color.clear;
+                                                            emptyIcon.IconTextureSize = Vector2.one;
+                                                            emptyIcon.IconTextureOffset = Vector2.zero;
+                                                            customRow.setComponentIcon (emptyIcon, 0.75f);
                                                             break;
                                                         }
                                                 }
@@ -558,12 +558,12 @@ using Gui = syvelin.Unity.Gui;
                                                             };
                                                             // A clear placeholder icon that keeps the icon slot
                                                             // empty.
-                                                            IconModel newa = new IconModel();
-                                                            newa.Icon = null;
-                                                            newa.IconTextureColor = Color.clear;
-                                                            newa.IconTextureSize = Vector2.one;
-                                                            newa.IconTextureOffset = Vector2.zero;
-                                                            customRow.setComponentIcon (newa, 0.75f);
+                                                            IconModel emptyIcon = new IconModel();
+                                                            emptyIcon.Icon = null;
+                                                            emptyIcon.IconTextureColor = Color.clear;
+                                                            emptyIcon.IconTextureSize = Vector2.one;
+                                                            emptyIcon.IconTextureOffset = Vector2.zero;
+                                                            customRow.setComponentIcon (emptyIcon, 0.75f);
                                                             break;
                                                         }
                                                     case EEditLoginRow.AddIcon :
@@ -815,12 +815,12 @@ using Gui = syvelin.Unity.Gui;
                                                     };
                                                     // A clear placeholder icon that keeps the icon slot
                                                     // empty.
-                                                    IconModel new5 = new IconModel();
-                                                    new5.Icon = null;
-                                                    new5.IconTextureColor = Color.clear;
-                                                    new5.IconTextureSize = Vector2.one;
-                                                    new5.IconTextureOffset = Vector2.zero;
-                                                    customRow.setComponentIcon (new5, 0.75f);
+                                                    IconModel emptyIcon = new IconModel();
+                                                    emptyIcon.Icon = null;
+                                                    emptyIcon.IconTextureColor = Color.clear;
+                                                    emptyIcon.IconTextureSize = Vector2.one;
+                                                    emptyIcon.IconTextureOffset = Vector2.zero;
+                                                    customRow.setComponentIcon (emptyIcon, 0.75f);
                                                 }
                                                 isBkgA = !isBkgA;
                                                 customRow.text.Update ();
