@@ -647,9 +647,9 @@ public class switchMVController : IBaseMVController
                     // On back, every row is stamped with this switch's reference before
                     // serialising, so the server can attribute each period to the right component.
                     List<ForceTimerModel> model = sender.GetData();
-                    foreach(ForceTimerModel model2 in model)
+                    foreach(ForceTimerModel forceTimerModel in model)
                     {
-                        model2.ComponentID = _switchNode.reference;
+                        forceTimerModel.ComponentID = _switchNode.reference;
                     }
                     string data = ForceTimerModel.ToJSON(model);
 
@@ -732,9 +732,9 @@ public class switchMVController : IBaseMVController
                 _forceTimerGfx.onBackCallback = (syvelinIGui3dEveForceTimerProController sender) =>
                 {
                     List<ForceTimerModel> model = sender.GetData();
-                    foreach (ForceTimerModel model2 in model)
+                    foreach (ForceTimerModel forceTimerModel in model)
                     {
-                        model2.ComponentID = _switchNode.reference;
+                        forceTimerModel.ComponentID = _switchNode.reference;
                     }
 
                     string data = ForceTimerModel.ToJSON(model);
@@ -937,16 +937,16 @@ public class switchMVController : IBaseMVController
                             // Existing rows are cleared first, so a repeated response replaces the
                             // list instead of appending duplicates.
                             _forceTimerGfx.removeAllItemToList();
-                            foreach (ForceTimerModel model2 in model)
+                            foreach (ForceTimerModel forceTimerModel in model)
                             {
                                 syvelinIGui3dEveRowForceTimerProController other = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
 
                                 syvelinIGui3dEveRowSwitchProController comp = CloneComponent();
                                 // Only the exact string "1" shows as on. Every other value shows
                                 // as off.
-                                comp.SetValue(model2.Value == "1" ? true : false);
-                                other.startDateTime = model2.StartDate;
-                                other.endDateTime = model2.EndDate;
+                                comp.SetValue(forceTimerModel.Value == "1" ? true : false);
+                                other.startDateTime = forceTimerModel.StartDate;
+                                other.endDateTime = forceTimerModel.EndDate;
                                 other.uiStyle = EForceTimerRowStyle.StartEndDate;
                                 other.AddComponent(comp);
                                 other.Update();
@@ -975,14 +975,14 @@ public class switchMVController : IBaseMVController
                         if (_forceTimerGfx != null)
                         {
                             _forceTimerGfx.removeAllItemToList();
-                            foreach (ForceTimerModel model2 in model)
+                            foreach (ForceTimerModel forceTimerModel in model)
                             {
                                 syvelinIGui3dEveRowForceTimerProController other = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
 
                                 syvelinIGui3dEveRowSwitchProController comp = CloneComponent();
-                                comp.SetValue(model2.Value == "1" ? true : false);
-                                other.startDateTime = model2.StartDate;
-                                other.endDateTime = model2.EndDate;
+                                comp.SetValue(forceTimerModel.Value == "1" ? true : false);
+                                other.startDateTime = forceTimerModel.StartDate;
+                                other.endDateTime = forceTimerModel.EndDate;
                                 // Rows are created with the start/end style, then switched to
                                 // start-only for the calendar view. The end date is still
                                 // assigned.
