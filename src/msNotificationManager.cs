@@ -410,8 +410,8 @@ public class msNotificationManager
                             foreach (string key in receivedNotification.userData.Keys)
                                 syvelin.Console.WriteLine("Key : " + key);
 
-                            foreach (string val in receivedNotification.userData.Values)
-                                syvelin.Console.WriteLine("Values : " + val);
+                            foreach (string value in receivedNotification.userData.Values)
+                                syvelin.Console.WriteLine("Values : " + value);
 
 
                             receivedNotification.userData.TryGetValue("reference_component", out uuidReference);
@@ -453,7 +453,7 @@ public class msNotificationManager
                                 enth.IconTextureOffset = new Vector3(component.icons[0].textureTransform.offset[0], component.icons[0].textureTransform.offset[1]);
 
                                 if (component.icons[0].enableColors)
-                                    enth.IconTextureColor = new Color32((byte)component.icons[0].color.r, (byte)component.icons[0].color.g, (byte)component.icons[0].color.b, 255);
+                                    enth.IconTextureColor = new Color32(component.icons[0].color.r, component.icons[0].color.g, component.icons[0].color.b, 255);
                                 else
                                     enth.IconTextureColor = (Color32)Color.white;
 
@@ -521,22 +521,22 @@ public class msNotificationManager
 
                             if (!string.IsNullOrEmpty(token))
                             {
-                                HttpClient client1 = new HttpClient();
-                                client1.Headers.Add("Authorization", "Bearer " + token);
+                                HttpClient endpointClient = new HttpClient();
+                                endpointClient.Headers.Add("Authorization", "Bearer " + token);
 
                         Debug.Log("{\"deviceToken\":\"" + deviceToken + "\",\"applicationType\":\"" + applicationType + "\"}");
                         StringContent content = new StringContent("{\"deviceToken\":\"" + deviceToken + "\",\"applicationType\":\"" + applicationType + "\"}", Encoding.UTF8, "application/json");
                         Debug.Log("CONTENT OF NOTIFICATION IS  --> " + content.ToString());
-                        client1.Post(new Uri("https://api.push-service.example/api/PushNotification"), content, HttpCompletionOption.AllResponseContent, (r1) =>
+                        endpointClient.Post(new Uri("https://api.push-service.example/api/PushNotification"), content, HttpCompletionOption.AllResponseContent, (endpointResponse) =>
                         {
                             try
                             {
-                                string data1 = r1.ReadAsString();
-                                Debug.Log("PUSH NOTIFICATION UPDATE ENDPOINT RESPONSE --> " + data1);
+                                string endpointData = endpointResponse.ReadAsString();
+                                Debug.Log("PUSH NOTIFICATION UPDATE ENDPOINT RESPONSE --> " + endpointData);
                             }
-                            catch (Exception exc1)
+                            catch (Exception exc)
                             {
-                                Debug.Log(exc1.Message);
+                                Debug.Log(exc.Message);
                             }
                         });
                             }
