@@ -92,19 +92,19 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     this._baseItem.item.onLayerChangedCallback += new syvelinOnLayerChangedCallback(this.onLayerChanged);
     this._baseItem.item.onSizeChangedCallback += new syvelinOnSizeChangedCallback(this.onSizeChanged);
     this._baseItem.item.onTransparencyCallback += new syvelinOnTransparencyCallback(this.onTransparencyChanged);
-    this._baseItem.onGfxStateCallback += (syvelinGui3dButtonProGfxEvent) ((sender, eState) =>
+    this._baseItem.onGfxStateCallback += (sender, eState) =>
     {
-    });
+    };
     this._baseItem.item.transform.localPosition = localPosition;
     this._baseItem.text.transform.localPosition = new Vector3(this._baseItem.text.transform.localPosition.x, this._baseItem.text.transform.localPosition.y, this._baseItem.text.transform.localPosition.z - 0.001f);
     this._baseItem.text.text = "";
-    this._baseItem.item.mesh.texture = (Texture2D) null;
+    this._baseItem.item.mesh.texture = null;
     this._baseItem.item.mesh.color = new Color(0.0f, 0.0f, 0.0f, 0.0f);
     this._baseItem.item.mesh.Update();
     this._baseItem.text.Update();
     this._bar = GuiSystem.CreateButton();
     this._bar.item.transform.parent = this._baseItem.item.transform;
-    this._bar.item.mesh.texture = (Texture2D) null;
+    this._bar.item.mesh.texture = null;
     if (GuiSystem.skin.eSkin == syvelinEGui3dSkinPro.GalteNex || GuiSystem.skin.eSkin == syvelinEGui3dSkinPro.GalteNex_Norvora)
       this._bar.item.mesh.color = GuiSystem.skin.backgroundSceneColor;
     else
@@ -113,9 +113,9 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     this._bar.text.text = "";
     this._bar.text.Update();
     this._bar.item.isInteractive = false;
-    this._bar.onGfxStateCallback += (syvelinGui3dButtonProGfxEvent) ((sender, eState) =>
+    this._bar.onGfxStateCallback += (sender, eState) =>
     {
-    });
+    };
     this._bar.item.transparency = GuiSystem.skin.eveLoginBarTransparency;
 
     this._editButton = GuiSystem.CreateButton();
@@ -131,14 +131,14 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     this._editButton.text.text = "";
     this._editButton.text.Update();
 
-    this._editButton.onGfxStateCallback += (syvelinGui3dButtonProGfxEvent) ((sender, eState) =>
+    this._editButton.onGfxStateCallback += (sender, eState) =>
     {
-    });
-    this._editButton.onClickedCallback += (syvelinGui3dButtonProEvent) ((sender) =>
+    };
+    this._editButton.onClickedCallback += (sender) =>
     {
-      LoginDataModel loginData = new LoginDataModel("New account", "", "", "", syvelinMathUtility.ColorFromHex(syvelinAccount.COLOR), syvelinMathUtility.ColorFromHex(syvelinAccount.COLORNAME), (Texture2D) null, false, true, true, true);
+      LoginDataModel loginData = new LoginDataModel("New account", "", "", "", syvelinMathUtility.ColorFromHex(syvelinAccount.COLOR), syvelinMathUtility.ColorFromHex(syvelinAccount.COLORNAME), null, false, true, true, true);
       this.createEditLogin("New account", loginData, false);
-    });
+    };
 
     this._list = GuiSystem.CreateList();
     this._list.item.mesh.isEmpty = false;
@@ -171,10 +171,10 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     this._settingButton.item.name = "_settingButton";
     this._settingButton.text.text = "";
     this._settingButton.text.Update();
-    this._settingButton.onGfxStateCallback += (syvelinGui3dButtonProGfxEvent) ((sender, eState) =>
+    this._settingButton.onGfxStateCallback += (sender, eState) =>
     {
-    });
-    this._settingButton.onClickedCallback += (syvelinGui3dButtonProEvent) ((sender) => this.createSettingLogin());
+    };
+    this._settingButton.onClickedCallback += (sender) => this.createSettingLogin();
     this.LoadAccountList(true);
     this._zHeight = localPosition.z;
   }
@@ -330,13 +330,13 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
       this.popUpEdit.iconTextureScale = new Vector2(1f, 1f);
     this.popUpEdit.iconColor = (Color32) GuiSystem.skin.eveDefaultIconColor;
     this.popUpEdit.title = msUtility.Translate(title);
-    this.popUpEdit.onClosePopUp = (syvelinGui3dEvePopUpProEvent) ((sender) =>
+    this.popUpEdit.onClosePopUp = (sender) =>
     {
       GuiSystem.HideKeyboard();
       GuiSystem.HideLayerPopUp();
       this.popUpEdit = null;
-    });
-    this.popUpEdit.onClickBack += (syvelinGui3dEvePopUpProEvent) ((sender) =>
+    };
+    this.popUpEdit.onClickBack += (sender) =>
     {
       this.accounts.LoadStorage();
       if (isEditMode)
@@ -360,7 +360,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
       if (this.onSaveAccount != null)
         this.onSaveAccount(this);
       this.popUpEdit = null;
-    });
+    };
     EEditLoginRow[] eeditLoginRowArray = !isEditMode ? new EEditLoginRow[9] { EEditLoginRow.Title, EEditLoginRow.AutoSearch, EEditLoginRow.IpAddress, EEditLoginRow.Username, EEditLoginRow.Password, EEditLoginRow.ColorText, EEditLoginRow.Photo, EEditLoginRow.ColorImage, EEditLoginRow.QRCodeAccess } : new EEditLoginRow[10] { EEditLoginRow.Title, EEditLoginRow.AutoSearch, EEditLoginRow.IpAddress, EEditLoginRow.Username, EEditLoginRow.Password, EEditLoginRow.ColorText, EEditLoginRow.Photo, EEditLoginRow.ColorImage, EEditLoginRow.QRCodeAccess, EEditLoginRow.DeleteLogin };
     foreach (EEditLoginRow eeditLoginRow in eeditLoginRowArray)
     {
@@ -379,10 +379,10 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isTextEditable = true;
           customRow.isPassword = false;
           customRow.setText(loginData.host, msUtility.Translate("IP address"), TextAnchor.MiddleCenter);
-          customRow.onTextChange = (syvelinGui3dEveCustomRowTextChangeProEvent) ((sender, value) =>
+          customRow.onTextChange = (sender, value) =>
           {
             loginData.host = value;
-          });
+          };
           break;
         case EEditLoginRow.AutoSearch:
           customRow.text.text = msUtility.Translate("Auto search");
@@ -390,7 +390,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isAutoSearchRow = true;
           customRow.dropDown.text.text = msUtility.Translate("No server found");
           customRow.dropDown.text.Update();
-          customRow.dropDown.onSelectionChangedCallback += (syvelinGui3dDropDownProEvent) ((sender) =>
+          customRow.dropDown.onSelectionChangedCallback += (sender) =>
           {
             foreach (syvelinIGui3dBaseController child in this.editLogin.list.children)
             {
@@ -418,29 +418,29 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
                   break;
               }
             }
-          });
+          };
           break;
         case EEditLoginRow.Title:
           customRow.text.text = msUtility.Translate("Title");
           customRow.isTextEditable = true;
           customRow.isPassword = false;
           customRow.setText(loginData.name, msUtility.Translate("Account title"), TextAnchor.MiddleCenter);
-          customRow.onTextChange = (syvelinGui3dEveCustomRowTextChangeProEvent) ((sender, value) =>
+          customRow.onTextChange = (sender, value) =>
           {
             if (oldName == value && isEditMode)
               loginData.name = value;
             else
               loginData.name = this.accounts.EnsureNoDuplicateName(value);
-          });
+          };
           break;
         case EEditLoginRow.ColorImage:
           customRow.text.text = msUtility.Translate("Picture color");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
           IconModel iconModel1 = new IconModel();
-          iconModel1.Init(GuiSystem.skin.eveColorChangeTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, (Texture2D) null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          iconModel1.Init(GuiSystem.skin.eveColorChangeTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
           customRow.setComponentIcon(iconModel1, 0.65f);
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          customRow.onClickedComponent += (sender) =>
           {
             syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
             popUp.customSize = true;
@@ -456,33 +456,33 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             syvelinIGui3dEveRGBProController picker = msFactory.CreateColor("_colorPicker");
             picker.item.size = new Vector3(popUp.item.size.x, popUp.item.size.y - msUtility.CalculateHeightRow(0.0f));
             picker.SetColor((Color) loginData.imageColor);
-            popUp.list.AddItem((syvelinIGui3dBaseController) picker, (object) null, false);
-            picker.onColorChangeCallback = (syvelinGui3dEveColorProEvent) ((senders, new_color) =>
+            popUp.list.AddItem(picker, null, false);
+            picker.onColorChangeCallback = (senders, new_color) =>
             {
               loginData.imageColor = (Color32) new_color;
-            });
-            picker.onMouseUpCallback = (syvelinGui3dEveColorUpEvent) ((senders, new_color) =>
+            };
+            picker.onMouseUpCallback = (senders, new_color) =>
             {
               loginData.imageColor = (Color32) new_color;
-            });
-            popUp.item.onScreenChangedCallback += (syvelinOnScreenChangedCallback) ((a, b) =>
+            };
+            popUp.item.onScreenChangedCallback += (a, b) =>
             {
               popUp.item.size = new Vector3(GuiSystem.mainCamera.worldViewDelta.x, GuiSystem.mainCamera.worldViewDelta.y);
               popUp.item.AlignToScreen(msScreen.AlignmentMode);
               popUp.item.transform.localPosition = new Vector3(popUp.item.transform.localPosition.x, popUp.item.transform.localPosition.y, this.popUpEdit.item.transform.localPosition.z - 0.03f);
               picker.item.size = new Vector3(popUp.item.size.x, popUp.item.size.y - msUtility.CalculateHeightRow(0.0f));
               popUp.Update();
-            });
-          });
+            };
+          };
           break;
         case EEditLoginRow.ColorText:
           customRow.text.text = msUtility.Translate("Title color");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
           IconModel iconModel2 = new IconModel();
-          iconModel2.Init(GuiSystem.skin.eveColorChangeTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, (Texture2D) null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          iconModel2.Init(GuiSystem.skin.eveColorChangeTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
           customRow.setComponentIcon(iconModel2, 0.65f);
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          customRow.onClickedComponent += (sender) =>
           {
             syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
             popUp.customSize = true;
@@ -498,33 +498,33 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             syvelinIGui3dEveRGBProController picker = msFactory.CreateColor("_colorPicker");
             picker.item.size = new Vector3(popUp.item.size.x, popUp.item.size.y - msUtility.CalculateHeightRow(0.0f));
             picker.SetColor((Color) loginData.textColor);
-            popUp.list.AddItem((syvelinIGui3dBaseController) picker, (object) null, false);
-            picker.onColorChangeCallback = (syvelinGui3dEveColorProEvent) ((senders, new_color) =>
+            popUp.list.AddItem(picker, null, false);
+            picker.onColorChangeCallback = (senders, new_color) =>
             {
               loginData.textColor = (Color32) new_color;
-            });
-            picker.onMouseUpCallback = (syvelinGui3dEveColorUpEvent) ((senders, new_color) =>
+            };
+            picker.onMouseUpCallback = (senders, new_color) =>
             {
               loginData.textColor = (Color32) new_color;
-            });
-            popUp.item.onScreenChangedCallback += (syvelinOnScreenChangedCallback) ((a, b) =>
+            };
+            popUp.item.onScreenChangedCallback += (a, b) =>
             {
               popUp.item.size = new Vector3(GuiSystem.mainCamera.worldViewDelta.x, GuiSystem.mainCamera.worldViewDelta.y);
               popUp.item.AlignToScreen(msScreen.AlignmentMode);
               popUp.item.transform.localPosition = new Vector3(popUp.item.transform.localPosition.x, popUp.item.transform.localPosition.y, this.popUpEdit.item.transform.localPosition.z - 0.03f);
               picker.item.size = new Vector3(popUp.item.size.x, popUp.item.size.y - msUtility.CalculateHeightRow(0.0f));
               popUp.Update();
-            });
-          });
+            };
+          };
           break;
         case EEditLoginRow.Photo:
           customRow.text.text = msUtility.Translate("Picture");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
           IconModel iconModel3 = new IconModel();
-          iconModel3.Init(GuiSystem.skin.eveCameraTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, (Texture2D) null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          iconModel3.Init(GuiSystem.skin.eveCameraTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
           customRow.setComponentIcon(iconModel3, 1f);
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          customRow.onClickedComponent += (sender) =>
           {
             syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
             popUp.customSize = true;
@@ -540,7 +540,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             syvelinIGui3dCameraSnapshotProController cmr = msFactory.CreateCamerasnapshot();
             cmr.item.size = new Vector3(popUp.item.size.x, popUp.item.size.y - msUtility.CalculateHeightRow(0.0f));
             cmr.setVisibleArea(new Vector2(this._baseItem.item.size.x, this.loginItemSizeY));
-            cmr.onSnapshotCallback += (syvelinGui3dCameraSnapshotProEvent) ((senders) =>
+            cmr.onSnapshotCallback += (senders) =>
             {
               if (cmr.isInPlay)
               {
@@ -549,14 +549,14 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
               }
               else
                 cmr.Play();
-            });
-            cmr.onDeleteSnapshotCallback += (syvelinGui3dCameraSnapshotProEvent) ((senders) =>
+            };
+            cmr.onDeleteSnapshotCallback += (senders) =>
             {
-              loginData.image = (Texture2D) null;
+              loginData.image = null;
               popUp.ClosePopUp(false);
-            });
+            };
             cmr.Update();
-            popUp.item.onScreenChangedCallback += (syvelinOnScreenChangedCallback) ((a, b) =>
+            popUp.item.onScreenChangedCallback += (a, b) =>
             {
               popUp.item.size = new Vector3(GuiSystem.mainCamera.worldViewDelta.x, GuiSystem.mainCamera.worldViewDelta.y);
               popUp.item.AlignToScreen(msScreen.AlignmentMode);
@@ -565,37 +565,37 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
               cmr.setVisibleArea(new Vector2(this._baseItem.item.size.x, this.loginItemSizeY));
               cmr.Update();
               popUp.Update();
-            });
-            popUp.onClosePopUp += (syvelinGui3dEvePopUpProEvent) ((senders) =>
+            };
+            popUp.onClosePopUp += (senders) =>
             {
               cmr.Stop();
               cmr.onSnapshotCallback = null;
               cmr.onDeleteSnapshotCallback = null;
-              UnityEngine.Object.Destroy((UnityEngine.Object) cmr.item.gameObject);
+              UnityEngine.Object.Destroy(cmr.item.gameObject);
               cmr = null;
-            });
-            popUp.list.AddItem((syvelinIGui3dBaseController) cmr, (object) null, false);
-          });
+            };
+            popUp.list.AddItem(cmr, null, false);
+          };
           break;
         case EEditLoginRow.Username:
           customRow.text.text = msUtility.Translate("Username");
           customRow.isTextEditable = true;
           customRow.isPassword = false;
           customRow.setText(loginData.username, msUtility.Translate("Username"), TextAnchor.MiddleCenter);
-          customRow.onTextChange = (syvelinGui3dEveCustomRowTextChangeProEvent) ((sender, value) =>
+          customRow.onTextChange = (sender, value) =>
           {
             loginData.username = value;
-          });
+          };
           break;
         case EEditLoginRow.Password:
           customRow.text.text = msUtility.Translate("Password");
           customRow.isTextEditable = true;
           customRow.isPassword = true;
           customRow.setText(loginData.password, msUtility.Translate("Password"), TextAnchor.MiddleCenter);
-          customRow.onTextChange = (syvelinGui3dEveCustomRowTextChangeProEvent) ((sender, value) =>
+          customRow.onTextChange = (sender, value) =>
           {
             loginData.password = value;
-          });
+          };
           break;
         case EEditLoginRow.DeleteLogin:
           customRow.text.text = msUtility.Translate("Delete");
@@ -607,25 +607,25 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           iconModel4.IconTextureSize = (Vector3) Vector2.one;
           iconModel4.IconTextureOffset = (Vector3) Vector2.zero;
           customRow.setComponentIcon(iconModel4, 1f);
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          customRow.onClickedComponent += (sender) =>
           {
             this.accounts.RemoveStorage(oldName);
-            UnityEngine.Object.Destroy((UnityEngine.Object) this.popUpEdit.item.gameObject);
+            UnityEngine.Object.Destroy(this.popUpEdit.item.gameObject);
             this.popUpEdit = null;
             this.LoadAccountList(false);
             if (this.onRemoveLogin == null)
               return;
             this.onRemoveLogin(this, loginData);
-          });
+          };
           break;
         case EEditLoginRow.QRCodeAccess:
           customRow.text.text = msUtility.Translate("QR code access");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
           IconModel iconModel5 = new IconModel();
-          iconModel5.Init(GuiSystem.skin.eveCameraTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, (Texture2D) null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          iconModel5.Init(GuiSystem.skin.eveCameraTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
           customRow.setComponentIcon(iconModel5, 1f);
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          customRow.onClickedComponent += (sender) =>
           {
             syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
             popUp.customSize = true;
@@ -641,7 +641,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             syvelinIGui3dCameraSnapshotProController cmr = msFactory.CreateCamerasnapshot();
             cmr.item.size = new Vector3(popUp.item.size.x, popUp.item.size.y - msUtility.CalculateHeightRow(0.0f));
             cmr.setVisibleArea(new Vector2(msScreen.AppWidth, msScreen.AppHeight));
-            cmr.onSnapshotCallback += (syvelinGui3dCameraSnapshotProEvent) ((senders) =>
+            cmr.onSnapshotCallback += (senders) =>
             {
               if (cmr.isInPlay)
               {
@@ -650,15 +650,15 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
               }
               else
                 cmr.Play();
-            });
-            cmr.onDeleteSnapshotCallback += (syvelinGui3dCameraSnapshotProEvent) ((senders) =>
+            };
+            cmr.onDeleteSnapshotCallback += (senders) =>
             {
-              loginData.image = (Texture2D) null;
+              loginData.image = null;
               popUp.ClosePopUp(false);
-            });
+            };
             cmr.snapshotMode = ESyvelinCameraSnapshotMode.QrCode;
             cmr.Update();
-            popUp.item.onScreenChangedCallback += (syvelinOnScreenChangedCallback) ((a, b) =>
+            popUp.item.onScreenChangedCallback += (a, b) =>
             {
               popUp.item.size = new Vector3(GuiSystem.mainCamera.worldViewDelta.x, GuiSystem.mainCamera.worldViewDelta.y);
               popUp.item.AlignToScreen(msScreen.AlignmentMode);
@@ -666,10 +666,10 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
               cmr.item.size = new Vector3(popUp.item.size.x, popUp.item.size.y - msUtility.CalculateHeightRow(0.0f));
               cmr.Update();
               popUp.Update();
-            });
+            };
             this._QRCodeManager = popUp.item.gameObject.AddComponent<msQRCode>();
             this._QRCodeManager.camController = cmr;
-            this._QRCodeManager.onQRCodeDecoded = (msQRCodeDecodingEvent) ((text) =>
+            this._QRCodeManager.onQRCodeDecoded = (text) =>
             {
               if (!string.IsNullOrEmpty(text))
               {
@@ -711,25 +711,25 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
                 {
                 }
               }
-            });
-            popUp.onClosePopUp += (syvelinGui3dEvePopUpProEvent) ((senders) =>
+            };
+            popUp.onClosePopUp += (senders) =>
             {
               cmr.Stop();
               cmr.onSnapshotCallback = null;
               cmr.onDeleteSnapshotCallback = null;
-              UnityEngine.Object.Destroy((UnityEngine.Object) cmr.item.gameObject);
+              UnityEngine.Object.Destroy(cmr.item.gameObject);
               cmr = null;
               this._QRCodeManager = null;
-            });
-            popUp.list.AddItem((syvelinIGui3dBaseController) cmr, (object) null, false);
-          });
+            };
+            popUp.list.AddItem(cmr, null, false);
+          };
           break;
       }
       customRow.text.Update();
       customRow.Update();
       this.editLogin.AddEditRow(customRow);
     }
-    this.popUpEdit.list.AddItem((syvelinIGui3dBaseController) this.editLogin, (object) null, false);
+    this.popUpEdit.list.AddItem(this.editLogin, null, false);
     this.popUpEdit.Update();
     GuiSystem.ShowLayerPopUp(this.popUpEdit);
   }
@@ -737,7 +737,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
   private void createSettingLogin()
   {
     if (this.onEnterInEditMode != null)
-      this.onEnterInEditMode(this, (LoginDataModel) null);
+      this.onEnterInEditMode(this, null);
     this.bkgColorA = true;
     this.editLogin = msFactory.CreateEditLogin();
     this.popUpEdit = msFactory.CreatePopUp();
@@ -753,13 +753,13 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
       this.popUpEdit.iconTextureScale = new Vector2(0.6f, 0.6f);
     this.popUpEdit.iconColor = (Color32) GuiSystem.skin.eveDefaultIconColor;
     this.popUpEdit.title = msUtility.Translate("Settings");
-    this.popUpEdit.onClosePopUp = (syvelinGui3dEvePopUpProEvent) ((sender) =>
+    this.popUpEdit.onClosePopUp = (sender) =>
     {
       GuiSystem.HideKeyboard();
       GuiSystem.HideLayerPopUp();
       this.popUpEdit = null;
-    });
-    this.popUpEdit.onClickBack = (syvelinGui3dEvePopUpProEvent) ((sender) =>
+    };
+    this.popUpEdit.onClickBack = (sender) =>
     {
       foreach (syvelinIGui3dBaseController child in this._list.children)
         ((syvelinIGui3dEveLoginRowProController) child).Hide();
@@ -767,7 +767,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
         this.onEditSetting(this);
       this.LoadAccountList(false);
       this.popUpEdit = null;
-    });
+    };
     EEditLoginRow[] rows = new EEditLoginRow[14] { EEditLoginRow.AppVersion, EEditLoginRow.Pin, EEditLoginRow.ScreenOrientation, EEditLoginRow.AlwaysOnScreen, EEditLoginRow.AutoLogoutOnUpToBackground, EEditLoginRow.UseFX, EEditLoginRow.PowerConsumption, EEditLoginRow.ScaleSize, EEditLoginRow.IsArabic, EEditLoginRow.AutoResolveIP, EEditLoginRow.IdleTime, EEditLoginRow.ScreenWidth, EEditLoginRow.ScreenHeight, EEditLoginRow.ForceExit };
     if (!Application.isMobilePlatform)
     {
@@ -795,14 +795,14 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             customRow.setFlagValue(false);
           else if (int32_1 == 1)
             customRow.setFlagValue(true);
-          customRow.onFlagValueChange += (syvelinGui3dEveCustomRowFlagProEvent) ((sender, value) =>
+          customRow.onFlagValueChange += (sender, value) =>
           {
             this._callOnEditSettingsCallback = true;
             if (value)
               PlayerPrefs.SetInt("alwaysOnScreen", 1);
             else
               PlayerPrefs.SetInt("alwaysOnScreen", 0);
-          });
+          };
           break;
         case EEditLoginRow.AutoLogoutOnUpToBackground:
           customRow.text.text = msUtility.Translate("Logout when in background");
@@ -815,14 +815,14 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             customRow.setFlagValue(false);
           else if (int32_2 == 1)
             customRow.setFlagValue(true);
-          customRow.onFlagValueChange += (syvelinGui3dEveCustomRowFlagProEvent) ((sender, value) =>
+          customRow.onFlagValueChange += (sender, value) =>
           {
             this._callOnEditSettingsCallback = true;
             if (value)
               PlayerPrefs.SetInt("autoLogout", 1);
             else
               PlayerPrefs.SetInt("autoLogout", 0);
-          });
+          };
           break;
         case EEditLoginRow.AppVersion:
           customRow.text.text = msUtility.Translate("Version");
@@ -856,14 +856,14 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             customRow.setFlagValue(true);
           else if (num1 == 0)
             customRow.setFlagValue(false);
-          customRow.onFlagValueChange += (syvelinGui3dEveCustomRowFlagProEvent) ((sender, value) =>
+          customRow.onFlagValueChange += (sender, value) =>
           {
             this._callOnEditSettingsCallback = true;
             if (value)
               PlayerPrefs.SetInt("useFX", 1);
             else
               PlayerPrefs.SetInt("useFX", 0);
-          });
+          };
           break;
         case EEditLoginRow.PowerConsumption:
           customRow.text.text = msUtility.Translate("Power consumption");
@@ -875,7 +875,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           int int32_3 = PlayerPrefs.GetInt("powerconsumption", 0);
           customRow.dropDown.selectedItem = int32_3;
           customRow.dropDown.Update();
-          customRow.dropDown.onSelectionChangedCallback += (syvelinGui3dDropDownProEvent) ((sender) =>
+          customRow.dropDown.onSelectionChangedCallback += (sender) =>
           {
             PlayerPrefs.SetInt("powerconsumption", sender.selectedItem);
             if (sender.selectedItem == 0)
@@ -890,7 +890,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             }
             if (sender.selectedItem == 2)
               syvelinSystem.frameRate = 15;
-          });
+          };
           break;
         case EEditLoginRow.ScaleSize:
           customRow.text.text = msUtility.Translate("Display size");
@@ -902,11 +902,11 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           int int32_4 = PlayerPrefs.GetInt("displayscale", 1);
           customRow.dropDown.selectedItem = int32_4;
           customRow.dropDown.Update();
-          customRow.dropDown.onSelectionChangedCallback += (syvelinGui3dDropDownProEvent) ((sender) =>
+          customRow.dropDown.onSelectionChangedCallback += (sender) =>
           {
             PlayerPrefs.SetInt("displayscale", sender.selectedItem);
             this._callOnEditSettingsCallback = true;
-          });
+          };
           break;
         case EEditLoginRow.IsArabic:
           customRow.text.text = msUtility.Translate("Writing system");
@@ -917,11 +917,11 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           int int32_5 = PlayerPrefs.GetInt("isarabic", 0);
           customRow.dropDown.selectedItem = int32_5;
           customRow.dropDown.Update();
-          customRow.dropDown.onSelectionChangedCallback += (syvelinGui3dDropDownProEvent) ((sender) =>
+          customRow.dropDown.onSelectionChangedCallback += (sender) =>
           {
             PlayerPrefs.SetInt("isarabic", sender.selectedItem);
             this._callOnEditSettingsCallback = true;
-          });
+          };
           break;
         case EEditLoginRow.AutoResolveIP:
           customRow.text.text = msUtility.Translate("Auto Resolve IP");
@@ -934,14 +934,14 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             customRow.setFlagValue(true);
           else if (num2 == 0)
             customRow.setFlagValue(false);
-          customRow.onFlagValueChange += (syvelinGui3dEveCustomRowFlagProEvent) ((sender, value) =>
+          customRow.onFlagValueChange += (sender, value) =>
           {
             this._callOnEditSettingsCallback = true;
             if (value)
               PlayerPrefs.SetInt("autoresolveip", 1);
             else
               PlayerPrefs.SetInt("autoresolveip", 0);
-          });
+          };
           break;
         case EEditLoginRow.IdleTime:
           customRow.text.text = msUtility.Translate("Show pin on idle");
@@ -949,7 +949,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isPassword = false;
           IconModel iconModel = new IconModel();
           Vector4 settingIcon = GuiSystem.skin.icons.Get("setting");
-          iconModel.Init(GuiSystem.skin.icons.texture, (Vector3) new Vector2(settingIcon.x, settingIcon.y), (Vector3) new Vector2(settingIcon.z, settingIcon.w), (Color32) GuiSystem.skin.eveDefaultIconColor, (Texture2D) null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          iconModel.Init(GuiSystem.skin.icons.texture, (Vector3) new Vector2(settingIcon.x, settingIcon.y), (Vector3) new Vector2(settingIcon.z, settingIcon.w), (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
           customRow.setComponentIcon(iconModel, 0.75f);
           customRow.flag = true;
           int int32_6 = PlayerPrefs.GetInt("idleTime", -1);
@@ -957,15 +957,15 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             customRow.setFlagValue(false);
           else if (int32_6 == 1)
             customRow.setFlagValue(true);
-          customRow.onFlagValueChange += (syvelinGui3dEveCustomRowFlagProEvent) ((sender, value) =>
+          customRow.onFlagValueChange += (sender, value) =>
           {
             this._callOnEditSettingsCallback = true;
             if (value)
               PlayerPrefs.SetInt("idleTime", 1);
             else
               PlayerPrefs.SetInt("idleTime", 0);
-          });
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          };
+          customRow.onClickedComponent += (sender) =>
           {
             if (this.onChangePin != null)
               this.onChangePin(this);
@@ -973,30 +973,30 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             int int32 = PlayerPrefs.GetInt("idleTimeValue", 1);
             this._numericPad.SetText(int32);
             this._numericPad.item.layer = this.popUpEdit.item.layer;
-            this._numericPad.onCloseNumericPad = (syvelinGui3dEveNumericPadProEvent) ((senders) =>
+            this._numericPad.onCloseNumericPad = (senders) =>
             {
-              UnityEngine.Object.Destroy((UnityEngine.Object) senders.item.gameObject);
+              UnityEngine.Object.Destroy(senders.item.gameObject);
               this._numericPad = null;
-            });
-            this._numericPad.onSaveNumericPad = (syvelinGui3dEveNumericPadProEvent) ((senders) =>
+            };
+            this._numericPad.onSaveNumericPad = (senders) =>
             {
               bool wasValid = false;
               double num = senders.GetValue(out wasValid);
               if (wasValid)
                 PlayerPrefs.SetInt("idleTimeValue", (int) num);
-              UnityEngine.Object.Destroy((UnityEngine.Object) senders.item.gameObject);
+              UnityEngine.Object.Destroy(senders.item.gameObject);
               this._numericPad = null;
-            });
+            };
             this._numericPad.Update();
             this.update_presentation();
-          });
+          };
           break;
         case EEditLoginRow.Pin:
           customRow.text.text = msUtility.Translate("Pin");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
           IconModel iconModel1 = new IconModel();
-          iconModel1.Init(GuiSystem.skin.evePinTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, (Texture2D) null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          iconModel1.Init(GuiSystem.skin.evePinTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
           customRow.setComponentIcon(iconModel1, 0.75f);
           customRow.flag = true;
           int int32_7 = PlayerPrefs.GetInt("pinActive", -1);
@@ -1004,15 +1004,15 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             customRow.setFlagValue(false);
           else if (int32_7 == 1)
             customRow.setFlagValue(true);
-          customRow.onFlagValueChange += (syvelinGui3dEveCustomRowFlagProEvent) ((sender, value) =>
+          customRow.onFlagValueChange += (sender, value) =>
           {
             this._callOnEditSettingsCallback = true;
             if (value)
               PlayerPrefs.SetInt("pinActive", 1);
             else
               PlayerPrefs.SetInt("pinActive", 0);
-          });
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          };
+          customRow.onClickedComponent += (sender) =>
           {
             if (this.onChangePin != null)
               this.onChangePin(this);
@@ -1027,19 +1027,19 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             this.popUpPin.iconTextureOffset = Vector2.one;
             this.popUpPin.title = msUtility.Translate("Set pin");
             this.popUpPin.item.layer = this.popUpEdit.item.layer;
-            this.popUpPin.onClosePopUp += (syvelinGui3dEvePopUpProEvent) ((a) => this.popUpPin = null);
+            this.popUpPin.onClosePopUp += (a) => this.popUpPin = null;
             syvelinIGui3dEvePinButtonMatrixProController pin = msFactory.CreatePin("_pin");
             pin.item.size = new Vector3(msScreen.AppWidth, this.popUpPin.item.size.y - msUtility.CalculateHeightRow(0.0f));
-            this.popUpPin.list.AddItem((syvelinIGui3dBaseController) pin, (object) null, false);
-            pin.onSavePressed += (syvelinGui3dEvePinButtonMatrixProEvent) ((senders) =>
+            this.popUpPin.list.AddItem(pin, null, false);
+            pin.onSavePressed += (senders) =>
             {
               this._callOnEditSettingsCallback = true;
               PlayerPrefs.SetString("pin", senders.getPin());
-              UnityEngine.Object.Destroy((UnityEngine.Object) this.popUpPin.item.gameObject);
+              UnityEngine.Object.Destroy(this.popUpPin.item.gameObject);
               this.popUpPin = null;
-            });
+            };
             this.update_presentation();
-          });
+          };
           break;
         case EEditLoginRow.ScreenOrientation:
           customRow.text.text = msUtility.Translate("Force orientation");
@@ -1047,22 +1047,22 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isPassword = false;
           customRow.flag = true;
           IconModel iconModel2 = new IconModel();
-          iconModel2.Init(GuiSystem.skin.eveScreenOrientationTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, (Texture2D) null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          iconModel2.Init(GuiSystem.skin.eveScreenOrientationTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
           customRow.setComponentIcon(iconModel2, 0.75f);
           int int32_8 = PlayerPrefs.GetInt("screenOverride", -1);
           if (int32_8 == -1 || int32_8 == 0)
             customRow.setFlagValue(false);
           else if (int32_8 == 1)
             customRow.setFlagValue(true);
-          customRow.onFlagValueChange += (syvelinGui3dEveCustomRowFlagProEvent) ((sender, value) =>
+          customRow.onFlagValueChange += (sender, value) =>
           {
             this._callOnEditSettingsCallback = true;
             if (value)
               PlayerPrefs.SetInt("screenOverride", 1);
             else
               PlayerPrefs.SetInt("screenOverride", 0);
-          });
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          };
+          customRow.onClickedComponent += (sender) =>
           {
             syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
             popUp.customSize = true;
@@ -1078,20 +1078,20 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             syvelinIGui3dEveScreenOrientationSelectorProController orientationSelectorPro = msFactory.CreateScreenOrientationSelector();
             orientationSelectorPro.item.size = new Vector3(popUp.item.size.x, popUp.item.size.y - msUtility.CalculateHeightRow(0.0f));
             orientationSelectorPro.item.transform.localPosition = new Vector3(0.0f, 0.0f, -0.001f);
-            orientationSelectorPro.onChangeRotation += (syvelinIGui3dEveScreenOrientationSelectorProEvent) ((senders, eOrientation) =>
+            orientationSelectorPro.onChangeRotation += (senders, eOrientation) =>
             {
               this._callOnEditSettingsCallback = true;
               msScreen.SetOrientation(eOrientation);
               PlayerPrefs.SetString("defaultOrientation", eOrientation.ToString());
-            });
-            popUp.item.onScreenChangedCallback += (syvelinOnScreenChangedCallback) ((a, b) =>
+            };
+            popUp.item.onScreenChangedCallback += (a, b) =>
             {
               popUp.item.size = new Vector3(GuiSystem.mainCamera.worldViewDelta.x, GuiSystem.mainCamera.worldViewDelta.y);
               popUp.item.AlignToScreen(msScreen.AlignmentMode);
               popUp.item.transform.localPosition = new Vector3(popUp.item.transform.localPosition.x, popUp.item.transform.localPosition.y, this.popUpEdit.item.transform.localPosition.z - 0.08f);
-            });
-            popUp.list.AddItem((syvelinIGui3dBaseController) orientationSelectorPro, (object) null, false);
-          });
+            };
+            popUp.list.AddItem(orientationSelectorPro, null, false);
+          };
           break;
         case EEditLoginRow.ForceExit:
           customRow.text.text = msUtility.Translate("Quit");
@@ -1099,7 +1099,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isPassword = false;
           customRow.setComponentIcon(IconModel.QuitIcon, 0.75f);
           customRow.flag = false;
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          customRow.onClickedComponent += (sender) =>
           {
             Dictionary<msUtility.EMessaggeBoxButtonType, syvelinIGui3dButtonProController> dictionary = msUtility.showGfxMessage("Sure ?", msUtility.EMessaggeBoxLogType.Alert, new string[2]
             {
@@ -1108,16 +1108,16 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             }, TextAlignment.Center, true);
             if (dictionary == null || !dictionary.ContainsKey(msUtility.EMessaggeBoxButtonType.Ok) || !dictionary.ContainsKey(msUtility.EMessaggeBoxButtonType.Cancel))
               return;
-            dictionary[msUtility.EMessaggeBoxButtonType.Ok].onClickedCallback += (syvelinGui3dButtonProEvent) ((a) =>
+            dictionary[msUtility.EMessaggeBoxButtonType.Ok].onClickedCallback += (a) =>
             {
               msUtility.CloseMessageBox();
               Application.Quit();
-            });
-            dictionary[msUtility.EMessaggeBoxButtonType.Cancel].onClickedCallback += (syvelinGui3dButtonProEvent) ((a) =>
+            };
+            dictionary[msUtility.EMessaggeBoxButtonType.Cancel].onClickedCallback += (a) =>
             {
               msUtility.CloseMessageBox();
-            });
-          });
+            };
+          };
           break;
         case EEditLoginRow.MultiEVE:
           customRow.text.text = msUtility.Translate("Normal View");
@@ -1125,7 +1125,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isPassword = false;
           customRow.setComponentIcon(IconModel.RepeatIcon, 0.75f);
           customRow.flag = false;
-          customRow.onClickedComponent += (syvelinGui3dEveCustomRowProEvent) ((sender) =>
+          customRow.onClickedComponent += (sender) =>
           {
             Dictionary<msUtility.EMessaggeBoxButtonType, syvelinIGui3dButtonProController> dictionary = msUtility.showGfxMessage("Sure ?", msUtility.EMessaggeBoxLogType.Alert, new string[2]
             {
@@ -1134,7 +1134,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             }, TextAlignment.Center, true);
             if (dictionary == null || !dictionary.ContainsKey(msUtility.EMessaggeBoxButtonType.Ok) || !dictionary.ContainsKey(msUtility.EMessaggeBoxButtonType.Cancel))
               return;
-            dictionary[msUtility.EMessaggeBoxButtonType.Ok].onClickedCallback += (syvelinGui3dButtonProEvent) ((a) =>
+            dictionary[msUtility.EMessaggeBoxButtonType.Ok].onClickedCallback += (a) =>
             {
               string id = "AppVisualStyle";
               AppVisualStyle appVisualStyle = AppVisualStyle.Normal;
@@ -1149,12 +1149,12 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
               }
               msUtility.CloseMessageBox();
               Application.Quit();
-            });
-            dictionary[msUtility.EMessaggeBoxButtonType.Cancel].onClickedCallback += (syvelinGui3dButtonProEvent) ((a) =>
+            };
+            dictionary[msUtility.EMessaggeBoxButtonType.Cancel].onClickedCallback += (a) =>
             {
               msUtility.CloseMessageBox();
-            });
-          });
+            };
+          };
           break;
       }
       customRow.text.Update();
@@ -1164,7 +1164,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
       this.editLogin.list.Update();
       this.editLogin.Update();
     }
-    this.popUpEdit.list.AddItem((syvelinIGui3dBaseController) this.editLogin, (object) null, false);
+    this.popUpEdit.list.AddItem(this.editLogin, null, false);
     this.popUpEdit.list.Reorder(false);
     this.popUpEdit.list.Update();
     this.popUpEdit.Update();
@@ -1177,24 +1177,24 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     syvelinIGui3dEveLoginRowProController loginItem = msFactory.CreateLoginItem(name);
     loginItem.rowStyle = GuiSystem.skin.loginStyle;
     loginItem.setData(name, ip, username, password, image, nameColor, imageColor, isFavourite, isNotificationEnabled, isEditable, true);
-    this._list.AddItem((syvelinIGui3dBaseController) loginItem, (object) null, false);
+    this._list.AddItem(loginItem, null, false);
     this._list.Update();
-    loginItem.onShowAnimation += (syvelinGui3dEveLoginRowProEvent) ((sender) =>
+    loginItem.onShowAnimation += (sender) =>
     {
       foreach (syvelinIGui3dEveLoginRowProController child in this._list.children)
       {
         if (loginItem.ID != child.ID)
           child.Hide();
       }
-    });
-    loginItem.onFavoriteClick += (syvelinGui3dEveLoginRowFavoriteProEvent) ((sender, value) => this.accounts.SetFavoriteStorage(sender.ID, value));
-    loginItem.onEditClicked += (syvelinGui3dEveLoginRowProEvent) ((sender) => this.createEditLogin("Edit ", sender.data, true));
-    loginItem.onLogin += (syvelinGui3dEveLoginRowProEvent) ((sender) =>
+    };
+    loginItem.onFavoriteClick += (sender, value) => this.accounts.SetFavoriteStorage(sender.ID, value);
+    loginItem.onEditClicked += (sender) => this.createEditLogin("Edit ", sender.data, true);
+    loginItem.onLogin += (sender) =>
     {
       if (this.onConnectLoginCallback == null)
         return;
       this.onConnectLoginCallback(this, sender.data);
-    });
+    };
     return loginItem;
   }
 
@@ -1207,7 +1207,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
       if (syvelinIaccount.image != null && syvelinIaccount.image.Length != 0)
         this.addLogin(syvelinIaccount.name, syvelinIaccount.host, syvelinIaccount.user, syvelinIaccount.password, syvelinResourcesBuilder.BuildTexture2D(syvelinIaccount.image), syvelinMathUtility.ColorFromHex(syvelinIaccount.colorName), syvelinMathUtility.ColorFromHex(syvelinIaccount.color), syvelinIaccount.isFavorite, syvelinIaccount.notification != "false", syvelinIaccount.isEditable != "false");
       else
-        this.addLogin(syvelinIaccount.name, syvelinIaccount.host, syvelinIaccount.user, syvelinIaccount.password, (Texture2D) null, syvelinMathUtility.ColorFromHex(syvelinIaccount.colorName), syvelinMathUtility.ColorFromHex(syvelinIaccount.color), syvelinIaccount.isFavorite, syvelinIaccount.notification != "false", syvelinIaccount.isEditable != "false");
+        this.addLogin(syvelinIaccount.name, syvelinIaccount.host, syvelinIaccount.user, syvelinIaccount.password, null, syvelinMathUtility.ColorFromHex(syvelinIaccount.colorName), syvelinMathUtility.ColorFromHex(syvelinIaccount.color), syvelinIaccount.isFavorite, syvelinIaccount.notification != "false", syvelinIaccount.isEditable != "false");
     }
     this.update_presentation();
   }
@@ -1248,12 +1248,12 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
   {
     if (this._numericPad != null)
     {
-      UnityEngine.Object.Destroy((UnityEngine.Object) this._numericPad.item.gameObject);
+      UnityEngine.Object.Destroy(this._numericPad.item.gameObject);
       this._numericPad = null;
     }
     if (this.popUpPin == null)
       return;
-    UnityEngine.Object.Destroy((UnityEngine.Object) this.popUpPin.item.gameObject);
+    UnityEngine.Object.Destroy(this.popUpPin.item.gameObject);
     this.popUpPin = null;
   }
 }
