@@ -159,9 +159,9 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     this._settingButton = GuiSystem.CreateButton();
     this._settingButton.item.transform.parent = this._bar.item.transform;
     this._settingButton.item.mesh.texture = GuiSystem.skin.icons.texture;
-    Vector4 vector4 = GuiSystem.skin.icons.Get("setting");
-    this._settingButton.item.mesh.textureSize = new Vector2(vector4.x, vector4.y);
-    this._settingButton.item.mesh.textureOffset = new Vector2(vector4.z, vector4.w);
+    Vector4 settingIcon = GuiSystem.skin.icons.Get("setting");
+    this._settingButton.item.mesh.textureSize = new Vector2(settingIcon.x, settingIcon.y);
+    this._settingButton.item.mesh.textureOffset = new Vector2(settingIcon.z, settingIcon.w);
     this._settingButton.item.mesh.color = GuiSystem.skin.eveDefaultIconColor;
     if (GuiSystem.skin.loginStyle == ELoginRowStyle.Small)
       this._settingButton.item.mesh.scale = new Vector3(0.75f, 0.75f);
@@ -240,13 +240,13 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     msUtility.CalculateHeightRow(0.0f);
     if (GuiSystem.skin.eSkin == syvelinEGui3dSkinPro.GalteNex && GuiSystem.skin.eSkin != syvelinEGui3dSkinPro.GalteNex_Norvora)
       this.loginItemSizeY = msUtility.CalculateHeightRow(0.0f) * 1.3f;
-    float num1 = msUtility.CalculateHeightRow(0.0f) * 0.2f;
+    float rowSpacing = msUtility.CalculateHeightRow(0.0f) * 0.2f;
     for (int index = 0; index < this._list.children.Count; ++index)
     {
       if (GuiSystem.skin.loginStyle == ELoginRowStyle.Small)
       {
         this._list.children[index].item.size = new Vector3(this._list.item.size.x / 1.3f, this.loginItemSizeY);
-        this._list.children[index].item.transform.localPosition = new Vector3((this._list.item.size.x - this._list.children[index].item.size.x) / 2f, index == 0 ? 0.0f : this._list.children[index - 1].item.transform.localPosition.y - num1 - this._list.children[index].item.size.y, this._list.children[index].item.transform.localPosition.z);
+        this._list.children[index].item.transform.localPosition = new Vector3((this._list.item.size.x - this._list.children[index].item.size.x) / 2f, index == 0 ? 0.0f : this._list.children[index - 1].item.transform.localPosition.y - rowSpacing - this._list.children[index].item.size.y, this._list.children[index].item.transform.localPosition.z);
       }
       else
         this._list.children[index].item.size = new Vector3(this._list.item.size.x, this.loginItemSizeY);
@@ -321,9 +321,9 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     this.popUpEdit.item.AlignToScreen(msScreen.AlignmentMode);
     this.popUpEdit.item.transform.localPosition = new Vector3(this.popUpEdit.item.transform.localPosition.x, this.popUpEdit.item.transform.localPosition.y, this._bar.item.transform.localPosition.z - 0.04f);
     this.popUpEdit.iconTexture = GuiSystem.skin.icons.texture;
-    Vector4 vector4 = GuiSystem.skin.icons.Get("edit");
-    this.popUpEdit.iconTextureSize = new Vector2(vector4.x, vector4.y);
-    this.popUpEdit.iconTextureOffset = new Vector2(vector4.z, vector4.w);
+    Vector4 popUpIcon = GuiSystem.skin.icons.Get("edit");
+    this.popUpEdit.iconTextureSize = new Vector2(popUpIcon.x, popUpIcon.y);
+    this.popUpEdit.iconTextureOffset = new Vector2(popUpIcon.z, popUpIcon.w);
     if (GuiSystem.skin.loginStyle == ELoginRowStyle.Small)
       this.popUpEdit.iconTextureScale = new Vector2(0.6f, 0.6f);
     else
@@ -437,9 +437,9 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.text.text = msUtility.Translate("Picture color");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
-          IconModel iconModel1 = new IconModel();
-          iconModel1.Init(GuiSystem.skin.eveColorChangeTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
-          customRow.setComponentIcon(iconModel1, 0.65f);
+          IconModel colorImageIconModel = new IconModel();
+          colorImageIconModel.Init(GuiSystem.skin.eveColorChangeTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          customRow.setComponentIcon(colorImageIconModel, 0.65f);
           customRow.onClickedComponent += (sender) =>
           {
             syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
@@ -479,9 +479,9 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.text.text = msUtility.Translate("Title color");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
-          IconModel iconModel2 = new IconModel();
-          iconModel2.Init(GuiSystem.skin.eveColorChangeTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
-          customRow.setComponentIcon(iconModel2, 0.65f);
+          IconModel colorTextIconModel = new IconModel();
+          colorTextIconModel.Init(GuiSystem.skin.eveColorChangeTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          customRow.setComponentIcon(colorTextIconModel, 0.65f);
           customRow.onClickedComponent += (sender) =>
           {
             syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
@@ -521,9 +521,9 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.text.text = msUtility.Translate("Picture");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
-          IconModel iconModel3 = new IconModel();
-          iconModel3.Init(GuiSystem.skin.eveCameraTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
-          customRow.setComponentIcon(iconModel3, 1f);
+          IconModel photoIconModel = new IconModel();
+          photoIconModel.Init(GuiSystem.skin.eveCameraTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          customRow.setComponentIcon(photoIconModel, 1f);
           customRow.onClickedComponent += (sender) =>
           {
             syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
@@ -601,12 +601,12 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.text.text = msUtility.Translate("Delete");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
-          IconModel iconModel4 = new IconModel();
-          iconModel4.Icon = GuiSystem.skin.trashTexture;
-          iconModel4.IconTextureColor = (Color32) Color.red;
-          iconModel4.IconTextureSize = (Vector3) Vector2.one;
-          iconModel4.IconTextureOffset = (Vector3) Vector2.zero;
-          customRow.setComponentIcon(iconModel4, 1f);
+          IconModel deleteIconModel = new IconModel();
+          deleteIconModel.Icon = GuiSystem.skin.trashTexture;
+          deleteIconModel.IconTextureColor = (Color32) Color.red;
+          deleteIconModel.IconTextureSize = (Vector3) Vector2.one;
+          deleteIconModel.IconTextureOffset = (Vector3) Vector2.zero;
+          customRow.setComponentIcon(deleteIconModel, 1f);
           customRow.onClickedComponent += (sender) =>
           {
             this.accounts.RemoveStorage(oldName);
@@ -622,9 +622,9 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.text.text = msUtility.Translate("QR code access");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
-          IconModel iconModel5 = new IconModel();
-          iconModel5.Init(GuiSystem.skin.eveCameraTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
-          customRow.setComponentIcon(iconModel5, 1f);
+          IconModel qrCodeIconModel = new IconModel();
+          qrCodeIconModel.Init(GuiSystem.skin.eveCameraTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          customRow.setComponentIcon(qrCodeIconModel, 1f);
           customRow.onClickedComponent += (sender) =>
           {
             syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
@@ -746,9 +746,9 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     this.popUpEdit.item.AlignToScreen(msScreen.AlignmentMode);
     this.popUpEdit.item.transform.localPosition = new Vector3(this.popUpEdit.item.transform.localPosition.x, this.popUpEdit.item.transform.localPosition.y, this._bar.item.transform.localPosition.z - 0.04f);
     this.popUpEdit.iconTexture = GuiSystem.skin.icons.texture;
-    Vector4 vector4 = GuiSystem.skin.icons.Get("setting");
-    this.popUpEdit.iconTextureOffset = new Vector2(vector4.z, vector4.w);
-    this.popUpEdit.iconTextureSize = new Vector2(vector4.x, vector4.y);
+    Vector4 popUpIcon = GuiSystem.skin.icons.Get("setting");
+    this.popUpEdit.iconTextureOffset = new Vector2(popUpIcon.z, popUpIcon.w);
+    this.popUpEdit.iconTextureSize = new Vector2(popUpIcon.x, popUpIcon.y);
     if (GuiSystem.skin.loginStyle == ELoginRowStyle.Small)
       this.popUpEdit.iconTextureScale = new Vector2(0.6f, 0.6f);
     this.popUpEdit.iconColor = (Color32) GuiSystem.skin.eveDefaultIconColor;
@@ -790,10 +790,10 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isPassword = false;
           customRow.flag = true;
           customRow.withoutIcon = true;
-          int int32_1 = PlayerPrefs.GetInt("alwaysOnScreen", -1);
-          if (int32_1 == -1 || int32_1 == 0)
+          int alwaysOnScreen = PlayerPrefs.GetInt("alwaysOnScreen", -1);
+          if (alwaysOnScreen == -1 || alwaysOnScreen == 0)
             customRow.setFlagValue(false);
-          else if (int32_1 == 1)
+          else if (alwaysOnScreen == 1)
             customRow.setFlagValue(true);
           customRow.onFlagValueChange += (sender, value) =>
           {
@@ -810,10 +810,10 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isPassword = false;
           customRow.flag = true;
           customRow.withoutIcon = true;
-          int int32_2 = PlayerPrefs.GetInt("autoLogout", -1);
-          if (int32_2 == -1 || int32_2 == 0)
+          int autoLogout = PlayerPrefs.GetInt("autoLogout", -1);
+          if (autoLogout == -1 || autoLogout == 0)
             customRow.setFlagValue(false);
-          else if (int32_2 == 1)
+          else if (autoLogout == 1)
             customRow.setFlagValue(true);
           customRow.onFlagValueChange += (sender, value) =>
           {
@@ -851,10 +851,10 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isPassword = false;
           customRow.flag = true;
           customRow.withoutIcon = true;
-          int num1 = PlayerPrefs.GetInt("useFX", -1);
-          if (num1 == -1 || num1 == 1)
+          int useFX = PlayerPrefs.GetInt("useFX", -1);
+          if (useFX == -1 || useFX == 1)
             customRow.setFlagValue(true);
-          else if (num1 == 0)
+          else if (useFX == 0)
             customRow.setFlagValue(false);
           customRow.onFlagValueChange += (sender, value) =>
           {
@@ -929,10 +929,10 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isPassword = false;
           customRow.flag = true;
           customRow.withoutIcon = true;
-          int num2 = PlayerPrefs.GetInt("autoresolveip", -1);
-          if (num2 == -1 || num2 == 1)
+          int autoResolveIp = PlayerPrefs.GetInt("autoresolveip", -1);
+          if (autoResolveIp == -1 || autoResolveIp == 1)
             customRow.setFlagValue(true);
-          else if (num2 == 0)
+          else if (autoResolveIp == 0)
             customRow.setFlagValue(false);
           customRow.onFlagValueChange += (sender, value) =>
           {
@@ -952,10 +952,10 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           iconModel.Init(GuiSystem.skin.icons.texture, (Vector3) new Vector2(settingIcon.x, settingIcon.y), (Vector3) new Vector2(settingIcon.z, settingIcon.w), (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
           customRow.setComponentIcon(iconModel, 0.75f);
           customRow.flag = true;
-          int int32_6 = PlayerPrefs.GetInt("idleTime", -1);
-          if (int32_6 == -1 || int32_6 == 0)
+          int idleTime = PlayerPrefs.GetInt("idleTime", -1);
+          if (idleTime == -1 || idleTime == 0)
             customRow.setFlagValue(false);
-          else if (int32_6 == 1)
+          else if (idleTime == 1)
             customRow.setFlagValue(true);
           customRow.onFlagValueChange += (sender, value) =>
           {
@@ -981,9 +981,9 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             this._numericPad.onSaveNumericPad = (senders) =>
             {
               bool wasValid = false;
-              double num = senders.GetValue(out wasValid);
+              double enteredValue = senders.GetValue(out wasValid);
               if (wasValid)
-                PlayerPrefs.SetInt("idleTimeValue", (int) num);
+                PlayerPrefs.SetInt("idleTimeValue", (int) enteredValue);
               UnityEngine.Object.Destroy(senders.item.gameObject);
               this._numericPad = null;
             };
@@ -995,14 +995,14 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.text.text = msUtility.Translate("Pin");
           customRow.isTextEditable = false;
           customRow.isPassword = false;
-          IconModel iconModel1 = new IconModel();
-          iconModel1.Init(GuiSystem.skin.evePinTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
-          customRow.setComponentIcon(iconModel1, 0.75f);
+          IconModel pinIconModel = new IconModel();
+          pinIconModel.Init(GuiSystem.skin.evePinTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          customRow.setComponentIcon(pinIconModel, 0.75f);
           customRow.flag = true;
-          int int32_7 = PlayerPrefs.GetInt("pinActive", -1);
-          if (int32_7 == -1 || int32_7 == 0)
+          int pinActive = PlayerPrefs.GetInt("pinActive", -1);
+          if (pinActive == -1 || pinActive == 0)
             customRow.setFlagValue(false);
-          else if (int32_7 == 1)
+          else if (pinActive == 1)
             customRow.setFlagValue(true);
           customRow.onFlagValueChange += (sender, value) =>
           {
@@ -1046,13 +1046,13 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.isTextEditable = false;
           customRow.isPassword = false;
           customRow.flag = true;
-          IconModel iconModel2 = new IconModel();
-          iconModel2.Init(GuiSystem.skin.eveScreenOrientationTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
-          customRow.setComponentIcon(iconModel2, 0.75f);
-          int int32_8 = PlayerPrefs.GetInt("screenOverride", -1);
-          if (int32_8 == -1 || int32_8 == 0)
+          IconModel orientationIconModel = new IconModel();
+          orientationIconModel.Init(GuiSystem.skin.eveScreenOrientationTexture, Vector3.one, Vector3.one, (Color32) GuiSystem.skin.eveDefaultIconColor, null, Vector3.zero, Vector3.zero, new Color32((byte) 0, (byte) 0, (byte) 0, (byte) 0), "", false, false, -1f, EEditMode.Normal);
+          customRow.setComponentIcon(orientationIconModel, 0.75f);
+          int screenOverride = PlayerPrefs.GetInt("screenOverride", -1);
+          if (screenOverride == -1 || screenOverride == 0)
             customRow.setFlagValue(false);
-          else if (int32_8 == 1)
+          else if (screenOverride == 1)
             customRow.setFlagValue(true);
           customRow.onFlagValueChange += (sender, value) =>
           {
@@ -1226,17 +1226,17 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
     {
       int layer;
       RenderTexture bluredTexture;
-      Vector2 vector2_1;
-      Vector2 vector2_2;
-      if (GuiSystem.GetBluredTextureSetting(this._debugButton, out layer, out bluredTexture, out vector2_1, out vector2_2))
+      Vector2 textureOffset;
+      Vector2 textureSize;
+      if (GuiSystem.GetBluredTextureSetting(this._debugButton, out layer, out bluredTexture, out textureOffset, out textureSize))
       {
         this._debugButton.item.layer = layer;
         this._debugIpValue.item.layer = layer;
         this._debugCustomFilePath.item.layer = layer;
         GuiSystem.sharedCursor.item.layer = layer;
         this._debugButton.item.mesh.textureRender = bluredTexture;
-        this._debugButton.item.mesh.textureOffset = vector2_1;
-        this._debugButton.item.mesh.textureSize = vector2_2;
+        this._debugButton.item.mesh.textureOffset = textureOffset;
+        this._debugButton.item.mesh.textureSize = textureSize;
       }
       this._debugButton.item.mesh.color = Color.white;
       this._debugButton.text.color = GuiSystem.skin.textColor;
