@@ -872,8 +872,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.dropDown.AddItem("High");
           customRow.dropDown.AddItem("Medium");
           customRow.dropDown.AddItem("Low");
-          int int32_3 = PlayerPrefs.GetInt("powerconsumption", 0);
-          customRow.dropDown.selectedItem = int32_3;
+          customRow.dropDown.selectedItem = PlayerPrefs.GetInt("powerconsumption", 0);
           customRow.dropDown.Update();
           customRow.dropDown.onSelectionChangedCallback += (sender) =>
           {
@@ -899,8 +898,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.dropDown.AddItem("Large");
           customRow.dropDown.AddItem("Medium");
           customRow.dropDown.AddItem("Small");
-          int int32_4 = PlayerPrefs.GetInt("displayscale", 1);
-          customRow.dropDown.selectedItem = int32_4;
+          customRow.dropDown.selectedItem = PlayerPrefs.GetInt("displayscale", 1);
           customRow.dropDown.Update();
           customRow.dropDown.onSelectionChangedCallback += (sender) =>
           {
@@ -914,8 +912,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
           customRow.dropDown.text.Update();
           customRow.dropDown.AddItem("Left to right");
           customRow.dropDown.AddItem("Right to left");
-          int int32_5 = PlayerPrefs.GetInt("isarabic", 0);
-          customRow.dropDown.selectedItem = int32_5;
+          customRow.dropDown.selectedItem = PlayerPrefs.GetInt("isarabic", 0);
           customRow.dropDown.Update();
           customRow.dropDown.onSelectionChangedCallback += (sender) =>
           {
@@ -970,8 +967,7 @@ public class syvelinGui3dEveDashboardLoginProController : syvelinIGui3dEveDashbo
             if (this.onChangePin != null)
               this.onChangePin(this);
             this._numericPad = msFactory.CreateEveNumericPad("_numPad");
-            int int32 = PlayerPrefs.GetInt("idleTimeValue", 1);
-            this._numericPad.SetText(int32);
+            this._numericPad.SetText(PlayerPrefs.GetInt("idleTimeValue", 1));
             this._numericPad.item.layer = this.popUpEdit.item.layer;
             this._numericPad.onCloseNumericPad = (senders) =>
             {
