@@ -321,7 +321,7 @@ public class syvelinEdenClient : MonoBehaviour
             string ip = jsData["remoteip"].ToString();
             if (!string.IsNullOrEmpty(ip) && m_controller.onResolveIP != null)
             {
-                m_controller.onResolveIP(m_controller as syvelinIEdenClientController, ip);
+                m_controller.onResolveIP(m_controller, ip);
             }
         }
         yield return null;
