@@ -135,7 +135,7 @@ public class syvelinEdenClientController : syvelinIEdenClientController
     {
         // The view must exist before any status is printed, since print_client writes to it
         // directly.
-        m_view = syvelinGui3dSystem.Create3dButton().syvelinController as syvelinIGui3dButtonController;
+        m_view = syvelinGui3dSystem.Create3dButton().syvelinController;
         m_view.item.transform.parent = oParent.transform;
         m_view.item.gameObject.name = "syvelinEdenClientView";
         m_view.item.isInteractive = false;
