@@ -1330,7 +1330,7 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
         {
             var item = syvelinGui3dSystem.Create3dButton();
 
-            var oBtnController = item.syvelinController as syvelinIGui3dButtonController;
+            var oBtnController = item.syvelinController;
             oBtnController.texture = oTexture;
             oBtnController.textureSelected = oTextureSelected;
             size *= m_mainDock.syvelinIGui3dListController.size.x;
