@@ -455,7 +455,7 @@ public class syvelinEdenSwitch : MonoBehaviour
         };
         oTimer.onEventAddCallback = delegate (syvelinIGui3dTimerProController sender, syvelinIGui3dEventSummaryProController summary)
         {
-            int mask = (int)summary.maskDays;
+            int mask = summary.maskDays;
             // New events take the enabled bit from the summary and store the switch's current
             // value as their value.
             mask |= (summary.disable ? 0 : 128);
@@ -497,7 +497,7 @@ public class syvelinEdenSwitch : MonoBehaviour
         }));
         oTimer.onEventStateCallback = delegate (syvelinIGui3dTimerProController sender, syvelinIGui3dEventSummaryProController summary)
         {
-            int mask = (int)summary.maskDays;
+            int mask = summary.maskDays;
             if (summary.disable)
             {
                 // -129 is every bit except 128, so only the enabled flag is cleared. For example,
@@ -524,7 +524,7 @@ public class syvelinEdenSwitch : MonoBehaviour
         oTimer.onEventEditCallback = delegate (syvelinIGui3dTimerProController sender, syvelinIGui3dEventProController edit, syvelinIGui3dEventSummaryProController summary)
         {
             // The days come from the editor, but the enabled bit still comes from the summary.
-            int mask = (int)edit.maskDays;
+            int mask = edit.maskDays;
             if (summary.disable)
             {
                 mask &= -129;
