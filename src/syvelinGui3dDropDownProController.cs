@@ -131,12 +131,12 @@ public class syvelinGui3dDropDownProController : syvelinIGui3dDropDownProControl
 
     public void AddItem(string name)
     {
-        AddItem(name, syvelin.Unity.Gui.System.skin.textColor, (Texture2D)null, Vector4.zero);
+        AddItem(name, syvelin.Unity.Gui.System.skin.textColor, null, Vector4.zero);
     }
 
     public void AddItem(string name, Color color)
     {
-        AddItem(name, color, (Texture2D)null, Vector4.zero);
+        AddItem(name, color, null, Vector4.zero);
     }
 
     public void AddItem(string name, Texture2D texture, Vector4 textureTransform)
