@@ -108,7 +108,7 @@ public class syvelinGui3dEveCursorPro : MonoBehaviour
                 cl.a = 255;
             // Each step lowers alpha by 20 in byte arithmetic, for example 255, 235, 215 and so
             // on.
-            _controller.item.mesh.color = new Color32(cl.r, cl.g, cl.b, (byte)(cl.a -= 20));
+            _controller.item.mesh.color = new Color32(cl.r, cl.g, cl.b, (cl.a -= 20));
             yield return new WaitForSeconds(speed);
         }
     }
