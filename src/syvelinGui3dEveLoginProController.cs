@@ -2143,14 +2143,14 @@ public class syvelinGui3dEveLoginProController :
 		
 		controller.onEditClicked += delegate(syvelinIGui3dEveLoginRowProController sender)
 		{
-            createEditLogin("Edit ", (LoginDataModel)sender.data, true);
+            createEditLogin("Edit ", sender.data, true);
         };
 		
 		controller.onLogin += delegate(syvelinIGui3dEveLoginRowProController sender)
 		{
             if (_onConnectLoginCallback != null)
             {
-                _onConnectLoginCallback(this, (LoginDataModel)controller.data);
+                _onConnectLoginCallback(this, controller.data);
             }
          };
 		
