@@ -103,7 +103,7 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dEveR
 						if( this.icon2 != null )
 						{
 							_switchState = true;
-							_iconTexture = this._icon.image as Texture2D;
+							_iconTexture = this._icon.image;
 							_iconColor = this._icon.imageColor;
 							_iconTextureOffset = this._icon.imageTextureOffset;
 							_iconTextureSize = this._icon.imageTextureSize;
@@ -124,7 +124,7 @@ public class syvelinGui3dEveRemoteControlButtonProController : syvelinIGui3dEveR
 				// the first icon back.
 				if( _isPulse && this.icon2 != null )
 				{
-					_iconTexture = this._icon.image as Texture2D;
+					_iconTexture = this._icon.image;
 					_iconColor = this._icon.imageColor;
 					_iconTextureOffset = this._icon.imageTextureOffset;
 					_iconTextureSize = this._icon.imageTextureSize;
