@@ -623,7 +623,7 @@ public class syvelinGui3dEveRowRGBProController : syvelinIGui3dEveRowRGBProContr
                 // when it is closed or saved.
                 if (_numericPad == null)
                 {
-                    _numericPad = (syvelinIGui3dEveNumericPadProController)msFactory.CreateEveNumericPad("_numPad");
+                    _numericPad = msFactory.CreateEveNumericPad("_numPad");
                     _numericPad.SetText(syvelinMathUtility.RoundWithStep(oSlider.value, 1d, 1));
                     _numericPad.item.layer = _baseItem.item.layer;
 
@@ -723,7 +723,7 @@ public class syvelinGui3dEveRowRGBProController : syvelinIGui3dEveRowRGBProContr
         oSlider.SetValue(_brightnessValue);
 
         _color.shadeAlpha = 0;
-        _color.item.mesh.color =(UnityEngine.Color)h.ToColor();
+        _color.item.mesh.color =h.ToColor();
         _color.item.mesh.Update();
     }
 
