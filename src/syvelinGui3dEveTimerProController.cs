@@ -263,7 +263,7 @@ public class syvelinGui3dEveTimerProController : syvelinIGui3dEveTimerProControl
     	// Base item
         GameObject oGameObject = _behaviour.gameObject;
         _baseItem = new syvelinGui3dItem();
-        _baseItem.Init( oGameObject, ( BoxCollider )oGameObject.GetComponent< BoxCollider >(), this );
+        _baseItem.Init( oGameObject, oGameObject.GetComponent< BoxCollider >(), this );
         _baseItem.onScreenChangedCallback      += onScreenChanged;
         _baseItem.onLayerChangedCallback       += onLayerChanged;
         _baseItem.onSizeChangedCallback        += onSizeChanged;
