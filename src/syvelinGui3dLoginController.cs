@@ -632,7 +632,7 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
         // Count or more, or an empty list, means "no stored profile".
         if(_logins.Count > 0 && _loginIndex <= _logins.Count - 1)
         {
-            Login login = _logins[(int)_loginIndex];
+            Login login = _logins[_loginIndex];
 
             _txtNameValue.text.text = login.name;
             _txtHostValue.text.text = login.host;
@@ -657,7 +657,7 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
 
         if(_logins.Count > 0 && _loginIndex <= _logins.Count - 1)
         {
-            login = _logins[(int)_loginIndex];
+            login = _logins[_loginIndex];
 
             // The check reads the text fields, not the stored Login. Callers write edits back
             // first, so both agree by the time this runs.
@@ -687,7 +687,7 @@ public class syvelinGui3dLoginController : syvelinIGui3dLoginController, syvelin
 
         if(_logins.Count > 0 && _loginIndex <= _logins.Count - 1)
         {
-            login = _logins[(int)_loginIndex];
+            login = _logins[_loginIndex];
         }
 
         return login;
