@@ -272,7 +272,7 @@ public class syvelinGui3dTimePickerProController : syvelinIGui3dTimePickerProCon
         // Sunday (0) becomes 6 % 7 = 6 and Monday (1) becomes 7 % 7 = 0.
         int today = (int)DateTime.Now.DayOfWeek + 6;
 
-        _days.maskDays = 1 << ((int)(today % 7));
+        _days.maskDays = 1 << (today % 7);
 
         _daysMask = _days.maskDays;
 
@@ -409,7 +409,7 @@ public class syvelinGui3dTimePickerProController : syvelinIGui3dTimePickerProCon
 
                     str = sender.lastNumber + str;
 
-                    _hours = (byte)Byte.Parse(str);
+                    _hours = Byte.Parse(str);
 
                     if (_hours > hourMax)
                     {
@@ -436,7 +436,7 @@ public class syvelinGui3dTimePickerProController : syvelinIGui3dTimePickerProCon
 
                         str = str + sender.lastNumber;
 
-                        _hours = (byte)Byte.Parse(str);
+                        _hours = Byte.Parse(str);
 
                         if (_hours > hourMax)
                         {
@@ -456,7 +456,7 @@ public class syvelinGui3dTimePickerProController : syvelinIGui3dTimePickerProCon
 
                     str = str + sender.lastNumber;
 
-                    _hours = (byte)Byte.Parse(str);
+                    _hours = Byte.Parse(str);
 
                     if (_hours > hourMax)
                     {
@@ -476,7 +476,7 @@ public class syvelinGui3dTimePickerProController : syvelinIGui3dTimePickerProCon
 
                     str = sender.lastNumber + str;
 
-                    _minutes = (byte)Byte.Parse(str);
+                    _minutes = Byte.Parse(str);
 
                     if (_minutes > 59)
                     {
@@ -497,7 +497,7 @@ public class syvelinGui3dTimePickerProController : syvelinIGui3dTimePickerProCon
 
                 str2 = str2 + sender.lastNumber;
 
-                _minutes = (byte)Byte.Parse(str2);
+                _minutes = Byte.Parse(str2);
 
                 if (_minutes > 59)
                 {
