@@ -171,7 +171,7 @@ public class syvelinGui3dTimerProController : syvelinIGui3dTimerProController, s
 	/// </summary>
 	public void SelectToday()
 	{
-		int iDay = (int)(DateTime.Now.DayOfWeek - DayOfWeek.Monday + 7);
+		int iDay = DateTime.Now.DayOfWeek - DayOfWeek.Monday + 7;
 		_days.maskDays = 1 << (iDay % 7);
 	}
 
@@ -518,35 +518,35 @@ public class syvelinGui3dTimerProController : syvelinIGui3dTimerProController, s
 	/// </summary>
 	private void onTabInteractStart(syvelinIGui3dTabProController sender, int[] indices, float[] deltas, float[] positions, Quaternion[] rotations)
 	{
-		(_timerShadow0.item as syvelinIGui3dItem).isActive = indices[0] != -1;
-        (_timerShadow1.item as syvelinIGui3dItem).isActive = indices[1] != -1;
+		_timerShadow0.item.isActive = indices[0] != -1;
+        _timerShadow1.item.isActive = indices[1] != -1;
 
         _timerShadow0.label = sender.GetTabName(indices[0]);
         _timerShadow1.label = sender.GetTabName(indices[1]);
 
 		Vector3 target = _timerShadow0.item.transform.position; target.x = positions[0];
-        (_timerShadow0.item as syvelinIGui3dItem).TranslateInTime(target, 0);
-		(_timerShadow0.item as syvelinIGui3dItem).RotateInTime(rotations[0], 0);
+        _timerShadow0.item.TranslateInTime(target, 0);
+		_timerShadow0.item.RotateInTime(rotations[0], 0);
 
 		target = _timerShadow1.item.transform.position; target.x = positions[1];
-        (_timerShadow1.item as syvelinIGui3dItem).TranslateInTime(target, 0);
-		(_timerShadow1.item as syvelinIGui3dItem).RotateInTime(rotations[1], 0);
+        _timerShadow1.item.TranslateInTime(target, 0);
+		_timerShadow1.item.RotateInTime(rotations[1], 0);
 	}
 	private void onTabInteract(syvelinIGui3dTabProController sender, int[] indices, float[] deltas, float[] positions, Quaternion[] rotations)
 	{
-		(_timerShadow0.item as syvelinIGui3dItem).isActive = indices[0] != -1;
-        (_timerShadow1.item as syvelinIGui3dItem).isActive = indices[1] != -1;
+		_timerShadow0.item.isActive = indices[0] != -1;
+        _timerShadow1.item.isActive = indices[1] != -1;
 
         _timerShadow0.label = sender.GetTabName(indices[0]);
         _timerShadow1.label = sender.GetTabName(indices[1]);
 
 		Vector3 target = _timerShadow0.item.transform.position; target.x = positions[0];
-        (_timerShadow0.item as syvelinIGui3dItem).TranslateInTime(target, 0);
-		(_timerShadow0.item as syvelinIGui3dItem).RotateInTime(rotations[0], 0);
+        _timerShadow0.item.TranslateInTime(target, 0);
+		_timerShadow0.item.RotateInTime(rotations[0], 0);
 
 		target = _timerShadow1.item.transform.position; target.x = positions[1];
-        (_timerShadow1.item as syvelinIGui3dItem).TranslateInTime(target, 0);
-		(_timerShadow1.item as syvelinIGui3dItem).RotateInTime(rotations[1], 0);
+        _timerShadow1.item.TranslateInTime(target, 0);
+		_timerShadow1.item.RotateInTime(rotations[1], 0);
 	}
 	/// <summary>
 	/// When the drag ends, visible shadows ease into place over 0.5 s. Hidden ones snap there, so
@@ -554,18 +554,18 @@ public class syvelinGui3dTimerProController : syvelinIGui3dTimerProController, s
 	/// </summary>
 	private void onTabInteractEnd(syvelinIGui3dTabProController sender, int[] indices, float[] deltas, float[] positions, Quaternion[] rotations)
 	{
-		(_timerShadow0.item as syvelinIGui3dItem).isActive = indices[0] != -1;
-        (_timerShadow1.item as syvelinIGui3dItem).isActive = indices[1] != -1;
+		_timerShadow0.item.isActive = indices[0] != -1;
+        _timerShadow1.item.isActive = indices[1] != -1;
 
         _timerShadow0.label = sender.GetTabName(indices[0]);
         _timerShadow1.label = sender.GetTabName(indices[1]);
 
 		Vector3 target = _timerShadow0.item.transform.position;
-		if((_timerShadow0.item as syvelinIGui3dItem).isActive)
+		if(_timerShadow0.item.isActive)
 		{
 			target.x = positions[0];
-			(_timerShadow0.item as syvelinIGui3dItem).TranslateInTime(target, 0.5f);
-			(_timerShadow0.item as syvelinIGui3dItem).RotateInTime(rotations[0], 0.5f);
+			_timerShadow0.item.TranslateInTime(target, 0.5f);
+			_timerShadow0.item.RotateInTime(rotations[0], 0.5f);
 		}
 		else
 		{
@@ -575,11 +575,11 @@ public class syvelinGui3dTimerProController : syvelinIGui3dTimerProController, s
 		}
 
 		target = _timerShadow1.item.transform.position;
-		if((_timerShadow1.item as syvelinIGui3dItem).isActive)
+		if(_timerShadow1.item.isActive)
 		{
 			target.x = positions[1];
-	        (_timerShadow1.item as syvelinIGui3dItem).TranslateInTime(target, 0.5f);
-			(_timerShadow1.item as syvelinIGui3dItem).RotateInTime(rotations[1], 0.5f);
+	        _timerShadow1.item.TranslateInTime(target, 0.5f);
+			_timerShadow1.item.RotateInTime(rotations[1], 0.5f);
 		}
 		else
 		{
