@@ -407,8 +407,8 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
     /// </summary>
     private void onLayerChanged(GameObject oObj, int previousLayer)
     {
-        var zoomableContainerItem = _zoomableContainer.item as syvelinIGui3dItem;
-        var homeButtonItem = _homeButton.item as syvelinIGui3dItem;
+        var zoomableContainerItem = _zoomableContainer.item;
+        var homeButtonItem = _homeButton.item;
         _horizontalList.item.layer = _verticalList.item.layer = homeButtonItem.layer = zoomableContainerItem.layer = oObj.layer;
     }
 
@@ -422,8 +422,8 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
     /// </summary>
     private void onTransparencyChanged(float transparency)
     {
-        var zoomableContainerItem = _zoomableContainer.item as syvelinIGui3dItem;
-        var homeButtonItem = _homeButton.item as syvelinIGui3dItem;
+        var zoomableContainerItem = _zoomableContainer.item;
+        var homeButtonItem = _homeButton.item;
         _horizontalList.item.transparency = _verticalList.item.transparency = homeButtonItem.transparency = zoomableContainerItem.transparency = transparency;
     }
 
