@@ -82,21 +82,21 @@ public class syvelinGui3dChart : MonoBehaviour
 				this._controller.max = float.Parse(dictionary["max"].ToString(), CultureInfo.InvariantCulture);
 				this._controller.backgroundColor = syvelinMathUtility.ColorFromHex(dictionary["rgba"].ToString());
 				this._controller.meshChart.eType = type;
-				List<object> list = dictionary["bars"] as List<object>;
-				int count = list.Count;
+				List<object> bars = dictionary["bars"] as List<object>;
+				int count = bars.Count;
 				this._controller.meshChart.SetBars(count);
 				for (int i = 0; i < count; i++)
 				{
-					Dictionary<string, object> dictionary2 = list[i] as Dictionary<string, object>;
-					List<object> list2 = dictionary2["steps"] as List<object>;
-					List<object> list3 = dictionary2["rgba"] as List<object>;
+					Dictionary<string, object> bar = bars[i] as Dictionary<string, object>;
+					List<object> steps = bar["steps"] as List<object>;
+					List<object> stepColors = bar["rgba"] as List<object>;
 					// The rgba list must be at least as long as steps, since it is indexed by the
 					// same j.
-					int count2 = list2.Count;
-					this._controller.meshChart.SetBarProperties(i, float.Parse(dictionary2["w"].ToString(), CultureInfo.InvariantCulture), float.Parse(dictionary2["s"].ToString(), CultureInfo.InvariantCulture), count2);
-					for (int j = 0; j < count2; j++)
+					int stepCount = steps.Count;
+					this._controller.meshChart.SetBarProperties(i, float.Parse(bar["w"].ToString(), CultureInfo.InvariantCulture), float.Parse(bar["s"].ToString(), CultureInfo.InvariantCulture), stepCount);
+					for (int j = 0; j < stepCount; j++)
 					{
-						this._controller.meshChart.SetBarStepProperties(i, j, float.Parse(list2[j].ToString(), CultureInfo.InvariantCulture), syvelinMathUtility.ColorFromHex(list3[j].ToString()));
+						this._controller.meshChart.SetBarStepProperties(i, j, float.Parse(steps[j].ToString(), CultureInfo.InvariantCulture), syvelinMathUtility.ColorFromHex(stepColors[j].ToString()));
 					}
 				}
 				this._controller.meshChart.Update();
@@ -114,41 +114,41 @@ public class syvelinGui3dChart : MonoBehaviour
 	/// </summary>
 	private void demo_arealine(int count = 1440)
 	{
-		Vector3[] array = new Vector3[count];
-		array[0] = Vector3.zero;
-		array[0].y = 1f;
-		float num = UnityEngine.Random.Range(0f, 1f);
+		Vector3[] points = new Vector3[count];
+		points[0] = Vector3.zero;
+		points[0].y = 1f;
+		float x = UnityEngine.Random.Range(0f, 1f);
 		for (int i = 1; i < count; i++)
 		{
-			array[i].x = num;
-			array[i].y = UnityEngine.Random.Range(0f, 1f);
-			array[i].z = 0f;
-			num += UnityEngine.Random.Range(0f, 1f);
+			points[i].x = x;
+			points[i].y = UnityEngine.Random.Range(0f, 1f);
+			points[i].z = 0f;
+			x += UnityEngine.Random.Range(0f, 1f);
 		}
 		this._controller.backgroundColor = Color.blue * 0.5f;
 		this._controller.meshChart.eType = EChartType.AreaLine;
 		this._controller.min = 0f;
 		this._controller.max = 1f;
-		this._controller.meshChart.SetAreaLine(array, Color.white);
+		this._controller.meshChart.SetAreaLine(points, Color.white);
 		this._controller.meshChart.Update();
 		this._controller.Update();
 	}
 	private void demo_arealine_wave(int count = 100)
 	{
 		// One extra wave sample is made and the first is skipped, so point i uses sample i + 1.
-		float[] array = syvelinMathUtility.CreateWave(count + 1, 2);
-		Vector3[] array2 = new Vector3[count];
+		float[] wave = syvelinMathUtility.CreateWave(count + 1, 2);
+		Vector3[] points = new Vector3[count];
 		for (int i = 0; i < count; i++)
 		{
-			array2[i].x = (float)i;
-			array2[i].y = array[i + 1];
-			array2[i].z = 0f;
+			points[i].x = (float)i;
+			points[i].y = wave[i + 1];
+			points[i].z = 0f;
 		}
 		this._controller.backgroundColor = Color.blue * 0.5f;
 		this._controller.meshChart.eType = EChartType.AreaLine;
 		this._controller.min = 0f;
 		this._controller.max = 1f;
-		this._controller.meshChart.SetAreaLine(array2, Color.white);
+		this._controller.meshChart.SetAreaLine(points, Color.white);
 		this._controller.meshChart.Update();
 		this._controller.Update();
 	}
@@ -157,23 +157,23 @@ public class syvelinGui3dChart : MonoBehaviour
 	/// </summary>
 	private void demo_arealine_saw(int count = 10)
 	{
-		Vector3[] array = new Vector3[count];
+		Vector3[] points = new Vector3[count];
 		for (int i = 0; i < count; i++)
 		{
 			if (i % 2 == 0)
 			{
-				array[i] = new Vector3((float)i, 1f, 0f);
+				points[i] = new Vector3((float)i, 1f, 0f);
 			}
 			else
 			{
-				array[i] = new Vector3((float)i, -1f, 0f);
+				points[i] = new Vector3((float)i, -1f, 0f);
 			}
 		}
 		this._controller.backgroundColor = Color.red * 0.5f;
 		this._controller.meshChart.eType = EChartType.AreaLine;
 		this._controller.min = 0f;
 		this._controller.max = 1f;
-		this._controller.meshChart.SetAreaLine(array, Color.white);
+		this._controller.meshChart.SetAreaLine(points, Color.white);
 		this._controller.meshChart.Update();
 		this._controller.Update();
 	}
@@ -183,33 +183,33 @@ public class syvelinGui3dChart : MonoBehaviour
 	/// </summary>
 	private void demo_ramdom(int bars = 180)
 	{
-		int[] array = new int[bars];
-		float[] array2 = new float[bars];
-		float[] array3 = new float[bars];
-		float[] array4 = new float[0];
-		Color[] array5 = new Color[0];
-		float num = 1f / ((float)bars * 2f);
-		int num2 = 0;
+		int[] barsSteps = new int[bars];
+		float[] spacesBetweenBars = new float[bars];
+		float[] widthBars = new float[bars];
+		float[] barsStepsHeight = new float[0];
+		Color[] barsStepsColors = new Color[0];
+		float barWidth = 1f / ((float)bars * 2f);
+		int firstStep = 0;
 		for (int i = 0; i < bars; i++)
 		{
-			array2[i] = (array3[i] = num);
-			array[i] = i + 1;
+			spacesBetweenBars[i] = (widthBars[i] = barWidth);
+			barsSteps[i] = i + 1;
 			// Both arrays are grown by the same amount each pass; the colour array is sized from
 			// the already-grown step array.
-			Array.Resize<float>(ref array4, array4.Length + array[i]);
-			Array.Resize<Color>(ref array5, array4.Length + array[i]);
-			for (int j = 0; j < array[i]; j++)
+			Array.Resize<float>(ref barsStepsHeight, barsStepsHeight.Length + barsSteps[i]);
+			Array.Resize<Color>(ref barsStepsColors, barsStepsHeight.Length + barsSteps[i]);
+			for (int j = 0; j < barsSteps[i]; j++)
 			{
-				array4[num2 + j] = syvelinMathUtility.CreateRandom(0.05f, 0.4f);
-				array5[num2 + j] = syvelinMathUtility.CreateRandomColor(false);
-				array5[num2 + j].a = 1f;
+				barsStepsHeight[firstStep + j] = syvelinMathUtility.CreateRandom(0.05f, 0.4f);
+				barsStepsColors[firstStep + j] = syvelinMathUtility.CreateRandomColor(false);
+				barsStepsColors[firstStep + j].a = 1f;
 			}
-			num2 += array[i];
+			firstStep += barsSteps[i];
 		}
 		this._controller.min = 0f;
 		this._controller.max = 1f;
 		this._controller.meshChart.eType = EChartType.Column;
-		this._controller.meshChart.SetColumn(bars, array, array2, array3, array4, array5);
+		this._controller.meshChart.SetColumn(bars, barsSteps, spacesBetweenBars, widthBars, barsStepsHeight, barsStepsColors);
 		// Multiplying black by zero gives a fully transparent background.
 		this._controller.backgroundColor = Color.black * 0f;
 		this._controller.meshChart.Update();
@@ -221,14 +221,14 @@ public class syvelinGui3dChart : MonoBehaviour
 		this._controller.max = 1f;
 		this._controller.meshChart.eType = EChartType.Column;
 		this._controller.meshChart.SetBars(bars);
-		float[] array = syvelinMathUtility.CreateWave(bars + 1, 2);
+		float[] wave = syvelinMathUtility.CreateWave(bars + 1, 2);
 		for (int i = 0; i < bars; i++)
 		{
 			// Two steps per bar share the same wave height: one black, one in the skin's selection
 			// colour.
 			this._controller.meshChart.SetBarProperties(i, 0.1f, 0.01f, 2);
-			this._controller.meshChart.SetBarStepProperties(i, 0, array[i + 1], Color.black);
-			this._controller.meshChart.SetBarStepProperties(i, 1, array[i + 1], syvelinGui3dSystem.skin.selectionColor);
+			this._controller.meshChart.SetBarStepProperties(i, 0, wave[i + 1], Color.black);
+			this._controller.meshChart.SetBarStepProperties(i, 1, wave[i + 1], syvelinGui3dSystem.skin.selectionColor);
 		}
 		this._controller.backgroundColor = Color.white * 0.5f;
 		this._controller.meshChart.Update();
@@ -236,22 +236,22 @@ public class syvelinGui3dChart : MonoBehaviour
 	}
 	private void demo_line(int count = 100)
 	{
-		float[] array = syvelinMathUtility.CreateWave(count + 1, 2);
-		Vector3[] array2 = new Vector3[count];
-		Color[] array3 = new Color[count];
+		float[] wave = syvelinMathUtility.CreateWave(count + 1, 2);
+		Vector3[] points = new Vector3[count];
+		Color[] colors = new Color[count];
 		for (int i = 0; i < count; i++)
 		{
-			array2[i].x = (float)i;
-			array2[i].y = array[i + 1];
-			array2[i].z = 0f;
-			array3[i] = syvelinMathUtility.CreateRandomColor(false);
-			array3[i].a = 1f;
+			points[i].x = (float)i;
+			points[i].y = wave[i + 1];
+			points[i].z = 0f;
+			colors[i] = syvelinMathUtility.CreateRandomColor(false);
+			colors[i].a = 1f;
 		}
 		this._controller.backgroundColor = Color.black;
 		this._controller.meshChart.eType = EChartType.Line;
 		this._controller.min = 0f;
 		this._controller.max = 1f;
-		this._controller.meshChart.SetLine(array2, array3);
+		this._controller.meshChart.SetLine(points, colors);
 		this._controller.meshChart.Update();
 		this._controller.Update();
 	}
