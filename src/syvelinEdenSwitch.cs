@@ -296,15 +296,15 @@ public class syvelinEdenSwitch : MonoBehaviour
                 this._btnBox.SelectButton((int)this._value);
                 this._btnBox.text.text = base.name;
                 this._btnBox.item.size = this._btnBox.bestFitSize;
-                Vector3 vector = this._btnBox.item.transform.lossyScale;
-                Vector3 vector2 = this._btnBox.item.transform.localScale;
+                Vector3 worldScale = this._btnBox.item.transform.lossyScale;
+                Vector3 localScale = this._btnBox.item.transform.localScale;
                 // Dividing the local scale by the world scale cancels the parent scaling. For
                 // example, a parent scale of 2 gives a local scale of 0.5, so the box shows at
                 // world scale 1.
-                vector2.x /= vector.x;
-                vector2.y /= vector.y;
-                vector2.z /= vector.z;
-                this._btnBox.item.transform.localScale = vector2;
+                localScale.x /= worldScale.x;
+                localScale.y /= worldScale.y;
+                localScale.z /= worldScale.z;
+                this._btnBox.item.transform.localScale = localScale;
                 this._btnBox.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
                 Vector3 center = this._btn.item.gameObject.GetComponent<Renderer>().bounds.center;
                 // The box origin is moved left by half its width and up by half its height from
@@ -601,24 +601,24 @@ public class syvelinEdenSwitch : MonoBehaviour
 
     private void waiting_state()
     {
-        Color color = this._btn.item.mesh.color;
-        Color color2 = this._btn.text.color;
+        Color meshColor = this._btn.item.mesh.color;
+        Color textColor = this._btn.text.color;
         // Both the mesh and the text drop to 0.25 alpha while a response is pending. refresh_gui
         // brings back the state colours.
-        color.a = (color2.a = 0.25f);
-        this._btn.item.mesh.color = color;
-        this._btn.text.color = color2;
+        meshColor.a = (textColor.a = 0.25f);
+        this._btn.item.mesh.color = meshColor;
+        this._btn.text.color = textColor;
     }
 
     private void refresh_gui()
     {
-        int num = (int)this._value;
+        int stateIndex = (int)this._value;
         // The value is used as the graphic state index. With no state for that value the mesh
         // keeps its previous look.
-        syvelinGui3dMeshGraphicState graphicState = this._btn.item.mesh.GetGraphicState(num);
+        syvelinGui3dMeshGraphicState graphicState = this._btn.item.mesh.GetGraphicState(stateIndex);
         if (graphicState != null)
         {
-            this._btn.item.mesh.SetGraphicState(num);
+            this._btn.item.mesh.SetGraphicState(stateIndex);
             this._background.item.isActive = this._componentGui.enableCircle;
             if (this._componentGui.enableCircle)
             {
