@@ -108,16 +108,16 @@ public class syvelinGui3dButton : MonoBehaviour
 			return result;
 		}
 		value -= 1f;
-		float num = end * 0.5f * (-Mathf.Pow(2f, -10f * value) + 2f) + start;
-		if (num > end)
+		float eased = end * 0.5f * (-Mathf.Pow(2f, -10f * value) + 2f) + start;
+		if (eased > end)
 		{
-			num = end;
+			eased = end;
 		}
-		if (num < start)
+		if (eased < start)
 		{
-			num = start;
+			eased = start;
 		}
-		result = num;
+		result = eased;
 		return result;
 	}
 	/// <summary>
@@ -127,30 +127,30 @@ public class syvelinGui3dButton : MonoBehaviour
 	private float easeOutExpo(float start, float end, float value)
 	{
 		end -= start;
-		float num = end * (-Mathf.Pow(2f, -10f * value) + 1f) + start;
-		if (num > end)
+		float eased = end * (-Mathf.Pow(2f, -10f * value) + 1f) + start;
+		if (eased > end)
 		{
-			num = end;
+			eased = end;
 		}
-		if (num < start)
+		if (eased < start)
 		{
-			num = start;
+			eased = start;
 		}
-		return num;
+		return eased;
 	}
 	private float easeInExpo(float start, float end, float value)
 	{
 		end -= start;
-		float num = end * Mathf.Pow(2f, 10f * (value - 1f)) + start;
-		if (num > end)
+		float eased = end * Mathf.Pow(2f, 10f * (value - 1f)) + start;
+		if (eased > end)
 		{
-			num = end;
+			eased = end;
 		}
-		if (num < start)
+		if (eased < start)
 		{
-			num = start;
+			eased = start;
 		}
-		return num;
+		return eased;
 	}
 	private syvelinGui3dButtonController _controller = new syvelinGui3dButtonController();
 }
