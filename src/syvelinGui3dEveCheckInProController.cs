@@ -222,11 +222,11 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 
 		// Rows alternate between background colours A and B, starting with A, and are reapplied
 		// after every rebuild or resize.
-		bool flag = true;
+		bool bkgColorA = true;
 		foreach (syvelinIGui3dBaseController item in _menu.children) 
 		{
 			item.item.size = new Vector3 (_menu.item.size.x, msUtility.CalculateHeightRow (0.0f));
-			if(flag)
+			if(bkgColorA)
 			{
 				item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 			}
@@ -234,20 +234,20 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 			{
 				item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
 			}
-			flag = !flag;
+			bkgColorA = !bkgColorA;
 		}
 		_menu.Reorder (false);
 		_menu.Update ();
 
 		if (_schedulerPopUp != null) 
 		{
-			flag = true;
+			bkgColorA = true;
 			foreach (syvelinIGui3dBaseController item in _schedulerPopUp.list.children) 
 			{
 				// Scheduler rows are two standard rows tall, matching the height they get when
 				// created.
 				item.item.size = new Vector3 (_schedulerPopUp.item.size.x, msUtility.CalculateHeightRow (0.0f) * 2);
-				if (flag) 
+				if (bkgColorA) 
 				{
 					item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 				} 
@@ -255,7 +255,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 				{
 					item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
 				}
-				flag = !flag;
+				bkgColorA = !bkgColorA;
 			}
 			_schedulerPopUp.list.Reorder (false);
 			_schedulerPopUp.list.Update ();
@@ -270,11 +270,11 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 		}
 		if (_schedulerZonePopUp != null) 
 		{
-			flag = true;
+			bkgColorA = true;
 			foreach (syvelinIGui3dBaseController item in _schedulerZonePopUp.list.children) 
 			{
 				item.item.size = new Vector3 (_schedulerZonePopUp.item.size.x, msUtility.CalculateHeightRow (0.0f) * 2);
-				if (flag) 
+				if (bkgColorA) 
 				{
 					item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 				} 
@@ -282,7 +282,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 				{
 					item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
 				}
-				flag = !flag;
+				bkgColorA = !bkgColorA;
 			}
 			_schedulerZonePopUp.list.Reorder (false);
 			_schedulerZonePopUp.list.Update ();
@@ -306,11 +306,11 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 
 		if (_partecipantsPopUp != null) 
 		{
-			flag = true;
+			bkgColorA = true;
 			foreach (syvelinIGui3dBaseController item in _partecipantsPopUp.list.children) 
 			{
 				item.item.size = new Vector3 (_partecipantsPopUp.item.size.x, msUtility.CalculateHeightRow (0.0f) * 2);
-				if (flag) 
+				if (bkgColorA) 
 				{
 					item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 				} 
@@ -318,7 +318,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 				{
 					item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
 				}
-				flag = !flag;
+				bkgColorA = !bkgColorA;
 			}
 			_partecipantsPopUp.list.Reorder (false);
 			_partecipantsPopUp.list.Update ();
@@ -650,8 +650,8 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 			// button.
 			if(items != null && items.ContainsKey(msUtility.EMessaggeBoxButtonType.Ok) && items.ContainsKey(msUtility.EMessaggeBoxButtonType.Cancel))
 			{
-				var items2 = items[msUtility.EMessaggeBoxButtonType.Ok];
-				items2.onClickedCallback += delegate(syvelinIGui3dButtonProController a) 
+				var button = items[msUtility.EMessaggeBoxButtonType.Ok];
+				button.onClickedCallback += delegate(syvelinIGui3dButtonProController a) 
 				{
 					msUtility.CloseMessageBox();
 					if(!isNewUser)
@@ -671,8 +671,8 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 					Back();
 				};
 
-				items2 = items[msUtility.EMessaggeBoxButtonType.Cancel];
-				items2.onClickedCallback += delegate(syvelinIGui3dButtonProController a) 
+				button = items[msUtility.EMessaggeBoxButtonType.Cancel];
+				button.onClickedCallback += delegate(syvelinIGui3dButtonProController a) 
 				{
 					msUtility.CloseMessageBox();
 				};
@@ -1785,14 +1785,14 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 	/// </summary>
 	private void UpdateUserSelector(syvelinIGui3dEvePopUpProController userSelector)
 	{
-		bool flag = true;
+		bool bkgColorA = true;
 		if (userSelector != null) 
 		{
-			flag = true;
+			bkgColorA = true;
 			foreach (syvelinIGui3dBaseController item in userSelector.list.children) 
 			{
 				item.item.size = new Vector3 (userSelector.item.size.x, msUtility.CalculateHeightRow (0.0f));
-				if (flag) 
+				if (bkgColorA) 
 				{
 					item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
 				} 
@@ -1800,7 +1800,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 				{
 					item.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
 				}
-				flag = !flag;
+				bkgColorA = !bkgColorA;
 				item.Update ();
 			}
 			userSelector.item.size = new Vector3 (msScreen.AppWidth, msScreen.AppHeight);
