@@ -1347,10 +1347,10 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
 
             // Alternates row colours A/B starting with A. It also forces every row to full list
             // width and one row height.
-            bool flag = true;
+            bool bkgColorA = true;
             foreach (syvelinIGui3dBaseController child in _playerList.children)
             {
-                if (flag)
+                if (bkgColorA)
                 {
                     child.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
                 }
@@ -1359,7 +1359,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
                     child.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
                 }
 
-                flag = !flag;
+                bkgColorA = !bkgColorA;
 
                 child.item.size = new Vector3(_playerList.item.size.x, msUtility.CalculateHeightRow());
                 child.item.layer = _playerList.item.layer;
@@ -1380,10 +1380,10 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
             _browsersList.item.transform.localPosition = new Vector3((_browsersListBase.item.size.x - _browsersListBase.item.size.x) / 2, (-(_browsersListBase.item.size.y - _browsersListBase.item.size.y) / 2), -0.001f);
             _browsersList.Reorder(false);
 
-            bool flag = true;
+            bool bkgColorA = true;
             foreach (syvelinIGui3dBaseController child in _browsersList.children)
             {
-                if (flag)
+                if (bkgColorA)
                 {
                     child.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorA;
                 }
@@ -1392,7 +1392,7 @@ public class syvelinGui3dEveRemotePlayerProController : syvelinIGui3dEveRemotePl
                     child.item.mesh.color = syvelin.Unity.Gui.System.skin.eveBackgroundColorB;
                 }
 
-                flag = !flag;
+                bkgColorA = !bkgColorA;
                 child.item.layer = _browsersList.item.layer;
                 child.item.transparency = _browsersList.item.transparency;
             }
