@@ -170,18 +170,18 @@ public class syvelinGui3dEveTabListProController : syvelinIGui3dEveTabListProCon
             newSize.y = child.item.size.y;
             child.item.size = newSize;
             
-            var val = child as syvelinIGui3dEveIconProController;
-            if (val != null)
+            var icon = child as syvelinIGui3dEveIconProController;
+            if (icon != null)
             {
                 if (_isHide)
                 {
-                    val.withoutText = _hideText;
-                    val.Update();
+                    icon.withoutText = _hideText;
+                    icon.Update();
                 }
                 else
                 {
-                    val.withoutText = _hideText;
-                    val.Update();
+                    icon.withoutText = _hideText;
+                    icon.Update();
                 }
             }
         }
@@ -369,12 +369,12 @@ public class syvelinGui3dEveTabListProController : syvelinIGui3dEveTabListProCon
                 _addButton = null;
             }
 
-            var val = syvelin.Unity.Gui.System.skin.icons.Get("add");
+            var addIcon = syvelin.Unity.Gui.System.skin.icons.Get("add");
             // The "add" icon entry supplies two Vector2 values, from its x,y and z,w components.
             // The same values are used for both the normal and the selected texture.
-            _addButton = msFactory.CreateIcon("_addButton", syvelin.Unity.Gui.System.skin.icons.texture, new Vector2(val.x, val.y),
-                new Vector2(val.z, val.w), Color.white, syvelin.Unity.Gui.System.skin.iconsSelected.texture, new Vector2(val.x, val.y), 
-                new Vector2(val.z, val.w), Color.white, -1);
+            _addButton = msFactory.CreateIcon("_addButton", syvelin.Unity.Gui.System.skin.icons.texture, new Vector2(addIcon.x, addIcon.y),
+                new Vector2(addIcon.z, addIcon.w), Color.white, syvelin.Unity.Gui.System.skin.iconsSelected.texture, new Vector2(addIcon.x, addIcon.y), 
+                new Vector2(addIcon.z, addIcon.w), Color.white, -1);
 
             _addButton.isAddButton = true;
             _addButton.text.text = msUtility.Translate("Add");
