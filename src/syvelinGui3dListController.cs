@@ -305,23 +305,23 @@ public class syvelinGui3dListController : syvelinIGui3dListController, syvelinIG
 	public void ReorderVertically(Dictionary<syvelinIGui3dBaseController, float> heights) {
 		_driverOffset = Vector3.zero;
 		_driverSize.x = size.x;
-		float tmp = 0.0f;
+		float contentHeight = 0.0f;
 		for(int i = 0; i < _list.Count; ++i) {
 			syvelinIGui3dBaseController item = _list [i];
 			Vector3 sz = item.item.size;
 			Vector3 pos = item.item.transform.localPosition;
 			// Positions are negative downward. Example: heights 2 and 3 put items at y 0 and -2,
 			// giving a content height of -5.
-			pos.y = -tmp;
+			pos.y = -contentHeight;
 			sz.x = size.x;
 			if(heights.ContainsKey (item) == true) {
 				sz.y = heights [item];
 			}
-			tmp += sz.y;
+			contentHeight += sz.y;
 			item.item.transform.localPosition = pos;
 			item.item.size = sz;
 		}
-		_driverSize.y = -tmp;
+		_driverSize.y = -contentHeight;
 		driver_position_updated (1);
 	}
 
@@ -332,21 +332,21 @@ public class syvelinGui3dListController : syvelinIGui3dListController, syvelinIG
 	public void ReorderHorizontally(Dictionary<syvelinIGui3dBaseController, float> widths) {
 		_driverOffset = Vector3.zero;
 		_driverSize.y = size.y;
-		float tmp = 0.0f;
+		float contentWidth = 0.0f;
 		for (int i = 0; i < _list.Count; ++i) {
 			syvelinIGui3dBaseController item = _list [i];
 			Vector3 sz = item.item.size;
 			Vector3 pos = item.item.transform.localPosition;
-			pos.x = tmp;
+			pos.x = contentWidth;
 			sz.y = size.y;
 			if(widths.ContainsKey (item) == true) {
 				sz.x = widths [item];
 			}
-			tmp += sz.x;
+			contentWidth += sz.x;
 			item.item.transform.localPosition = pos;
 			item.item.size = sz;
 		}
-		_driverSize.x = tmp;
+		_driverSize.x = contentWidth;
 		driver_position_updated (1);
 	}
 
@@ -1034,22 +1034,22 @@ public class syvelinGui3dListController : syvelinIGui3dListController, syvelinIG
 				return;
 			}
 			_cursor.gameObject.SetActive (true);
-			syvelinIGui3dBaseController tmp = _list [_selectedIndex];
-			_cursor.gameObject.transform.parent = tmp.item.gameObject.transform;
+			syvelinIGui3dBaseController selected = _list [_selectedIndex];
+			_cursor.gameObject.transform.parent = selected.item.gameObject.transform;
 			// With _driverSize.z at -0.001, this puts the cursor at local z 0.0005 on the selected
 			// item, which it is reparented to and sized to match.
 			_cursor.gameObject.transform.localPosition = new Vector3 (0.0f, 0.0f, _driverSize.z * -0.5f);
-			_cursor.size = tmp.item.size;
+			_cursor.size = selected.item.size;
 		} else {
 			_cursor.gameObject.SetActive (false);
 		}
 	}
 
 	/// <summary>
-	/// val selects the callback: 0 start, 1 update, 2 stop. Any other value only refreshes the
+	/// phase selects the callback: 0 start, 1 update, 2 stop. Any other value only refreshes the
 	/// normalized position.
 	/// </summary>
-	private void driver_position_updated(int val) {
+	private void driver_position_updated(int phase) {
 		_driverNormalizedPosition = _driver.transform.localPosition;
 		Vector3 parentSize = _parent.size;
 		// Divides by the scroll range, with zero replaced by 1. Example: content 20, frame 10,
@@ -1060,7 +1060,7 @@ public class syvelinGui3dListController : syvelinIGui3dListController, syvelinIG
 		_driverNormalizedPosition.y /= (depth == 0 ? 1.0f : depth);
 		_driverNormalizedPosition.z = 0.0f;
 
-		switch(val) {
+		switch(phase) {
 		case 0: {
 			if(_onContentUpdateStartCallback != null) {
 				_onContentUpdateStartCallback (this, _driverNormalizedPosition);
