@@ -350,13 +350,13 @@ public class syvelinGui3dSkinPro : syvelinIGui3dSkinPro {
 			_font = Resources.Load<Font> ("syvelin/fonts/"+_fontName);
 			_fontMaterial = Resources.Load("syvelin/materials/syvelin_cg_text") as Material;
 			// The font's own material at the same path supplies the glyph texture. If it is
-			// missing, tmp is null, the next line throws, and the rest of load_resources is
+			// missing, glyphMaterial is null, the next line throws, and the rest of load_resources is
 			// skipped through the catch.
-			var tmp = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
+			var glyphMaterial = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
 			// The glyph texture goes into both the plain and the stencil text material. Both must
 			// change together, or masked text would draw with the old font's glyphs.
-			_fontMaterial.SetTexture("_MainTex", tmp.mainTexture);
-			_fontStencil1Material.SetTexture("_MainTex", tmp.mainTexture);
+			_fontMaterial.SetTexture("_MainTex", glyphMaterial.mainTexture);
+			_fontStencil1Material.SetTexture("_MainTex", glyphMaterial.mainTexture);
 			_colorMapTexture = Resources.Load ("syvelin/textures/rgb") as Texture2D;
 
 			_listCursorTexture = Resources.Load ("jalrovex/current_app/gui_items/cursor_01") as Texture2D;
@@ -390,9 +390,9 @@ public class syvelinGui3dSkinPro : syvelinIGui3dSkinPro {
                     // this block the font, both text materials and _fontName all refer to
                     // GoogleSans-Regular.
                     _fontMaterial = Resources.Load("syvelin/materials/syvelin_cg_text") as Material;
-                    tmp = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
-                    _fontMaterial.SetTexture("_MainTex", tmp.mainTexture);
-                    _fontStencil1Material.SetTexture("_MainTex", tmp.mainTexture);
+                    glyphMaterial = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
+                    _fontMaterial.SetTexture("_MainTex", glyphMaterial.mainTexture);
+                    _fontStencil1Material.SetTexture("_MainTex", glyphMaterial.mainTexture);
 
 					_loginStyle = ELoginRowStyle.Normal;
 					_alertColor = Color.red;
@@ -929,9 +929,9 @@ public class syvelinGui3dSkinPro : syvelinIGui3dSkinPro {
                     // The glyph texture comes from the font material at the same path as the font.
                     // Both assets must exist under that name, or SetTexture on null throws and the
                     // block stops here.
-                    tmp = Resources.Load<Material> ("syvelin/fonts/NorvoraLight");
-                    _fontMaterial.SetTexture("_MainTex", tmp.mainTexture);
-                    _fontStencil1Material.SetTexture("_MainTex", tmp.mainTexture);
+                    glyphMaterial = Resources.Load<Material> ("syvelin/fonts/NorvoraLight");
+                    _fontMaterial.SetTexture("_MainTex", glyphMaterial.mainTexture);
+                    _fontStencil1Material.SetTexture("_MainTex", glyphMaterial.mainTexture);
 
 					_defaultAccount.Add (new syvelinAccount () { name = "BMS", host = "bms.partner-four.example", user = "facility", password = "<PASSWORD>"
 						, colorName = syvelinMathUtility.ColorToHex(Color.black), isFavorite = false});
@@ -1035,9 +1035,9 @@ public class syvelinGui3dSkinPro : syvelinIGui3dSkinPro {
 					// unchanged.
 					_font = Resources.Load<Font> ("syvelin/fonts/NexaLight");
                     _fontMaterial = Resources.Load("syvelin/materials/syvelin_cg_text") as Material;
-                    tmp = Resources.Load<Material> ("syvelin/fonts/NexaLight");
-                    _fontMaterial.SetTexture("_MainTex", tmp.mainTexture);
-                    _fontStencil1Material.SetTexture("_MainTex", tmp.mainTexture);
+                    glyphMaterial = Resources.Load<Material> ("syvelin/fonts/NexaLight");
+                    _fontMaterial.SetTexture("_MainTex", glyphMaterial.mainTexture);
+                    _fontStencil1Material.SetTexture("_MainTex", glyphMaterial.mainTexture);
 
 					_defaultAccount.Add (new syvelinAccount () { name = "Live Demo (Map)", host = "demo.vendor.example", user = "demomap", password = "<PASSWORD>", isFavorite = false});
 					_defaultAccount.Add (new syvelinAccount () { name = "Live Demo (Classic)", host = "demo.vendor.example", user = "demo", password = "<PASSWORD>", isFavorite = false});
@@ -1125,9 +1125,9 @@ public class syvelinGui3dSkinPro : syvelinIGui3dSkinPro {
                     _fontName = "GoogleSans-Regular";
                     _font = Resources.Load<Font> ("syvelin/fonts/"+_fontName);
                     _fontMaterial = Resources.Load("syvelin/materials/syvelin_cg_text") as Material;
-                    tmp = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
-                    _fontMaterial.SetTexture("_MainTex", tmp.mainTexture);
-                    _fontStencil1Material.SetTexture("_MainTex", tmp.mainTexture);
+                    glyphMaterial = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
+                    _fontMaterial.SetTexture("_MainTex", glyphMaterial.mainTexture);
+                    _fontStencil1Material.SetTexture("_MainTex", glyphMaterial.mainTexture);
 
 					_loginStyle = ELoginRowStyle.Small;
 					_alertColor = Color.red;
@@ -1219,9 +1219,9 @@ public class syvelinGui3dSkinPro : syvelinIGui3dSkinPro {
                     _fontName = "GoogleSans-Regular";
                     _font = Resources.Load<Font> ("syvelin/fonts/"+_fontName);
                     _fontMaterial = Resources.Load("syvelin/materials/syvelin_cg_text") as Material;
-                    tmp = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
-                    _fontMaterial.SetTexture("_MainTex", tmp.mainTexture);
-                    _fontStencil1Material.SetTexture("_MainTex", tmp.mainTexture);
+                    glyphMaterial = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
+                    _fontMaterial.SetTexture("_MainTex", glyphMaterial.mainTexture);
+                    _fontStencil1Material.SetTexture("_MainTex", glyphMaterial.mainTexture);
 
 					_loginStyle = ELoginRowStyle.Normal;
 					_alertColor = Color.red;
@@ -1306,9 +1306,9 @@ public class syvelinGui3dSkinPro : syvelinIGui3dSkinPro {
                     _fontName = "PingFang_Medium";
                     _font = Resources.Load<Font> ("syvelin/fonts/"+_fontName);
                     _fontMaterial = Resources.Load("syvelin/materials/syvelin_cg_text") as Material;
-                    tmp = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
-                    _fontMaterial.SetTexture("_MainTex", tmp.mainTexture);
-                    _fontStencil1Material.SetTexture("_MainTex", tmp.mainTexture);
+                    glyphMaterial = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
+                    _fontMaterial.SetTexture("_MainTex", glyphMaterial.mainTexture);
+                    _fontStencil1Material.SetTexture("_MainTex", glyphMaterial.mainTexture);
 
 					_loginStyle = ELoginRowStyle.Small;
 					_alertColor = Color.red;
@@ -1401,9 +1401,9 @@ public class syvelinGui3dSkinPro : syvelinIGui3dSkinPro {
                     _fontName = "GoogleSans-Regular";
                     _font = Resources.Load<Font> ("syvelin/fonts/"+_fontName);
                     _fontMaterial = Resources.Load("syvelin/materials/syvelin_cg_text") as Material;
-                    tmp = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
-                    _fontMaterial.SetTexture("_MainTex", tmp.mainTexture);
-                    _fontStencil1Material.SetTexture("_MainTex", tmp.mainTexture);
+                    glyphMaterial = Resources.Load<Material> ("syvelin/fonts/"+_fontName);
+                    _fontMaterial.SetTexture("_MainTex", glyphMaterial.mainTexture);
+                    _fontStencil1Material.SetTexture("_MainTex", glyphMaterial.mainTexture);
 
 					_loginStyle = ELoginRowStyle.Small;
 					_alertColor = Color.red;
