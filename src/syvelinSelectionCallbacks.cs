@@ -218,19 +218,19 @@ public class syvelinSelectionCallbacks
                 // starts.
                 _v2pixelDelta = syvelinHIDManager.position - _v2pixelTolleranceInit;
 
-                Vector2 temp = _v2pixelDelta;
-                if( temp.x < 0 )
+                Vector2 absDelta = _v2pixelDelta;
+                if( absDelta.x < 0 )
                 {
-                    temp.x *= -1;
+                    absDelta.x *= -1;
                 }
 
-                if( temp.y < 0 )
+                if( absDelta.y < 0 )
                 {
-                    temp.y *= -1;
+                    absDelta.y *= -1;
                 }
                 _dragStarted = false;
 
-                if( temp.x >= _v2PixelTollerance.x )
+                if( absDelta.x >= _v2PixelTollerance.x )
                 {
                     // Setting LongDown here stops the long-press callback for the rest of a
                     // dragged press.
@@ -239,7 +239,7 @@ public class syvelinSelectionCallbacks
                     _dragStarted = true;
                 }
                 
-                if( temp.y >= _v2PixelTollerance.y )
+                if( absDelta.y >= _v2PixelTollerance.y )
                 {
                     // Stops y from starting the drag a second time when x already did in the same
                     // frame. The start callback below still fires only once.
@@ -371,26 +371,26 @@ public class syvelinSelectionCallbacks
             {
                 _v2pixelDelta = syvelinHIDManager.position - _v2pixelTolleranceInit;
 
-                Vector2 temp = _v2pixelDelta;
-                if( temp.x < 0 )
+                Vector2 absDelta = _v2pixelDelta;
+                if( absDelta.x < 0 )
                 {
-                    temp.x *= -1;
+                    absDelta.x *= -1;
                 }
 
-                if( temp.y < 0 )
+                if( absDelta.y < 0 )
                 {
-                    temp.y *= -1;
+                    absDelta.y *= -1;
                 }
                 _dragStarted = false;
 
-                if( temp.x >= _v2PixelTollerance.x )
+                if( absDelta.x >= _v2PixelTollerance.x )
                 {
                     _status |= cStatusDrag | cStatusDragStarted;
 
                     _dragStarted = true;
                 }
 
-                if( temp.y >= _v2PixelTollerance.y )
+                if( absDelta.y >= _v2PixelTollerance.y )
                 {
                     if( ( _status & ( cStatusDrag | cStatusDragStarted ) )
                         != ( cStatusDrag | cStatusDragStarted )
