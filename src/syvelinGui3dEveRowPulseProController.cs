@@ -145,9 +145,9 @@ public class syvelinGui3dEveRowPulseProController : syvelinIGui3dEveRowPulseProC
 																	 vel.z);
 		_pulse.text.text = "";
 		_pulse.item.mesh.texture = syvelin.Unity.Gui.System.skin.eveIcons.texture;
-		Vector4 tmp = syvelin.Unity.Gui.System.skin.eveIcons.Get("perimeter");
-		_pulse.item.mesh.textureSize = new Vector2(tmp.x, tmp.y);
-		_pulse.item.mesh.textureOffset = new Vector2(tmp.z, tmp.w);
+		Vector4 perimeterIcon = syvelin.Unity.Gui.System.skin.eveIcons.Get("perimeter");
+		_pulse.item.mesh.textureSize = new Vector2(perimeterIcon.x, perimeterIcon.y);
+		_pulse.item.mesh.textureOffset = new Vector2(perimeterIcon.z, perimeterIcon.w);
 		_pulse.toggle = false;
 		_pulse.onGfxStateCallback = 	(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) =>
 		{
