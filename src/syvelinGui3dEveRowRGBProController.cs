@@ -641,11 +641,11 @@ public class syvelinGui3dEveRowRGBProController : syvelinIGui3dEveRowRGBProContr
                         bool bValid;
                         // An invalid entry leaves the brightness as it was, but
                         // onBrightnessValueChange is still raised and the pad still closes.
-                        float val = (float)sender.GetValue(out bValid);
+                        float brightness = (float)sender.GetValue(out bValid);
 
                         if (bValid)
                         {
-                            _brightnessValue = (int)val;
+                            _brightnessValue = (int)brightness;
                             oSlider.SetValue(_brightnessValue);
                         }
 
