@@ -131,8 +131,8 @@ public class syvelinGui3dMenuProController : syvelinIGui3dMenuProController, syv
 	/// </summary>
 	public void BestFitFromCount(int count)
 	{
-		float num = (!this._titleBar.item.isActive) ? 0f : this._titleBar.item.size.y;
-		this._baseItem.size = new Vector3(this._baseItem.size.x, num + this._itemHeight * (float)count, 0f);
+		float titleHeight = (!this._titleBar.item.isActive) ? 0f : this._titleBar.item.size.y;
+		this._baseItem.size = new Vector3(this._baseItem.size.x, titleHeight + this._itemHeight * (float)count, 0f);
 		this._list.Update();
 	}
 	public void BestFitFromHeight(float height)
