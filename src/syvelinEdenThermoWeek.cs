@@ -151,9 +151,9 @@ public class syvelinEdenThermoWeek : MonoBehaviour
         manualBtn.item.mesh.textureOffset = gs.textureOffset;
     }
 
-    private string syvelin_OnFormatSliderValue(float val)
+    private string syvelin_OnFormatSliderValue(float value)
     {
-        return val.ToString("F1");
+        return value.ToString("F1");
     }
 
     /// <summary>
