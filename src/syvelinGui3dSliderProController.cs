@@ -328,8 +328,7 @@ public class syvelinGui3dSliderProController : syvelinIGui3dSliderProController,
             // Rounds to the nearest multiple of the step, to 6 decimals. It is clamped again
             // because rounding can step outside min..max. The position is then recomputed so the
             // handle lands on the snapped value.
-            double val = syvelinMathUtility.RoundWithStep(_value,_step,6);
-            _value = (float)val;
+            _value = (float)syvelinMathUtility.RoundWithStep(_value,_step,6);
 
             if (_value<_min) _value = _min;
             if (_value>_max) _value = _max;
@@ -397,8 +396,7 @@ public class syvelinGui3dSliderProController : syvelinIGui3dSliderProController,
             _value = Mathf.Lerp(_min,_max,p);
 
             if (_step!=0) {
-                double val = syvelinMathUtility.RoundWithStep(_value,_step,6);
-                _value = (float)val;
+                _value = (float)syvelinMathUtility.RoundWithStep(_value,_step,6);
 
                 if (_value<_min) _value = _min;
                 if (_value>_max) _value = _max;
