@@ -574,9 +574,9 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
         // Shrinks each mesh so a pixel border shows around it. Example: base width 0.7 gives 0.1
         // per button, and a pixel size of 0.001 gives a scale of 1 - 0.001 / 0.1 = 0.99. A zero
         // base size divides by zero.
-        var b_1 = 1.0f - (borderWidthTick / (this._base.item.size.x / 7.0f));
-        var b_2 = 1.0f - (borderHeightTick / this._base.item.size.y);
-        var roundedCornersFactor = new Vector3(b_1, b_2);
+        var scaleX = 1.0f - (borderWidthTick / (this._base.item.size.x / 7.0f));
+        var scaleY = 1.0f - (borderHeightTick / this._base.item.size.y);
+        var roundedCornersFactor = new Vector3(scaleX, scaleY);
 
         this._monday.item.size = new Vector3((this._base.item.size.x / 7.0f), this._base.item.size.y, this._base.item.size.z);
         this._monday.item.transform.localPosition = new Vector3(0, 0, this._monday.item.transform.localPosition.z);
