@@ -178,8 +178,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
         this.item.onSizeChangedCallback += this.onSizeChanged;
         this.item.onTransparencyCallback += this.onTransparencyChanged;
         this._base.text.text = "";
-        var objName = "eveDays";
-        this._base.item.name = objName;
+        this._base.item.name = "eveDays";
         this._base.item.mesh.texture = null;
         this._base.item.mesh.color = Color.black;
         var zOffset = Vector3.zero;
@@ -212,8 +211,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
         // Monday
         this._monday = syvelinGui.CreateButton();
         this._monday.item.transform.parent = this._base.item.transform;
-        var eObjName = "mondayButton";
-        this._monday.item.name = eObjName;
+        this._monday.item.name = "mondayButton";
         // Only the first character is shown; this throws if a culture's abbreviation is empty.
         this._monday.text.text = abrvNames[1].Substring(0, 1);
         // Keeps x and y, which update_presentation sets each frame, and pushes the button slightly
@@ -287,8 +285,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
             if (this._onDayChangeCallback != null)
                 this._onDayChangeCallback(this);
         };
-        var eObjName2 = "tuesdayButton";
-        this._tuesday.item.name = eObjName2;
+        this._tuesday.item.name = "tuesdayButton";
         this._tuesday.text.text = abrvNames[2].Substring(0, 1);
 
 
@@ -324,8 +321,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
                 this._onDayChangeCallback(this);
         };
         this._wednesday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
-        var eObjName3 = "wednesdayButton";
-        this._wednesday.item.name = eObjName3;
+        this._wednesday.item.name = "wednesdayButton";
         this._wednesday.text.text = abrvNames[3].Substring(0, 1);
 
 
@@ -361,8 +357,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
                 this._onDayChangeCallback(this);
         };
         this._thursday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
-        var eObjName4 = "thursdayButton";
-        this._thursday.item.name = eObjName4;
+        this._thursday.item.name = "thursdayButton";
         this._thursday.text.text = abrvNames[4].Substring(0, 1);
 
 
@@ -398,8 +393,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
                 this._onDayChangeCallback(this);
         };
         this._friday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
-        var eObjName5 = "fridayButton";
-        this._friday.item.name = eObjName5;
+        this._friday.item.name = "fridayButton";
         this._friday.text.text = abrvNames[5].Substring(0, 1);
 
 
@@ -435,8 +429,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
                 this._onDayChangeCallback(this);
         };
         this._saturday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
-        var eObjName6 = "saturdayButton";
-        this._saturday.item.name = eObjName6;
+        this._saturday.item.name = "saturdayButton";
         this._saturday.text.text = abrvNames[6].Substring(0, 1);
 
 
@@ -472,8 +465,7 @@ public class syvelinGui3dEveDaysProController : syvelinIGui3dEveDaysProControlle
                 this._onDayChangeCallback(this);
         };
         this._sunday.item.mesh.color = syvelinGui.skin.eveBackgroundColorA;
-        var eObjName7 = "sundayButton";
-        this._sunday.item.name = eObjName7;
+        this._sunday.item.name = "sundayButton";
         this._sunday.text.text = abrvNames[0].Substring(0, 1);
 
         // Highlights today using the local clock. The backing field is written directly, so no
