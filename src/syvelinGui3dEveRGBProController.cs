@@ -828,8 +828,7 @@ public class syvelinGui3dEveRGBProController : syvelinIGui3dEveRGBProController,
             {
                 if (_brightnessHandler.item.isActive)
                 {
-                    HSBColor hsb_2 = HSBColor.FromColor(color);
-                    _brightnessHandler.SetValue(hsb_2.b);
+                    _brightnessHandler.SetValue(HSBColor.FromColor(color).b);
                 }
                 HSBColor hsb = HSBColor.FromColor(_color);
                 _hue = Mathf.Clamp(hsb.h, 0.0f, 1.0f);
