@@ -792,8 +792,8 @@ public class syvelinGui3dEveLoginProController :
 					cnt.isTextEditable = false;
 					cnt.isPassword = false;
 
-                    IconModel icon1 = new IconModel();
-                    icon1.Init(
+                    IconModel photoIcon = new IconModel();
+                    photoIcon.Init(
                         syvelinGui3dSystemPro.skin.eveCameraTexture, 
                         Vector3.one,
                         Vector3.zero,
@@ -809,7 +809,7 @@ public class syvelinGui3dEveLoginProController :
                         EEditMode.Normal
                     );
 
-                    cnt.setComponentIcon(icon1, 1f);
+                    cnt.setComponentIcon(photoIcon, 1f);
                     cnt.onClickedComponent += delegate(syvelinIGui3dEveCustomRowProController sender)
                     {
                         syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
@@ -952,8 +952,8 @@ public class syvelinGui3dEveLoginProController :
                     cnt.isTextEditable = false;
                     cnt.isPassword = false;
 
-                    IconModel icon2 = new IconModel();
-                    icon2.Init(
+                    IconModel qrCodeIcon = new IconModel();
+                    qrCodeIcon.Init(
                         syvelinGui3dSystemPro.skin.eveQRCodeTexture, 
                         Vector3.one,
                         Vector3.zero,
@@ -969,7 +969,7 @@ public class syvelinGui3dEveLoginProController :
                         EEditMode.Normal
                     );
 
-                    cnt.setComponentIcon(icon2, 1f);
+                    cnt.setComponentIcon(qrCodeIcon, 1f);
                     cnt.onClickedComponent += delegate(syvelinIGui3dEveCustomRowProController sender)
                     {
                         syvelinIGui3dEvePopUpProController popUp = msFactory.CreatePopUp();
@@ -1197,8 +1197,8 @@ public class syvelinGui3dEveLoginProController :
                     cnt.isTextEditable = false;
                     cnt.isPassword = false;
 
-                    IconModel icon1 = new IconModel();
-                    icon1.Init(
+                    IconModel pinIcon = new IconModel();
+                    pinIcon.Init(
                         syvelinGui3dSystemPro.skin.evePinTexture, 
                         Vector3.one,
                         Vector3.one,
@@ -1214,7 +1214,7 @@ public class syvelinGui3dEveLoginProController :
                         EEditMode.Normal
                     );
 
-                    cnt.setComponentIcon(icon1, 0.75f);
+                    cnt.setComponentIcon(pinIcon, 0.75f);
 				    cnt.flag = true;
 
                     int pinActive = PlayerPrefs.GetInt("pinActive", -1);
@@ -1279,8 +1279,8 @@ public class syvelinGui3dEveLoginProController :
                     cnt.isPassword = false;
                     cnt.flag = true;
 
-                    IconModel icon2 = new IconModel();
-                    icon2.Init(
+                    IconModel orientationIcon = new IconModel();
+                    orientationIcon.Init(
                         syvelinGui3dSystemPro.skin.eveScreenOrientationTexture, 
                         Vector3.one,
                         Vector3.one,
@@ -1296,7 +1296,7 @@ public class syvelinGui3dEveLoginProController :
                         EEditMode.Normal
                     );
 
-                    cnt.setComponentIcon(icon2, 0.75f);
+                    cnt.setComponentIcon(orientationIcon, 0.75f);
 
                     int screenOverride = PlayerPrefs.GetInt("screenOverride", -1);
 
@@ -1725,13 +1725,13 @@ public class syvelinGui3dEveLoginProController :
 					cnt.isTextEditable = false;
                     cnt.isPassword = false;
 
-                    IconModel icon33 = new IconModel();
+                    IconModel idleTimeIcon = new IconModel();
 
-                    Vector4 slideSize33 = syvelinGui3dSystemPro.skin.icons.Get("setting");
-                    icon33.Init(
+                    Vector4 settingIcon = syvelinGui3dSystemPro.skin.icons.Get("setting");
+                    idleTimeIcon.Init(
                         syvelinGui3dSystemPro.skin.icons.texture, 
-                        new Vector2(slideSize33.x, slideSize33.y),
-                        new Vector2(slideSize33.z, slideSize33.w),
+                        new Vector2(settingIcon.x, settingIcon.y),
+                        new Vector2(settingIcon.z, settingIcon.w),
                         syvelinGui3dSystemPro.skin.eveDefaultIconColor,
                         null,
                         Vector3.zero,
@@ -1744,7 +1744,7 @@ public class syvelinGui3dEveLoginProController :
                         EEditMode.Normal
                     );
 
-                    cnt.setComponentIcon(icon33, 0.75f);
+                    cnt.setComponentIcon(idleTimeIcon, 0.75f);
 				    cnt.flag = true;
 
                     int idleFlag = PlayerPrefs.GetInt("idleTime", -1);
@@ -2421,12 +2421,12 @@ public class syvelinGui3dEveLoginProController :
         {
             var firstUrl = files[currentIndex].ToString();
 
-            FormUrlEncodedContent content2 = new FormUrlEncodedContent(new Dictionary<string, string>
+            FormUrlEncodedContent content = new FormUrlEncodedContent(new Dictionary<string, string>
             {
                 { "filePath", firstUrl }
             });
 
-            client.Post(new System.Uri("http://203.0.113.10:8080/api/backup/" + userID + "/download?appName=" + appID), content2, HttpCompletionOption.AllResponseContent, delegate (HttpResponseMessage responseCallback)
+            client.Post(new System.Uri("http://203.0.113.10:8080/api/backup/" + userID + "/download?appName=" + appID), content, HttpCompletionOption.AllResponseContent, delegate (HttpResponseMessage responseCallback)
             {
                 onFileDownloaded(responseCallback, userID, appID, currentIndex, files, client);
             }, null);
