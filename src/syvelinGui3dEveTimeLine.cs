@@ -140,21 +140,21 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 
 				// Handle x over the free travel (base width minus handle width) maps to 0..24
 				// hours; e.g. x at half the travel gives 12.0, shown as "12:00".
-				float hour0 = Mathf.Lerp ( 0, 24, _minResizer.item.transform.localPosition.x / (_base.item.size.x - _minResizer.item.size.x));
-				hour0 = Mathf.Round ( hour0 * 60.0f) / 60.0f;
-				string retString = ((int)hour0).ToString () + ":";
+				float fromHour = Mathf.Lerp ( 0, 24, _minResizer.item.transform.localPosition.x / (_base.item.size.x - _minResizer.item.size.x));
+				fromHour = Mathf.Round ( fromHour * 60.0f) / 60.0f;
+				string fromText = ((int)fromHour).ToString () + ":";
 				// The fractional hour is scaled to 0..60 and rounded to the nearest minute, so 12.5
 				// hours shows as "12:30".
-				float closestMinute = Mathf.Lerp ( 0, 60, hour0 - (int)hour0);
-				retString += Mathf.RoundToInt (closestMinute).ToString ("D2");
+				float fromMinute = Mathf.Lerp ( 0, 60, fromHour - (int)fromHour);
+				fromText += Mathf.RoundToInt (fromMinute).ToString ("D2");
 
-				float hour1 = Mathf.Lerp ( 0, 24, _maxResizer.item.transform.localPosition.x / (_base.item.size.x - _maxResizer.item.size.x));
-				hour1 = Mathf.Round ( hour1 * 60.0f) / 60.0f;
-				string retString1 = ((int)hour1).ToString () + ":";
-				float closestMinute1 = Mathf.Lerp ( 0, 60, hour1 - (int)hour1);
-				retString1 += Mathf.RoundToInt (closestMinute1).ToString ("D2");
+				float toHour = Mathf.Lerp ( 0, 24, _maxResizer.item.transform.localPosition.x / (_base.item.size.x - _maxResizer.item.size.x));
+				toHour = Mathf.Round ( toHour * 60.0f) / 60.0f;
+				string toText = ((int)toHour).ToString () + ":";
+				float toMinute = Mathf.Lerp ( 0, 60, toHour - (int)toHour);
+				toText += Mathf.RoundToInt (toMinute).ToString ("D2");
 
-				_timeLineContainer.text.text = "from: " + retString + " to: " + retString1;
+				_timeLineContainer.text.text = "from: " + fromText + " to: " + toText;
 				_timeLineContainer.text.Update ();
 			};
 
@@ -361,19 +361,19 @@ public class syvelinGui3dEveTimeLineProController : syvelinIGui3dEveTimeLineProC
 			_timeLineContainer.item.transform.localPosition = new Vector3 ( _minResizer.item.transform.localPosition.x + _minResizer.item.size.x / 2.0f, _timeLineContainer.item.transform.localPosition.y, _timeLineContainer.item.transform.localPosition.z);
 		}
 
-		float hour0 = Mathf.Lerp ( 0, 24, _minResizer.item.transform.localPosition.x / (_base.item.size.x - _minResizer.item.size.x));
-		hour0 = Mathf.Round ( hour0 * 60.0f) / 60.0f;
-		string retString = ((int)hour0).ToString () + ":";
-		float closestMinute = Mathf.Lerp ( 0, 60, hour0 - (int)hour0);
-		retString += Mathf.RoundToInt (closestMinute).ToString ("D2");
+		float fromHour = Mathf.Lerp ( 0, 24, _minResizer.item.transform.localPosition.x / (_base.item.size.x - _minResizer.item.size.x));
+		fromHour = Mathf.Round ( fromHour * 60.0f) / 60.0f;
+		string fromText = ((int)fromHour).ToString () + ":";
+		float fromMinute = Mathf.Lerp ( 0, 60, fromHour - (int)fromHour);
+		fromText += Mathf.RoundToInt (fromMinute).ToString ("D2");
 
-		float hour1 = Mathf.Lerp ( 0, 24, _maxResizer.item.transform.localPosition.x / (_base.item.size.x - _maxResizer.item.size.x));
-		hour1 = Mathf.Round ( hour1 * 60.0f) / 60.0f;
-		string retString1 = ((int)hour1).ToString () + ":";
-		float closestMinute1 = Mathf.Lerp ( 0, 60, hour1 - (int)hour1);
-		retString1 += Mathf.RoundToInt (closestMinute1).ToString ("D2");
+		float toHour = Mathf.Lerp ( 0, 24, _maxResizer.item.transform.localPosition.x / (_base.item.size.x - _maxResizer.item.size.x));
+		toHour = Mathf.Round ( toHour * 60.0f) / 60.0f;
+		string toText = ((int)toHour).ToString () + ":";
+		float toMinute = Mathf.Lerp ( 0, 60, toHour - (int)toHour);
+		toText += Mathf.RoundToInt (toMinute).ToString ("D2");
 
-		_timeLineContainer.text.text = "from: " + retString + " to: " + retString1;
+		_timeLineContainer.text.text = "from: " + fromText + " to: " + toText;
 		_timeLineContainer.text.Update ();
 	}
 	private void updateMinResizer ()
