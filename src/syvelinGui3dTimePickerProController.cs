@@ -493,11 +493,11 @@ public class syvelinGui3dTimePickerProController : syvelinIGui3dTimePickerProCon
 
             case 4:
 
-                string str2 = _minutes.ToString("D2").Substring(0, 1);
+                string minuteDigits = _minutes.ToString("D2").Substring(0, 1);
 
-                str2 = str2 + sender.lastNumber;
+                minuteDigits = minuteDigits + sender.lastNumber;
 
-                _minutes = Byte.Parse(str2);
+                _minutes = Byte.Parse(minuteDigits);
 
                 if (_minutes > 59)
                 {
