@@ -1223,13 +1223,13 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
         m_tabsSize.y = tabsHeight;
         m_canvasPixelSize   = v2PixelCanvas;
         m_canvasAspect      = m_canvasPixelSize.x/m_canvasPixelSize.y;
-        Vector2 sizeCanvas2 = new Vector2(m_canvasAspect*2-m_mainDockSize.x,2-m_tabsSize.y);
-        if( !m_mainDockVisible ) {sizeCanvas2.x += m_mainDockSize.x;}
-        if ( !m_tabVisible ) { sizeCanvas2.y += m_tabsSize.y; }
-        float sizeCanvasAspect2 = sizeCanvas2.x / sizeCanvas2.y;
+        Vector2 freeAreaSize = new Vector2(m_canvasAspect*2-m_mainDockSize.x,2-m_tabsSize.y);
+        if( !m_mainDockVisible ) {freeAreaSize.x += m_mainDockSize.x;}
+        if ( !m_tabVisible ) { freeAreaSize.y += m_tabsSize.y; }
+        float freeAreaAspect = freeAreaSize.x / freeAreaSize.y;
 
         m_canvasTabContent = new Vector2(m_canvasAspect*2, 2);
-        if(sizeCanvasAspect2>=m_canvasAspect) {if(m_tabVisible) m_canvasTabContent *= 1f-(m_tabsSize.y/m_canvasTabContent.y);}
+        if(freeAreaAspect>=m_canvasAspect) {if(m_tabVisible) m_canvasTabContent *= 1f-(m_tabsSize.y/m_canvasTabContent.y);}
         else if(m_mainDockVisible) {m_canvasTabContent *= 1f-(m_mainDockSize.x/m_canvasTabContent.x);}
 
         // COMANDI: AGGIUNTI LO SFONDO
