@@ -300,9 +300,9 @@ public class syvelinGui3dEveTimerProController : syvelinIGui3dEveTimerProControl
         syvelinIGui3dButtonProController oLeftButton = _titleBar.buttonLeft;
         oLeftButton.item.isActive = true;
         oLeftButton.toggle = false;
-        Vector4 oVector4 = syvelin.Unity.Gui.System.skin.icons.Get( "arrow_left" );
-        oLeftButton.item.mesh.textureSize   = new Vector3( oVector4.x, oVector4.y );
-        oLeftButton.item.mesh.textureOffset = new Vector3( oVector4.z, oVector4.w );
+        Vector4 oIconUvInfo = syvelin.Unity.Gui.System.skin.icons.Get( "arrow_left" );
+        oLeftButton.item.mesh.textureSize   = new Vector3( oIconUvInfo.x, oIconUvInfo.y );
+        oLeftButton.item.mesh.textureOffset = new Vector3( oIconUvInfo.z, oIconUvInfo.w );
         oLeftButton.item.mesh.scale         = new Vector3( 0.5f, 0.5f, 0.0f );
         oLeftButton.onGfxStateCallback     += onGfxTitleBarState;
         // The back and add buttons only raise events. Closing the screen is left to the host.
@@ -314,9 +314,9 @@ public class syvelinGui3dEveTimerProController : syvelinIGui3dEveTimerProControl
         syvelinIGui3dButtonProController oRightButton = _titleBar.buttonRight;
         oRightButton.item.isActive = true;
         oRightButton.toggle = false;
-        oVector4 = syvelin.Unity.Gui.System.skin.icons.Get( "add" );
-        oRightButton.item.mesh.textureSize   = new Vector3( oVector4.x, oVector4.y );
-        oRightButton.item.mesh.textureOffset = new Vector3( oVector4.z, oVector4.w );
+        oIconUvInfo = syvelin.Unity.Gui.System.skin.icons.Get( "add" );
+        oRightButton.item.mesh.textureSize   = new Vector3( oIconUvInfo.x, oIconUvInfo.y );
+        oRightButton.item.mesh.textureOffset = new Vector3( oIconUvInfo.z, oIconUvInfo.w );
         oRightButton.item.mesh.scale         = new Vector3( 0.5f, 0.5f, 0.0f );
         oRightButton.onGfxStateCallback     += onGfxTitleBarState;
         oRightButton.onClickedCallback      += delegate ( syvelinIGui3dButtonProController sender ) {
