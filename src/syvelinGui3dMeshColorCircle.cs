@@ -38,16 +38,16 @@ public class syvelinGui3dMeshColorCircle : syvelinGui3dBaseMesh, syvelinIGui3dMe
 		Vector2 center = new Vector2( size.x * 0.5f, size.y * 0.5f );
 		// Inner radius fraction, e.g. thickness 0.1 puts the inner edge at 90% of the outer one.
 		float l3 = 1f - _thickness;
-		int di1 = 0;
+		int di = 0;
 		for( int i = 0; i < verts; i++ ) {
-			Vector3 v = new Vector3( Mathf.Cos( theta * i ) * center.x, Mathf.Sin( theta * i ) * center.y, vertices[ di1 ].z );
-			vertices[ di1 ] = v * l3;
-			vertices[ di1 + 1 ] = v;
+			Vector3 v = new Vector3( Mathf.Cos( theta * i ) * center.x, Mathf.Sin( theta * i ) * center.y, vertices[ di ].z );
+			vertices[ di ] = v * l3;
+			vertices[ di + 1 ] = v;
 			// Shifts the ring right by half its width and down by half its height, putting its
 			// center there.
-			vertices[ di1 ].x += center.x; vertices[ di1 + 1 ].x += center.x;
-			vertices[ di1 ].y -= center.y; vertices[ di1 + 1 ].y -= center.y;
-			di1 += 2;
+			vertices[ di ].x += center.x; vertices[ di + 1 ].x += center.x;
+			vertices[ di ].y -= center.y; vertices[ di + 1 ].y -= center.y;
+			di += 2;
 		}
 		mesh.vertices = vertices;
 	}
