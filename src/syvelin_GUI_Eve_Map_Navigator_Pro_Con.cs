@@ -1078,7 +1078,7 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
                 op.onStartCallback += (syvelinIAnimationClip sender, float easeDelta) =>
                 {
                     _horizontalList.item.isActive = false;
-                    Vector3 lVector3 = ((Vector3[])sender.userData)[0];
+                    Vector3 homeButtonPosition = ((Vector3[])sender.userData)[0];
 
                     _verticalList.item.transform.localPosition = Vector3.Lerp((Vector3)sender.start, (Vector3)sender.end, easeDelta);
                     _verticalList.item.transparency = easeDelta;
@@ -1086,7 +1086,7 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
                 };
                 op.onUpdateCallback += (syvelinIAnimationClip sender, float easeDelta) =>
                 {
-                    Vector3 lVector3 = ((Vector3[])sender.userData)[0];
+                    Vector3 homeButtonPosition = ((Vector3[])sender.userData)[0];
 
                     _verticalList.item.transform.localPosition = Vector3.Lerp((Vector3)sender.start, (Vector3)sender.end, easeDelta);
                     _verticalList.item.transparency = easeDelta;
@@ -1095,7 +1095,7 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
                 };
                 op.onEndCallback += (syvelinIAnimationClip sender, float easeDelta) =>
                 {
-                    Vector3 lVector3 = ((Vector3[])sender.userData)[0];
+                    Vector3 homeButtonPosition = ((Vector3[])sender.userData)[0];
 
                     _verticalList.item.transform.localPosition = Vector3.Lerp((Vector3)sender.start, (Vector3)sender.end, easeDelta);
                     _verticalList.item.transparency = easeDelta;
@@ -1141,7 +1141,7 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
                 op.userData = _homeButton.item.transform.localPosition;
                 op.onStartCallback += (syvelinIAnimationClip sender, float easeDelta) =>
                 {
-                    Vector3 lVector3 = ((Vector3)sender.userData);
+                    Vector3 homeButtonPosition = ((Vector3)sender.userData);
 
                     _verticalList.item.transform.localPosition = Vector3.Lerp((Vector3)sender.start, (Vector3)sender.end, easeDelta);
                     _verticalList.item.transparency = 1 - easeDelta;
@@ -1149,7 +1149,7 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
                 };
                 op.onUpdateCallback += (syvelinIAnimationClip sender, float easeDelta) =>
                 {
-                    Vector3 lVector3 = ((Vector3)sender.userData);
+                    Vector3 homeButtonPosition = ((Vector3)sender.userData);
 
                     _verticalList.item.transform.localPosition = Vector3.Lerp((Vector3)sender.start, (Vector3)sender.end, easeDelta);
                     _verticalList.item.transparency = 1 - easeDelta;
@@ -1157,7 +1157,7 @@ public class syvelinGui3dEveMapNavigatorProController : syvelinIGui3dEveMapNavig
                 };
                 op.onEndCallback += (syvelinIAnimationClip sender, float easeDelta) =>
                 {
-                    Vector3 lVector3 = ((Vector3)sender.userData);
+                    Vector3 homeButtonPosition = ((Vector3)sender.userData);
 
                     _verticalList.item.transform.localPosition = Vector3.Lerp((Vector3)sender.start, (Vector3)sender.end, easeDelta);
                     _verticalList.item.transparency = 1 - easeDelta;
