@@ -567,7 +567,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                         "]";
 
     //Construction of chart.
-    string data1 = "{" +
+    string columnData = "{" +
                   "	\"name\":\"Random Column\"," +
                   "	\"type\":\"column\"," +
                   "	\"min\":\"-1\"," +
@@ -583,7 +583,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                   "	]}";
 
 
-    string data2 = "{" +
+    string areaLineData = "{" +
                   "	\"name\":\"Random AreaLine\"," +
                   "	\"type\":\"arealine\"," +
                   "	\"min\":\"-50\"," +
@@ -596,7 +596,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                   "	  { \"x\":\"1\", \"y\":\"-50\" }" +
                   "	]}";
 
-    string data3 = "{" +
+    string lineData = "{" +
                   "	\"name\":\"Random Line\"," +
                   "	\"type\":\"line\"," +
                   "	\"min\":\"0\"," +
@@ -610,7 +610,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                   "	  { \"x\":\"1\", \"y\":\"1\" }" +
                   "	]}";
 
-    string data4 = "{" +
+    string coloredLineData = "{" +
                   "	\"name\":\"Random Line\"," +
                   "	\"type\":\"line\"," +
                   "	\"min\":\"0\"," +
@@ -630,7 +630,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                   "	 \"0F00F0FF\"" +
                   "	]}";
 
-    string data5 = "{" +
+    string mixedLineData = "{" +
                   "	\"name\":\"Mixed Line\"," +
                   "	\"type\":\"mixedline\"," +
                   "	\"min\":\"0\"," +
@@ -648,7 +648,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                   "	 \"FF0000FF\"" +
                   "	]}";
 
-    string data = "{" + data_text + ",\"data\":[" + data1+ "," + data2 + "," + data3 + "," + data4 + "," + data5 + "]}";
+    string data = "{" + data_text + ",\"data\":[" + columnData+ "," + areaLineData + "," + lineData + "," + coloredLineData + "," + mixedLineData + "]}";
     return data;
   }
 
