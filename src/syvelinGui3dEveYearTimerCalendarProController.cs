@@ -324,15 +324,15 @@ public class syvelinGui3dEveYearTimerCalendarProController : syvelinIGui3dEveYea
 
   private void onLayerChanged(GameObject oObj, int previousLayer) {
 
-    syvelinIGui3dItem l_Item0 = _titleBar.item;
-    syvelinIGui3dItem l_Item1 = _yearCalendar.item;
-    syvelinIGui3dItem l_Item2 = _timersTab.item;
-    syvelinIGui3dItem l_Item3 = _timerShadow0.item;
-    syvelinIGui3dItem l_Item4 = _timerShadow1.item;
+    syvelinIGui3dItem titleBarItem = _titleBar.item;
+    syvelinIGui3dItem yearCalendarItem = _yearCalendar.item;
+    syvelinIGui3dItem timersTabItem = _timersTab.item;
+    syvelinIGui3dItem timerShadow0Item = _timerShadow0.item;
+    syvelinIGui3dItem timerShadow1Item = _timerShadow1.item;
 
     _textItem.gameObject.layer = oObj.layer;
 
-    l_Item0.layer = l_Item1.layer = l_Item2.layer = l_Item3.layer = l_Item4.layer = oObj.layer;
+    titleBarItem.layer = yearCalendarItem.layer = timersTabItem.layer = timerShadow0Item.layer = timerShadow1Item.layer = oObj.layer;
   }
 
   private void onSizeChanged(syvelinIGui3dItem oObj, Vector3 newSize, Vector3 previousSize) {
@@ -342,15 +342,15 @@ public class syvelinGui3dEveYearTimerCalendarProController : syvelinIGui3dEveYea
 
   private void onTransparencyChanged(float transparency) {
 
-    syvelinIGui3dItem l_Item0 = _titleBar.item;
-    syvelinIGui3dItem l_Item1 = _yearCalendar.item;
-    syvelinIGui3dItem l_Item2 = _timersTab.item;
-    syvelinIGui3dItem l_Item3 = _timerShadow0.item;
-    syvelinIGui3dItem l_Item4 = _timerShadow1.item;
+    syvelinIGui3dItem titleBarItem = _titleBar.item;
+    syvelinIGui3dItem yearCalendarItem = _yearCalendar.item;
+    syvelinIGui3dItem timersTabItem = _timersTab.item;
+    syvelinIGui3dItem timerShadow0Item = _timerShadow0.item;
+    syvelinIGui3dItem timerShadow1Item = _timerShadow1.item;
 
     _textItem.transparency = transparency;
 
-    l_Item0.transparency = l_Item1.transparency = l_Item2.transparency = l_Item3.transparency = l_Item4.transparency = transparency;
+    titleBarItem.transparency = yearCalendarItem.transparency = timersTabItem.transparency = timerShadow0Item.transparency = timerShadow1Item.transparency = transparency;
   }
 
   private void onGfxShadowState(syvelinIGui3dButtonProController sender, syvelinGui3dButtonProController.EGfxState eState) {
