@@ -648,8 +648,7 @@ public class syvelinGui3dChartProController : syvelinIGui3dChartProController, s
                   "	 \"FF0000FF\"" +
                   "	]}";
 
-    string data = "{" + data_text + ",\"data\":[" + columnData+ "," + areaLineData + "," + lineData + "," + coloredLineData + "," + mixedLineData + "]}";
-    return data;
+    return "{" + data_text + ",\"data\":[" + columnData+ "," + areaLineData + "," + lineData + "," + coloredLineData + "," + mixedLineData + "]}";
   }
 
   /// <summary>
