@@ -244,11 +244,11 @@ public class syvelinGui3dEveRowListViewProController : syvelinIGui3dEveRowListVi
 
             case syvelinGui3dItem.EVisualStyle.IconStyle:
 
-                Vector3 size2 = _baseItem.item.size;
+                Vector3 iconStyleSize = _baseItem.item.size;
 
-                _listViewButton.item.size = size2;
+                _listViewButton.item.size = iconStyleSize;
                 _listViewButton.item.gameObject.transform.localPosition = new Vector3(
-                    (_baseItem.item.size.x - _listViewButton.item.size.x) / 2, -(size2.y - _listViewButton.item.size.y) / 2,
+                    (_baseItem.item.size.x - _listViewButton.item.size.x) / 2, -(iconStyleSize.y - _listViewButton.item.size.y) / 2,
                     -0.001f);
 
                 _listViewButton.item.mesh.scale = msUtility.CalculateScale(_listViewButton.item.size, 0.75f);
@@ -259,11 +259,11 @@ public class syvelinGui3dEveRowListViewProController : syvelinIGui3dEveRowListVi
             case syvelinGui3dItem.EVisualStyle.SummaryStyle:
                 
 
-                Vector3 size3 = _baseItem.item.size;
+                Vector3 summaryStyleSize = _baseItem.item.size;
 
-                _listViewButton.item.size = size3;
+                _listViewButton.item.size = summaryStyleSize;
                 _listViewButton.item.gameObject.transform.localPosition = new Vector3(
-                    (_baseItem.item.size.x - _listViewButton.item.size.x) / 2 , -(size3.y - _listViewButton.item.size.y) / 2,
+                    (_baseItem.item.size.x - _listViewButton.item.size.x) / 2 , -(summaryStyleSize.y - _listViewButton.item.size.y) / 2,
                     -0.001f);
 
                 _listViewButton.item.mesh.scale = msUtility.CalculateScale(_listViewButton.item.size, 0.75f);
