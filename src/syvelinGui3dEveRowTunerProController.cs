@@ -751,7 +751,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
             #region IconStyle
 
             case syvelinGui3dItem.EVisualStyle.IconStyle:
-                Vector3 size2 = _baseItem.item.size;
+                Vector3 iconStyleSize = _baseItem.item.size;
 
                 if (!_areLateralButtonsActive)
                 {
@@ -829,7 +829,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
                 this._textValue.item.size = new Vector3(this._baseItem.item.size.x, this._baseItem.item.size.y);
                 this._textValue.item.gameObject.transform.localPosition = new Vector3(
                     (this._baseItem.item.size.x - this._textValue.item.size.x) / 2,
-                    -size2.y / 2 + this._textValue.item.size.y / 2, -0.005f);
+                    -iconStyleSize.y / 2 + this._textValue.item.size.y / 2, -0.005f);
                 this._textValue.text.Update();
 
                 if (!_areLateralButtonsActive)
@@ -865,7 +865,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
             #region SummaryStyle
 
             case syvelinGui3dItem.EVisualStyle.SummaryStyle:
-                Vector3 size3 = _baseItem.item.size;
+                Vector3 summaryStyleSize = _baseItem.item.size;
 
                 if (!_areLateralButtonsActive)
                 {
@@ -937,7 +937,7 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
                 this._textValue.item.size = new Vector3(this._baseItem.item.size.x, this._baseItem.item.size.y);
                 this._textValue.item.gameObject.transform.localPosition = new Vector3(
                     (this._baseItem.item.size.x - this._textValue.item.size.x) / 2,
-                    -size3.y / 2 + this._textValue.item.size.y / 2, -0.01f);
+                    -summaryStyleSize.y / 2 + this._textValue.item.size.y / 2, -0.01f);
                 this._textValue.text.Update();
 
                 if (!_areLateralButtonsActive)
