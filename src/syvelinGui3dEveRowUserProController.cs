@@ -310,34 +310,34 @@ public class syvelinGui3dEveRowUserProController : syvelinIGui3dEveRowUserProCon
                 _baseItem.text.Update();
                 break;
             case syvelinGui3dItem.EVisualStyle.IconStyle:
-                Vector3 size2 = _baseItem.item.size;
+                Vector3 iconStyleSize = _baseItem.item.size;
 
-                Vector3 position2 = _editButton.item.gameObject.transform.localPosition;
+                Vector3 iconStylePosition = _editButton.item.gameObject.transform.localPosition;
 
                 // In icon and summary styles the button covers the whole item, centred at x 0.
-                _editButton.item.size = size2;
+                _editButton.item.size = iconStyleSize;
 
                 _editButton.item.mesh.scale = msUtility.CalculateScale(_editButton.item.size, 0.75f);
                 _editButton.item.mesh.Update();
 
                 _editButton.item.gameObject.transform.localPosition = new Vector3(0,
-                                                                                        (-size2.y / 2) + (_editButton.item.size.y / 2),
-                                                                                        position2.z);
+                                                                                        (-iconStyleSize.y / 2) + (_editButton.item.size.y / 2),
+                                                                                        iconStylePosition.z);
                 break;
 
             case syvelinGui3dItem.EVisualStyle.SummaryStyle:
-                Vector3 size3 = _baseItem.item.size;
+                Vector3 summaryStyleSize = _baseItem.item.size;
 
-                Vector3 position3 = _editButton.item.gameObject.transform.localPosition;
+                Vector3 summaryStylePosition = _editButton.item.gameObject.transform.localPosition;
 
-                _editButton.item.size = size3;
+                _editButton.item.size = summaryStyleSize;
 
                 _editButton.item.mesh.scale = msUtility.CalculateScale(_editButton.item.size, 0.75f);
                 _editButton.item.mesh.Update();
 
                 _editButton.item.gameObject.transform.localPosition = new Vector3(0,
-                                                                                        (-size3.y / 2) + (_editButton.item.size.y / 2),
-                                                                                        position3.z);
+                                                                                        (-summaryStyleSize.y / 2) + (_editButton.item.size.y / 2),
+                                                                                        summaryStylePosition.z);
                 break;
         }
 
