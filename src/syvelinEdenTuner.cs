@@ -219,12 +219,12 @@ public class syvelinEdenTuner : MonoBehaviour
 				//------------------
 				//	UPDATE LABEL SIZE
 				//------------------
-				Vector3 oParentScaleInverse = _tuner.item.transform.lossyScale;
-				Vector3 oParentScaleInverse2 = _tuner.item.transform.localScale;
-				oParentScaleInverse2.x /= oParentScaleInverse.x;
-				oParentScaleInverse2.y /= oParentScaleInverse.y;
-				oParentScaleInverse2.z /= oParentScaleInverse.z;
-				_tuner.item.transform.localScale = oParentScaleInverse2;
+				Vector3 oWorldScale = _tuner.item.transform.lossyScale;
+				Vector3 oLocalScale = _tuner.item.transform.localScale;
+				oLocalScale.x /= oWorldScale.x;
+				oLocalScale.y /= oWorldScale.y;
+				oLocalScale.z /= oWorldScale.z;
+				_tuner.item.transform.localScale = oLocalScale;
 				_tuner.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
 				Vector3 v = _tuner.item.transform.position;
 				// z is reset to 0 after centering, so the earlier camera-based depth is not kept.
