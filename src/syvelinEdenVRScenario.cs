@@ -166,12 +166,12 @@ public class syvelinEdenVRScenario : MonoBehaviour
 				//------------------
 				//	UPDATE LABEL SIZE
 				//------------------
-				Vector3 oParentScaleInverse = _btnBox.item.transform.lossyScale;
-				Vector3 oParentScaleInverse2 = _btnBox.item.transform.localScale;
-				oParentScaleInverse2.x /= oParentScaleInverse.x;
-				oParentScaleInverse2.y /= oParentScaleInverse.y;
-				oParentScaleInverse2.z /= oParentScaleInverse.z;
-				_btnBox.item.transform.localScale = oParentScaleInverse2;
+				Vector3 oWorldScale = _btnBox.item.transform.lossyScale;
+				Vector3 oLocalScale = _btnBox.item.transform.localScale;
+				oLocalScale.x /= oWorldScale.x;
+				oLocalScale.y /= oWorldScale.y;
+				oLocalScale.z /= oWorldScale.z;
+				_btnBox.item.transform.localScale = oLocalScale;
 				_btnBox.item.AlignToScreen(syvelinAlignUtility.EMode.Center);
 				//------
 				Vector3 c = _btn.item.gameObject.GetComponent<Renderer>().bounds.center;
