@@ -148,12 +148,12 @@ public class syvelinEdenVideoStream : MonoBehaviour
 				//----------------
 				//	SET LOADER SIZE
 				//----------------
-				Vector3 oParentScaleInverse = _image.item.transform.lossyScale;
-				Vector3 oParentScaleInverse2 = _image.item.transform.localScale;
-				oParentScaleInverse2.x /= oParentScaleInverse.x;
-				oParentScaleInverse2.y /= oParentScaleInverse.y;
-				oParentScaleInverse2.z /= oParentScaleInverse.z;
-				_image.item.transform.localScale = oParentScaleInverse2;
+				Vector3 oWorldScale = _image.item.transform.lossyScale;
+				Vector3 oLocalScale = _image.item.transform.localScale;
+				oLocalScale.x /= oWorldScale.x;
+				oLocalScale.y /= oWorldScale.y;
+				oLocalScale.z /= oWorldScale.z;
+				_image.item.transform.localScale = oLocalScale;
 				// The panel is 90% of the view area.
 				_image.item.size = new Vector3(syvelinGui3dSystem.viewDelta.x * 0.9f, syvelinGui3dSystem.viewDelta.y * 0.9f, 0);
 				//--------
