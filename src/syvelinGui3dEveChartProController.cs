@@ -408,10 +408,10 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
          }
       };
       _arrowPrev.item.mesh.color = Color.white;
-      Vector4 iconPosition2 = syvelin.Unity.Gui.System.skin.icons.Get ("arrow_left");
+      Vector4 prevIconPosition = syvelin.Unity.Gui.System.skin.icons.Get ("arrow_left");
       _arrowPrev.item.mesh.texture = syvelin.Unity.Gui.System.skin.icons.texture;
-      _arrowPrev.item.mesh.textureOffset = new Vector2 (iconPosition2.z, iconPosition2.w);
-      _arrowPrev.item.mesh.textureSize = new Vector2 (iconPosition2.x, iconPosition2.y);
+      _arrowPrev.item.mesh.textureOffset = new Vector2 (prevIconPosition.z, prevIconPosition.w);
+      _arrowPrev.item.mesh.textureSize = new Vector2 (prevIconPosition.x, prevIconPosition.y);
       _arrowPrev.item.mesh.scale = new Vector3 (0.8f, 0.8f);
       _arrowPrev.item.mesh.Update ();
 
@@ -806,13 +806,13 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
 
 		_timeLineButton.item.selectionCallbacks.onDragCallback += delegate(syvelinSelectionManager.SelectionData oData)
       {
-         // bounds1 and bounds2 are the marker's left and right extents around its centre; the
+         // leftBound and rightBound are the marker's left and right extents around its centre; the
          // marker is clamped only when either falls outside the chart.
-         float bounds1 = _timeLineButton.item.transform.localPosition.x + _timeLineButton.item.size.x / 2 - _timeLine.item.size.x;
-         float bounds2 = _timeLineButton.item.transform.localPosition.x + _timeLineButton.item.size.x / 2 + _timeLine.item.size.x;
+         float leftBound = _timeLineButton.item.transform.localPosition.x + _timeLineButton.item.size.x / 2 - _timeLine.item.size.x;
+         float rightBound = _timeLineButton.item.transform.localPosition.x + _timeLineButton.item.size.x / 2 + _timeLine.item.size.x;
          // Puts the popup on the left of the line when there is room between the line and the
          // chart's left edge, otherwise on the right.
-         if (bounds1 - _charInfo.item.size.x * _charInfo.item.transform.localScale.x > _chart.item.transform.localPosition.x)
+         if (leftBound - _charInfo.item.size.x * _charInfo.item.transform.localScale.x > _chart.item.transform.localPosition.x)
          {
             _charInfo.item.transform.position = new Vector3(_timeLine.item.transform.position.x - _charInfo.item.size.x, _charInfo.item.transform.position.y, _charInfo.item.transform.position.z);
             _charInfo.item.transform.localPosition = new Vector3(_charInfo.item.transform.localPosition.x, _charInfo.item.transform.localPosition.y, _chart.zHeight - 0.02f);
@@ -822,7 +822,7 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
             _charInfo.item.transform.position = new Vector3(_timeLine.item.transform.position.x, _charInfo.item.transform.position.y, _charInfo.item.transform.position.z);
             _charInfo.item.transform.localPosition = new Vector3(_charInfo.item.transform.localPosition.x, _charInfo.item.transform.localPosition.y, _chart.zHeight - 0.02f);
          }
-         if (!(bounds1 >= _chart.item.transform.localPosition.x && bounds2 < _chart.item.transform.localPosition.x + _chart.item.size.x))
+         if (!(leftBound >= _chart.item.transform.localPosition.x && rightBound < _chart.item.transform.localPosition.x + _chart.item.size.x))
          {
             // Snaps the marker back to the chart's left or right edge when dragged past it; the
             // offset term aligns the line rather than the button edge with the chart edge.
@@ -837,7 +837,7 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
 
             if (_charInfo != null)
             {
-               if (bounds1 - _charInfo.item.size.x * _charInfo.item.transform.localScale.x > _chart.item.transform.localPosition.x)
+               if (leftBound - _charInfo.item.size.x * _charInfo.item.transform.localScale.x > _chart.item.transform.localPosition.x)
                {
                   _charInfo.item.transform.localPosition = new Vector3(_chart.item.size.x - _charInfo.item.size.x * _charInfo.item.transform.localScale.x, _charInfo.item.transform.localPosition.y, _chart.zHeight - 0.02f);
                }
@@ -868,7 +868,7 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
 
    private void updateChartInfo()
    {
-      // Marker x relative to the chart's left edge, using the same offset as bounds1 in the drag
+      // Marker x relative to the chart's left edge, using the same offset as leftBound in the drag
       // handler; dividing by the chart width gives a fraction where 0 is the left edge.
       float localPosition = _timeLineButton.item.transform.localPosition.x + _timeLineButton.item.size.x / 2 - _timeLine.item.size.x - _chart.item.transform.localPosition.x;
       float deltaP = localPosition / _chart.item.size.x;
@@ -982,8 +982,8 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
         for (int i = 0; i < _chart.chartsCount; i++)
          {
             _chart.SetCurrentChart(i);
-            Vector2 bounds2 = new Vector2(_chart.minZoom, _chart.maxZoom);
-            float mag = Mathf.Lerp(bounds2.x, bounds2.y, delta);
+            Vector2 zoomRange = new Vector2(_chart.minZoom, _chart.maxZoom);
+            float mag = Mathf.Lerp(zoomRange.x, zoomRange.y, delta);
             List<syvelinGui3dMeshChartData> chartsValues = _chart.GetChartValueAtDelta(mag);
             if (chartsValues.Count == 0)
             {
