@@ -147,16 +147,16 @@ public class syvelinGui3dFloatMenuProController : syvelinIGui3dFloatMenuProContr
         int j = 0;
         // Buttons are counted in the matrix's own enumeration order, so which cell lights up
         // depends on how the matrix lists them.
-        foreach (syvelinIGui3dButtonProController _test2 in _test.buttons)
+        foreach (syvelinIGui3dButtonProController button in _test.buttons)
         {
             if(j == i )
             {
-                _test2.item.mesh.color = Color.white;
+                button.item.mesh.color = Color.white;
             }else
             {
-                _test2.item.mesh.color = Color.black;
+                button.item.mesh.color = Color.black;
             }
-            _test2.item.mesh.Update();
+            button.item.mesh.Update();
 
             j++;
         }
