@@ -283,9 +283,9 @@ public class syvelinGui3dRemoteScenarioEventSummaryProController : syvelinIGui3d
 		// This is the width left after the name (0.4), the preview (0.2) and the time (0.2), split
 		// evenly between the toggle and the options icon. For a row 10 wide: 10 - (4 + 2 + 2) = 2,
 		// so each gets 1, that is 0.1 of the row.
-		float size1 = (_base.item.size.x - (_component.item.size.x + _time.item.size.x + _componentName.item.size.x)) / 2;
+		float sideWidth = (_base.item.size.x - (_component.item.size.x + _time.item.size.x + _componentName.item.size.x)) / 2;
 
-		_optionsArrow.item.size = new Vector3(size1, _base.item.size.y);
+		_optionsArrow.item.size = new Vector3(sideWidth, _base.item.size.y);
 		_optionsArrow.item.mesh.scale = msUtility.CalculateScale(_optionsArrow.item.size, 0.4f);
 		_optionsArrow.imageScale = msUtility.CalculateScale(_optionsArrow.item.size, 0.4f);
 		_optionsArrow.item.mesh.Update();
@@ -294,9 +294,9 @@ public class syvelinGui3dRemoteScenarioEventSummaryProController : syvelinIGui3d
 		// its left.
 		_optionsArrow.item.transform.localPosition = new Vector3(_base.item.size.x - _optionsArrow.item.size.x, -(_base.item.size.y - _optionsArrow.item.size.y) / 2, -0.001f);
 
-		_itemDisable.item.size = new Vector3(size1, _base.item.size.y);
+		_itemDisable.item.size = new Vector3(sideWidth, _base.item.size.y);
 		// The toggle's mesh scale is derived from the options icon's size, not its own. The two
-		// have the same size, both set from size1.
+		// have the same size, both set from sideWidth.
 		_itemDisable.item.mesh.scale = msUtility.CalculateScale(_optionsArrow.item.size, 0.3f);
 		_itemDisable.item.mesh.Update();
 		_itemDisable.item.transform.localPosition = new Vector3(_base.item.size.x - _itemDisable.item.size.x - _optionsArrow.item.size.x, -(_base.item.size.y - _itemDisable.item.size.y) / 2, -0.001f);
