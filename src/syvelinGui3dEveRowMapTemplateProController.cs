@@ -201,10 +201,10 @@ public class syvelinGui3dEveRowMapTemplateProController : syvelinIGui3dEveRowMap
 
             case syvelinGui3dItem.EVisualStyle.IconStyle:
                 
-                Vector3 nSize = _baseItem.item.size;
-                _mapTemplateButton.item.size = nSize; 
+                Vector3 nIconStyleSize = _baseItem.item.size;
+                _mapTemplateButton.item.size = nIconStyleSize; 
                 _mapTemplateButton.item.gameObject.transform.localPosition = new Vector3((_baseItem.item.size.x - _mapTemplateButton.item.size.x)/2.0f,
-                                                                                  -(nSize.y - _mapTemplateButton.item.size.y) / 2.0f,
+                                                                                  -(nIconStyleSize.y - _mapTemplateButton.item.size.y) / 2.0f,
                                                                                   -0.001f);
                 _mapTemplateButton.item.mesh.scale = msUtility.CalculateScale(_mapTemplateButton.item.size, 0.75f);
                 _mapTemplateButton.item.mesh.Update();                
@@ -212,10 +212,10 @@ public class syvelinGui3dEveRowMapTemplateProController : syvelinIGui3dEveRowMap
 
                 case syvelinGui3dItem.EVisualStyle.SummaryStyle:
 
-                 Vector3 nSize1 = _baseItem.item.size;
-                _mapTemplateButton.item.size = nSize1; 
+                 Vector3 nSummaryStyleSize = _baseItem.item.size;
+                _mapTemplateButton.item.size = nSummaryStyleSize; 
                 _mapTemplateButton.item.gameObject.transform.localPosition = new Vector3((_baseItem.item.size.x - _mapTemplateButton.item.size.x)/2.0f,
-                                                                                  -(nSize1.y - _mapTemplateButton.item.size.y) / 2.0f,
+                                                                                  -(nSummaryStyleSize.y - _mapTemplateButton.item.size.y) / 2.0f,
                                                                                   -0.001f);
                 _mapTemplateButton.item.mesh.scale = msUtility.CalculateScale(_mapTemplateButton.item.size, 0.75f);
                 _mapTemplateButton.item.mesh.Update();                
