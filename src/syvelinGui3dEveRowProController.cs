@@ -395,8 +395,8 @@ public class syvelinGui3dEveRowProController : syvelinIGui3dEveRowProController
       {
 	fSize = (_baseItem.size.y / 4f);
       }
-      Vector3 vRowSize2 = _baseItem.size;
-      _textItem.containerSize = vRowSize2;
+      Vector3 vIconStyleSize = _baseItem.size;
+      _textItem.containerSize = vIconStyleSize;
       if (!_customFont) { _textItem.fontSize = (msUtility.CalculateHeightRow(0f) * 0.3f); }
       _textItem.offset = new Vector3((msUtility.CalculateHeightRow(0f) * 0.4f), 0f, 0f);
       _textItem.Update();
@@ -420,7 +420,7 @@ public class syvelinGui3dEveRowProController : syvelinIGui3dEveRowProController
       _confirmActionBar.Update();
       _arrowSubMenu.size = new Vector3(_textItem.offset.x, _textItem.offset.x);
       _arrowSubMenu.scale = new Vector3(.5f, .5f);
-      _arrowSubMenu.gameObject.transform.localPosition = new Vector3(_textItem.offset.x / 4f - (_arrowSubMenu.size.x / 4f),(-vRowSize2.y / 2f) + (_arrowSubMenu.size.y / 2f), _zHeight);
+      _arrowSubMenu.gameObject.transform.localPosition = new Vector3(_textItem.offset.x / 4f - (_arrowSubMenu.size.x / 4f),(-vIconStyleSize.y / 2f) + (_arrowSubMenu.size.y / 2f), _zHeight);
       _arrowSubMenu.Update();
       _timerIcon.size = new Vector3(fSize, fSize);
       _timerIcon.scale = new Vector3(.6f, .6f);
@@ -505,21 +505,21 @@ public class syvelinGui3dEveRowProController : syvelinIGui3dEveRowProController
       }
       _baseItem.mesh.Update();
 
-      Vector3 vRowSize3 = _baseItem.size;
-      _textItem.containerSize = vRowSize3;
+      Vector3 vSummaryStyleSize = _baseItem.size;
+      _textItem.containerSize = vSummaryStyleSize;
       if (!_customFont) { _textItem.fontSize = (msUtility.CalculateHeightRow(0f) * 0.3f); }
       _textItem.offset = new Vector3((msUtility.CalculateHeightRow(0f) * 0.4f), 0f, 0f);
       _textItem.Update();
       _feedbackBar.texture = null;
-      _feedbackBar.size = new Vector3(0.01f, vRowSize3.y, 0f);
+      _feedbackBar.size = new Vector3(0.01f, vSummaryStyleSize.y, 0f);
       _feedbackBar.Update();
       _confirmActionBar.texture = null;
-      _confirmActionBar.size = new Vector3(0.01f, vRowSize3.y, 0f);
+      _confirmActionBar.size = new Vector3(0.01f, vSummaryStyleSize.y, 0f);
       _confirmActionBar.gameObject.transform.localPosition = new Vector3(_feedbackBar.gameObject.transform.localPosition.x + _confirmActionBar.size.x, _feedbackBar.gameObject.transform.localPosition.y, _feedbackBar.gameObject.transform.localPosition.z);
       _confirmActionBar.Update();
       _arrowSubMenu.size = new Vector3(_textItem.offset.x, _textItem.offset.x);
       _arrowSubMenu.scale = new Vector3(.5f, .5f);
-      _arrowSubMenu.gameObject.transform.localPosition = new Vector3(_textItem.offset.x / 4f - (_arrowSubMenu.size.x / 4f),(-vRowSize3.y / 2f) + (_arrowSubMenu.size.y / 2f), _zHeight);
+      _arrowSubMenu.gameObject.transform.localPosition = new Vector3(_textItem.offset.x / 4f - (_arrowSubMenu.size.x / 4f),(-vSummaryStyleSize.y / 2f) + (_arrowSubMenu.size.y / 2f), _zHeight);
       _arrowSubMenu.Update();
       _timerIcon.size = new Vector3(_textItem.offset.x, _textItem.offset.x);
       _timerIcon.scale = new Vector3(.6f, .6f);
