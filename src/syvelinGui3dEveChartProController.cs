@@ -882,16 +882,16 @@ public class syvelinGui3dEveChartProController : syvelinIGui3dEveChartProControl
         _charInfo.item.transparency = _baseItem.item.transparency;
 
         Vector3 chartInfoSize = new Vector3(_baseItem.item.size.x / 3, msUtility.CalculateHeightRow(0) * 0.8f * _chart.chartsCount);
-        Vector3 itemLocalScale = _baseItem.item.transform.lossyScale;
+        Vector3 itemWorldScale = _baseItem.item.transform.lossyScale;
         // Shrinks the popup only when the panel is scaled down; at scale 1 or more the base size
         // is kept.
-        if (itemLocalScale.x < 1)
+        if (itemWorldScale.x < 1)
         {
-          chartInfoSize.x *= itemLocalScale.x;
+          chartInfoSize.x *= itemWorldScale.x;
         }
-        if (itemLocalScale.y < 1)
+        if (itemWorldScale.y < 1)
         {
-          chartInfoSize.y *= itemLocalScale.y;
+          chartInfoSize.y *= itemWorldScale.y;
         }
 
         _charInfo.item.size = chartInfoSize;
