@@ -224,16 +224,16 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
                     // The resize keeps the bottom-right corner fixed. Example: size.x 9 at scale 1
                     // becomes 3, and the centre moves right by 4.5 - 1.5 = 3. The z goes back by
                     // +0.1, undoing the -0.1 applied on expand.
-                    Vector3 temp_position = this._baseItem.item.transform.position;
-                    temp_position = new Vector3(temp_position.x + (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
-                                                temp_position.y - (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y));
+                    Vector3 cornerPosition = this._baseItem.item.transform.position;
+                    cornerPosition = new Vector3(cornerPosition.x + (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
+                                                cornerPosition.y - (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y));
                     
                     // Divides by 3, the reverse of the x3 widening applied when the icon-style item
                     // expands.
                     this._baseItem.item.size = new Vector3(this._baseItem.item.size.x / 3f, this._baseItem.item.size.y);
                     
-                    this._baseItem.item.transform.position = new Vector3(temp_position.x - (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
-                                                                        temp_position.y + (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y),
+                    this._baseItem.item.transform.position = new Vector3(cornerPosition.x - (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
+                                                                        cornerPosition.y + (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y),
                                                                         this._baseItem.item.transform.position.z + 0.1f);
 #endregion               
                     
@@ -291,17 +291,17 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
             // seeks and opens the overlay.
             if(!this._isTimerMode && this._editMode == false && this._baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.IconStyle)
             {
-                Vector3 temp_position = this._baseItem.item.transform.position;
+                Vector3 cornerPosition = this._baseItem.item.transform.position;
                 // The item widens threefold around its fixed bottom-right corner. Example: width 3
                 // at scale 1 becomes 9, and the centre shifts left by 4.5 - 1.5 = 3. z moves -0.1
                 // toward the camera.
-                temp_position = new Vector3(temp_position.x + (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
-                                            temp_position.y - (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y));
+                cornerPosition = new Vector3(cornerPosition.x + (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
+                                            cornerPosition.y - (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y));
 
                 this._baseItem.item.size = new Vector3(this._baseItem.item.size.x * 3, this._baseItem.item.size.y);
                 
-                this._baseItem.item.transform.position = new Vector3(temp_position.x - (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
-                                                                    temp_position.y + (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y),
+                this._baseItem.item.transform.position = new Vector3(cornerPosition.x - (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
+                                                                    cornerPosition.y + (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y),
                                                                     this._baseItem.item.transform.position.z - 0.1f);
 
                 this._baseItem.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.SummaryStyle;
@@ -358,14 +358,14 @@ public class syvelinGui3dEveRowSeekerProController : syvelinIGui3dEveRowSeekerPr
             #region ANIMAZIONE USCITA MEDIUM
             if(!this._isTimerMode && this._editMode == false && this._baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.IconStyle)
             {
-                Vector3 temp_position = this._baseItem.item.transform.position;
-                temp_position = new Vector3(temp_position.x + (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
-                                            temp_position.y - (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y));
+                Vector3 cornerPosition = this._baseItem.item.transform.position;
+                cornerPosition = new Vector3(cornerPosition.x + (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
+                                            cornerPosition.y - (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y));
 
                 this._baseItem.item.size = new Vector3(this._baseItem.item.size.x * 3, this._baseItem.item.size.y);
                 
-                this._baseItem.item.transform.position = new Vector3(temp_position.x - (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
-                                                                    temp_position.y + (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y),
+                this._baseItem.item.transform.position = new Vector3(cornerPosition.x - (this._baseItem.item.size.x / 2 * this._baseItem.item.transform.lossyScale.x),
+                                                                    cornerPosition.y + (this._baseItem.item.size.y / 2 * this._baseItem.item.transform.lossyScale.y),
                                                                     this._baseItem.item.transform.position.z - 0.1f);
 
                 this._baseItem.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.SummaryStyle;
