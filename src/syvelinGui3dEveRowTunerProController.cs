@@ -1217,17 +1217,17 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
                 // times lossy scale), so after the width changes the row is re-placed to keep that
                 // corner fixed. For example, a row 1 wide at scale 1 grows to 4 wide and extends 3
                 // units to the left.
-                Vector3 localPosition = _baseItem.item.transform.position;
-                localPosition = new Vector3(localPosition.x + _baseItem.item.size.x / 2 * _baseItem.item.transform.lossyScale.x,
-                    localPosition.y - _baseItem.item.size.y / 2 * _baseItem.item.transform.lossyScale.y);
+                Vector3 cornerPosition = _baseItem.item.transform.position;
+                cornerPosition = new Vector3(cornerPosition.x + _baseItem.item.size.x / 2 * _baseItem.item.transform.lossyScale.x,
+                    cornerPosition.y - _baseItem.item.size.y / 2 * _baseItem.item.transform.lossyScale.y);
                 // The width grows by four. The collapse branch divides by four, so the two
                 // branches must keep the same factor or the row drifts in size with each open and
                 // close.
                 _baseItem.item.size = new Vector3(_baseItem.item.size.x * 4, _baseItem.item.size.y);
                 // The row moves 0.1 toward the camera in z while open. The collapse branch moves
                 // it back by the same 0.1.
-                _baseItem.item.transform.position = new Vector3(localPosition.x - (_baseItem.item.size.x / 2 * _baseItem.item.transform.lossyScale.x),
-                    localPosition.y + ((_baseItem.item.size.y / 2 * _baseItem.item.transform.lossyScale.y)), _baseItem.item.transform.position.z - 0.1f);
+                _baseItem.item.transform.position = new Vector3(cornerPosition.x - (_baseItem.item.size.x / 2 * _baseItem.item.transform.lossyScale.x),
+                    cornerPosition.y + ((_baseItem.item.size.y / 2 * _baseItem.item.transform.lossyScale.y)), _baseItem.item.transform.position.z - 0.1f);
                 _baseItem.item.layer = syvelin.Unity.Gui.System.overlayLayerID;
                 // Passing _onOverlayEvent lets a dismissal of the overlay close the lateral
                 // buttons and collapse the row through setBaseItemUIView.
@@ -1240,14 +1240,14 @@ public class syvelinGui3dEveRowTunerProController : syvelinIGui3dEveRowTunerProC
                 _baseItem.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.IconStyle;
                 _baseItem.item.layer = syvelin.Unity.Gui.System.mainLayerID;
                 syvelin.Unity.Gui.System.ShowOverlayCamera(false, false, null);
-                Vector3 localPosition = _baseItem.item.transform.position;
-                localPosition = new Vector3(localPosition.x + _baseItem.item.size.x / 2 * _baseItem.item.transform.lossyScale.x,
-                    localPosition.y - _baseItem.item.size.y / 2 * _baseItem.item.transform.lossyScale.y);
+                Vector3 cornerPosition = _baseItem.item.transform.position;
+                cornerPosition = new Vector3(cornerPosition.x + _baseItem.item.size.x / 2 * _baseItem.item.transform.lossyScale.x,
+                    cornerPosition.y - _baseItem.item.size.y / 2 * _baseItem.item.transform.lossyScale.y);
                 // This is the inverse of the expand step. The corner is measured with the wide
                 // size before the width is divided.
                 _baseItem.item.size = new Vector3(_baseItem.item.size.x / 4, _baseItem.item.size.y);
-                _baseItem.item.transform.position = new Vector3(localPosition.x - (_baseItem.item.size.x / 2 * _baseItem.item.transform.lossyScale.x),
-                    localPosition.y + ((_baseItem.item.size.y / 2 * _baseItem.item.transform.lossyScale.y)), _baseItem.item.transform.position.z + 0.1f);
+                _baseItem.item.transform.position = new Vector3(cornerPosition.x - (_baseItem.item.size.x / 2 * _baseItem.item.transform.lossyScale.x),
+                    cornerPosition.y + ((_baseItem.item.size.y / 2 * _baseItem.item.transform.lossyScale.y)), _baseItem.item.transform.position.z + 0.1f);
                 _baseItem.Update();  
             }
         }
