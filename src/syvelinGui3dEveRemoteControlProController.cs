@@ -863,11 +863,11 @@ public class syvelinGui3dEveRemoteControlProController : syvelinIGui3dEveRemoteC
 							List<bool> switchs = new List<bool>();
 							List<bool> switchValues = new List<bool>();
 
-							foreach (IconModel keyPad2 in keys.Keys)
+							foreach (IconModel keyIcon in keys.Keys)
 							{
-								icons.Add(keyPad2.Icon ); iconsSize.Add(keyPad2.IconTextureSize);iconsOffset.Add(keyPad2.IconTextureOffset);iconsColor.Add(keyPad2.IconTextureColor);
-								selectedIcons.Add(keyPad2.IconSelected); selectedIconsOffset.Add(keyPad2.IconSelectedTextureOffset); selectedIconsSize.Add(keyPad2.IconSelectedTextureSize); selectedIconsColor.Add(keyPad2.IconSelectedTextureColor);
-								switchs.Add(keyPad2.isSwitch); switchValues.Add(keyPad2.switchValue);
+								icons.Add(keyIcon.Icon ); iconsSize.Add(keyIcon.IconTextureSize);iconsOffset.Add(keyIcon.IconTextureOffset);iconsColor.Add(keyIcon.IconTextureColor);
+								selectedIcons.Add(keyIcon.IconSelected); selectedIconsOffset.Add(keyIcon.IconSelectedTextureOffset); selectedIconsSize.Add(keyIcon.IconSelectedTextureSize); selectedIconsColor.Add(keyIcon.IconSelectedTextureColor);
+								switchs.Add(keyIcon.isSwitch); switchValues.Add(keyIcon.switchValue);
 							}
 
 
