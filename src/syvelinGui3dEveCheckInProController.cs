@@ -615,8 +615,8 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 			cnt_permissions.text.text = msUtility.Translate("Permissions");
 			cnt_permissions.isTextEditable = false;
 			cnt_permissions.isPassword = false;
-			var icon2 = new IconModel ();
-			icon2.Init(syvelin.Unity.Gui.System.skin.accessSchedulingTexture,
+			var permissionsIcon = new IconModel ();
+			permissionsIcon.Init(syvelin.Unity.Gui.System.skin.accessSchedulingTexture,
 				Vector3.one,
 				Vector3.zero,
 				syvelin.Unity.Gui.System.skin.eveDefaultIconColor,
@@ -624,7 +624,7 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 				Vector3.one,
 				Vector3.zero,
 				syvelin.Unity.Gui.System.skin.selectionColor,EEditMode.Normal);
-			cnt_permissions.setComponentIcon (icon2,0.65f);
+			cnt_permissions.setComponentIcon (permissionsIcon,0.65f);
 			cnt_permissions.onClickedRow += delegate(syvelinIGui3dEveCustomRowProController sender) 
 			{
 				ShowScheduler();
