@@ -1024,11 +1024,11 @@ public class syvelinEdenScenePlantController : syvelinIEdenScenePlantController
         textureOffset   = Vector2.zero;
         textureSize     = Vector2.zero;
         Bounds bouds = oItem.bounds;
-        Vector3 v1 = oCamera.WorldToViewportPoint(bouds.min);
-        Vector3 v2 = oCamera.WorldToViewportPoint(bouds.max);
+        Vector3 viewportMin = oCamera.WorldToViewportPoint(bouds.min);
+        Vector3 viewportMax = oCamera.WorldToViewportPoint(bouds.max);
 
-        textureOffset = v1;
-        textureSize = v2 - v1;
+        textureOffset = viewportMin;
+        textureSize = viewportMax - viewportMin;
     }
 
     /// <summary>
