@@ -389,16 +389,16 @@ public class syvelinGui3dVideoStreamController:syvelinIGui3dVideoStreamControlle
 					return;	
 				}
 				
-				string s1 = strSource.Substring(sh+defHeader_http.Length);
+				string hostAndPath = strSource.Substring(sh+defHeader_http.Length);
 				
-				sh = s1.IndexOf('/');
+				sh = hostAndPath.IndexOf('/');
 				if (sh == -1) {
 					// With no path the request path defaults to "/".
 					_strUrl = "/";
-					_strHost = s1;
+					_strHost = hostAndPath;
 				} else {
-					_strUrl = s1.Substring(sh);
-					_strHost = s1.Substring(0, sh);
+					_strUrl = hostAndPath.Substring(sh);
+					_strHost = hostAndPath.Substring(0, sh);
 				}
 				
 				int authEnd = _strHost.IndexOf('@');
