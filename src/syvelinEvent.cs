@@ -1,9 +1,6 @@
 using UnityEngine;
 using static syvelin.Eden.SceneGraph;
 
-using EsTime = System.DateTime;
-using EsSpan = System.TimeSpan;
-
 public delegate void mSceneControllerEvent();
 /// <summary>
 /// Pressed-button event; the defaults use the password and no position (-1, -1) unless the caller
