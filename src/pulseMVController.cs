@@ -451,23 +451,23 @@ public class pulseMVController : IBaseMVController
                     _timerGfx.onCalendarDaysChangeCallback += delegate (syvelinIGui3dEveTimerProController sender)
                     {
                         DateTime[] days = sender.selectedDateInCalendar;
-                        string temp = "[";
+                        string daysJson = "[";
                         foreach (DateTime day in days)
                         {
                             // Dates use the invariant culture so the calendar reply handler can
                             // parse them back with TryParse under the same culture.
-                            temp += "\"" + day.ToString(CultureInfo.InvariantCulture) + "\",";
+                            daysJson += "\"" + day.ToString(CultureInfo.InvariantCulture) + "\",";
                         }
                         if (days != null && days.Length > 0)
                         {
                             // Drops the trailing comma, but only when at least one day was added.
                             // With no days the message is just "[]".
-                            temp = temp.Substring(0, temp.Length - 1);
+                            daysJson = daysJson.Substring(0, daysJson.Length - 1);
                         }
-                        temp += "]";
+                        daysJson += "]";
 
                         Dictionary<string, string> misc = new Dictionary<string, string>();
-                        misc.Add("days_set", temp);
+                        misc.Add("days_set", daysJson);
                         LogicDataTunnelProtocol message = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
                                                                                             ELogicDataTunnelCommandType.Request, msUtility.InstanceID(),
                                                                                             LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, misc);
@@ -519,12 +519,12 @@ public class pulseMVController : IBaseMVController
                     // removed again in onBackCallback or in Destroy.
                     _pulseNode.scene.logicDataTunnel.onValueChangeCallback += onCalendarDaysLogicDataMessage;
 
-                    Dictionary<string, string> misc2 = new Dictionary<string, string>();
-                    misc2.Add("days_get", "");
-                    LogicDataTunnelProtocol message2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
+                    Dictionary<string, string> getParameters = new Dictionary<string, string>();
+                    getParameters.Add("days_get", "");
+                    LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
                                                                                         ELogicDataTunnelCommandType.Request, msUtility.InstanceID(),
-                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, misc2);
-                    msUtility.logicDataTunnelManager().SendMessage(message2);
+                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, getParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(getRequest);
                 }
                 break;
 
@@ -611,11 +611,11 @@ public class pulseMVController : IBaseMVController
                     _forceTimerGfx.onAddCallback = delegate (syvelinIGui3dEveForceTimerProController sender)
                     {
                         syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
-                        syvelinIGui3dEveRowPulseProController row2 = CloneComponent();
+                        syvelinIGui3dEveRowPulseProController comp = CloneComponent();
                         // Rows the user adds start from the switch's current state: true only when
                         // the value is 1.
-                        row2.SetValue((_pulseNode.value==1)?true:false);
-                        row.AddComponent(row2);
+                        comp.SetValue((_pulseNode.value==1)?true:false);
+                        row.AddComponent(comp);
                         row.Update();
                     };
 
@@ -623,12 +623,12 @@ public class pulseMVController : IBaseMVController
                     // onForceTimerLogicDataMessage. Destroy also removes this subscription if the
                     // screen is still open.
                     _pulseNode.scene.logicDataTunnel.onValueChangeCallback += onForceTimerLogicDataMessage;
-                    Dictionary<string, string> misc2 = new Dictionary<string, string>();
-                    misc2.Add("get", "");
-                    LogicDataTunnelProtocol message2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer,
+                    Dictionary<string, string> getParameters = new Dictionary<string, string>();
+                    getParameters.Add("get", "");
+                    LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer,
                                                                                         ELogicDataTunnelCommandType.Request, msUtility.InstanceID(),
-                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, misc2);
-                    msUtility.logicDataTunnelManager().SendMessage(message2);
+                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, getParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(getRequest);
                 }
                 break;
             case EEditMode.TimerCalendar:
@@ -686,21 +686,21 @@ public class pulseMVController : IBaseMVController
                     _forceTimerGfx.onAddCallback = delegate (syvelinIGui3dEveForceTimerProController sender)
                     {
                         syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartDate);
-                        syvelinIGui3dEveRowPulseProController row2 = CloneComponent();
-                        row2.SetValue(false);
-                        row.AddComponent(row2);
+                        syvelinIGui3dEveRowPulseProController comp = CloneComponent();
+                        comp.SetValue(false);
+                        row.AddComponent(comp);
                         row.Update();
                     };
 
                     // Same order as the force-timer branch: subscribe, then request the current
                     // calendar entries.
                     _pulseNode.scene.logicDataTunnel.onValueChangeCallback += onTimerCalendarLogicDataMessage;
-                    Dictionary<string, string> misc2 = new Dictionary<string, string>();
-                    misc2.Add("get", "");
-                    LogicDataTunnelProtocol message2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar,
+                    Dictionary<string, string> getParameters = new Dictionary<string, string>();
+                    getParameters.Add("get", "");
+                    LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar,
                                                                                         ELogicDataTunnelCommandType.Request, msUtility.InstanceID(),
-                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, misc2);
-                    msUtility.logicDataTunnelManager().SendMessage(message2);
+                                                                                        LogicDataTunnelProtocol.EVELogicID, _pulseNode.reference, getParameters);
+                    msUtility.logicDataTunnelManager().SendMessage(getRequest);
                 }
                 break;
         }
@@ -893,12 +893,12 @@ public class pulseMVController : IBaseMVController
                             foreach (ForceTimerModel model in timerForce)
                             {
                                 syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
-                                syvelinIGui3dEveRowPulseProController row2 = CloneComponent();
-                                row2.SetValue(false);
+                                syvelinIGui3dEveRowPulseProController comp = CloneComponent();
+                                comp.SetValue(false);
                                 row.startDateTime = model.StartDate;
                                 row.endDateTime = model.EndDate;
                                 row.uiStyle = EForceTimerRowStyle.StartEndDate;
-                                row.AddComponent(row2);
+                                row.AddComponent(comp);
                                 row.Update();
                             }
                         }
@@ -934,8 +934,8 @@ public class pulseMVController : IBaseMVController
                                 // Rows are created with the StartEndDate style and then switched
                                 // to StartDate. No switch clone is attached to them here.
                                 syvelinIGui3dEveRowForceTimerProController row = _forceTimerGfx.addEvent(EForceTimerRowStyle.StartEndDate);
-                                syvelinIGui3dEveRowPulseProController row2 = CloneComponent();
-                                row2.SetValue(false);
+                                syvelinIGui3dEveRowPulseProController comp = CloneComponent();
+                                comp.SetValue(false);
                                 row.startDateTime = model.StartDate;
                                 row.endDateTime = model.EndDate;
                                 row.uiStyle = EForceTimerRowStyle.StartDate;

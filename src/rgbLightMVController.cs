@@ -127,7 +127,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					Dictionary<string, string> param = new Dictionary<string, string>();
 					// With no virtual power node, on/off goes to the controller as a tunnel
 					// request; otherwise the power switch node is set to 0 or 1.
-					param.Add("switchValue", (sender as syvelinIGui3dEveRowRGBProController).SwitchValue.ToString());
+					param.Add("switchValue", sender.SwitchValue.ToString());
 					
 					LogicDataTunnelProtocol oLData = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.RGBLight,
 						ELogicDataTunnelCommandType.Request,
@@ -158,7 +158,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					_popupGfx.iconTexture = m_resources.GetTexture2D(_iconPopUp.srcId);
 					if (_iconPopUp.enableColors)
 					{
-						_popupGfx.iconColor = new Color32((byte)_iconPopUp.color.r, (byte)_iconPopUp.color.g, (byte)_iconPopUp.color.b, (byte)_iconPopUp.color.a);
+						_popupGfx.iconColor = new Color32(_iconPopUp.color.r, _iconPopUp.color.g, _iconPopUp.color.b, _iconPopUp.color.a);
 					}
 					else
 					{
@@ -219,11 +219,11 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					}
 					i++;
 				}
-				rgbPopUp.onColorPresetChangeCallback += delegate (syvelinIGui3dEveRGBProController senderss, int id, Color color)
+				rgbPopUp.onColorPresetChangeCallback += delegate (syvelinIGui3dEveRGBProController picker, int id, Color color)
 				{
 					if (_rgbLightNode.UseHSL)
 					{
-						presets[id].SetHSLValue(senderss.hslColor.H, senderss.hslColor.S, senderss.hslColor.L);
+						presets[id].SetHSLValue(picker.hslColor.H, picker.hslColor.S, picker.hslColor.L);
 					}
 					else
 					{
@@ -234,11 +234,11 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 						presets[id].SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(newColor)));
 					}
 				};
-				rgbPopUp.onMouseUpCallback += delegate(syvelinIGui3dEveRGBProController sendersss, Color color)
+				rgbPopUp.onMouseUpCallback += delegate(syvelinIGui3dEveRGBProController picker, Color color)
 				{
 					if (_rgbLightNode.UseHSL)
 					{
-						_rgbLightNode.SetHSLValue(sendersss.hslColor.H, sendersss.hslColor.S, sendersss.hslColor.L, true);
+						_rgbLightNode.SetHSLValue(picker.hslColor.H, picker.hslColor.S, picker.hslColor.L, true);
 					}
 					else
 					{
@@ -247,10 +247,10 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 						_rgbLightNode.SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(new Color(color.r, color.g, color.b, 0))));
 					}
 				};
-				rgbPopUp.onColorPresetClickCallback += delegate(syvelinIGui3dEveRGBProController senderss, int id, Color color)
+				rgbPopUp.onColorPresetClickCallback += delegate(syvelinIGui3dEveRGBProController picker, int id, Color color)
 				{
 					if (_rgbLightNode.UseHSL)
-						_rgbLightNode.SetHSLValue(senderss.hslColor.H, senderss.hslColor.S, senderss.hslColor.L, true);
+						_rgbLightNode.SetHSLValue(picker.hslColor.H, picker.hslColor.S, picker.hslColor.L, true);
 					else
 						_rgbLightNode.SetValue(syvelinMathUtility.ColorUint32FromColor(msUtility.colorToColor32(new Color(color.r, color.g, color.b, 0))));
 				};
@@ -506,7 +506,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							{
 								var e= events[index];
 								// Add New Event in Timer View
-								syvelinIGui3dEveEventSummaryProController am = sender.AddEvent((int)e.daysMask, (byte)e.hour, (byte)e.minutes, e.mode, ((e.daysMask & (1 << 7)) == (1 << 7)) ? false : true);
+								syvelinIGui3dEveEventSummaryProController am = sender.AddEvent((int)e.daysMask, e.hour, e.minutes, e.mode, ((e.daysMask & (1 << 7)) == (1 << 7)) ? false : true);
 								
 								// Save Event in UserData
 								sender.SetEventUserData(am, e);
@@ -548,11 +548,11 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							// A new event starts with the value "0", so it shows the colour for 0
 							// until its value is edited.
 							SceneWeekTimer.Event e = timer.AddEvent(
-								(byte)summary.hours,
-								(byte)summary.minutes,
+								summary.hours,
+								summary.minutes,
 								0,
 								maskDays,
-								(byte)summary.mode,
+								summary.mode,
 								"0"
 							);
 
@@ -603,7 +603,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 								// replacement, not by editing it in place.
 								string value = m.value;
 								timer.RemoveEvent(m);
-								SceneWeekTimer.Event e = timer.AddEvent((byte)(edit.hours), (byte)(edit.minutes), (byte)(0), (byte)maskDays, summary.mode, value);
+								SceneWeekTimer.Event e = timer.AddEvent(edit.hours, edit.minutes, (byte)(0), (byte)maskDays, summary.mode, value);
 								// The summary's user data must point at the replacement event, or
 								// the next edit or removal would look up an event that has already
 								// been removed from the timer.
@@ -632,7 +632,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 								timer.RemoveEvent(m);
 								string value = summary.GetValue();
 								Debug.Log("Save: "+value);
-								SceneWeekTimer.Event e = timer.AddEvent(timeHours, timeMinutes, 0, daysMask, (byte)summary.mode, value);
+								SceneWeekTimer.Event e = timer.AddEvent(timeHours, timeMinutes, 0, daysMask, summary.mode, value);
 								sender.SetEventUserData(summary, e);
 								if (_rgbLightNode != null)
 								_rgbLightNode.SetTimer(timer);
@@ -659,7 +659,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							{
 								string value = e.value;
 								timer.RemoveEvent(e);
-								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, (byte)summary.mode, value);
+								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, summary.mode, value);
 								sender.SetEventUserData(summary, n);
 								_rgbLightNode.SetTimer(timer);
 							}
@@ -685,7 +685,7 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 							{
 								string value = e.value;
 								timer.RemoveEvent(e);
-								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, (byte)summary.mode, value);
+								SceneWeekTimer.Event n = timer.AddEvent(summary.hours, summary.minutes, 0, (byte)maskDays, summary.mode, value);
 								sender.SetEventUserData(summary, n);
 								_rgbLightNode.SetTimer(timer);
 							}
@@ -762,16 +762,16 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 				// Subscribe before sending the request so the response cannot arrive before the
 				// handler is in place. The back handler removes this subscription.
 				_rgbLightNode.scene.logicDataTunnel.onValueChangeCallback += this.onCalendarDaysLogicDataMessage;
-				Dictionary<string, string> param2 = new Dictionary<string, string>();
-				param2.Add("days_get", "");
+				Dictionary<string, string> getParameters = new Dictionary<string, string>();
+				getParameters.Add("days_get", "");
 			
-				LogicDataTunnelProtocol oLData2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
+				LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.Timer,
 					ELogicDataTunnelCommandType.Request,
 					msUtility.InstanceID(),
 					LogicDataTunnelProtocol.EVELogicID,
 					_rgbLightNode.reference,
-					param2);
-				msUtility.logicDataTunnelManager().SendMessage(oLData2);
+					getParameters);
+				msUtility.logicDataTunnelManager().SendMessage(getRequest);
 			break;
 			}
 			
@@ -860,15 +860,15 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					c.Update();
 				};
 				_rgbLightNode.scene.logicDataTunnel.onValueChangeCallback += this.onForceTimerLogicDataMessage;
-				Dictionary<string, string> param2 = new Dictionary<string, string>();
-				param2.Add("get", "");
-				LogicDataTunnelProtocol oLData2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer,
+				Dictionary<string, string> getParameters = new Dictionary<string, string>();
+				getParameters.Add("get", "");
+				LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.ForceTimer,
 					ELogicDataTunnelCommandType.Request,
 					msUtility.InstanceID(),
 					LogicDataTunnelProtocol.EVELogicID,
 					_rgbLightNode.reference,
-					param2);
-				msUtility.logicDataTunnelManager().SendMessage(oLData2);
+					getParameters);
+				msUtility.logicDataTunnelManager().SendMessage(getRequest);
 				break;
 			}
 			
@@ -933,15 +933,15 @@ public syvelin.Eden.SceneGraph.RGBLight RGBLightNode
 					c.Update();
 				};
 				_rgbLightNode.scene.logicDataTunnel.onValueChangeCallback += onTimerCalendarLogicDataMessage;
-				Dictionary<string, string> param2 = new Dictionary<string, string>();
-				param2.Add("get", "");
-				LogicDataTunnelProtocol oLData2 = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar,
+				Dictionary<string, string> getParameters = new Dictionary<string, string>();
+				getParameters.Add("get", "");
+				LogicDataTunnelProtocol getRequest = new LogicDataTunnelProtocol(ELogicDataTunnelPluginType.TimerCalendar,
 					ELogicDataTunnelCommandType.Request,
 					msUtility.InstanceID(),
 					LogicDataTunnelProtocol.EVELogicID,
 					_rgbLightNode.reference,
-					param2);
-				msUtility.logicDataTunnelManager().SendMessage(oLData2);
+					getParameters);
+				msUtility.logicDataTunnelManager().SendMessage(getRequest);
 				break;
 			}
 		}

@@ -28,8 +28,8 @@ namespace syvelin.Eden
             public Dimmer(SceneGraph.Scene scene)
                 : base(scene)
             {
-                this.power = (SceneGraph.Switch)null;
-                this.intensity = (SceneGraph.Slider)null;
+                this.power = null;
+                this.intensity = null;
             }
 
             public override void Init()
@@ -62,13 +62,13 @@ namespace syvelin.Eden
             {
                 SceneGraph.Dimmer dimmer = new SceneGraph.Dimmer(this.scene);
                 dimmer.Init();
-                dimmer.CopyFrom((SceneGraph.Base)this);
-                return (SceneGraph.Base)dimmer;
+                dimmer.CopyFrom(this);
+                return dimmer;
             }
 
             public override string ToString()
             {
-                return string.Format("[Dimmer] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Dimmer] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override void SetValue(IFrame frame)
@@ -87,13 +87,13 @@ namespace syvelin.Eden
                     // from Eve.
                     this.m_power_value = frame.GetAsUChar();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 else if (this.intensity != null && this.intensity.reference == frame.parameterID.ToString())
                 {
                     this.m_intensity_value = frame.GetAsFloat();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -102,15 +102,15 @@ namespace syvelin.Eden
             {
                 // Setting the value it already holds does nothing: no callback, no recording, and
                 // the pending flag is left as it was.
-                if ((int)this.m_power_value == (int)value)
+                if (this.m_power_value == value)
                     return;
                 this.m_power_value = value;
                 // lastChanger names the child switch so listeners can tell which part of the
                 // dimmer moved.
-                this.lastChanger = (SceneGraph.Base)this.power;
+                this.lastChanger = this.power;
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback != null)
-                    this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                    this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
                 // Recording happens only after listeners have been notified, and only while a
                 // recorder exists and is recording. The value is stored as its decimal text, for
                 // example 200 becomes "200".
@@ -123,17 +123,17 @@ namespace syvelin.Eden
             {
                 // Exact float comparison, so 0.5 and 0.50000001 count as different and both are
                 // recorded.
-                if ((double)this.m_intensity_value == (double)value)
+                if (this.m_intensity_value == value)
                     return;
                 this.m_intensity_value = value;
                 // The slider must be non-null here because it is pushed the new value before any
                 // null check.
                 this.intensity.SetValue(value);
-                this.lastChanger = (SceneGraph.Base)this.intensity;
+                this.lastChanger = this.intensity;
                 this.intensity.SetValue(this.m_intensity_value);
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback != null)
-                    this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                    this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
                 if (this.scene.sceneRecorder == null || !this.scene.sceneRecorder.isRecording)
                     return;
                 // float.ToString uses the current culture, so the recorded text can contain a
@@ -146,7 +146,7 @@ namespace syvelin.Eden
                 // 255 is the "not yet known" sentinel set at construction, so the first read falls
                 // back to the power switch's stored value. A real power value of 255 is therefore
                 // indistinguishable from unset and will be re-read from the switch on every call.
-                if ((int)this.m_power_value == (int)byte.MaxValue && this.power != null)
+                if (this.m_power_value == byte.MaxValue && this.power != null)
                     this.m_power_value = this.power.value;
                 return this.m_power_value;
             }
@@ -155,7 +155,7 @@ namespace syvelin.Eden
             {
                 // float.MinValue is the "not yet known" sentinel set at construction, so the first
                 // read falls back to the intensity slider's stored value.
-                if ((double)this.m_intensity_value == (double)float.MinValue && this.intensity != null)
+                if (this.m_intensity_value == float.MinValue && this.intensity != null)
                     this.m_intensity_value = this.intensity.value;
                 return this.m_intensity_value;
             }
@@ -183,10 +183,10 @@ namespace syvelin.Eden
             public PowerMeter(SceneGraph.Scene scene)
                 : base(scene)
             {
-                this.activePower = (SceneGraph.Base)null;
-                this.activeEnergy = (SceneGraph.Base)null;
-                this.powerChart = (SceneGraph.Chart)null;
-                this.energyChart = (SceneGraph.Chart)null;
+                this.activePower = null;
+                this.activeEnergy = null;
+                this.powerChart = null;
+                this.energyChart = null;
             }
 
             public override void Init()
@@ -196,7 +196,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[PowerMeter] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[PowerMeter] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override void SetValue(IFrame frame)
@@ -233,7 +233,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[Favorites] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Favorites] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             /// <summary>
@@ -264,7 +264,7 @@ namespace syvelin.Eden
                     // previous favoriteList.
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
 
                     this.UpdateFavoritesList();
                 }
@@ -280,7 +280,7 @@ namespace syvelin.Eden
                 this.m_value = value;
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback != null)
-                    this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                    this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
@@ -372,7 +372,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[Irrigation] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Irrigation] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override bool HasValueEqualTo(string strCompare)
@@ -397,7 +397,7 @@ namespace syvelin.Eden
                     this.m_value = frame.GetAsString();
                     Console.WriteLine("IRRIGATION VALUE: " + m_value);
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -409,7 +409,7 @@ namespace syvelin.Eden
                 this.m_value = value;
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback != null)
-                    this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                    this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
@@ -439,9 +439,9 @@ namespace syvelin.Eden
             public override void Init()
             {
                 base.Init();
-                this.virtualPower = (SceneGraph.Switch)null;
-                this.intensity = (SceneGraph.Slider)null;
-                this.color = (SceneGraph.RGBLight)null;
+                this.virtualPower = null;
+                this.intensity = null;
+                this.color = null;
                 this.lightType = HUELightType.Unknown;
             }
             public override void CopyFrom(SceneGraph.Base node)
@@ -462,13 +462,13 @@ namespace syvelin.Eden
             {
                 SceneGraph.HUELight hueLight = new SceneGraph.HUELight(this.scene);
                 hueLight.Init();
-                hueLight.CopyFrom((SceneGraph.Base)this);
-                return (SceneGraph.Base)hueLight;
+                hueLight.CopyFrom(this);
+                return hueLight;
             }
 
             public override string ToString()
             {
-                return string.Format("[HUELight] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[HUELight] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override void SetValue(IFrame frame)
@@ -504,9 +504,9 @@ namespace syvelin.Eden
             public override void Init()
             {
                 base.Init();
-                this.virtualPower = (SceneGraph.Switch)null;
-                this.intensity = (SceneGraph.Slider)null;
-                this.color = (SceneGraph.RGBLight)null;
+                this.virtualPower = null;
+                this.intensity = null;
+                this.color = null;
             }
             public override void CopyFrom(SceneGraph.Base node)
             {
@@ -524,13 +524,13 @@ namespace syvelin.Eden
             {
                 SceneGraph.HUEGroup hueGroup = new SceneGraph.HUEGroup(this.scene);
                 hueGroup.Init();
-                hueGroup.CopyFrom((SceneGraph.Base)this);
-                return (SceneGraph.Base)hueGroup;
+                hueGroup.CopyFrom(this);
+                return hueGroup;
             }
 
             public override string ToString()
             {
-                return string.Format("[HUEGroup] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[HUEGroup] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override void SetValue(IFrame frame)
@@ -624,7 +624,7 @@ namespace syvelin.Eden
                 {
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -774,12 +774,12 @@ namespace syvelin.Eden
                 SceneGraph.MapTemplate item = new SceneGraph.MapTemplate(scene);
                 item.Init();
                 item.CopyFrom(this);
-                return (SceneGraph.Base)item;
+                return item;
             }
 
             public override string ToString()
             {
-                return string.Format("[MapTemplate] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[MapTemplate] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
         	public override void SetValue(IFrame frame)
             {
@@ -859,7 +859,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[PinPad] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[PinPad] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override bool HasValueEqualTo(string strCompare)
@@ -883,7 +883,7 @@ namespace syvelin.Eden
                 {
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -898,7 +898,7 @@ namespace syvelin.Eden
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback == null)
                     return;
-                this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
@@ -932,7 +932,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[Log] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Log] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override bool HasValueEqualTo(string strCompare)
@@ -956,7 +956,7 @@ namespace syvelin.Eden
                 {
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -969,7 +969,7 @@ namespace syvelin.Eden
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback == null)
                     return;
-                this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
@@ -1003,7 +1003,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[EventList] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[EventList] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
 
             public override bool HasValueEqualTo(string strCompare)
@@ -1027,7 +1027,7 @@ namespace syvelin.Eden
                 {
                     this.m_value = frame.GetAsString();
                     if (this.m_onValueChangeCallback != null)
-                        this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Eve);
+                        this.m_onValueChangeCallback(this, SceneGraph.EChanger.Eve);
                 }
                 base.SetValue(frame);
             }
@@ -1042,7 +1042,7 @@ namespace syvelin.Eden
                 this.m_isWaitingResponse = true;
                 if (this.m_onValueChangeCallback == null)
                     return;
-                this.m_onValueChangeCallback((SceneGraph.Base)this, SceneGraph.EChanger.Model);
+                this.m_onValueChangeCallback(this, SceneGraph.EChanger.Model);
             }
 
             public override string ValueToString()
@@ -1075,7 +1075,7 @@ namespace syvelin.Eden
 
             public override string ToString()
             {
-                return string.Format("[Audio] type={0},reference={1},name={2}", (object)this.eType, (object)this.reference, (object)this.name);
+                return string.Format("[Audio] type={0},reference={1},name={2}", this.eType, this.reference, this.name);
             }
         }
 
@@ -1268,7 +1268,7 @@ namespace syvelin.Eden
         /// and 1 are not. Any other operand, or a null argument, is logged and returns false rather
         /// than throwing.
         /// </summary>
-        public static bool SimpleLogic(SceneMath.EOperands eOperand, object val0, object val1)
+        public static bool SimpleLogic(SceneMath.EOperands eOperand, object left, object right)
         {
             bool result = false;
             try
@@ -1276,7 +1276,7 @@ namespace syvelin.Eden
                 switch (eOperand)
                 {
                     case SceneMath.EOperands.Equal:
-                        result = (val0.ToString() == val1.ToString());
+                        result = (left.ToString() == right.ToString());
                         break;
                     default:
                         throw new syvelinException(EError.NotImplemented, "Operand " + eOperand + " not implemented");

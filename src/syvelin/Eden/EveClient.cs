@@ -282,47 +282,47 @@ public class EveClient : IEveClientController
       {
       // Session values are only accepted from Response frames. Other scopes with these IDs are
       // ignored.
-      case 1010009:
+      case (uint)EEveCommand.CmdQueryClientLevel:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response) {
             m_clientPriority = (EPriorityLevel)iFrame.GetAsUChar();
           }
           break;
         }
-      case 1010028:
+      case (uint)EEveCommand.CmdQueryServerVersion:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response) {
             m_serverVersion = iFrame.GetAsString();
           }
           break;
         }
-      case 1010021:
+      case (uint)EEveCommand.CmdQueryServerTimeStamp:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response) {
             m_serverTimeStamp = iFrame.GetAsString();
           }
           break;
         }
-      case 1010017:
+      case (uint)EEveCommand.CmdQueryServerSerial:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response)
           {
-            String tmpSerial = iFrame.GetAsString();
+            String receivedSerial = iFrame.GetAsString();
             // The serial is checked before it is stored, so m_serverSerial never holds a value
             // that could leave the working directory when joined into a path.
-            if (!is_file_name(tmpSerial))
+            if (!is_file_name(receivedSerial))
               throw new syvelinException(EError.Failed, "Invalid server serial");
             // The change handler runs only when the serial differs. Repeated responses with the
             // same serial trigger no reload or download.
-            if (tmpSerial != m_serverSerial) 
+            if (receivedSerial != m_serverSerial) 
             {
-              m_serverSerial = tmpSerial;
+              m_serverSerial = receivedSerial;
               _onSerialServerChanged();
             }
           }
           break;
         }
-      case 1010036:
+      case (uint)EEveCommand.CmdQueryServerName:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response) {
             m_serverName = iFrame.GetAsString();
@@ -336,17 +336,17 @@ public class EveClient : IEveClientController
           }
           break;
         }
-      case 1010007:
+      case (uint)EEveCommand.CmdQueryDbMd5:
         {
           if (iFrame.scope == EProtocolDataFrameScope.Response)
           {
-            String tmpMd5Server = iFrame.GetAsString();
+            String receivedDbMd5 = iFrame.GetAsString();
             // A new checksum starts the database comparison in _onServerDbMd5Changed. An unchanged
             // checksum means the cached scene is still valid, so the reconnect callback is raised
             // instead of reloading.
-            if (tmpMd5Server != m_serverDbMd5)
+            if (receivedDbMd5 != m_serverDbMd5)
             {
-              m_serverDbMd5 = tmpMd5Server;
+              m_serverDbMd5 = receivedDbMd5;
               _onServerDbMd5Changed();
             }
             else{
@@ -357,17 +357,17 @@ public class EveClient : IEveClientController
         }
       // This frame asks for the checksum again, so a server-side configuration change flows back
       // through the checksum branch above.
-      case 1010003:
+      case (uint)EEveCommand.CmdSystemReload:
         {
           m_eve.QueryDbMd5();
           break;
         }
-      case 1010018:
+      case (uint)EEveCommand.CmdQueryParameterReady:
         {
           _onParameterReady(iFrame.GetAsString());
           break;
         }
-      case 1010033:
+      case (uint)EEveCommand.CmdQuantumFrame:
         {
           _onQuantumFrame(iFrame);
           break;
@@ -717,7 +717,7 @@ public class EveClient : IEveClientController
           UInt32 id = 0;
           // Parameter 1010022 is left out of the bulk query. Keys that are not numeric are
           // skipped.
-          if(UInt32.TryParse(entry.Key, out id) && id != 1010022)
+          if(UInt32.TryParse(entry.Key, out id) && id != (uint)EEveCommand.CmdEdenMessage)
             m_eve.QueryParameterValue(id);
         }
 
@@ -1133,9 +1133,8 @@ public class EveClient : IEveClientController
         {
           SceneGraph.Switch o = node as SceneGraph.Switch;
           uint uid = 0;
-          // The value is cast to a byte, so only its low 8 bits are sent.
           if(UInt32.TryParse(o.reference, out uid))
-            eve.SendParameterValueAsByte(uid, (byte)o.value);
+            eve.SendParameterValueAsByte(uid, o.value);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.Pulse:
@@ -1143,7 +1142,7 @@ public class EveClient : IEveClientController
           SceneGraph.Pulse o = node as SceneGraph.Pulse;
           uint uid = 0;
           if(UInt32.TryParse(o.reference, out uid))
-            eve.SendParameterValueAsByte(uid, (byte)o.value);
+            eve.SendParameterValueAsByte(uid, o.value);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.Lock:
@@ -1151,7 +1150,7 @@ public class EveClient : IEveClientController
           SceneGraph.Lock o = node as SceneGraph.Lock;
           uint uid = 0;
           if(UInt32.TryParse(o.reference, out uid))
-            eve.SendParameterValueAsByte(uid, (byte)o.value);
+            eve.SendParameterValueAsByte(uid, o.value);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.Shutter:
@@ -1240,19 +1239,19 @@ public class EveClient : IEveClientController
           SceneGraph.Seeker o = node as SceneGraph.Seeker;
           uint uid = 0;
           string sRef = "";
-          byte val = 0;
+          byte playValue = 0;
 
           // The seeker sends play (1) or stop (0) to its previous or next target. Any other value
           // leaves sRef empty, the parse fails, and nothing is sent.
           switch(o.value)
           {
-          case SceneGraph.ESeekerValue.PrevPlay: sRef = o.prev.reference; val = 1; break;
-          case SceneGraph.ESeekerValue.PrevStop: sRef = o.prev.reference; val = 0; break;
-          case SceneGraph.ESeekerValue.NextPlay: sRef = o.next.reference; val = 1; break;
-          case SceneGraph.ESeekerValue.NextStop: sRef = o.next.reference; val = 0; break;
+          case SceneGraph.ESeekerValue.PrevPlay: sRef = o.prev.reference; playValue = 1; break;
+          case SceneGraph.ESeekerValue.PrevStop: sRef = o.prev.reference; playValue = 0; break;
+          case SceneGraph.ESeekerValue.NextPlay: sRef = o.next.reference; playValue = 1; break;
+          case SceneGraph.ESeekerValue.NextStop: sRef = o.next.reference; playValue = 0; break;
           }
           if(UInt32.TryParse(sRef, out uid))
-            eve.SendParameterValueAsByte(uid, val);
+            eve.SendParameterValueAsByte(uid, playValue);
           break;
         }
       case syvelin.Eden.SceneGraph.EType.DatePicker:
@@ -1346,8 +1345,7 @@ public class EveClient : IEveClientController
           uid = 0;
           if(UInt32.TryParse(o.intensity.reference, out uid) && o.lastChanger is SceneGraph.Slider)
           {
-            Single val = o.GetIntensityValue();
-            eve.SendParameterValueAsFloat(uid, val);
+            eve.SendParameterValueAsFloat(uid, o.GetIntensityValue());
           }
           break;
         }

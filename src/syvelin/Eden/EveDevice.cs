@@ -239,7 +239,7 @@ namespace syvelin.Eden
         private static Thread th_receive = null;
         private static Thread th_sender = null;
         // Поток работает, пока true
-        private static bool stop = false;
+        private static bool running = false;
 
         // Where the search is sent (the broadcast address of the local network) and the local port
         // the answers come back to; a host or test may point them elsewhere.
@@ -255,7 +255,7 @@ namespace syvelin.Eden
             try
             {
                 Stop();
-                stop = true;
+                running = true;
 
                 m_queueEvents = new Queue<IEveEvent>();
 
@@ -282,7 +282,7 @@ namespace syvelin.Eden
             try
             {
                 // Thread.Abort does nothing on .NET: the threads end when they see the flag.
-                stop = false;
+                running = false;
                 // Убиваем поток
                 if (th_receive != null)
                 {
@@ -353,16 +353,16 @@ namespace syvelin.Eden
         private static void thread_receive()
         {
             // тут нужно присваивать 0 (!), иначе, получение пустой строки!
-            System.Net.IPEndPoint broad = new System.Net.IPEndPoint(0, 0);
+            System.Net.IPEndPoint sender = new System.Net.IPEndPoint(0, 0);
             // Пока поток работает
-            while (stop)
+            while (running)
             {
                 // Это важный блок.... здесь Будет Получение данных, Приём пакетов...
                 try
                 {
                     if (udpClient != null)
                     {
-                        byte[] data = udpClient.Receive(ref broad);
+                        byte[] data = udpClient.Receive(ref sender);
                         if (data != null)
                         {
                             if (data.Length > 0)
@@ -379,7 +379,7 @@ namespace syvelin.Eden
                                             {
                                                 if (aStr[0] == "eve-kore-wa-desu")
                                                 {
-                                                    m_queueEvents.Enqueue(new EveEventFound(broad.Address.ToString(), aStr[1], aStr[2], aStr[3]));
+                                                    m_queueEvents.Enqueue(new EveEventFound(sender.Address.ToString(), aStr[1], aStr[2], aStr[3]));
                                                 }
                                             }
                                         }
@@ -401,7 +401,7 @@ namespace syvelin.Eden
         private static void thread_sender()
         {
             // Пока поток работает
-            while (stop)
+            while (running)
             {
                 try
                 {

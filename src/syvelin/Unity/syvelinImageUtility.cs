@@ -65,31 +65,31 @@ namespace syvelin.Unity
                 {
                     // Fractions used as weights between the four neighbouring pixels. Ceil equals
                     // Floor on whole coordinates, so all four samples then come from one pixel.
-                    float x_diff1 = sourcePixel.x - Mathf.Floor(sourcePixel.x);
-                    float y_diff1 = sourcePixel.y - Mathf.Floor(sourcePixel.y);
+                    float x_fraction = sourcePixel.x - Mathf.Floor(sourcePixel.x);
+                    float y_fraction = sourcePixel.y - Mathf.Floor(sourcePixel.y);
 
                     int index_BL = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Floor(sourcePixel.x));
                     int index_BR = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
                     int index_TL = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Floor(sourcePixel.x));
                     int index_TR = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
 
-                    aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_diff1), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_diff1), y_diff1);
+                    aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_fraction), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_fraction), y_fraction);
                 }
                 else if (pFilterMode == ImageFilterMode.Average)
                 {
                     // Box of source pixels around the sample, clamped to the image. Example: pixel
                     // size 2 at x = 10 gives columns 9 to 10, with 11 excluded.
-                    int num_x = (int)Mathf.Max(Mathf.Floor(sourcePixel.x - pixelSize.x * 0.5f), 0);
-                    int num_x2 = (int)Mathf.Min(Mathf.Ceil(sourcePixel.x + pixelSize.x * 0.5f), sourceSize.x);
-                    int num_y = (int)Mathf.Max(Mathf.Floor(sourcePixel.y - pixelSize.y * 0.5f), 0);
-                    int num_y2 = (int)Mathf.Min(Mathf.Ceil(sourcePixel.y + pixelSize.y * 0.5f), sourceSize.y);
+                    int startX = (int)Mathf.Max(Mathf.Floor(sourcePixel.x - pixelSize.x * 0.5f), 0);
+                    int endX = (int)Mathf.Min(Mathf.Ceil(sourcePixel.x + pixelSize.x * 0.5f), sourceSize.x);
+                    int startY = (int)Mathf.Max(Mathf.Floor(sourcePixel.y - pixelSize.y * 0.5f), 0);
+                    int endY = (int)Mathf.Min(Mathf.Ceil(sourcePixel.y + pixelSize.y * 0.5f), sourceSize.y);
 
                     Color outputcolor = new Color();
                     float pixelCount = 0;
 
-                    for (int iterY = num_y; iterY < num_y2; iterY++)
+                    for (int iterY = startY; iterY < endY; iterY++)
                     {
-                        for (int iterX = num_x; iterX < num_x2; iterX++)
+                        for (int iterX = startX; iterX < endX; iterX++)
                         {
                             outputcolor += aSourceColor[(int)(iterY * sourceSize.x + iterX)];
                             pixelCount += 1;
@@ -157,29 +157,29 @@ namespace syvelin.Unity
                 }
                 else if (pFilterMode == ImageFilterMode.Biliner)
                 {
-                    float x_diff1 = sourcePixel.x - Mathf.Floor(sourcePixel.x);
-                    float y_diff1 = sourcePixel.y - Mathf.Floor(sourcePixel.y);
+                    float x_fraction = sourcePixel.x - Mathf.Floor(sourcePixel.x);
+                    float y_fraction = sourcePixel.y - Mathf.Floor(sourcePixel.y);
 
                     int index_BL = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Floor(sourcePixel.x));
                     int index_BR = (int)(Mathf.Floor(sourcePixel.y) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
                     int index_TL = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Floor(sourcePixel.x));
                     int index_TR = (int)(Mathf.Min(Mathf.Ceil(sourcePixel.y), sourceSize.y - 1) * sourceSize.x + Mathf.Min(Mathf.Ceil(sourcePixel.x), sourceSize.x - 1));
 
-                    aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_diff1), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_diff1), y_diff1);
+                    aColor[i] = Color.Lerp(Color.Lerp(aSourceColor[index_BL], aSourceColor[index_BR], x_fraction), Color.Lerp(aSourceColor[index_TL], aSourceColor[index_TR], x_fraction), y_fraction);
                 }
                 else if (pFilterMode == ImageFilterMode.Average)
                 {
-                    int num_x = (int)Mathf.Max(Mathf.Floor(sourcePixel.x - pixelSize.x * 0.5f), 0);
-                    int num_x2 = (int)Mathf.Min(Mathf.Ceil(sourcePixel.x + pixelSize.x * 0.5f), sourceSize.x);
-                    int num_y = (int)Mathf.Max(Mathf.Floor(sourcePixel.y - pixelSize.y * 0.5f), 0);
-                    int num_y2 = (int)Mathf.Min(Mathf.Ceil(sourcePixel.y + pixelSize.y * 0.5f), sourceSize.y);
+                    int startX = (int)Mathf.Max(Mathf.Floor(sourcePixel.x - pixelSize.x * 0.5f), 0);
+                    int endX = (int)Mathf.Min(Mathf.Ceil(sourcePixel.x + pixelSize.x * 0.5f), sourceSize.x);
+                    int startY = (int)Mathf.Max(Mathf.Floor(sourcePixel.y - pixelSize.y * 0.5f), 0);
+                    int endY = (int)Mathf.Min(Mathf.Ceil(sourcePixel.y + pixelSize.y * 0.5f), sourceSize.y);
 
                     Color outputcolor = new Color();
                     float pixelCount = 0;
 
-                    for (int iterY = num_y; iterY < num_y2; iterY++)
+                    for (int iterY = startY; iterY < endY; iterY++)
                     {
-                        for (int iterX = num_x; iterX < num_x2; iterX++)
+                        for (int iterX = startX; iterX < endX; iterX++)
                         {
                             outputcolor += aSourceColor[(int)(iterY * sourceSize.x + iterX)];
                             pixelCount += 1;
@@ -250,7 +250,7 @@ namespace syvelin.Unity
 			Vector3 max = oCamera.WorldToViewportPoint(bounds.max);
 
 			//InCameraFieldOfView
-			int flags = 24576;
+			int flags = bMask;
 			// Bit names are swapped on purpose: y tests set the Hor bits and x tests set the Ver
 			// bits. 12 below is bMinVer | bMaxVer.
 			if (max.y >= 0 && max.y <= 1f)

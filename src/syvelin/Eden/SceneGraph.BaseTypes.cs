@@ -62,11 +62,10 @@ namespace syvelin.Eden
             {
                 // The chained assignment zeroes alpha too, so a fresh color is fully transparent
                 // black.
-                byte num =
+                a =
                     r =
                         g =
                             b = 0;
-                a = num;
             }
             public ColorByte Clone()
             {
@@ -287,8 +286,8 @@ namespace syvelin.Eden
 
                 // This converts the normalized corner back to pixels in bottom-up order. The
                 // example gives (64, 64).
-                icon.textureTransform.pixelPosition.x = (int)((float)x * icon.canvasSize.w);
-                icon.textureTransform.pixelPosition.y = (int)((float)y2 * icon.canvasSize.h);
+                icon.textureTransform.pixelPosition.x = (int)(x * icon.canvasSize.w);
+                icon.textureTransform.pixelPosition.y = (int)(y2 * icon.canvasSize.h);
                 icon.textureTransform.pixelSize.x = icon.size.w;
                 icon.textureTransform.pixelSize.y = icon.size.h;
 
@@ -579,8 +578,8 @@ namespace syvelin.Eden
                     UInt32[] ids = m_timers.GetAllTimersWeekIDs();
                     for (int i = 0; i < ids.Length; i++)
                     {
-                        bool dummyObj;
-                        if(m_watingTimerResponse.TryGetValue(ids[i],out dummyObj))
+                        bool isWaiting;
+                        if(m_watingTimerResponse.TryGetValue(ids[i],out isWaiting))
                         {
                             Console.WriteLine(ids[i] + " already added");                            
                         }

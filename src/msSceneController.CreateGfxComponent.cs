@@ -655,7 +655,7 @@ public partial class msSceneController
                                     {
                                         // Top-level scenario icon. A uiLevel of 2 or more in this
                                         // branch produces nothing, and _result stays null.
-                                        if (node.uiLevel == 0) // Level I icons
+                                        if (node.uiLevel == UILevel.MainBar) // Level I icons
                                         {
                                             Scenario _TheScenario = node as Scenario;
                                             syvelin.Eden.SceneGraph.Icon _iconGfx = _TheScenario.icons[0];
@@ -673,7 +673,7 @@ public partial class msSceneController
 
                                             _result = msFactory.CreateIcon(node.name,
                                                                         _texture2DNormal,
-                                                                        new UnityEngine.Vector2((float)_iconGfx.textureTransform.size[0], (float)_iconGfx.textureTransform.size[1]),
+                                                                        new UnityEngine.Vector2(_iconGfx.textureTransform.size[0], _iconGfx.textureTransform.size[1]),
                                                                         new UnityEngine.Vector2(_iconGfx.textureTransform.offset[0], _iconGfx.textureTransform.offset[1]),
                                                                         _color,
                                                                         _texture2DSelected,
@@ -706,7 +706,7 @@ public partial class msSceneController
                                                 mvcListMainBar.Add(_scenarioMVC);
                                             }
                                         }
-                                        else if (node.uiLevel == 1) // Level II icons
+                                        else if (node.uiLevel == UILevel.TabBar) // Level II icons
                                         {
                                             Scenario _TheScenario = node as Scenario;
                                             syvelin.Eden.SceneGraph.Icon _iconGfx = _TheScenario.icons[0];
@@ -724,7 +724,7 @@ public partial class msSceneController
                                             // them out of the main-list numbering.
                                             syvelinIGui3dEveIconProController _scenarioMapIcon = msFactory.CreateIcon(node.name,
                                                                         _texture2DNormal,
-                                                                        new UnityEngine.Vector2((float)_iconGfx.textureTransform.size[0], (float)_iconGfx.textureTransform.size[1]),
+                                                                        new UnityEngine.Vector2(_iconGfx.textureTransform.size[0], _iconGfx.textureTransform.size[1]),
                                                                         new UnityEngine.Vector2(_iconGfx.textureTransform.offset[0], _iconGfx.textureTransform.offset[1]),
                                                                         _color,
                                                                         _texture2DSelected,
@@ -1388,11 +1388,11 @@ public partial class msSceneController
                                         // Browser rows at level 1 take the tab bar's size, 1.9 row
                                         // heights tall, with no background. At level 0 the
                                         // factory's size is kept.
-                                        if (node.uiLevel > 1)
+                                        if (node.uiLevel > UILevel.TabBar)
                                         {
                                             _browserRow.item.size = new UnityEngine.Vector3(rowList.item.size.x, _browserRow.item.size.y, _browserRow.item.size.z);
                                         }
-                                        else if (node.uiLevel == 1)
+                                        else if (node.uiLevel == UILevel.TabBar)
                                         {
                                             _browserRow.item.size = new UnityEngine.Vector3(tabList.item.size.x, msUtility.CalculateHeightRow(0) * 1.9f, tabList.item.size.z);
                                             _browserRow.baseItemRow.withoutBackground = true;
@@ -1480,11 +1480,11 @@ public partial class msSceneController
                                     }
                                     if (rowList != null)
                                     {
-                                        if (node.uiLevel > 1)
+                                        if (node.uiLevel > UILevel.TabBar)
                                         {
                                             _webRow.item.size = new UnityEngine.Vector3(rowList.item.size.x, _webRow.item.size.y, _webRow.item.size.z);
                                         }
-                                        else if (node.uiLevel == 1)
+                                        else if (node.uiLevel == UILevel.TabBar)
                                         {
                                             _webRow.item.size = new UnityEngine.Vector3(tabList.item.size.x, msUtility.CalculateHeightRow(0) * 1.9f, tabList.item.size.z);
                                             _webRow.baseItemRow.withoutBackground = true;
@@ -2452,7 +2452,7 @@ public partial class msSceneController
                             // icons do, so the two share one numbering.
                             iconIDMainList++;
 
-                            ((syvelinIGui3dEveIconProController)_result).text.text = ((Base)node).name; ((syvelinIGui3dEveIconProController)_result).text.color = _color;
+                            ((syvelinIGui3dEveIconProController)_result).text.text = node.name; ((syvelinIGui3dEveIconProController)_result).text.color = _color;
                             ((syvelinIGui3dEveIconProController)_result).text.Update();
                             // node.scene is checked here, although the access test at the top of
                             // the method already dereferenced it.
@@ -2590,7 +2590,7 @@ public partial class msSceneController
 
                                     _icon = msFactory.CreateIcon(node.name,
                                                                  _texture2DNormal,
-                                                                 new UnityEngine.Vector2((float)_iconGfx.textureTransform.size[0], (float)_iconGfx.textureTransform.size[1]),
+                                                                 new UnityEngine.Vector2(_iconGfx.textureTransform.size[0], _iconGfx.textureTransform.size[1]),
                                                                  new UnityEngine.Vector2(_iconGfx.textureTransform.offset[0], _iconGfx.textureTransform.offset[1]),
                                                                  _color,
                                                                  _texture2DSelected,
