@@ -194,7 +194,8 @@ public class DeviceControlTests
         var row = Row<syvelin.Unity.Gui.syvelinGui3dEveChronothermostatRowPro>("Chrono thermostat").syvelinController;
         Tap("Chrono thermostat/syvelin.Unity.Button");
         Assert.True(Sent(server, "[BinaryData][111][010000A041"), server.Log);   // mode 1, then 20.0 for Monday 00
-        Hold("Chrono thermostat/syvelin.Unity.Button");                           // the week editor
+        Hold("Chrono thermostat/syvelin.Unity.Button");                           // the week editor, on today
+        Tap("mondayButton");
         Drag("syvelin.Unity.Object/syvelin.Unity.Slider/_sliderHandler", 30);      // Monday 00 up a step
         Tap("backArrow");
         Assert.True(Sent(server, "[BinaryData][111][010000A441"), server.Log);   // 20.5
