@@ -33,6 +33,8 @@ public class syvelinGui3dEveRowCheckInProController : syvelinIGui3dEveRowCheckIn
         set
         {
             _isDisable = value;
+            _baseItem.IsDisable = value;
+            update_presentation();
         }
     }
 
@@ -46,6 +48,8 @@ public class syvelinGui3dEveRowCheckInProController : syvelinIGui3dEveRowCheckIn
         set
         {
             _isHide = value;
+            _baseItem.IsHide = value;
+            update_presentation();
         }
     }
 
@@ -198,6 +202,10 @@ public class syvelinGui3dEveRowCheckInProController : syvelinIGui3dEveRowCheckIn
                 }
                 break;
         }
+
+        _checkInButton.item.mesh.isTrasparent = _isHide;
+        _checkInButton.item.transparency = _isDisable ? 1f - (1f - _baseItem.item.transparency) * (1f - syvelin.Unity.Gui.System.skin.disableFactor) : _baseItem.item.transparency;
+        _checkInButton.item.isInteractive = !_isDisable;
 
         // Base item visualStyle
         _baseItem.item.eVisualStyle = item.eVisualStyle;
