@@ -139,8 +139,8 @@ public class syvelinGui3dEveRowChronothermostatProController : syvelinIGui3dEveR
 
         Vector3 offset = new Vector3(0, 0, -0.001f);
 
-        // The switch starts with the unselected icon because _switchState starts false; SetValue
-        // and SetIcon keep texture and state in step afterwards.
+        // The switch takes the icon of _switchState, which SetValue may have set before onAwake;
+        // SetValue and SetIcon keep texture and state in step afterwards.
         _switch = syvelin.Unity.Gui.System.CreateButton();
         _switch.item.gameObject.transform.parent = _baseItem.item.transform;
         _switch.item.gameObject.transform.localPosition = new Vector3(_switch.item.gameObject.transform.localPosition.x, _switch.item.gameObject.transform.localPosition.y, offset.z);
@@ -150,6 +150,7 @@ public class syvelinGui3dEveRowChronothermostatProController : syvelinIGui3dEveR
         _switch.item.mesh.textureOffset = _iconSwitch.IconTextureOffset;
         _switch.item.mesh.color = _iconSwitch.IconTextureColor;
         _switch.item.mesh.Update();
+        SetValue(_switchState);
         // Both toggle and long press are enabled on the switch: a click flips the state, a long
         // press opens the schedule popup in row style.
         _switch.toggle = true;
