@@ -359,9 +359,9 @@ public class syvelinGui3dEveRowDropDownProController : syvelinIGui3dEveRowDropDo
   private void update_presentation()
   {
     // Background and drop-down visibility are driven by text-only mode only while the row still
-    // has a background. Once withoutBackground is set, this block never runs again and the
-    // drop-down stays as it was.
-    if (!this._baseItem.withoutBackground)
+    // has a background or text-only mode took it. A background the caller removed stays removed
+    // and the drop-down stays as it was.
+    if (!this._baseItem.withoutBackground || this._textOnlyTookBackground)
     {
       if (isOnlyText)
       {
@@ -373,6 +373,7 @@ public class syvelinGui3dEveRowDropDownProController : syvelinIGui3dEveRowDropDo
         this._dropDown.item.isActive = true;
         this._baseItem.withoutBackground = false;
       }
+      this._textOnlyTookBackground = isOnlyText;
     }
 
     switch (this.item.eVisualStyle)
@@ -566,6 +567,7 @@ public class syvelinGui3dEveRowDropDownProController : syvelinIGui3dEveRowDropDo
   private bool _isTimerMode;
   private bool _isOnlyText;
   private bool _disableAllInteraction;
+  private bool _textOnlyTookBackground;
 
   #endregion
 }
