@@ -68,4 +68,18 @@ public class GuiTests
         Assert.Equal((2, 1), (clicks, lost));
         Assert.False(toggle.selected);
     }
+
+    [Fact]
+    public void DropDownRowShowsItsBackgroundAgainAfterTextOnlyMode()
+    {
+        Init();
+        var row = msFactory.CreateDropDown("modeRow");
+        row.item.eVisualStyle = syvelinGui3dItem.EVisualStyle.IconStyle;
+        row.AddItem("Auto");
+        row.selectedItem = 0;
+        row.isOnlyText = true;
+        Assert.True(row.item.mesh.isEmpty);
+        row.isOnlyText = false;
+        Assert.False(row.item.mesh.isEmpty);
+    }
 }
