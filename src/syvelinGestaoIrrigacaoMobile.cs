@@ -293,8 +293,8 @@ public class syvelinGui3dEveRowInfoProController : syvelinIGui3dEveRowInfoProCon
                     UnityEngine.Vector3 eParentSize = _baseItem.item.size;
 
                     // Info Size
-                    _info.text.fontSize = msUtility.CalculateFontSize(_info.item.size, msUtility.EFontSize.large, 1.0f);
                     _info.item.size = new UnityEngine.Vector3(_baseItem.item.size.x / 2, _baseItem.item.size.y);
+                    _info.text.fontSize = msUtility.CalculateFontSize(_info.item.size, msUtility.EFontSize.large, 1.0f);
                     _info.item.transform.localPosition = new UnityEngine.Vector3(_baseItem.item.size.x - _info.item.size.x, -(_baseItem.item.size.y - _info.item.size.y) / 2.0f, -0.001f);
 
                     // EditIcon Size
