@@ -415,8 +415,8 @@ public class syvelinGui3dEveRowInfoProController : syvelinIGui3dEveRowInfoProCon
                         var heightLimit = msUtility.CalculateHeightRow(0) * 0.3f;
                     }
 
-                    _info.text.fontSize = msUtility.CalculateFontSize(_info.item.size, msUtility.EFontSize.large, 1.0f);
                     _info.item.size = new UnityEngine.Vector3(_baseItem.item.size.x, _baseItem.item.size.y);
+                    _info.text.fontSize = msUtility.CalculateFontSize(_info.item.size, msUtility.EFontSize.large, 1.0f);
                     _info.item.transform.localPosition = new UnityEngine.Vector3((_baseItem.item.size.x - _info.item.size.x) / 2.0f, -(_baseItem.item.size.y - _info.item.size.y) / 2.00f, -0.001f);
 
                     _info.text.anchor = UnityEngine.TextAnchor.UpperLeft;
