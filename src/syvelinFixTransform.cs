@@ -17,11 +17,11 @@ public class syvelinFixTransform : MonoBehaviour
 
 	void Update()
 	{
-		// Dividing the stored world scale by the current one cancels the parent's change, e.g.
-		// stored 1 with current 2 gives local scale 0.5. A zero component in the current scale
-		// divides by zero.
-		Vector3 currentScale = transform.lossyScale;
+		// Dividing the stored world scale by the current one, read with the local scale reset, cancels
+		// the parent's change, e.g. stored 1 with current 2 gives local scale 0.5. A zero component in
+		// the current scale divides by zero.
 		transform.localScale = Vector3.one;
+		Vector3 currentScale = transform.lossyScale;
 		transform.localScale = new Vector3(_scale.x / currentScale.x, _scale.y / currentScale.y, _scale.z / currentScale.z);
 		transform.rotation = _rotation;
 		transform.position = _position;
