@@ -68,4 +68,30 @@ public class GuiTests
         Assert.Equal((2, 1), (clicks, lost));
         Assert.False(toggle.selected);
     }
+
+    [Fact]
+    public void ResizedRowsAndFixedObjectsKeepTheirLayout()
+    {
+        Init();
+        // An info row resized in row and summary style: the font follows the label's new size.
+        var row = msFactory.CreateInfo("infoRow");
+        var info = (syvelinIGui3dTextProController)row.component;
+        foreach (var style in new[] { syvelinGui3dItem.EVisualStyle.RowStyle, syvelinGui3dItem.EVisualStyle.SummaryStyle })
+        {
+            row.item.eVisualStyle = style;
+            row.item.size = new Vector3(row.item.size.x, row.item.size.y * 2, 0);
+            Assert.Equal(msUtility.CalculateFontSize(info.item.size, msUtility.EFontSize.large), info.text.fontSize);
+        }
+
+        // A fixed object of scale 2 under a parent of scale 1 keeps its world scale from frame to frame.
+        var fixedObject = new GameObject("fixed");
+        fixedObject.transform.parent = new GameObject("parent").transform;
+        fixedObject.transform.localScale = new Vector3(2, 2, 2);
+        fixedObject.AddComponent<syvelinFixTransform>();
+        for (int i = 0; i < 3; i++)
+        {
+            App.Steps(1);
+            Assert.Equal(new Vector3(2, 2, 2), fixedObject.transform.lossyScale);
+        }
+    }
 }
