@@ -211,8 +211,7 @@ public class syvelinEdenShutter : MonoBehaviour
 		Color btnColor = _btn.item.mesh.color;
 		Color textColor = _btn.text.color;
 
-		// Text and mesh are both dimmed to 0.25; refresh_gui does not restore alpha, so the
-		// incoming graphic state or disabled colour is what sets the colours again.
+		// Text and mesh are both dimmed to 0.25; refresh_gui sets their alpha back to 1.
 		btnColor.a = textColor.a = 0.25f;
 		_btn.item.mesh.color = btnColor;
 		_btn.text.color = textColor;
@@ -220,6 +219,12 @@ public class syvelinEdenShutter : MonoBehaviour
 
 	void refresh_gui()
 	{
+		Color btnColor = _btn.item.mesh.color;
+		Color textColor = _btn.text.color;
+		btnColor.a = textColor.a = 1f;
+		_btn.item.mesh.color = btnColor;
+		_btn.text.color = textColor;
+
 		// Shifts device value 3 to graphic state 2; a value of 0 asks for state -1, which counts
 		// as missing when null is returned.
 		int value = _value - 1;
