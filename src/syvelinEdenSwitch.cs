@@ -260,6 +260,10 @@ public class syvelinEdenSwitch : MonoBehaviour
 
     private void syvelin_OnLongDown(syvelinSelectionManager.SelectionData oData)
     {
+        if (this._timers == null)
+        {
+            return;
+        }
         // Until a command answer has arrived, a long press requests every timer week and shows the
         // loader. The schedule opens from the command callback.
         if (this._readyForTimers)
