@@ -608,7 +608,7 @@ public class syvelinEdenSwitch : MonoBehaviour
         Color meshColor = this._btn.item.mesh.color;
         Color textColor = this._btn.text.color;
         // Both the mesh and the text drop to 0.25 alpha while a response is pending. refresh_gui
-        // brings back the state colours.
+        // sets their alpha back to 1.
         meshColor.a = (textColor.a = 0.25f);
         this._btn.item.mesh.color = meshColor;
         this._btn.text.color = textColor;
@@ -616,6 +616,11 @@ public class syvelinEdenSwitch : MonoBehaviour
 
     private void refresh_gui()
     {
+        Color meshColor = this._btn.item.mesh.color;
+        Color textColor = this._btn.text.color;
+        meshColor.a = (textColor.a = 1f);
+        this._btn.item.mesh.color = meshColor;
+        this._btn.text.color = textColor;
         int stateIndex = (int)this._value;
         // The value is used as the graphic state index. With no state for that value the mesh
         // keeps its previous look.
