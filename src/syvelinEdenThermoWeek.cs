@@ -283,7 +283,7 @@ public class syvelinEdenThermoWeek : MonoBehaviour
 
     /// <summary>
     /// Dims the button and its text to 25% alpha while a reply is pending; refresh_gui later
-    /// restores the state colors.
+    /// sets their alpha back to 1.
     /// </summary>
     private void waiting_state()
     {
@@ -300,6 +300,11 @@ public class syvelinEdenThermoWeek : MonoBehaviour
     /// </summary>
     private void refresh_gui()
     {
+        Color clr = _btn.item.mesh.color;
+        Color tclr = _btn.text.color;
+        clr.a = tclr.a = 1f;
+        _btn.item.mesh.color = clr;
+        _btn.text.color = tclr;
         int graphicsState = _tunerWeek.manual ? 0 : 1;
         syvelinGui3dMeshGraphicState gs = _btn.item.mesh.GetGraphicState(graphicsState);
         if(gs != null)
