@@ -246,6 +246,11 @@ public class syvelinEdenThermostat : MonoBehaviour
 
     private void refresh_gui()
     {
+        Color clr = _btn.item.mesh.color;
+        Color tclr = _btn.text.color;
+        clr.a = tclr.a = 1f;
+        _btn.item.mesh.color = clr;
+        _btn.text.color = tclr;
         // This widget always uses graphic state 0.
         int graphicsState = 0;
         syvelinGui3dMeshGraphicState gs = _btn.item.mesh.GetGraphicState(graphicsState);
