@@ -306,6 +306,11 @@ public class syvelinEdenTuner : MonoBehaviour
 	}
 	void refresh_gui()
 	{
+		Color oColorMesh = _btn.item.mesh.color;
+		Color oColorText = _btn.text.color;
+		oColorMesh.a = oColorText.a = 1f;
+		_btn.item.mesh.color = oColorMesh;
+		_btn.text.color = oColorText;
 		//---------------------------------
 		//	_value
 		//---------------------------------
