@@ -248,6 +248,11 @@ public class syvelinEdenLock:MonoBehaviour
 		}
 	void refresh_gui()
 		{
+		Color c = _btn.item.mesh.color;
+		Color ct = _btn.text.color;
+		c.a = ct.a = 1f;
+		_btn.item.mesh.color = c;
+		_btn.text.color = ct;
 		// Graphic state index is the value itself; a value without a saved state keeps the
 		// previous look and background.
 		syvelinGui3dMeshGraphicState gs = _btn.item.mesh.GetGraphicState(_value);
