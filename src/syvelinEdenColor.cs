@@ -227,6 +227,11 @@ public class syvelinEdenColor : MonoBehaviour {
     _btn.text.color = oTextColor;
   }
   void refresh_gui() {
+    Color oColor = _btn.item.mesh.color;
+    Color oTextColor = _btn.text.color;
+    oColor.a = oTextColor.a = 1f;
+    _btn.item.mesh.color = oColor;
+    _btn.text.color = oTextColor;
     // Graphic state 1 is used when any of the low 24 bits is set, state 0 only when they are all
     // zero; the top byte does not count.
     int oIndex = (_value&0x00ffffff) > 0 ? 1 : 0;
