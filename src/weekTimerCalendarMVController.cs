@@ -245,14 +245,17 @@ public class weekTimerCalendarMVController : IBaseMVController
  
  private void updateYearCalendar()
  {
-  // Marks days again without clearing the popup first, so days that were removed in the scene can
-  // stay marked.
+  // Clears the popup's timers and days first, so days that were removed in the scene are no longer
+  // marked.
   timersCalendar = new SceneWeekTimerCollectionCalendar(this._weekNode.timersCalendar);
     
   this._yearTimerCalendarPopUp.calendar.min = DateTime.Now;
+  this._yearTimerCalendarPopUp.RemoveAllTimers();
 
   for (int i = 0; i < timersCalendar.timerWeekCount; i++)
   {
+   this._yearTimerCalendarPopUp.AddTimer(timersCalendar.GetWeekTimerNameByIndex(i));
+
    List<DateTime> listDays = timersCalendar.GetTimerDaysByIndex(i);
 
    for (int j = 0; j < listDays.Count; j++)
