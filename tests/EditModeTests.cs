@@ -144,6 +144,17 @@ public class EditModeTests
             Assert.Equal(new[] { next.AddDays(9), next.AddDays(19) }, Calendar("711").GetTimerDaysByIndex(0).OrderBy(d => d));
             Assert.Equal("Week B", Calendar("712").GetWeekTimerNameByIndex(0));
             Assert.Equal(new[] { next.AddDays(14) }, Calendar("712").GetTimerDaysByIndex(0));
+
+            // Days removed by the server while the popup is open are not written back on Back.
+            Assert.True(App.Tap("_horizontalList/_driver/Climate"));
+            App.Steps(30);
+            Assert.True(App.Tap("_zoomableContainer/Lamp calendar"));
+            App.Steps(30);
+            server.Control("set 711 {\"timers\":[{\"tid\":\"703\",\"days\":[" + next.AddDays(14).ToString("yyyyMMdd") + "]}]}");
+            Assert.True(StandIns.StepUntil(() => Calendar("711").GetTimerDaysByIndex(0).Count == 1, 5));
+            Assert.True(App.Tap("Lamp calendar/_titleBar/_btnLeft"));
+            App.Steps(10);
+            Assert.Equal(new[] { next.AddDays(14) }, Calendar("711").GetTimerDaysByIndex(0));
         }
     }
 
