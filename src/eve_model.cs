@@ -2968,7 +2968,7 @@ public class eve_model : MonoBehaviour
                                 List<ZwaveDevice> devs = new List<ZwaveDevice>();
                                 for (int d = 0; d < 10; d++)
                                 {
-                                    ZwaveDevice _dev = new ZwaveDevice(System.IO.File.ReadAllText(@"C:\Users\user\Desktop\xml\" + d + ".xml"));
+                                    ZwaveDevice _dev = new ZwaveDevice(System.IO.File.ReadAllText(syvelin.Globals.DirectoryUserData + syvelin.Globals.DirectorySeparatorChar + "xml" + syvelin.Globals.DirectorySeparatorChar + d + ".xml"));
                                     devs.Add(_dev);
                                 }
 
