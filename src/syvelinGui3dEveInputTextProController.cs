@@ -662,7 +662,7 @@ public class syvelinGui3dEveInputTextProController : syvelinIGui3dEveInputTextPr
                 _onClickComponentCallback();
             }
         }
-        else if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.SummaryStyle && _baseItem.isMapStyle == true)
+        else if (_baseItem.item.eVisualStyle == syvelinGui3dItem.EVisualStyle.IconStyle && _baseItem.isMapStyle == true)
         {
             _icon.item.isActive = false;
             _inputText.item.isActive = true;
