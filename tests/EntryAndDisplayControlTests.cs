@@ -137,6 +137,18 @@ public class EntryAndDisplayControlTests
     }
 
     [Fact]
+    public void TextEntryOnTheMapOpensForTypingAndKeepsTheTextConfirmed()
+    {
+        using var server = new StandIns.Server("--verbose");
+        OpenScenesMap(server);
+        var row = Row<syvelinGui3dEveInputTextPro>("Text entry").syvelinController;
+        App.Tap("Text entry/_icon");
+        App.Type("hello");
+        App.Key("return");
+        Assert.Equal("hello", row.GetValue());
+    }
+
+    [Fact]
     public void PinPadComponentSendsTheCodeEnteredAndTheServersAnswerEndsTheWait()
     {
         using var server = new StandIns.Server("--verbose");
