@@ -64,6 +64,7 @@ namespace syvelin.Unity
         private MonoBehaviour m_mono = null;
         private syvelin.Eden.IEveClientController m_eve = null;
         private ResourcesManager m_resources = new ResourcesManager();
+        private syvelinIGui3dMenuProController m_menu = null;
 
         /// <summary>
         /// Call once per behaviour. Each call adds another EveClient component and subscribes the
@@ -109,8 +110,9 @@ namespace syvelin.Unity
         }
 
         /// <summary>
-        /// Textures from the previous scene are destroyed first, so every scene arrival starts from
-        /// an empty resource set. Any failure is logged and the profiler section is still closed.
+        /// Textures and the menu from the previous scene are destroyed first, so every scene arrival
+        /// starts from an empty resource set. Any failure is logged and the profiler section is still
+        /// closed.
         /// </summary>
         private void onSceneReady(syvelin.Eden.IEveClientController sender)
         {
@@ -120,6 +122,8 @@ namespace syvelin.Unity
             try
             {
                 m_resources.DestroyAllResources();
+                if (m_menu != null)
+                    GameObject.Destroy(m_menu.item.gameObject);
                 demo();
             }
             catch (Exception exp)
@@ -173,7 +177,7 @@ namespace syvelin.Unity
                 // 0.15625. A zero canvas width gives infinity, not an exception.
                 float size = (float)scene.mainBarWidth / (float)scene.canvas.w;
 
-                syvelinIGui3dMenuProController menu = Factory.CreateMenu(m_mono.transform, false);
+                syvelinIGui3dMenuProController menu = m_menu = Factory.CreateMenu(m_mono.transform, false);
                 menu.titleBar.item.isActive = true;
                 menu.label = "eVe";
                 menu.itemPixelHeight = 150;
