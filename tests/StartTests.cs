@@ -64,9 +64,18 @@ public class StartTests
             App.Start("msFactory");
             Assert.NotNull(GameObject.Find("msFactory/_mainCamera/_background"));
             var scene = syvelin.Unity.Factory.CreateEveScene();
-            scene.GetComponent<syvelin.Unity.EveClient>().syvelinController.Start("127.0.0.1", server.Port, "admin", "password", "Stand-in");
+            var client = scene.GetComponent<syvelin.Unity.EveClient>().syvelinController;
+            client.Start("127.0.0.1", server.Port, "admin", "password", "Stand-in");
             Assert.True(StandIns.StepUntil(() => GameObject.Find("syvelin.Unity.EveScene/syvelin.Unity.Menu") != null));
             Assert.Contains("_textItem: \"Home\"", App.Screen);
+
+            // The client logs in again: the next scene's menu replaces the first one.
+            int ready = 0;
+            client.onSceneReadyCallback += sender => ready++;
+            client.Start("127.0.0.1", server.Port, "admin", "password", "Stand-in");
+            Assert.True(StandIns.StepUntil(() => ready == 1));
+            App.Steps(1);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(App.Screen, "_textItem: \"Home\""));
         }
     }
 }
