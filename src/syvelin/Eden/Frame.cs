@@ -779,7 +779,7 @@ namespace syvelin.Eden
             }
 
             uint dataSize = GetDataSize(m_pBuffer[4], m_pBuffer[5], m_pBuffer[6], m_pBuffer[7]);
-            adjust_buffer(headerSize + dataSize);
+            adjust_buffer(checked(headerSize + dataSize));
             m_pBuffer[8] = GetChk(m_pBuffer);
 
             return true;
