@@ -45,13 +45,13 @@ namespace Services.Helpers
                 var keyValueSeparator = pair.IndexOf('=');
                 var key = String.Empty;
                 var value = String.Empty;
-                // If the pair contains more than one '=', the value is dropped. Example: "k=a=b"
-                // gives key "k" and value "". A pair with no '=' makes IndexOf return -1, and
-                // Substring then throws.
+                // If the pair contains more than one '=', the value is everything after the first.
+                // Example: "k=a=b" gives key "k" and value "a=b". A pair with no '=' makes IndexOf
+                // return -1, and Substring then throws.
                 if (keyValueSeparator != pair.LastIndexOf('='))
                 {
                     key = pair.Substring(0, keyValueSeparator);
-                    value = String.Empty;
+                    value = pair.Substring(keyValueSeparator + 1);
                 }
                 else
                 {
