@@ -95,6 +95,7 @@ namespace syvelin
 			uEdenHumidity.onDataCallback += syvelin_eden_OnDataHumidity;
 
 			_btn = GetComponent<syvelinGui3dButton>().syvelinController;
+			_btn.onClickedCallback += syvelin_onButtonClicked;
 			// The temperature label is 1.5 times the system font size, centred with no offset,
 			// because the button shows only the reading.
 			_btn.text.fontSize = syvelinGui3dSystem.fontSize * 1.5f;
