@@ -153,7 +153,9 @@ public class syvelinGui3dEveDynamicProController : syvelinIGui3dEveDynamicProCon
 		}
 		set
 		{
+			_baseItem.onClickedCallback -= _onClickedCallback;
 			_onClickedCallback = value;
+			_baseItem.onClickedCallback += value;
 		}
 	}
 
