@@ -70,6 +70,15 @@ public class GuiTests
     }
 
     [Fact]
+    public void PerspectiveLayerIsShownByNoOrthographicCamera()
+    {
+        Init();
+        msFactory.Create360Image();
+        int mask = 1 << GameObject.Find("syvelin.Unity.Image360").layer;
+        Assert.DoesNotContain(Engine.Objects, o => o.activeInHierarchy && o.GetComponent<Camera>() is Camera c && c.orthographic && (c.cullingMask & mask) != 0);
+    }
+
+    [Fact]
     public void DropDownRowShowsItsBackgroundAgainAfterTextOnlyMode()
     {
         Init();

@@ -1010,7 +1010,7 @@ namespace syvelin.Unity.Gui {
 		private static int _perspectiveLayerID = 25;
 
 		private static Camera _safeAreaCamera = null;
-		private static int _safeAreaLayerID = 25;
+		private static int _safeAreaLayerID = 26;
 
 		private static syvelinIGui3dMessageBoxProController _messageBox = null;
 		private static float _messageBoxDepth = -90;
