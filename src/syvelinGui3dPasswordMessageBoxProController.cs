@@ -100,10 +100,9 @@ public class syvelinGui3dPasswordMessageBoxProController : syvelinIGui3dPassword
 
         _input.onKeyboardCallback += delegate (syvelinIKeyboardManagerController sender, syvelinKeyboardManagerController.EKeybordAction eAction, syvelinIGui3dTextProController textController)
         {
-            // Cancel confirms too, so handlers get the current value either way and must read
-            // GetValue to decide what to do.
-            if (eAction == syvelinKeyboardManagerController.EKeybordAction.Done ||
-                eAction == syvelinKeyboardManagerController.EKeybordAction.Cancel)
+            // Only Done confirms: a cancelled entry, or the Cancel sent when a handler hides the
+            // keyboard, confirms nothing.
+            if (eAction == syvelinKeyboardManagerController.EKeybordAction.Done)
             {
                 if (_onConfirmPassword != null)
                 {
