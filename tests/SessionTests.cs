@@ -116,6 +116,28 @@ public class SessionTests
         }
     }
 
+    // The scene opens on its default tab (Lights), given a password in a copy of the scene: an entry
+    // cancelled with escape keeps the box open, the password entered opens the map.
+    [Fact]
+    public void AProtectedDefaultTabKeepsItsBoxOnACancelledEntry()
+    {
+        string scene = Path.GetTempFileName();
+        File.WriteAllText(scene, File.ReadAllText(typeof(SessionTests).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>()
+            .First(a => a.Key == "SampleScene").Value).Replace("\"defaulttab\": \"true\"", "\"defaulttab\": \"true\", \"accesspassword\": \"1111\""));
+        using var server = new StandIns.Server("--scene", scene);
+        File.Delete(scene);
+        App.StartLoggedIn(server, "admin", () => OnScreen("_passwordMessageBox"));
+        foreach (string key in new[] { "escape", "return" })
+        {
+            App.Tap("_passwordMessageBox/_input");
+            App.Type("1111");
+            App.Key(key);
+            App.Steps(30);
+            Assert.Equal(key == "escape", OnScreen("_passwordMessageBox"));
+            Assert.Equal(key == "return", OnScreen("Lamp"));
+        }
+    }
+
     [Fact]
     public void LogoutShowsTheAccountsAndGoingToBackgroundLogsOutAndBackIn()
     {
