@@ -234,8 +234,8 @@ public class CheckInUser
 
                 if (j != null)
                 {
-                    // These are reset for each user, so a missing field keeps its default value.
-                    foreach (Dictionary<string, object> o in j)
+                    // These are reset for each user, so a missing or null field keeps its default value.
+                    foreach (Dictionary<string, object> o in j.OfType<Dictionary<string, object>>())
                     {
                         string id = "";
                         string name = "";
@@ -246,23 +246,23 @@ public class CheckInUser
 
                         if (o.ContainsKey("id"))
                         {
-                            id = o["id"].ToString();
+                            id = Convert.ToString(o["id"]);
                         }
                         if (o.ContainsKey("name"))
                         {
-                            name = o["name"].ToString();
+                            name = Convert.ToString(o["name"]);
                         }
                         if (o.ContainsKey("surname"))
                         {
-                            surname = o["surname"].ToString();
+                            surname = Convert.ToString(o["surname"]);
                         }
                         if (o.ContainsKey("phone"))
                         {
-                            phone = o["phone"].ToString();
+                            phone = Convert.ToString(o["phone"]);
                         }
                         if (o.ContainsKey("email"))
                         {
-                            email = o["email"].ToString();
+                            email = Convert.ToString(o["email"]);
                         }
                         if (o.ContainsKey("accessCodes"))
                         {
@@ -271,11 +271,10 @@ public class CheckInUser
                             if (accCodes != null)
                             {
                                 accessCodes = new List<string>();
-                                // The cast to string throws on a non-string code, and the catch
-                                // below then drops this user and all remaining ones.
-                                foreach (string accCode in accCodes)
+                                // A code that is not a string (a number) is kept as its text.
+                                foreach (object accCode in accCodes)
                                 {
-                                    accessCodes.Add(accCode);
+                                    accessCodes.Add(Convert.ToString(accCode));
                                 }
                             }
                         }
@@ -320,23 +319,23 @@ public class CheckInUser
 
                     if (j.ContainsKey("id"))
                     {
-                        id = j["id"].ToString();
+                        id = Convert.ToString(j["id"]);
                     }
                     if (j.ContainsKey("name"))
                     {
-                        name = j["name"].ToString();
+                        name = Convert.ToString(j["name"]);
                     }
                     if (j.ContainsKey("surname"))
                     {
-                        surname = j["surname"].ToString();
+                        surname = Convert.ToString(j["surname"]);
                     }
                     if (j.ContainsKey("phone"))
                     {
-                        phone = j["phone"].ToString();
+                        phone = Convert.ToString(j["phone"]);
                     }
                     if (j.ContainsKey("email"))
                     {
-                        email = j["email"].ToString();
+                        email = Convert.ToString(j["email"]);
                     }
                     if (j.ContainsKey("accessCodes"))
                     {
@@ -345,9 +344,9 @@ public class CheckInUser
                         if (accCodes != null)
                         {
                             accessCodes = new List<string>();
-                            foreach (string accCode in accCodes)
+                            foreach (object accCode in accCodes)
                             {
-                                accessCodes.Add(accCode);
+                                accessCodes.Add(Convert.ToString(accCode));
                             }
                         }
                     }
