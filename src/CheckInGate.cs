@@ -149,7 +149,7 @@ public class CheckInGate
 
                 if (j != null)
                 {
-                    foreach (Dictionary<string, object> o in j)
+                    foreach (Dictionary<string, object> o in j.OfType<Dictionary<string, object>>())
                     {
                         // Reset for each gate, so a gate missing eve_id or name keeps the default.
                         string id = "";
@@ -158,15 +158,15 @@ public class CheckInGate
 
                         if (o.ContainsKey("id"))
                         {
-                            id = o["id"].ToString();
+                            id = Convert.ToString(o["id"]);
                         }
                         if (o.ContainsKey("eve_id"))
                         {
-                            eve_id = o["eve_id"].ToString();
+                            eve_id = Convert.ToString(o["eve_id"]);
                         }
                         if (o.ContainsKey("name"))
                         {
-                            name = o["name"].ToString();
+                            name = Convert.ToString(o["name"]);
                         }
 
                         output.Add(new CheckInGate(eve_id, name) { ID = id });

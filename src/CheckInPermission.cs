@@ -217,7 +217,7 @@ public class CheckInPermission
 
                 if (j != null)
                 {
-                    foreach (Dictionary<string, object> o in j)
+                    foreach (Dictionary<string, object> o in j.OfType<Dictionary<string, object>>())
                     {
                         // Reset for each element, so an object missing a key gets the default value.
                         string id = "";
@@ -232,7 +232,7 @@ public class CheckInPermission
                         {
                         if (o.ContainsKey("id"))
                         {
-                            id = o["id"].ToString();
+                            id = Convert.ToString(o["id"]);
                         }
                         if (o.ContainsKey("user"))
                         {

@@ -164,7 +164,7 @@ public class CheckInZone
 
                if (j != null)
                 {
-                    foreach (Dictionary<string, object> o in j)
+                    foreach (Dictionary<string, object> o in j.OfType<Dictionary<string, object>>())
                     {
                         // Declared inside the loop, so fields left out of one zone keep their defaults.
                         string id = "";
@@ -173,15 +173,15 @@ public class CheckInZone
                         List<CheckInGate> gates = null;
                         if (o.ContainsKey("id"))
                         {
-                            id = o["id"].ToString();
+                            id = Convert.ToString(o["id"]);
                         }
                         if (o.ContainsKey("eve_id"))
                         {
-                            eve_id = o["eve_id"].ToString();
+                            eve_id = Convert.ToString(o["eve_id"]);
                         }
                         if (o.ContainsKey("name"))
                         {
-                            name = o["name"].ToString();
+                            name = Convert.ToString(o["name"]);
                         }
                         if (o.ContainsKey("gates"))
                         {
