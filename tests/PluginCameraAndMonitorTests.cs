@@ -72,6 +72,26 @@ public class PluginCameraAndMonitorTests
         Shows("_textItem: \"   Front gate\"", server);
     }
 
+    // Check-in lists from a server that writes a null phone and a number for an access code: the user and
+    // the permission's user are still read, the code as its text.
+    [Fact]
+    public void CheckInReadsUsersWithANullFieldOrANumberCode()
+    {
+        string scene = Path.GetTempFileName();
+        File.WriteAllText(scene, System.Text.RegularExpressions.Regex.Replace(File.ReadAllText(typeof(PluginCameraAndMonitorTests).Assembly
+            .GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "SampleScene").Value).Replace("\"phone\": \"\"", "\"phone\": null"),
+            "\"accessCodes\": \\[\\s*\"1234\"", "\"accessCodes\": [1234"));
+        using var server = new StandIns.Server("--scene", scene);
+        File.Delete(scene);
+        App.StartLoggedIn(server);
+        Tap("Technical", "Scenes", "Check-in", "Users");
+        Shows("_textItem: \"Ada Lovelace\"", server);
+        Tap("user_row_Ada_Lovelace", "_userAccessCodes");
+        Shows("accessCode_row_1234", server);
+        Tap("popUp/bar/backArrow", "_userPermissions");
+        Shows("_textItem: \"Sun Jan 5 8:00", server);                        // the permission of the same user
+    }
+
     // UPnP through the tunnel: the graph's server browsed, a track played on the default player, paused,
     // its volume dragged; each player info the server answers is shown.
     [Fact]
