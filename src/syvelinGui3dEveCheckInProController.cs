@@ -1959,9 +1959,11 @@ public class syvelinGui3dEveCheckInProController : syvelinIGui3dEveCheckInProCon
 			{
 				if(_onAddNewPermission != null)
 				{
-					// A new permission is sent to the host once, as a copy carrying the same ID.
+					// A new permission is sent to the host once, as a copy carrying the same ID, and
+					// taken out of _newPermissions so leaving a user's settings does not send it again.
 					// It uses the same Gates list instance as _newPermission.
 					var permission = new CheckInPermission(_newPermission.User,_newPermission.Start,_newPermission.End,_newPermission.DayMask,_newPermission.isDailyInterval,_newPermission.Gates){ID = _newPermission.ID};
+					_newPermissions.Remove(_newPermission);
 					_newPermission = null;
 					_onAddNewPermission (this, new List<CheckInPermission>{permission});
 				}
